@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+namespace Algorithms
+{
+    class AuthorAttribute : Attribute { public AuthorAttribute(string authorName) { } }
+}

@@ -1,0 +1,104 @@
+using UnityEngine;
+
+/// <summary>
+/// Human mission 3: a tower landing in the capture zone jumps to step 4, and step 5 completes the
+/// quest.
+/// </summary>
+public class Campaign_Human03 : CampaignQuest
+{
+    #region VARIABLES
+    #endregion
+
+    #region PROPERTIES
+    #endregion
+
+    #region FUNCTIONS
+    public override void ActivateQuest()
+    {
+        base.ActivateQuest();
+
+        // A loaded quest resumes at its saved step, so only a fresh start advances.
+        if (m_QuestWasLoaded == false)
+            ProceedToNextStep();
+    }
+
+    public override void OnProjectileLaunched(Projectile a_Projectile)
+    {
+    }
+
+    public override void OnProjectileLanded(TowerNode_Building a_LandedTower)
+    {
+        bool l_ProjectileLandedInOccupyObjective = false;
+
+        // Only the first occupy waypoint counts as the capture zone; with none set, landings are
+        // ignored.
+        if (m_Mission.m_OccupyObjectiveWaypoints.Count == 0)
+            return;
+
+        if (m_Mission.m_OccupyObjectiveWaypoints[0] == null)
+            return;
+
+        if (m_Mission != null &&
+            m_Mission.m_OccupyObjectiveWaypoints.Count > 0 &&
+            a_LandedTower != null)
+        {
+            Collider l_LandedObjectiveCollider = m_Mission.m_OccupyObjectiveWaypoints[0].GetComponent<Collider>();
+
+            //Heights may be slightly different, set the tower height to the waypoint height
+            Vector3 l_TowerPosition = a_LandedTower.transform.position;
+            // The height is copied so that only the horizontal position decides containment.
+            l_TowerPosition.y = l_LandedObjectiveCollider.transform.position.y;
+
+            if (l_LandedObjectiveCollider.bounds.Contains(l_TowerPosition))
+            {
+                l_ProjectileLandedInOccupyObjective = true;
+            }
+        }
+
+        if (l_ProjectileLandedInOccupyObjective == true)
+        {
+            // Skips step 3, which has no case and plays nothing.
+            ProceedToStep(4);
+        }
+    }
+
+    protected override void TriggerQuestStepEvent()
+    {
+        Debug.LogError("[" + this.name + "] Triggering quest step [" + m_QuestStepIndex + "]", this.gameObject);
+
+        switch (m_QuestStepIndex)
+        {
+        case 0:
+            m_IntroCutsceneFinished = true;
+            
+            BroadcastFungusMessage("03Main_1");
+            break;
+        case 1:
+            BroadcastFungusMessage("03Main_2");
+            break;
+        case 2:
+            BroadcastFungusMessage("03Main_3");
+            break;
+
+        case 4:
+            BroadcastFungusMessage("03Main_5");
+            break;
+
+        case 5:
+            CompleteQuest();
+            break;
+
+        default:
+            break;
+        }
+    }
+
+    protected override void OnQuestSuccess()
+    {
+    }
+
+    protected override void OnQuestFailure()
+    {
+    }
+    #endregion
+}

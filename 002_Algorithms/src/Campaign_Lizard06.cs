@@ -1,0 +1,96 @@
+using UnityEngine;
+
+/// <summary>
+/// Mission script whose zone landing jumps to step 4, which fails the quest; step 2 plays the outro
+/// and step 3 completes.
+/// </summary>
+public class Campaign_Lizard06 : CampaignQuest
+{
+	public Campaign_Lizard06()
+	{
+	}
+
+	public override void ActivateQuest()
+	{
+		base.ActivateQuest();
+		ProceedToNextStep();
+	}
+
+	public override void OnProjectileLaunched(Projectile a_Projectile)
+	{
+		if (a_Projectile == null)
+		{
+			return;
+		}
+	}
+
+	public override void OnProjectileLanded(TowerNode_Building a_LandedTower)
+	{
+		bool _Success = false;
+		if (m_Mission.m_OccupyObjectiveWaypoints.Count == 0 || m_Mission.m_OccupyObjectiveWaypoints[0] == null)
+		{
+			return;
+		}
+
+		if (m_Mission != null && m_Mission.m_OccupyObjectiveWaypoints.Count > 0 && a_LandedTower != null)
+		{
+			Collider _Col = m_Mission.m_OccupyObjectiveWaypoints[0].GetComponent<Collider>();
+			Vector3 _Position = a_LandedTower.transform.position;
+			_Position.y = _Col.transform.position.y;
+			if (_Col.bounds.Contains(_Position))
+			{
+				_Success = true;
+			}
+		}
+
+
+		if (_Success)
+		{
+			// Step 4 here calls FailQuest, unlike Lizard05, where a landing leads to the outro.
+			ProceedToStep(4);
+		}
+	}
+
+	protected override void TriggerQuestStepEvent()
+	{
+		Debug.LogError("[" + name + "] Triggering quest step [" + m_QuestStepIndex + "]", gameObject);
+		switch (m_QuestStepIndex)
+		{
+			case 0:
+			{
+				m_IntroCutsceneFinished = true;
+				BroadcastFungusMessage("Intro1_6");
+				return;
+			}
+			case 2:
+			{
+				BroadcastFungusMessage("Outro1_6");
+				return;
+			}
+			case 3:
+			{
+				CompleteQuest();
+				return;
+			}
+			case 4:
+			{
+				FailQuest();
+				return;
+			}
+		}
+	}
+
+	protected override bool FailConditionsMet()
+	{
+		return false;
+	}
+
+	protected override void OnQuestSuccess()
+	{
+
+	}
+
+	protected override void OnQuestFailure()
+	{
+	}
+}

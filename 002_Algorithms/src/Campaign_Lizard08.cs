@@ -1,0 +1,96 @@
+using UnityEngine;
+
+/// <summary>
+/// Mission script with intro at step 0, outro at 4, completion at 5 and failure at 6; steps 1 to 3
+/// have no event.
+/// </summary>
+public class Campaign_Lizard08 : CampaignQuest
+{
+	public Campaign_Lizard08()
+	{
+	}
+
+	public override void ActivateQuest()
+	{
+		base.ActivateQuest();
+		ProceedToNextStep();
+	}
+
+	public override void OnProjectileLaunched(Projectile a_Projectile)
+	{
+		if (a_Projectile == null)
+		{
+			return;
+		}
+	}
+
+	public override void OnProjectileLanded(TowerNode_Building a_LandedTower)
+	{
+		bool _Success = false;
+		if (m_Mission.m_OccupyObjectiveWaypoints.Count == 0 || m_Mission.m_OccupyObjectiveWaypoints[0] == null)
+		{
+			return;
+		}
+
+		if (m_Mission != null && m_Mission.m_OccupyObjectiveWaypoints.Count > 0 && a_LandedTower != null)
+		{
+			Collider _Col = m_Mission.m_OccupyObjectiveWaypoints[0].GetComponent<Collider>();
+			Vector3 _Position = a_LandedTower.transform.position;
+			_Position.y = _Col.transform.position.y;
+			if (_Col.bounds.Contains(_Position))
+			{
+				_Success = true;
+			}
+		}
+
+
+		if (_Success)
+		{
+			// A landing jumps from any earlier step to the outro at step 4.
+			ProceedToStep(4);
+		}
+	}
+
+	protected override void TriggerQuestStepEvent()
+	{
+		Debug.LogError("[" + name + "] Triggering quest step [" + m_QuestStepIndex + "]", gameObject);
+		switch (m_QuestStepIndex)
+		{
+			case 0:
+			{
+				m_IntroCutsceneFinished = true;
+				BroadcastFungusMessage("Intro1_8");
+				return;
+			}
+			case 4:
+			{
+				BroadcastFungusMessage("Outro1_8");
+				return;
+			}
+			case 5:
+			{
+				CompleteQuest();
+				return;
+			}
+			case 6:
+			{
+				FailQuest();
+				return;
+			}
+		}
+	}
+
+	protected override bool FailConditionsMet()
+	{
+		return false;
+	}
+
+	protected override void OnQuestSuccess()
+	{
+
+	}
+
+	protected override void OnQuestFailure()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System.Net.Sockets;
+
+/// <summary>
+/// Holds no state.
+/// </summary>
+public class NModel_Room
+{
+}
