@@ -8,6 +8,21 @@ public class Controller
 {
     private int m_InputOwnerIndex = 0;
 
+    #region Camera Bindings
+    /// <summary>
+    /// Action and axis ids the camera reads from every controller.
+    /// </summary>
+    public static int m_PauseButton = (int)GameplayAction.Pause;
+    public static int m_CameraEasyActionButton = (int)GameplayAction.Flashlight;
+    public static int m_LeftBracketShoulderButton = (int)GameplayAction.Up;
+    public static int m_RightBracketShoulderButton = (int)GameplayAction.Down;
+    public static int m_LeftShoulderButton = (int)GameplayAction.Left;
+    public static int m_RightShoulderButton = (int)GameplayAction.Right;
+    public static int m_HorizontalAxis = (int)GameplayAxis.Horizontal;
+    public static int m_VerticalAxis = (int)GameplayAxis.Vertical;
+    public static int m_CameraHorizontalAxis = (int)GameplayAxis.Rotation;
+    #endregion Camera Bindings
+
     #region Public Properties
     public int InputOwnerIndex
     {

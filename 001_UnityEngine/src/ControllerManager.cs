@@ -115,12 +115,12 @@ public class ControllerManager : MonoBehaviourSingletonPersistent<ControllerMana
 
             // Init must run before any SetupKeybindings call, and AllControllersSetup only after
             // every controller is bound.
-            Battlefield.Global.Input.JALVIBEXInput.Init();
+            JALVIBEXInput.Init();
             for (int i = 0; i < m_Controllers.Length; ++i)
             {
-                Battlefield.Global.Input.JALVIBEXInput.SetupKeybindings(m_Controllers[i]);
+                JALVIBEXInput.SetupKeybindings(m_Controllers[i]);
             }
-            Battlefield.Global.Input.JALVIBEXInput.AllControllersSetup();
+            JALVIBEXInput.AllControllersSetup();
         }
     }
 
@@ -137,15 +137,15 @@ public class ControllerManager : MonoBehaviourSingletonPersistent<ControllerMana
     void OnEnable()
     {
         // subscribe to all the events of the JALVIBEXInput
-        Battlefield.Global.Input.JALVIBEXInput.OnControllerConnected += this.JALVIBEXInput_OnControllerConnected;
-        Battlefield.Global.Input.JALVIBEXInput.OnControllerDisconnected += this.JALVIBEXInput_OnControllerDisconnected;
+        JALVIBEXInput.OnControllerConnected += this.JALVIBEXInput_OnControllerConnected;
+        JALVIBEXInput.OnControllerDisconnected += this.JALVIBEXInput_OnControllerDisconnected;
     }
 
     void OnDisable()
     {
         // unsubscribe from all the events of the JALVIBEXInput
-        Battlefield.Global.Input.JALVIBEXInput.OnControllerConnected -= this.JALVIBEXInput_OnControllerConnected;
-        Battlefield.Global.Input.JALVIBEXInput.OnControllerDisconnected -= this.JALVIBEXInput_OnControllerDisconnected;
+        JALVIBEXInput.OnControllerConnected -= this.JALVIBEXInput_OnControllerConnected;
+        JALVIBEXInput.OnControllerDisconnected -= this.JALVIBEXInput_OnControllerDisconnected;
     }
 
     void JALVIBEXInput_OnControllerDisconnected(int a_ControllerID)

@@ -3,7 +3,7 @@ using UnityEngine;
 public class JoystickController : Controller 
 {
     public int m_UnityJoystickIndex = 0;	//e.g. -1 = not-plugged-in, 0 = joystick 1, 1 = joystick 2, 2 = joystick 3, etc
-    public JoystickButtonMapping m_JoystickButtonMapping = null;
+    public JoystickButtonMapping m_JoystickButtonMapping;
 
     /// <summary>
     /// Builds a controller for the Unity joystick slot given; a negative index leaves slot 0 and no

@@ -9,6 +9,14 @@ public class MultiKeyCode
 	private IKeyCodeInput m_PrimaryKeyCodeInput;
 	private IKeyCodeInput m_SecondaryKeyCodeInput;
 
+	/// <summary>
+	/// One key with no secondary input.
+	/// </summary>
+	public MultiKeyCode(KeyCode a_PrimaryKeyCode)
+	{
+		m_PrimaryKeyCodeInput = new RealKeyCode(a_PrimaryKeyCode);
+	}
+
 	public MultiKeyCode(KeyCode a_PrimaryKeyCode, KeyCode a_SecondaryKeyCode)
 	{
 		m_PrimaryKeyCodeInput = new RealKeyCode(a_PrimaryKeyCode);

@@ -116,7 +116,7 @@ public class MultiplayerSessionManager : ModularManagerBase<MultiplayerSessionMa
 		}
 	}
 
-	public void LeaveSession(IConsoleUser a_ConsoleUser, IMultiplayerSession a_MultiplayerSession, Action<bool> a_Callback)
+	public void LeaveSession(IConsoleUser a_ConsoleUser, IMultiplayerSession a_MultiplayerSession, Action<bool> a_Callback = null)
 	{
 		if (this.PrimaryMultiplayerSessionModule != null)
 		{

@@ -16,6 +16,7 @@ public class PermissionsManager : ModularManagerBase<PermissionsManager, IPermis
         START_ONLINE_SESSION,
         TEXT_CHAT,
         VOICE_CHAT,
+        ACCESS_ONLINE_CONTENT,
     }
 
     /// <summary>

@@ -69,7 +69,7 @@ public class BasePip : MonoBehaviour
         get { return m_IsEnabled; }
     }
 
-    public virtual void SetUp(Transform a_Target, Color32 a_GlowColor, Camera a_Cam, PipManager a_Manager, UIWidget a_Parent, int a_PlayerIndex, int a_NumPlayers, Race.RaceType a_Race = Race.RaceType.Tomato)
+    public virtual void SetUp(Transform a_Target, Color32 a_GlowColor, Camera a_Cam, PipManager a_Manager, UIWidget a_Parent, int a_PlayerIndex, int a_NumPlayers, Race.RaceType a_Race = Race.RaceType.Unknown)
     {
         m_CurrentParticle.startColor = a_GlowColor;
         SetUp(a_Target, a_Parent, a_Cam, a_Manager, a_PlayerIndex, a_NumPlayers);

@@ -17,4 +17,16 @@ public class BlankCampaign : CampaignQuest
 	{
 		return false;
 	}
+
+	protected override void TriggerQuestStepEvent()
+	{
+	}
+
+	protected override void OnQuestSuccess()
+	{
+	}
+
+	protected override void OnQuestFailure()
+	{
+	}
 }

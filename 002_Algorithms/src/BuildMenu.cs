@@ -651,8 +651,8 @@ public class BuildMenu : MonoBehaviour
 		if (a_Controller is JoystickController)
 		{
 			a_Controller.GetButton(2);
-			((JoystickController)a_Controller).GetJoystickButton(JoystickButton.DPAD_Left);
-			((JoystickController)a_Controller).GetJoystickButton(JoystickButton.DPAD_Right);
+			((JoystickController)a_Controller).GetJoystickButton(JoystickButton.DpadLeft);
+			((JoystickController)a_Controller).GetJoystickButton(JoystickButton.DpadRight);
 		}
 
 		// Only the controller that opened the menu can drive it. Any other controller is ignored
@@ -744,8 +744,8 @@ public class BuildMenu : MonoBehaviour
 				{
 					a_Power = m_PowerBar.m_Power;
 
-					float dpadLeft = ((JoystickController)a_Controller).GetCurrentAxisValue(JoystickButton.DPAD_Left);
-					float dpadRight = ((JoystickController)a_Controller).GetCurrentAxisValue(JoystickButton.DPAD_Right);
+					float dpadLeft = ((JoystickController)a_Controller).GetCurrentAxisValue(JoystickButton.DpadLeft);
+					float dpadRight = ((JoystickController)a_Controller).GetCurrentAxisValue(JoystickButton.DpadRight);
 					// In trigger mode the d-pad adds to the current power, up to 0.15 a frame
 					// either way, before the easing.
 					a_Power += dpadLeft * -0.15f;

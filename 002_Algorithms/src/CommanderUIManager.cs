@@ -38,7 +38,7 @@ public class CommanderUIManager : MonoBehaviourSingleton<CommanderUIManager>
         if(m_LizardDragon != null && m_HumanDragon != null)
         {
             // Both human commanders share one dragon model; every other ID shows the lizard one.
-            bool shouldShowHumanDragon = a_Commander == CommanderCharacter.HUMAN_DRAGON || a_Commander == CommanderCharacter.HUMAN_PEON;
+            bool shouldShowHumanDragon = a_Commander == CommanderCharacter.HUMAN_KNIGHT || a_Commander == CommanderCharacter.HUMAN_PEON;
             m_LizardDragon.SetActive(!shouldShowHumanDragon);
             m_HumanDragon.SetActive(shouldShowHumanDragon);
         }

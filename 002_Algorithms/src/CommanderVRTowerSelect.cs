@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Rewired;
 
 /// <summary>
 /// Holding button 7 on a non-motion controller draws the look line; releasing it teleports to the

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using EnvironmentRegions;
-using GameConditions;
-using trackObjects;
-using uLobby;
+using static GameConditions;
 
 /// <summary>
 /// Neutral grid unit that wanders while calm and, once mad, hunts the nearest building or unit in

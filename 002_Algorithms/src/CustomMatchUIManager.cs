@@ -503,7 +503,7 @@ public class CustomMatchUIManager : MonoBehaviourSingleton<CustomMatchUIManager>
 			//Do permissions
 			NotificationWindow.m_Instance.SetupMessage(	"Permissions", "Checking permissions", NotificationWindow.MessageOptions.No_Input, true);
 			
-			MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission(PermissionsManager.PermissionType.Multiplayer, "Start an Online Game", StartOnlineGamePermissionCallback, true, false);
+			MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission(PermissionsManager.PermissionType.START_ONLINE_SESSION, "Start an Online Game", StartOnlineGamePermissionCallback, true, false);
 		}
 		else
 		{

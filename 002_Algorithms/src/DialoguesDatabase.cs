@@ -81,7 +81,7 @@ public class DialoguesDatabase : MonoBehaviourSingleton<DialoguesDatabase> {
             // Resources.Load takes the asset path without its extension, so "Dialogues.csv" is
             // loaded as "Dialogues".
             string fileData = Resources.Load<TextAsset>(CSV_FILE_NAME.Replace(".csv", "")).text;
-            Stream fileStream = fileData.ToStream();
+            Stream fileStream = HelperFunctions.ToStream(fileData);
             reader = new ReadWriteCsv.CsvFileReader(fileStream);
         }
 
@@ -186,7 +186,7 @@ public class DialoguesDatabase : MonoBehaviourSingleton<DialoguesDatabase> {
             yield return request;
             if(string.IsNullOrEmpty(request.error)) {
                 string fileData = request.text;
-                Stream fileStream = fileData.ToStream();
+                Stream fileStream = HelperFunctions.ToStream(fileData);
                 ReadWriteCsv.CsvFileReader reader = new ReadWriteCsv.CsvFileReader(fileStream);
                 m_AllDialogues = LoadFromCSVFileReader(reader);
                 if(m_AllDialogues == null) {

@@ -21,6 +21,14 @@ public class E3CrappyPoolManager : MonoBehaviour
 
     public const int LIZARD_WALL_ID = 1;
 
+    /// <summary>
+    /// Pool slots named by what they hold; the wall explosion is slot 3, as DropWallManager uses it.
+    /// </summary>
+    public enum EE3PoolObjectTypes
+    {
+        WALL_EXPLODE = 3
+    }
+
     protected static E3CrappyPoolManager instance;
 
     public GameObject[] m_PoolPrefabs;

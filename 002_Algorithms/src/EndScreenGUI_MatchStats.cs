@@ -139,7 +139,7 @@ public class EndScreenGUI_MatchStats : MonoBehaviourSingleton<EndScreenGUI_Match
                 PauseGamePanel_TEMP.Instance.HidePauseMenuUIOnly();
             }
 
-            BookManager.Instance.ShowBook();
+            BookManager.Instance.ShowBook(true);
 			m_ScoreLabel.SetActive(GameManager.Instance.m_GameRules.VictoryCondition == GameConditions.VictoryConditionType.ScoreLimit);
         }
 

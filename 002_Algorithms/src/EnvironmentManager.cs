@@ -617,7 +617,7 @@ public class EnvironmentManager : MonoBehaviourSingleton<EnvironmentManager>
     /// neighbours of newly blocked cells that are not themselves newly blocked. A neighbour can
     /// appear more than once.
     /// </summary>
-    public List<Point> PaintTowerCollision(List<Point> a_CollisionPointMap, bool a_Enabled, bool a_FindVacancies, float a_Height)
+    public List<Point> PaintTowerCollision(List<Point> a_CollisionPointMap, bool a_Enabled, bool a_FindVacancies = false, float a_Height = 0f)
     {
         List<Point> _SpawnedPath = new List<Point>();
         List<Point> _Vacancies = new List<Point>();

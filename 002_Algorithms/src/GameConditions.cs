@@ -11,7 +11,8 @@ public class GameConditions : MonoBehaviour
 		Single_Skirmish,
 		Local_Hotseat,
 		Local_Splitscreen,
-        Online_Skirmish
+        Online_Skirmish,
+		Campaign
 	}
 
     public enum VictoryConditionType

@@ -218,7 +218,7 @@ public class HelperFunctions
 		return JALVIBEXInputHelper.GetUnityJoystickIDFromKeyCode(a_KeyCodePressed);
 	}
 
-	public static List<KeyCode> GetAllKeyboardKeysPressed(InputKeyPressType a_InputKeyPressType = InputKeyPressType.Pressed)
+	public static List<KeyCode> GetAllKeyboardKeysPressed(InputKeyPressType a_InputKeyPressType = InputKeyPressType.Held)
 	{
 		return JALVIBEXInputHelper.GetAllKeyboardKeysPressed(a_InputKeyPressType);
 	}
@@ -232,7 +232,7 @@ public class HelperFunctions
 		}
 	}
 
-	public static List<KeyCode> GetAllJoystickKeysPressed(InputKeyPressType a_InputKeyPressType = InputKeyPressType.Pressed)
+	public static List<KeyCode> GetAllJoystickKeysPressed(InputKeyPressType a_InputKeyPressType = InputKeyPressType.Held)
 	{
 		return JALVIBEXInputHelper.GetAllJoystickKeysPressed(a_InputKeyPressType);
 	}

@@ -460,7 +460,7 @@ public class Hitpoints : MonoBehaviour
     }
 
     //Ragdoll toggle functions
-    public void ApplyExplosiveForce(Vector3 a_Position, float a_Radius, float a_Force, bool a_InstantGib = false)
+    public void ApplyExplosiveForce(Vector3 a_Position, float a_Radius, float a_Force = 0f, bool a_InstantGib = false)
     {
         // These values are only stored here and are used when the object dies in UpdateHealthBar.
         m_ExplosiveLocation = a_Position;

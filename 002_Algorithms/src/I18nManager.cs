@@ -4,7 +4,6 @@ using System.Globalization;
 using System;
 using System.Text;
 using JsonFx.Json;
-using I18nExtended;
 using System.Threading;
 
 public class I18nManager

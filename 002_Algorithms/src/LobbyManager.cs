@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SCC.Views.Lobby;
 
 //////////////////////////////////////////////////////////////////////////
 // Code to handle the Siegecraft Lobby GUI
@@ -530,7 +529,7 @@ public class LobbyManager : MonoBehaviour
             }
         }
 
-        if (a_Status == MultiplayerSessionErrorStatus.Success)
+        if (a_Status == MultiplayerSessionErrorStatus.SUCCESS)
         {
             Debug.LogError(string.Format("Successfully created Multiplayer Session [{0}].", a_MultiplayerSession));
 
@@ -580,7 +579,7 @@ public class LobbyManager : MonoBehaviour
             return;
         }
 
-        if (a_Status == MultiplayerSessionErrorStatus.Success)
+        if (a_Status == MultiplayerSessionErrorStatus.SUCCESS)
         {
             Debug.Log(string.Format("Successfully joined Multiplayer Session [{0}].", a_MultiplayerSession));
 

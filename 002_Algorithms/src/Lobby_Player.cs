@@ -247,7 +247,7 @@ public class Lobby_Player : MonoBehaviour {
 		TraitFocus traitFocus = a_CommanderData.TraitList.GetFocusType();
 
 		// Check to make sure we have some traits invested t differentiate between "None" and Defensive/Offensive traits
-		if( traitFocus == TraitFocus.Balance && 
+		if( traitFocus == TraitFocus.Balanced && 
 		   		a_CommanderData.TraitList.DefensiveBranch.BranchLevelSum == 0 &&
 		   		a_CommanderData.TraitList.OffensiveBranch.BranchLevelSum == 0)
 		{

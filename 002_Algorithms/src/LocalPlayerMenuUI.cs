@@ -231,7 +231,7 @@ public class LocalPlayerMenuUI : MonoBehaviour
             {
                 int _Index = m_DefensiveBuild ? 1 : 0;
                 List<TraitData> _traits = m_CommanderBuilds[m_CurrentCharacter][_Index];
-                m_TraitUI.SetupTraitDescriptions( _traits[0], _traits[1], _traits[2], CommanderInfoHelper.GetTitle( m_CurrentCharacter, m_DefensiveBuild ? TraitFocus.DEFENSIVE : TraitFocus.OFFENSIVE ) );
+                m_TraitUI.SetupTraitDescriptions( _traits[0], _traits[1], _traits[2], CommanderInfoHelper.GetTitle( m_CurrentCharacter, m_DefensiveBuild ? TraitFocus.LeftBranch : TraitFocus.RightBranch ) );
                 m_TraitUI.gameObject.SetActive( true );
                 m_HintLabel.text = string.Empty;
                 m_TraitDetails.SetActive( true );
@@ -403,7 +403,7 @@ public class LocalPlayerMenuUI : MonoBehaviour
                     m_DefensiveBuild = !m_DefensiveBuild;
                     int _Index = m_DefensiveBuild ? 1 : 0;
                     List<TraitData> _traits = m_CommanderBuilds[m_CurrentCharacter][_Index];
-                    m_TraitUI.SetupTraitDescriptions( _traits[0], _traits[1], _traits[2], CommanderInfoHelper.GetTitle( m_CurrentCharacter, m_DefensiveBuild ? TraitFocus.DEFENSIVE : TraitFocus.OFFENSIVE ) );
+                    m_TraitUI.SetupTraitDescriptions( _traits[0], _traits[1], _traits[2], CommanderInfoHelper.GetTitle( m_CurrentCharacter, m_DefensiveBuild ? TraitFocus.LeftBranch : TraitFocus.RightBranch ) );
                 }
             }
         }
@@ -455,7 +455,7 @@ public class LocalPlayerMenuUI : MonoBehaviour
                     m_DefensiveBuild = !m_DefensiveBuild;
                     int _Index = m_DefensiveBuild ? 1 : 0;
                     List<TraitData> _traits = m_CommanderBuilds[m_CurrentCharacter][_Index];
-                    m_TraitUI.SetupTraitDescriptions( _traits[0], _traits[1], _traits[2], CommanderInfoHelper.GetTitle( m_CurrentCharacter, m_DefensiveBuild ? TraitFocus.DEFENSIVE : TraitFocus.OFFENSIVE ) );
+                    m_TraitUI.SetupTraitDescriptions( _traits[0], _traits[1], _traits[2], CommanderInfoHelper.GetTitle( m_CurrentCharacter, m_DefensiveBuild ? TraitFocus.LeftBranch : TraitFocus.RightBranch ) );
                 }
             }
         }

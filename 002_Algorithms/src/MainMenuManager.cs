@@ -159,7 +159,7 @@ public class MainMenuManager : MonoBehaviourSingleton<MainMenuManager>
 				m_CommanderEntryButtonHelper.UpdateCannotAccessDetails();
 			}
 
-			MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission( PermissionsManager.PermissionType.Comms, "Access online content", AccessOnlineContentPermissionCallback, false, false);
+			MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission( PermissionsManager.PermissionType.ACCESS_ONLINE_CONTENT, "Access online content", AccessOnlineContentPermissionCallback, false, false);
 		}
 		else
 		{

@@ -196,7 +196,7 @@ public class MultiplayerMenuManager : MonoBehaviourSingleton<MultiplayerMenuMana
         NotificationWindow.m_Instance.SetupMessage("Permissions", "Checking permissions", NotificationWindow.MessageOptions.No_Input, true);
         // The permission result arrives through the callback, which closes the "Checking
         // permissions" window and clears m_IgnoreButtonEvents.
-        MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission(PermissionsManager.PermissionType.OnlineMultiplayer, "Join an Online Game", QuickJoinRealtimeGamePermissionCallback);
+        MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission(PermissionsManager.PermissionType.JOIN_ONLINE_SESSION, "Join an Online Game", QuickJoinRealtimeGamePermissionCallback);
 	}
 
 	void QuickJoinRealtimeGamePermissionCallback(bool a_Allowed)
@@ -258,7 +258,7 @@ public class MultiplayerMenuManager : MonoBehaviourSingleton<MultiplayerMenuMana
         m_DidAccessCustomGame = false;
 		m_IgnoreButtonEvents = true;
         NotificationWindow.m_Instance.SetupMessage("Permissions", "Checking permissions", NotificationWindow.MessageOptions.No_Input, true);
-        MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission(PermissionsManager.PermissionType.OnlineMultiplayer, "Join an Online Game", QuickJoinTurnBasedGamePermissionCallback);
+        MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission(PermissionsManager.PermissionType.JOIN_ONLINE_SESSION, "Join an Online Game", QuickJoinTurnBasedGamePermissionCallback);
 	}
 
 	public void QuickJoinTurnBasedGamePermissionCallback(bool a_Allowed)

@@ -13,8 +13,9 @@ public class NetworkInstance : MonoBehaviourSingletonPersistent<NetworkInstance>
 	//Ports
 	private const int LIVE_SERVER_PORT = 11101; 
 	private const int TEST_SERVER_PORT = 11001;
-    private const string DOMAIN_NAME = "routing.gameservice.example";
-	public const string IP_ADDRESS = "203.0.113.84";
+    // Routing and account host: the GAME_SERVER_HOST setting, else this machine.
+    private static readonly string DOMAIN_NAME = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1";
+	public static readonly string IP_ADDRESS = DOMAIN_NAME;
 	
 	//Client Details
 	private static readonly bool USE_LIVE_SERVER = true;
@@ -345,7 +346,7 @@ public class NetworkInstance : MonoBehaviourSingletonPersistent<NetworkInstance>
             m_GameServer.ShutdownModule();
             // The module's ID is read from the first element of m_ModuleRefList, which is keyed by
             // that single byte.
-            m_ModuleRefList.Remove(m_GameServer.m_ModuleID[0]);
+            m_ModuleRefList.Remove((byte)m_GameServer.m_ModuleID[0]);
         }
 
         // Deal with which type

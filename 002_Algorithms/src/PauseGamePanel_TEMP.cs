@@ -116,17 +116,17 @@ public class PauseGamePanel_TEMP : MonoBehaviourSingleton<PauseGamePanel_TEMP>
 
 			if (HelperFunctions.IsRunningPSVR)
 			{
-				if (ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.Button6Start))
+				if (ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.Start))
 				{
 					m_TimePauseButtonDown = Time.realtimeSinceStartup;
 				}
 				// PSVR has a controller in both hands so it can't just have a separate button like Menu, so we see how long it was held for instead.
-				else if (ControllerManager.Instance.GetAnyXboxButtonUp(JoystickButton.Button6Start) && Time.realtimeSinceStartup - m_TimePauseButtonDown < 1.0f)
+				else if (ControllerManager.Instance.GetAnyXboxButtonUp(JoystickButton.Start) && Time.realtimeSinceStartup - m_TimePauseButtonDown < 1.0f)
 				{
 					ShowPauseMenu();
 				}
 			}
-			else if (ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.Button6Start))
+			else if (ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.Start))
 			{
 				ShowPauseMenu();
 			}
@@ -134,8 +134,8 @@ public class PauseGamePanel_TEMP : MonoBehaviourSingleton<PauseGamePanel_TEMP>
 		}
 		else
 		{
-			if (ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.Button6Start) || //XB0 start same for all
-				ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.Button1B) || //XB0 b same for all
+			if (ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.Start) || //XB0 start same for all
+				ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.B) || //XB0 b same for all
 				ControllerManager.Instance.GetAnyButtonDown(3) ||
 				Input.touchCount >= m_numOfFingersForPause)
 			{

@@ -14,7 +14,7 @@ public class PipManager : MonoBehaviour
     /// Uses the first prefab whose type matches; if none matches, nothing is created and the count
     /// does not change.
     /// </summary>
-    public void GenerateNewPip(Transform a_Target, Color32 a_GlowColor, PipType a_Type, int a_PlayerIndex, int a_NumPlayers, Race.RaceType a_Race = Race.RaceType.NoRace)
+    public void GenerateNewPip(Transform a_Target, Color32 a_GlowColor, PipType a_Type, int a_PlayerIndex, int a_NumPlayers, Race.RaceType a_Race = Race.RaceType.Unknown)
     {
         if (gameObject != null)
         {

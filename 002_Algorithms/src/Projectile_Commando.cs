@@ -1,5 +1,4 @@
 using System;
-using HedgehogTeam.EasyTouch;
 using UnityEngine;
 
 public class Projectile_Commando : Projectile_Base

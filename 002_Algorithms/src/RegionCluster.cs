@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Pathfinding;
 
 /// <summary>
 /// One connected group of walkable tiles inside a GridRegion. It is identified by its label in the

@@ -239,7 +239,7 @@ public class SCCConsoleGameInviteManager : MonoBehaviourSingletonPersistent<SCCC
         }
 
         ConsoleInvite_StartNewCheckTimer( "Failed to check user permissions", TimeToWaitForSigninProcess );
-        MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission( PermissionsManager.PermissionType.Multiplayer, "Join a multiplayer game", ConsoleInvite_OnPermissionCheck, true );
+        MonoBehaviourSingletonPersistent<PermissionsManager>.Instance.CheckForPermission( PermissionsManager.PermissionType.JOIN_ONLINE_SESSION, "Join a multiplayer game", ConsoleInvite_OnPermissionCheck, true );
     }
 
     private void ConsoleInvite_OnPermissionCheck( bool a_CanProceed )

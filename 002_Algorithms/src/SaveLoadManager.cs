@@ -196,6 +196,7 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
             if (_GameState.m_Gamemode == GameConditions.GameModeType.Local_Splitscreen)
             {
                 int controllerCount = jSerializer.DeserializeInt();
+                _Players[i].m_ControlerIDs = new int[controllerCount];
                 for (int j = 0; j < controllerCount; j++)
                 {
                     _Players[i].m_ControlerIDs[j] = jSerializer.DeserializeInt();

@@ -220,7 +220,7 @@ public class ScreenManager : MonoBehaviour
     /// <summary>
     /// _ScreenID indexes m_Screens directly; no range check.
     /// </summary>
-    public CameraControl getCameraControl(int _ScreenID)
+    public CameraControl getCameraControl(int _ScreenID = 0)
     {
         return m_Screens[_ScreenID].m_LocalCamera;
     }

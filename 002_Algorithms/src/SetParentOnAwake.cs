@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using BlowFish;
 
 /// <summary>
 /// Allows a child object with all the desired components to be created, then use this

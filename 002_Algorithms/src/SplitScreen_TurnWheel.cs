@@ -39,7 +39,7 @@ public class SplitScreen_TurnWheel : MonoBehaviour
         // Refill the bar if it has emptied partially.
         if ( m_TimeRing.m_TimeBar.fillAmount != 0.0f )
         {
-            m_TimeRing.StartBarFillBehaviour( 1.0f );
+            m_TimeRing.StartBarFillBehaviour( 1.0f, true );
             m_WheelLabel.text = ( a_CountDownDuration - 1 ).ToString();
             a_CountDownDuration--;
             yield return new WaitForSeconds( 1.0f );

@@ -14,6 +14,6 @@ public class StageQuickSelect : GameConditions
     {
         GameManager.GetInstance().m_GameRules.SetConditions(this);
         GameManager.GetInstance().m_NumOfPlayers = m_NumberOfPlayers;
-        GameManager.GetInstance().StartGame(m_MapName, m_MissionName);
+        GameManager.GetInstance().StartGame(m_MapName, m_MissionName, null);
     }
 }

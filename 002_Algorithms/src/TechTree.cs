@@ -88,7 +88,7 @@ public class TechTree : MonoBehaviour
         m_refRootNode.Initialise();
     }
 
-    public void Open( TowerType a_eTechType = TowerType.NONE )
+    public void Open( TowerType a_eTechType = TowerType.eInvalid )
     {
         if ( m_goRoot.activeSelf == false )
         {

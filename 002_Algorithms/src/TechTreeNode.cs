@@ -10,7 +10,7 @@ public abstract class TechTreeNode : MonoBehaviour
 {
     public TechTree m_refTechTree = null;
     public TechTreeUIElement_Icon m_refUIElement = null;
-    public TowerType m_eTechType = TowerType.INVALID;
+    public TowerType m_eTechType = TowerType.eInvalid;
 
     public TechTreeNode m_refParentNode = null;
     public List<TechTreeNode> m_listChildNodes = null;
@@ -161,11 +161,11 @@ public abstract class TechTreeNode : MonoBehaviour
 
     /// <summary>
     /// Depth-first search over the whole graph in both directions, starting from this node. Returns
-    /// null for INVALID or when no node has the type.
+    /// null for eInvalid or when no node has the type.
     /// </summary>
     protected TechTreeNode SearchTreeForUnitType(TechTreeNode a_refSource, TowerType a_eTechType)
     {
-        if (a_eTechType == TowerType.INVALID)
+        if (a_eTechType == TowerType.eInvalid)
             return null;
 
         if (a_eTechType == m_eTechType)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SCCCustomMaterialAssignments;
 using System.Collections.Generic;
 
 public class TowerNode_Building : Destroyable

@@ -391,7 +391,7 @@ public class TowerNode_Flinger : MonoBehaviour
 		// When the game-state changes to post-game and post-game processing these casts fail..
 		if(GameManager.GetInstance() != null)
 			if(GameManager.GetInstance().m_CurrentState != GameManager.GameState.Inactive || 
-				GameManager.GetInstance().m_CurrentState != GameManager.GameState.PostFinalProcessing) {
+				GameManager.GetInstance().m_CurrentState != GameManager.GameState.Ended) {
 				
 				if(m_AttachedGUIManager != null)
 					if(m_AttachedGUIManager.m_BuildMenu != null)

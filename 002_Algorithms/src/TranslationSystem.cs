@@ -178,9 +178,9 @@ public class TranslationSystem : TranslationBase
         if(_Model != null)
         {
             GameManager.Instance.AddPlayerController(_Model, 0);
-            if(_Type == Lobby_Player_Type.Player)
+            if(_Type == Lobby_Player_Type.LocalPlayer)
             {
-                // Only the Player type sets the local user ID.
+                // Only the LocalPlayer type sets the local user ID.
                 NetworkManager.UserID = _Model.m_PlayerID;
             }
             LobbyManager.m_Instance.AddPlayer(_Model);

@@ -412,7 +412,7 @@ public class UserSettings
     {
         get
         {
-            return (GraphicSettings.OverallQuality)LocalPlayerPrefs.GetInt("VideoQuality", (int)GraphicSettings.OverallQuality.Ultra );
+            return (GraphicSettings.OverallQuality)LocalPlayerPrefs.GetInt("VideoQuality", (int)GraphicSettings.OverallQuality.ULTRA );
         }
         set
         {
@@ -468,7 +468,7 @@ public class UserSettings
     {
         get
         {
-            return (GraphicSettings.ShadowQuality)LocalPlayerPrefs.GetInt( "Shadows", (int)GraphicSettings.ShadowQuality.All );
+            return (GraphicSettings.ShadowQuality)LocalPlayerPrefs.GetInt( "Shadows", (int)GraphicSettings.ShadowQuality.HARD_AND_SOFT );
         }
         set
         {

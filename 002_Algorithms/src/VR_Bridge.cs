@@ -1,7 +1,5 @@
 using UnityEngine;
-using Chronos;
 using UnityEngine.EventSystems;
-using Opencoding.Console;
 
 /// <summary>
 /// Plays the bridge clip forward once when the eye looks at the bridge, and back at five times

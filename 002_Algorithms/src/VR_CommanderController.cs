@@ -311,8 +311,8 @@ public class VR_CommanderController : MonoBehaviourSingleton<VR_CommanderControl
 
     private IEnumerator WaitForGameSetup()
     {
-        // This waits until the game manager leaves the ALIVE state before reading the player list.
-        while (GameManager.Instance.m_CurrentState == GameObjectStates.ALIVE)
+        // This waits until the game manager leaves the Initializing state before reading the player list.
+        while (GameManager.Instance.m_CurrentState == GameManager.GameState.Initializing)
         {
             yield return null;
         }

@@ -56,7 +56,7 @@ public class WebsocketModule : BaseTCPModule
             m_Authenticated = true;
             if (m_ShowConnectionMessages)
             {
-                NotificationWindow.m_Instance.SetupMessage("Connecting", "Connected");
+                NotificationWindow.m_Instance.SetupMessage("Connecting", "Connected", NotificationWindow.MessageOptions.No_Input);
                 NotificationWindow.m_Instance.CloseWindow();
             }
             PerformHandshake();
@@ -285,7 +285,7 @@ public class WebsocketModule : BaseTCPModule
 
         if (m_SSLStream.CanRead && m_SSLStream != null)
         {
-            m_SSLStream.BeginRead(m_Buffer, 0, DataTransferBase.BUFFER_SIZE, ReceiveCallback, m_SSLStream);
+            m_SSLStream.BeginRead(m_Buffer, 0, BUFFER_SIZE, ReceiveCallback, m_SSLStream);
         }
         if (!m_Writing && m_SSLStream.CanWrite && m_SSLStream != null)
         {
@@ -404,7 +404,7 @@ public class WebsocketModule : BaseTCPModule
                     if (m_ShutdownEventTriggered)//theoretically, this should have been handled in the ProcessData, but the NGUI is NOT threadsafe
                         return;
 
-                    m_SSLStream.BeginRead(m_Buffer, 0, DataTransferBase.BUFFER_SIZE, ReceiveCallback, a_Result);
+                    m_SSLStream.BeginRead(m_Buffer, 0, BUFFER_SIZE, ReceiveCallback, a_Result);
                 }
             }
         }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Unit prefab kind, saved as an int. The code names no member; prefabs set it in the inspector.
+/// </summary>
+public enum UnitType
+{
+}

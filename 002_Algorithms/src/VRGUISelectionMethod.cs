@@ -1,0 +1,7 @@
+/// <summary>
+/// How VR menu items are selected.
+/// </summary>
+public enum VRGUISelectionMethod
+{
+	Eyes
+}

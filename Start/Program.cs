@@ -1,0 +1,39 @@
+// The start: the Unity player's part (load the first scene, run the frame loop); the game does the rest.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Boots the game: `dotnet run --project Start -- [frames]` runs that many frames (default 600, ten seconds of game
+/// time), or fewer if the game calls Application.Quit.
+/// </summary>
+public static class Program
+{
+	const int DEFAULT_FRAMES = 600;
+
+	/// <summary>
+	/// Runs the boot; exits 0, or 2 on a bad argument.
+	/// </summary>
+	public static int Main(string[] a_Args)
+	{
+		int l_Frames = DEFAULT_FRAMES;
+		if (a_Args.Length > 0 && (!int.TryParse(a_Args[0], out l_Frames) || l_Frames < 0))
+		{
+			Console.Error.WriteLine("Usage: dotnet run --project Start -- [frames]");
+			return 2;
+		}
+
+		SceneManager.sceneLoaded += (a_Scene, a_Mode) => Console.WriteLine("Loaded level [" + a_Scene.name + "] (" + a_Mode + ") at frame " + Time.frameCount + ".");
+		Scenes.RegisterAll();
+		Scenes.LoadFirstScene();
+
+		int l_Ran = 0;
+		while (l_Ran < l_Frames && !EngineHost.IsQuitRequested)
+		{
+			EngineHost.RunFrame();
+			l_Ran++;
+		}
+		Console.WriteLine("Ran " + l_Ran + " frames" + (EngineHost.IsQuitRequested ? " (Application.Quit)" : "") + "; active level [" + SceneManager.GetActiveScene().name + "].");
+		return 0;
+	}
+}

@@ -1,0 +1,152 @@
+// Stand-in for NGUI's UICamera: the UI event hub (selection, control scheme, notifications, key navigation); no raycasts.
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// NGUI's event system. This stand-in keeps the selected object and the control scheme, sends the
+/// UI messages (Notify), and turns arrow keys, Tab, Escape and Return into OnKey messages to the
+/// selected object (Return also presses and clicks it). Pointer events are not raycast here:
+/// nothing answers a physics query.
+/// </summary>
+public class UICamera : MonoBehaviour
+{
+	/// <summary>The kind of input that drives the UI.</summary>
+	public enum ControlScheme
+	{
+		Mouse,
+		Touch,
+		Controller,
+	}
+
+	/// <summary>One pointer (mouse button or touch) and the objects it is over and pressed on.</summary>
+	public class MouseOrTouch
+	{
+		/// <summary>The object under the pointer.</summary>
+		public GameObject current;
+		/// <summary>The object the pointer went down on.</summary>
+		public GameObject pressed;
+	}
+
+	/// <summary>Enabled UI cameras; the first one processes the keys.</summary>
+	public static readonly List<UICamera> list = new List<UICamera>();
+
+	/// <summary>The scheme of the last input.</summary>
+	public static ControlScheme currentScheme = ControlScheme.Mouse;
+
+	/// <summary>The pointer of the event being handled.</summary>
+	public static MouseOrTouch currentTouch;
+
+	/// <summary>The key of the event being handled.</summary>
+	public static KeyCode currentKey = KeyCode.None;
+
+	/// <summary>
+	/// This game's NGUI addition: whether the controller check for tower selection runs. Set by the
+	/// book overlay; no input here reads it.
+	/// </summary>
+	public static bool m_ControllerCheckForTowerSelect = true;
+
+	static GameObject m_Selected;
+	static int m_Notifying;
+
+	/// <summary>
+	/// The object with the keyboard/controller focus. Changing it sends OnSelect(false) to the old
+	/// object and OnSelect(true) to the new one.
+	/// </summary>
+	public static GameObject selectedObject
+	{
+		get
+		{
+			// A destroyed object compares equal to null: forget it.
+			if (m_Selected == null)
+			{
+				m_Selected = null;
+			}
+			return m_Selected;
+		}
+		set
+		{
+			if (m_Selected == value)
+			{
+				return;
+			}
+			GameObject _Old = m_Selected;
+			m_Selected = value;
+			if (_Old != null)
+			{
+				Notify(_Old, "OnSelect", false);
+			}
+			if (value != null && m_Selected == value)
+			{
+				Notify(value, "OnSelect", true);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sends a_FuncName(a_Param) to every component of a_GameObject when it is active, like NGUI.
+	/// a_Forced is this game's extra flag; with no generic event handler here it changes nothing.
+	/// </summary>
+	public static void Notify(GameObject a_GameObject, string a_FuncName, object a_Param, bool a_Forced = false)
+	{
+		if (m_Notifying > 10 || !NGUITools.GetActive(a_GameObject))
+		{
+			return;
+		}
+		++m_Notifying;
+		try
+		{
+			a_GameObject.SendMessage(a_FuncName, a_Param, SendMessageOptions.DontRequireReceiver);
+		}
+		finally
+		{
+			--m_Notifying;
+		}
+	}
+
+	void OnEnable()
+	{
+		list.Add(this);
+	}
+
+	void OnDisable()
+	{
+		list.Remove(this);
+	}
+
+	/// <summary>The first enabled UI camera turns navigation keys into UI messages.</summary>
+	void Update()
+	{
+		if (list.Count == 0 || list[0] != this)
+		{
+			return;
+		}
+		if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
+		{
+			SetKey(KeyCode.Return);
+			GameObject _GO = selectedObject;
+			if (_GO != null)
+			{
+				Notify(_GO, "OnKey", KeyCode.Return);
+				Notify(_GO, "OnPress", true);
+				Notify(_GO, "OnPress", false);
+				Notify(_GO, "OnClick", null);
+			}
+		}
+		KeyCode[] _Keys = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.Tab, KeyCode.Escape };
+		foreach (KeyCode _Key in _Keys)
+		{
+			if (Input.GetKeyDown(_Key))
+			{
+				SetKey(_Key);
+				Notify(selectedObject, "OnKey", _Key);
+			}
+		}
+		currentKey = KeyCode.None;
+	}
+
+	static void SetKey(KeyCode a_Key)
+	{
+		currentKey = a_Key;
+		currentScheme = ControlScheme.Controller;
+	}
+}

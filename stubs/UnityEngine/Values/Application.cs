@@ -1,0 +1,67 @@
+// Stand-in for Unity's UnityEngine.Application, paths and platform part (engine host): folders on this machine.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	/// <summary>Application paths, platform and settings (level loading is in the Core part).</summary>
+	public static partial class Application
+	{
+		static string s_base;
+
+		/// <summary>Base data folder: environment variable UNITY_DATA_PATH, else "GameData" under the current directory.</summary>
+		static string BaseFolder
+		{
+			get
+			{
+				if (s_base == null)
+				{
+					string l_env = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
+					s_base = Path.GetFullPath(string.IsNullOrEmpty(l_env) ? Path.Combine(Directory.GetCurrentDirectory(), "GameData") : l_env);
+				}
+				return s_base;
+			}
+		}
+
+		static string Folder(string a_sub)
+		{
+			string l_p = Path.Combine(BaseFolder, a_sub);
+			Directory.CreateDirectory(l_p);
+			return l_p.Replace('\\', '/');
+		}
+
+		/// <summary>The game's data folder.</summary>
+		public static string dataPath { get { return Folder("Data"); } }
+		/// <summary>Folder for saved data.</summary>
+		public static string persistentDataPath { get { return Folder("Persistent"); } }
+		/// <summary>Folder of shipped raw files.</summary>
+		public static string streamingAssetsPath { get { return Folder("Data/StreamingAssets"); } }
+		/// <summary>Folder for temporary files.</summary>
+		public static string temporaryCachePath { get { return Folder("Cache"); } }
+
+		/// <summary>A desktop Linux player.</summary>
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		/// <summary>Not the editor.</summary>
+		public static bool isEditor { get { return false; } }
+		/// <summary>Not a mobile platform.</summary>
+		public static bool isMobilePlatform { get { return false; } }
+		/// <summary>Not a console platform.</summary>
+		public static bool isConsolePlatform { get { return false; } }
+		/// <summary>Game version (kept value).</summary>
+		public static string version { get; set; } = "1.0";
+		/// <summary>Engine version of the stand-in.</summary>
+		public static string unityVersion { get { return "5.6.0f1"; } }
+		/// <summary>Product name (kept value).</summary>
+		public static string productName { get; set; } = "Game";
+		/// <summary>Company name (kept value).</summary>
+		public static string companyName { get; set; } = "";
+		/// <summary>Frame rate target (kept value).</summary>
+		public static int targetFrameRate { get; set; } = -1;
+		/// <summary>Run while unfocused (kept value).</summary>
+		public static bool runInBackground { get; set; }
+		/// <summary>Network reachability (local network: the stand-in's servers are on this machine).</summary>
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		/// <summary>Opening a URL only logs it.</summary>
+		public static void OpenURL(string a_url) { Debug.Log("Application.OpenURL: " + a_url); }
+	}
+}
