@@ -92,12 +92,14 @@ public abstract class AxisOrButton : IKeyCodeInput
     {
         if (IsTrueButton())
         {
-            // For a real key, press time is reset every frame the key is held, so
-            // GetHeldDownDuration stays near 0 for keys and only grows for axes.
+            // For a real key, press time is taken on the frame the key goes down, as for axes.
             if (GetButton())
             {
-                m_HeldDownAtTime = Time.realtimeSinceStartup;
-                m_LastButtonTickTime = Time.realtimeSinceStartup;
+                if (GetButtonDown())
+                {
+                    m_HeldDownAtTime = Time.realtimeSinceStartup;
+                    m_LastButtonTickTime = Time.realtimeSinceStartup;
+                }
                 m_CurrentAxisValue = 1;
             }
             else

@@ -44,6 +44,8 @@ public class GamePresenceManager : ModularManagerBase<GamePresenceManager, IGame
 	public override void Initialise()
 	{
 		base.Initialise();
+		// Initialise runs again on every presence change: the handler is taken off first so it is held once.
+		MonoBehaviourSingletonPersistent<ConsoleUserManager>.Instance.OnConsoleUserSignedIn -= ConsoleUserManager_Instance_OnConsoleUserSignedIn;
 		MonoBehaviourSingletonPersistent<ConsoleUserManager>.Instance.OnConsoleUserSignedIn += ConsoleUserManager_Instance_OnConsoleUserSignedIn;
 	}
 

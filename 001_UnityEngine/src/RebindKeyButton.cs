@@ -157,6 +157,7 @@ public class RebindKeyButton : MonoBehaviour
 						}
 						else
 						{
+							m_AssignedKey = (int) JoystickButton.None;
 							m_JoystickButtonSprite.gameObject.SetActive(false);
 						}
 					}
@@ -343,7 +344,7 @@ public class RebindKeyButton : MonoBehaviour
 						{
 							// Binding the alternate to the same mouse axis as the primary clears
 							// the alternate instead of duplicating it.
-							if(m_AxisString == m_RebindManager.m_CurrentlySelectedScheme.m_AxisBindings[m_InputConstant]) //double press? clear!
+							if(m_RebindManager.m_CurrentlySelectedScheme.m_AxisBindings.ContainsKey(m_InputConstant) && m_AxisString == m_RebindManager.m_CurrentlySelectedScheme.m_AxisBindings[m_InputConstant]) //double press? clear!
 							{
 								m_RebindManager.m_CurrentlySelectedScheme.AddNewAxisBind(m_InputConstant, KeyCode.None, KeyCode.None ,true); //reset all fake axis!
 							}
@@ -357,7 +358,7 @@ public class RebindKeyButton : MonoBehaviour
 							
 							// Picking the same two keys as the primary axis clears the alternate
 							// rather than storing a duplicate pair.
-							if(m_FakeAxisKeyCodes[0] == m_RebindManager.m_CurrentlySelectedScheme.m_FakeAxisBindings[m_InputConstant][0] && m_FakeAxisKeyCodes[1] == m_RebindManager.m_CurrentlySelectedScheme.m_FakeAxisBindings[m_InputConstant][1])
+							if(m_RebindManager.m_CurrentlySelectedScheme.m_FakeAxisBindings.ContainsKey(m_InputConstant) && m_FakeAxisKeyCodes[0] == m_RebindManager.m_CurrentlySelectedScheme.m_FakeAxisBindings[m_InputConstant][0] && m_FakeAxisKeyCodes[1] == m_RebindManager.m_CurrentlySelectedScheme.m_FakeAxisBindings[m_InputConstant][1])
 							{
 								m_RebindManager.m_CurrentlySelectedScheme.AddNewAxisBind(m_InputConstant, KeyCode.None, KeyCode.None, true);
 							}

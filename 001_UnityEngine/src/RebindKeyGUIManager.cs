@@ -506,19 +506,19 @@ public class RebindKeyGUIManager : MonoBehaviour
             case "Space":
                 return "Spacebar";
             case "Mouse X":
-                return "Mouse Vertical";
+                return "Mouse Horizontal";
             case "Mouse Y":
-                return "Mouse Horizontal";
-            case "Mouse X+":
                 return "Mouse Vertical";
-            case "Mouse Y+":
+            case "Mouse X+":
                 return "Mouse Horizontal";
+            case "Mouse Y+":
+                return "Mouse Vertical";
             case "Mouse0":
                 return "Left Mouse Button";
             case "Mouse1":
                 return "Right Mouse Button";
             case "Mouse2":
-                return "Middile Mouse Button";
+                return "Middle Mouse Button";
             case "None":
                 return "Unassigned";
             default:

@@ -93,6 +93,7 @@ public class BaseBuffNode : MonoBehaviour {
 		// The check only guards the upper bound; an ID of 0 would index -1.
 		if ( GameManager.Instance.m_PlayerList.Count > 0 && GameManager.Instance.m_PlayerList.Count >= a_PlayerID ) {
 			GameManager.Instance.m_PlayerList[a_PlayerID - 1].AddBuff( this );
+			ApplyTraits();
 		}
 
 		if ( m_ColourEffect ) {

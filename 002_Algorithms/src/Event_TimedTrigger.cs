@@ -13,8 +13,9 @@ public class Event_TimedTrigger : CampaignCustomEvent
 	public float m_IntervalCooldown;
 	bool m_Active;
 
-	void Start()
+	protected override void Start()
 	{
+		base.Start();
 		if (!m_StartDisabled)
 		{
 			// Starts running right away unless it is set to start disabled.

@@ -82,11 +82,10 @@ public class FlammableSubstance : MonoBehaviour
             return;
         }
         this.m_TimeBurned += Time.deltaTime;
-        // The tick timer is never reset after damage, so once it reaches zero damage is dealt
-        // every frame.
         this.m_TimeTilDamage -= Time.deltaTime;
         if (this.m_TimeTilDamage <= 0f)
         {
+            this.m_TimeTilDamage = DAMAGE_TICK_TIMER;
             this.DealDamage();
         }
         if (this.m_TimeBurned >= this.m_RTDuration)
@@ -106,9 +105,8 @@ public class FlammableSubstance : MonoBehaviour
             {
                 component.ApplyDamage(this.m_OwnerID, (!this.m_CalcRealTime) ? this.m_DamagePerTickTurnBased : this.m_DamagePerTick, DamageType.EXPLOSIVE);
             }
-            // Runs once per collider, so a patch with no colliders in range spreads no fire.
-            FlammableSubstance.ExplosionEvent(base.transform.position, this.m_Radius);
         }
+        FlammableSubstance.ExplosionEvent(base.transform.position, this.m_Radius);
     }
 
     private void IncrementRound()

@@ -244,15 +244,15 @@ public class GridRegion
                         _Dist = 0;
                     }
                 }
-                // Ends a run at the last tile of each side, so a run never wraps around a corner
-                // into the next side.
-                if (IsLastOfDirection(_Point1, _Dir))
+            }
+            // Ends a run at the last tile of each side, so a run never wraps around a corner
+            // into the next side (also where the map border skipped the pair).
+            if (IsLastOfDirection(_Point1, _Dir))
+            {
+                if (_Dist > 0)
                 {
-                    if (_Dist > 0)
-                    {
-                        CreateEdge(_Start, _Dist, _Dir);
-                        _Dist = 0;
-                    }
+                    CreateEdge(_Start, _Dist, _Dir);
+                    _Dist = 0;
                 }
             }
             switch (_Dir)

@@ -482,13 +482,9 @@ public class Player : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Adds the quantity just as AddGold does, so a removal has to be passed as a negative number.
-    /// RemoveGems below works the same way.
-    /// </summary>
     public void RemoveGold(int a_Quantity)
     {
-        m_GoldCount += a_Quantity;
+        m_GoldCount -= a_Quantity;
         UpdateResourceUI();
         if (m_GoldChangedEvent != null)
         {
@@ -508,7 +504,7 @@ public class Player : MonoBehaviour
 
     public void RemoveGems(int a_Quantity)
     {
-        m_GemCount += a_Quantity;
+        m_GemCount -= a_Quantity;
         UpdateResourceUI();
         if (m_GemsChangedEvent != null)
         {

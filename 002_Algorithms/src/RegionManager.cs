@@ -261,6 +261,8 @@ public class RegionManager
                             }
                         }
                     }
+                    // Each connected group gets its own flag.
+                    m_CurrentRegionFlag++;
                 }
             }
         }

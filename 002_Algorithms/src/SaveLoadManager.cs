@@ -89,14 +89,15 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
             }
         }
 
-        // The count covers only entries where CanSerialize() is true, while the loop below calls
-        // Serialize on every entry; the loader reads exactly this count of records, so the two
-        // must agree.
+        // The loader reads exactly this count of records, so only the entries counted are written.
         jSerializer.Serialize(thingsToBeDestroyed);
 
         for (int i = 0; i < TowerNode_Building.m_ThingsBeingDestroyed.Count; i++)
         {
-            TowerNode_Building.m_ThingsBeingDestroyed[i].Serialize(jSerializer);
+            if (TowerNode_Building.m_ThingsBeingDestroyed[i].CanSerialize())
+            {
+                TowerNode_Building.m_ThingsBeingDestroyed[i].Serialize(jSerializer);
+            }
         }       
 
         // Serialize all towers
@@ -444,7 +445,7 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
 
             // Race picks the base commander: Human gets HUMAN_KNIGHT and every other race gets
             // LIZARD_KNIGHT.
-            playerModels.Add(new PlayerModel(_Players[i].m_PlayerID, _Players[i].m_PlayerName, string.Empty, _Players[i].m_AIPlayer, _Players[i].m_AIPlayer, _Players[i].m_Colour, controllers, _Players[i].m_Race == Race.RaceType.Human ? CommanderInfoHelper.GenerateBaseCommander(CommanderCharacter.HUMAN_KNIGHT) : CommanderInfoHelper.GenerateBaseCommander(CommanderCharacter.LIZARD_KNIGHT)));
+            playerModels.Add(new PlayerModel(_Players[i].m_PlayerID, _Players[i].m_PlayerName, string.Empty, !_Players[i].m_AIPlayer, _Players[i].m_AIPlayer, _Players[i].m_Colour, controllers, _Players[i].m_Race == Race.RaceType.Human ? CommanderInfoHelper.GenerateBaseCommander(CommanderCharacter.HUMAN_KNIGHT) : CommanderInfoHelper.GenerateBaseCommander(CommanderCharacter.LIZARD_KNIGHT)));
         }
 		// The final argument marks this start as a load, so the level can call back into
 		// LoadGameStateFinal.

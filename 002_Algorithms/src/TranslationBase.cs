@@ -262,8 +262,8 @@ public class TranslationBase
         for (int i = tSegsNeeded; i > 0; i--)
         {
             byte tAddBack = (byte)((a_ByteValue % m_CharacterInclusionRange) + m_BlockOutValues);
-            // A value of exactly 188 takes this branch for both of its digits.
-            if (a_ByteValue == m_CharacterInclusionRange)
+            // A last digit of exactly 188 (the value 188^n) is written as one char.
+            if (a_ByteValue == m_CharacterInclusionRange && i == 1)
                 tAddBack += (byte)(m_CharacterInclusionRange + m_SecondaryBlockLength);
             else if (tAddBack >= m_SecondaryBlockStart)
                 tAddBack += m_SecondaryBlockLength;

@@ -43,7 +43,8 @@ public class UnsecureTCPModule : BaseTCPModule
 
             m_WorkSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
-            m_WorkSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.DontLinger, true);
+            // Same as the DontLinger option, which .NET refuses on Linux.
+            m_WorkSocket.LingerState = new LingerOption(false, 0);
 
             m_AttemptingConnection = true;
             m_RemoteEndPoint = new IPEndPoint(IPAddress.Parse((string)a_ConnectionInfo[0]), (int)a_ConnectionInfo[1]);

@@ -303,9 +303,7 @@ public class UserSettings
             float fPrevValue = m_MasterVolume;
             m_MasterVolume = value;
             LocalPlayerPrefs.SetFloat( "MasterVol", value );
-            // The previous value is passed first, so handlers see the old value in their first
-            // parameter even though it is named as the current one.
-            OnMasterVolumeChangedEvent( fPrevValue, value );
+            OnMasterVolumeChangedEvent( value, fPrevValue );
             // The voice-over level depends on master volume, so it is recomputed here.
             UpdateFungusVoiceOverAudioLevel();
         }
@@ -322,7 +320,7 @@ public class UserSettings
             float fPrevValue = m_MusicVolume;
             m_MusicVolume = value;
             LocalPlayerPrefs.SetFloat( "MusicVol", value );
-            OnMusicVolumeChangedEvent( fPrevValue, value );
+            OnMusicVolumeChangedEvent( value, fPrevValue );
         }
     }
 
@@ -338,7 +336,7 @@ public class UserSettings
             float fPrevValue = m_SoundVolume;
             m_SoundVolume = value;
             LocalPlayerPrefs.SetFloat( "SoundVol", value );
-            OnSoundVolumeChangedEvent( fPrevValue, value );
+            OnSoundVolumeChangedEvent( value, fPrevValue );
             UpdateFungusVoiceOverAudioLevel();
         }
     }

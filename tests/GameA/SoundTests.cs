@@ -1,0 +1,83 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Pooled sound effects: the sound manager's pool, 2D pan per player screen, no-repeat, and the delayed quick-play component.</summary>
+public class SoundTests
+{
+	private static E3CrappySoundManager MakeManager(int a_PoolSize)
+	{
+		EngineHost.Reset();
+		GameObject l_Prefab = EngineHost.CreatePrefab("AudioSource");
+		E3CrappyAudioSource l_Source = l_Prefab.AddComponent<E3CrappyAudioSource>();
+		l_Source.m_AudioSource = l_Prefab.AddComponent<AudioSource>();
+		GameObject l_Go = new GameObject("SoundManager");
+		l_Go.SetActive(false);
+		E3CrappySoundManager l_Manager = l_Go.AddComponent<E3CrappySoundManager>();
+		l_Manager.m_PoolSize = a_PoolSize;
+		l_Manager.m_AudioSourcePrefab = l_Prefab;
+		l_Go.SetActive(true);
+		return l_Manager;
+	}
+
+	private static AudioClip MakeClip(float a_Length)
+	{
+		AudioClip l_Clip = new AudioClip();
+		l_Clip.length = a_Length;
+		return l_Clip;
+	}
+
+	[Fact]
+	public void TwoDSoundPansBySlotAndReturnsItsSourceToThePool()
+	{
+		MakeManager(4);
+		AudioClip l_Clip = MakeClip(0.2f);
+
+		E3CrappySoundManager.Play2DSound(l_Clip, 1);
+
+		Assert.Equal(0.75f, E3CrappySoundManager.GetFreeAudioSourcesRatio());
+		AudioSource l_Playing = System.Array.Find(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
+		Assert.Equal(-1f, l_Playing.panStereo);
+		Assert.Equal(0f, l_Playing.spatialBlend);
+		Assert.Equal(UserSettings.MasterVolume * UserSettings.SoundVolume * 0.5f, l_Playing.volume, 4);
+		Assert.True(EngineHost.RunUntil(() => E3CrappySoundManager.GetFreeAudioSourcesRatio() == 1f, 120));
+	}
+
+	[Fact]
+	public void NoRepeatSkipsOnlyTheSameClipTwiceInARow()
+	{
+		MakeManager(4);
+		AudioClip l_A = MakeClip(5f), l_B = MakeClip(5f);
+
+		E3CrappySoundManager.Play3DSoundNoRepeat(l_A, Vector3.zero);
+		E3CrappySoundManager.Play3DSoundNoRepeat(l_A, Vector3.zero);
+		Assert.Equal(0.75f, E3CrappySoundManager.GetFreeAudioSourcesRatio());
+		E3CrappySoundManager.Play3DSoundNoRepeat(l_B, Vector3.one);
+		E3CrappySoundManager.Play2DSoundNoRepeat(l_A);
+		Assert.Equal(0.25f, E3CrappySoundManager.GetFreeAudioSourcesRatio());
+	}
+
+	[Theory]
+	[InlineData(GameConditions.GameModeType.Local_Splitscreen, 0f)]
+	[InlineData(GameConditions.GameModeType.Single_Skirmish, 1f)]
+	public void QuickPlayPlaysAfterItsDelayAndRemovesItself(GameConditions.GameModeType a_Mode, float a_SpatialBlend)
+	{
+		MakeManager(4);
+		GameObject l_Game = new GameObject("GameManager");
+		GameManager l_GameManager = l_Game.AddComponent<GameManager>();
+		l_GameManager.m_GameRules = l_Game.AddComponent<GameConditions>();
+		l_GameManager.m_GameRules.m_GameMode = a_Mode;
+		GameObject l_Emitter = new GameObject("Emitter");
+		l_Emitter.transform.position = new Vector3(3f, 0f, 4f);
+		E3SoundQuickPlay l_Quick = l_Emitter.AddComponent<E3SoundQuickPlay>();
+		l_Quick.m_ClipToPlay = MakeClip(5f);
+		l_Quick.m_Delay = 0.5f;
+
+		EngineHost.RunFrames(3);
+		Assert.Equal(1f, E3CrappySoundManager.GetFreeAudioSourcesRatio());
+		Assert.True(EngineHost.RunUntil(() => l_Quick == null, 120));
+
+		AudioSource l_Playing = System.Array.Find(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
+		Assert.Equal(a_SpatialBlend, l_Playing.spatialBlend);
+		Assert.Equal(0f, l_Playing.panStereo);
+	}
+}

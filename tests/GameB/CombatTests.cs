@@ -1,0 +1,130 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Health, death and fire patches, run through the game's own classes in a small scene.</summary>
+public class CombatTests
+{
+	const int GROUND_UNIT_LAYER = 17;
+
+	static GameManager NewGameManager(bool a_TurnBased)
+	{
+		GameObject l_Object = new GameObject("GameManager");
+		GameManager l_Manager = l_Object.AddComponent<GameManager>();
+		l_Manager.m_GameRules = l_Object.AddComponent<GameConditions>();
+		l_Manager.m_GameRules.m_GameMode = GameConditions.GameModeType.Local_Hotseat;
+		l_Manager.m_GameRules.m_TurnBased = a_TurnBased;
+		return l_Manager;
+	}
+
+	/// <summary>A neutral ground unit with no health plate, as the fire and trigger code find them.</summary>
+	static Hitpoints NewUnit(Vector3 a_Position, float a_MaxHP = 1f)
+	{
+		GameObject l_Unit = new GameObject("Unit");
+		l_Unit.layer = GROUND_UNIT_LAYER;
+		l_Unit.transform.position = a_Position;
+		l_Unit.AddComponent<SphereCollider>();
+		Hitpoints l_HP = l_Unit.AddComponent<Hitpoints>();
+		l_HP.m_MaximumHP = a_MaxHP;
+		l_HP.m_CurrentHP = a_MaxHP;
+		l_HP.m_isGroundUnit = true;
+		l_HP.m_NoHealthPlate = true;
+		return l_HP;
+	}
+
+	static FlammableSubstance NewPatch(Vector3 a_Position)
+	{
+		GameObject l_Patch = new GameObject("Fire");
+		l_Patch.transform.position = a_Position;
+		GameObject l_Flame = new GameObject("Flame");
+		l_Flame.transform.SetParent(l_Patch.transform, false);
+		l_Flame.SetActive(false);
+		FlammableSubstance l_Fire = l_Patch.AddComponent<FlammableSubstance>();
+		typeof(FlammableSubstance).GetField("m_FlameEffect", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(l_Fire, l_Flame);
+		return l_Fire;
+	}
+
+	[Fact]
+	public void LethalDamageDestroysTheUnitAndRaisesItsDeathEvent()
+	{
+		EngineHost.Reset();
+		NewGameManager(true);
+		Hitpoints l_Unit = NewUnit(Vector3.zero, 2f);
+		int l_Deaths = 0;
+		l_Unit.OnDeathEvent += () => l_Deaths++;
+		EngineHost.RunFrame();
+
+		Assert.False(l_Unit.ApplyDamage(0, 1.5f, DamageType.EXPLOSIVE));
+		l_Unit.ApplyHeal(5f);
+		Assert.Equal(2f, l_Unit.m_CurrentHP);
+		Assert.True(l_Unit.ApplyDamage(1, 9f));
+		EngineHost.RunFrames(3);
+
+		Assert.True(l_Unit == null);
+		Assert.Equal(1, l_Deaths);
+		Assert.Equal(1, l_Unit.m_LastAttackerID);
+	}
+
+	[Fact]
+	public void InvulnerableUnitTakesNoDamage()
+	{
+		EngineHost.Reset();
+		NewGameManager(true);
+		Hitpoints l_Unit = NewUnit(Vector3.zero);
+		l_Unit.m_Invulnerable = true;
+		EngineHost.RunFrame();
+
+		Assert.False(l_Unit.ApplyDamage(0, 9f));
+		EngineHost.RunFrames(3);
+
+		Assert.True(l_Unit != null);
+		Assert.Equal(1f, l_Unit.m_CurrentHP);
+	}
+
+	[Fact]
+	public void RealTimeFireBurnsOnItsTickSpreadsAndBurnsOut()
+	{
+		EngineHost.Reset();
+		NewGameManager(false);
+		Hitpoints l_Unit = NewUnit(new Vector3(1f, 0f, 0f));
+		FlammableSubstance l_First = NewPatch(Vector3.zero);
+		FlammableSubstance l_Near = NewPatch(new Vector3(10f, 0f, 0f));
+		FlammableSubstance l_Far = NewPatch(new Vector3(40f, 0f, 0f));
+		EngineHost.RunFrame();
+
+		l_First.Ignite(1);
+		EngineHost.RunFrames(85);
+		Assert.True(l_First.Ignited);
+		Assert.False(l_Near.Ignited);
+		EngineHost.RunFrames(10);
+		Assert.True(l_Near.Ignited);
+		EngineHost.RunFrames(65);
+
+		Assert.Equal(0.9f, l_Unit.m_CurrentHP, 3);
+		Assert.False(l_First.Ignited);
+		Assert.False(l_Far.Ignited);
+		EngineHost.RunFrames(200);
+		Assert.True(l_First == null);
+	}
+
+	[Fact]
+	public void TurnBasedFireBurnsAtRoundEndAndSpreadsWithNoUnitNear()
+	{
+		EngineHost.Reset();
+		NewGameManager(true);
+		FlammableSubstance l_First = NewPatch(Vector3.zero);
+		FlammableSubstance l_Near = NewPatch(new Vector3(10f, 0f, 0f));
+		l_Near.m_TBDuration = 3;
+		EngineHost.RunFrame();
+
+		l_First.Ignite();
+		EngineHost.RunFrames(300);
+		Assert.False(l_Near.Ignited);
+		GameManager.OnRoundEnded();
+
+		Assert.False(l_First.Ignited);
+		Assert.True(l_Near.Ignited);
+		FlammableSubstance.DouseEvent(new Vector3(10f, 0f, 0f), 1f);
+		Assert.False(l_Near.Ignited);
+		Assert.DoesNotContain(l_Near, FlammableSubstance.m_DormantFlammable);
+	}
+}

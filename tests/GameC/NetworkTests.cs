@@ -1,0 +1,228 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Online play through NetworkInstance, NetworkManager and the Translation handlers, against servers the test opens on 127.0.0.1.</summary>
+public class NetworkTests
+{
+	/// <summary>A server socket on this machine that takes one client and speaks the game's framing.</summary>
+	private sealed class LocalServer : IDisposable
+	{
+		private TcpListener m_Listener;
+		private TcpClient m_Client;
+		private StringBuilder m_Received = new StringBuilder();
+
+		public LocalServer(int a_Port)
+		{
+			m_Listener = new TcpListener(IPAddress.Loopback, a_Port);
+			m_Listener.Start();
+		}
+
+		public int Port { get { return ((IPEndPoint)m_Listener.LocalEndpoint).Port; } }
+
+		/// <summary>Runs frames until a whole message has come in; gives it without its start and end marks.</summary>
+		public string WaitForMessage()
+		{
+			string l_Message = null;
+			Assert.True(RunUntil(() => (l_Message = TakeMessage()) != null));
+			return l_Message;
+		}
+
+		/// <summary>Sends a message built by the client's own code, framed as a server frames it.</summary>
+		public void Send(StringBuilder a_Message)
+		{
+			byte[] l_Bytes = BaseTCPModule.NETWORK_ENCODING.GetBytes(NetworkCodes.START_OF_MESSAGE + a_Message.ToString() + NetworkCodes.END_OF_MESSAGE);
+			m_Client.GetStream().Write(l_Bytes, 0, l_Bytes.Length);
+		}
+
+		private string TakeMessage()
+		{
+			if (m_Client == null)
+			{
+				if (!m_Listener.Pending())
+				{
+					return null;
+				}
+				m_Client = m_Listener.AcceptTcpClient();
+			}
+			while (m_Client.Available > 0)
+			{
+				byte[] l_Buffer = new byte[m_Client.Available];
+				int l_Read = m_Client.GetStream().Read(l_Buffer, 0, l_Buffer.Length);
+				m_Received.Append(BaseTCPModule.NETWORK_ENCODING.GetString(l_Buffer, 0, l_Read));
+			}
+			string l_All = m_Received.ToString();
+			int l_Start = l_All.IndexOf(NetworkCodes.START_OF_MESSAGE);
+			int l_End = l_All.IndexOf(NetworkCodes.END_OF_MESSAGE);
+			if (l_Start < 0 || l_End < l_Start)
+			{
+				return null;
+			}
+			m_Received.Remove(0, l_End + 1);
+			return l_All.Substring(l_Start + 1, l_End - l_Start - 1);
+		}
+
+		public void Dispose()
+		{
+			if (m_Client != null)
+			{
+				m_Client.Close();
+			}
+			m_Listener.Stop();
+		}
+	}
+
+	/// <summary>Runs frames, a little apart, until the condition holds or about four seconds pass.</summary>
+	private static bool RunUntil(Func<bool> a_Condition)
+	{
+		return EngineHost.RunUntil(() => { Thread.Sleep(2); return a_Condition(); }, 2000);
+	}
+
+	/// <summary>A fresh world with a signed-in console user, a chosen commander and the network manager.</summary>
+	private static NetworkManager CreateNetwork()
+	{
+		EngineHost.Reset();
+		NetworkManager.OutboundRoutingMessages.Clear();
+		NetworkManager.OutboundGameMessages.Clear();
+		NetworkManager.OutboundAccountMessages.Clear();
+		new GameObject("RootConsoleManager").AddComponent<RootConsoleManager>();
+		new GameObject("ConsoleUserManager").AddComponent<ConsoleUserManager>().PrimaryUser = new DummyUser("u1", "Tester");
+		CommanderDataUI.m_CurrentCommander = new CommanderData(CommanderCharacter.LIZARD_KNIGHT, 0, 0, 0, 0, 0, 0, CommanderInfoHelper.GenerateBaseTraitTree(CommanderCharacter.LIZARD_KNIGHT), Race.RaceType.Lizardmen);
+		return new GameObject("NetworkManager").AddComponent<NetworkManager>();
+	}
+
+	/// <summary>Checks the message's code and gives its body.</summary>
+	private static string Body(string a_Message, NetworkCodePair a_Code)
+	{
+		Assert.Equal(a_Code.m_Key, a_Message[1].ToString());
+		return NetworkManager.extractMsg(ref a_Message, a_Code);
+	}
+
+	[Fact]
+	public void LoginAndQuickMatchmakingReachTheGameServer()
+	{
+		NetworkManager l_Manager = CreateNetwork();
+		using (LocalServer l_Routing = new LocalServer(NetworkInstance.SERVER_PORT_TO_USE))
+		using (LocalServer l_Game = new LocalServer(0))
+		{
+			try
+			{
+				NetworkInstance.Instance.ConnectToRoutingServer(true);
+
+				string l_Login = Body(l_Routing.WaitForMessage(), NetworkCodes.LOGIN);
+				Assert.Equal("Tester_u1_0", TranslationBase.decodeAttrib<string>(ref l_Login));
+				Assert.Equal(ConsoleType.UNKNOWN, TranslationBase.decodeAttrib<ConsoleType>(ref l_Login));
+
+				l_Routing.Send(NetworkCodes.LOGIN.GenerateNetworkString(LoginStates.SUCCESSFUL, "Tester", "Tester_u1_0"));
+				Assert.True(RunUntil(() => l_Manager.m_LoggedIn));
+				Assert.Equal("Tester", NetworkManager.UserDisplayName);
+
+				l_Manager.MatchmakeGame(string.Empty, true, false, true, 30);
+				string l_Search = Body(l_Routing.WaitForMessage(), RoutingCodes.MATCHMAKE_GAME);
+				Assert.Equal(NetworkManager.NETWORKING_VERSION_COMPLETE, TranslationBase.decodeAttrib<string>(ref l_Search));
+				Assert.Equal(43291, TranslationBase.decodeAttrib<int>(ref l_Search));
+				Assert.Equal("AUS", TranslationBase.decodeAttrib<string>(ref l_Search));
+				Assert.Equal(1, TranslationBase.decodeAttrib<int>(ref l_Search));
+				Assert.True(TranslationBase.decodeAttrib<bool>(ref l_Search));
+				Assert.False(TranslationBase.decodeAttrib<bool>(ref l_Search));
+				Assert.Equal(string.Empty, TranslationBase.decodeAttrib<string>(ref l_Search));
+				Assert.True(TranslationBase.decodeAttrib<bool>(ref l_Search));
+				Assert.Equal(30, TranslationBase.decodeAttrib<int>(ref l_Search));
+
+				l_Routing.Send(RoutingCodes.MATCHMAKE_GAME.GenerateNetworkString(MatchMakeStates.NO_ROOMS, "127.0.0.1", l_Game.Port, ServerProtocolType.TCP));
+				string l_GameLogin = Body(l_Game.WaitForMessage(), NetworkCodes.LOGIN);
+				Assert.Equal("Tester_u1_0", TranslationBase.decodeAttrib<string>(ref l_GameLogin));
+				Assert.Equal(ConsoleType.UNKNOWN, TranslationBase.decodeAttrib<ConsoleType>(ref l_GameLogin));
+				Assert.Equal("UNKNOWN_u1", TranslationBase.decodeAttrib<string>(ref l_GameLogin));
+				Assert.Equal((int)CommanderCharacter.LIZARD_KNIGHT, TranslationBase.decodeAttrib<int>(ref l_GameLogin));
+
+				NetworkManager.m_StartTurnBasedGame = true;
+				l_Game.Send(NetworkCodes.LOGIN.GenerateNetworkString(LoginStates.SUCCESSFUL));
+				string l_Create = Body(l_Game.WaitForMessage(), NetworkCodes.FIND_RANDOM_GAME);
+				Assert.Equal("~", TranslationBase.decodeAttrib<string>(ref l_Create));
+				Assert.True(TranslationBase.decodeAttrib<bool>(ref l_Create));
+			}
+			finally
+			{
+				EngineHost.Reset();
+			}
+		}
+	}
+
+	[Fact]
+	public void AccountMessageQueuedWhileOfflineIsSentOnConnect()
+	{
+		NetworkManager l_Manager = CreateNetwork();
+		using (LocalServer l_Account = new LocalServer(11113))
+		{
+			try
+			{
+				l_Manager.SetTraitPoints("1,2!", CommanderCharacter.HUMAN_PEON);
+				Assert.Single(NetworkManager.OutboundAccountMessages);
+
+				NetworkInstance.Instance.ConnectToAccountServer();
+
+				string l_First = l_Account.WaitForMessage();
+				string l_Second = l_Account.WaitForMessage();
+				string l_Traits = l_First[1].ToString() == NetworkCodes.LOGIN.m_Key ? l_Second : l_First;
+				l_Traits = Body(l_Traits, NetworkCodes.CHANGE_TRAIT_POINTS);
+				Assert.Equal(CommanderCharacter.HUMAN_PEON, (CommanderCharacter)TranslationBase.decodeAttrib<int>(ref l_Traits));
+				Assert.Equal("1,2!", TranslationBase.decodeAttrib<string>(ref l_Traits));
+				Assert.Empty(NetworkManager.OutboundAccountMessages);
+			}
+			finally
+			{
+				EngineHost.Reset();
+			}
+		}
+	}
+	[Fact]
+	public void HiddenChatQueuedForTheGameServerIsReadBackByTheChatHandler()
+	{
+		CreateNetwork();
+		NetworkManager.UserID = "p7";
+		string l_From = null;
+		int l_Target = -1;
+		string l_Text = null;
+		Action<string, int, string> l_Handler = (a_From, a_Target, a_Text) => { l_From = a_From; l_Target = a_Target; l_Text = a_Text; };
+		TranslationSystem.OnHiddenChatMessageReceived += l_Handler;
+		try
+		{
+			NetworkManager.SendHiddenChatMessage(3, "well_played");
+			Assert.Single(NetworkManager.OutboundGameMessages);
+
+			NetworkManager.InboundGameMessages.Add(new NetworkMessage(NetworkManager.OutboundGameMessages[0].ToString(), 0));
+			EngineHost.RunFrames(2);
+
+			Assert.Equal("p7", l_From);
+			Assert.Equal(3, l_Target);
+			Assert.Equal("well_played", l_Text);
+			Assert.Empty(NetworkManager.InboundGameMessages);
+		}
+		finally
+		{
+			TranslationSystem.OnHiddenChatMessageReceived -= l_Handler;
+		}
+	}
+
+	[Fact]
+	public void NumbersKeepTheirValueThroughTheNumericEncoding()
+	{
+		string l_Message = NetworkCodes.DAMAGE_ROCK.GenerateNetworkString(-5, 95, 188, 35344, 1.15f, -0.29f, new Vector3(1.25f, -2.5f, 300.07f), LoginStates.INCORRECT_LOGIN).ToString();
+
+		string l_Body = Body(l_Message, NetworkCodes.DAMAGE_ROCK);
+
+		Assert.Equal(-5, TranslationBase.decodeAttrib<int>(ref l_Body));
+		Assert.Equal(95, TranslationBase.decodeAttrib<int>(ref l_Body));
+		Assert.Equal(188, TranslationBase.decodeAttrib<int>(ref l_Body));
+		Assert.Equal(35344, TranslationBase.decodeAttrib<int>(ref l_Body));
+		Assert.Equal(1.15f, TranslationBase.decodeAttrib<float>(ref l_Body));
+		Assert.Equal(-0.29f, TranslationBase.decodeAttrib<float>(ref l_Body));
+		Assert.Equal(new Vector3(1.25f, -2.5f, 300.07f), TranslationBase.decodeAttrib<Vector3>(ref l_Body));
+		Assert.Equal(LoginStates.INCORRECT_LOGIN, TranslationBase.decodeAttrib<LoginStates>(ref l_Body));
+	}
+}

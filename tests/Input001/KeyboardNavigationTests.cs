@@ -1,0 +1,134 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>NGUI keyboard/controller focus moving between widgets, back handling and fallback, gamepad button events and the side picker.</summary>
+public class KeyboardNavigationTests
+{
+	/// <summary>A fresh engine with the UI camera that turns keys into OnKey messages.</summary>
+	static void CreateUi()
+	{
+		EngineHost.Reset();
+		InputDevice.Clear();
+		new GameObject("UI Camera").AddComponent<UICamera>();
+	}
+
+	/// <summary>A focusable widget; a_Setup sets its inspector fields before it is enabled.</summary>
+	static UIWidgetKeyboardControls Widget(string a_Name, System.Action<UIWidgetKeyboardControls> a_Setup = null)
+	{
+		GameObject l_Object = new GameObject(a_Name);
+		l_Object.SetActive(false);
+		l_Object.AddComponent<BoxCollider>();
+		UIWidgetKeyboardControls l_Widget = l_Object.AddComponent<UIWidgetKeyboardControls>();
+		if (a_Setup != null)
+		{
+			a_Setup(l_Widget);
+		}
+		l_Object.SetActive(true);
+		return l_Widget;
+	}
+
+	/// <summary>Presses and releases a key over two frames.</summary>
+	static void Tap(KeyCode a_Key)
+	{
+		InputSystemTests.Press(a_Key, true);
+		InputSystemTests.Press(a_Key, false);
+	}
+
+	[Fact]
+	public void ArrowsAndTabFollowTheLinksPastUnusableWidgets()
+	{
+		CreateUi();
+		int l_Selected = 0;
+		UIWidgetKeyboardControls l_Top = Widget("Top", a_W => a_W.m_StartsSelected = true);
+		UIWidgetKeyboardControls l_Middle = Widget("Middle", a_W => typeof(UIWidgetKeyboardControls).GetField("m_AutoSelectOnUp", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(a_W, true));
+		UIWidgetKeyboardControls l_Hidden = Widget("Hidden");
+		UIWidgetKeyboardControls l_Bottom = Widget("Bottom");
+		l_Top.m_SelectOnDown = l_Middle;
+		l_Middle.m_SelectOnDown = l_Hidden;
+		l_Hidden.m_SelectOnDown = l_Bottom;
+		l_Hidden.GetComponent<Collider>().enabled = false;
+		l_Bottom.m_SelectOnLeft = l_Top;
+		l_Bottom.m_SelectOnUp = l_Middle;
+		l_Middle.onSelected.Add(new EventDelegate(() => l_Selected++));
+		EngineHost.RunFrames(2);
+		Assert.Same(l_Top.gameObject, UICamera.selectedObject);
+
+		Tap(KeyCode.DownArrow);
+		Assert.Same(l_Middle, UIWidgetKeyboardControls.CurrentlySelectedKeyboardControls);
+		Assert.Same(l_Top, l_Middle.m_SelectOnUp);
+		Tap(KeyCode.DownArrow);
+		Assert.Same(l_Bottom.gameObject, UICamera.selectedObject);
+		Tap(KeyCode.Tab);
+
+		Assert.Same(l_Middle.gameObject, UICamera.selectedObject);
+		Assert.Equal(2, l_Selected);
+		Assert.Equal(UICamera.ControlScheme.Controller, UICamera.currentScheme);
+	}
+
+	[Fact]
+	public void EscapeGoesToTheParentThenToTheNewestBackHandler()
+	{
+		CreateUi();
+		UIWidgetKeyboardControls l_Menu = Widget("Menu");
+		UIWidgetKeyboardControls l_Child = Widget("Child", a_W => a_W.m_Parent = l_Menu);
+		UIWidgetKeyboardControls l_Target = Widget("Target");
+		UIWidgetKeyboardControls l_OldTarget = Widget("OldTarget");
+		Widget("OldBack", a_W => { a_W.m_SelectOnCancel = true; a_W.m_SelectOnClick = l_OldTarget; });
+		Widget("Back", a_W => { a_W.m_SelectOnCancel = true; a_W.m_SelectOnClick = l_Target; });
+		l_Child.SelectWidgetKeyboardControls();
+
+		Tap(KeyCode.Escape);
+		Assert.Same(l_Menu.gameObject, UICamera.selectedObject);
+		Tap(KeyCode.Escape);
+		Assert.Same(l_Target.gameObject, UICamera.selectedObject);
+		l_Target.gameObject.SetActive(false);
+		EngineHost.RunFrames(3);
+
+		Assert.Same(l_Menu.gameObject, UICamera.selectedObject);
+	}
+
+	[Fact]
+	public void BackEventFiresOnPadBAndOnEscape()
+	{
+		InputSystemTests.CreateControllerManager();
+		UIXbox360Events l_Events = new GameObject("BackEvents").AddComponent<UIXbox360Events>();
+		l_Events.m_ButtonToTrigger = JoystickButton.B;
+		int l_Fired = 0;
+		l_Events.onButtonPressed.Add(new EventDelegate(() => l_Fired++));
+
+		Tap(KeyCode.Escape);
+		Tap(KeyCode.Joystick1Button1);
+		Tap(KeyCode.Joystick1Button0);
+		EngineHost.RunFrames(3);
+
+		Assert.Equal(2, l_Fired);
+		Assert.Equal(UICamera.ControlScheme.Controller, UICamera.currentScheme);
+	}
+	[Theory]
+	[InlineData(true, "c", true)]
+	[InlineData(false, "a", false)]
+	public void SidePickerStepsWithTheArrowsAndWrapsOrStops(bool a_LoopAround, string a_AfterLeft, bool a_PrevArrowEnabled)
+	{
+		CreateUi();
+		GameObject l_Object = new GameObject("Picker");
+		l_Object.SetActive(false);
+		UISideSelectionList l_Picker = l_Object.AddComponent<UISideSelectionList>();
+		l_Picker.m_PossibleOptions = new System.Collections.Generic.List<string> { "a", "b", "c" };
+		l_Picker.m_LoopAround = a_LoopAround;
+		l_Picker.m_SelectedLabel = new GameObject("Label").AddComponent<UILabel>();
+		l_Picker.m_PrevButton = new GameObject("Prev");
+		l_Picker.m_PrevButton.AddComponent<BoxCollider>();
+		l_Object.AddComponent<BoxCollider>();
+		l_Object.SetActive(true);
+		UICamera.selectedObject = l_Object;
+
+		Tap(KeyCode.RightArrow);
+		Assert.Equal("b", l_Picker.m_SelectedLabel.text);
+		Tap(KeyCode.LeftArrow);
+		Tap(KeyCode.LeftArrow);
+
+		Assert.Equal(a_AfterLeft, l_Picker.value);
+		Assert.Equal(a_PrevArrowEnabled, l_Picker.m_PrevButton.GetComponent<Collider>().enabled);
+	}
+}
