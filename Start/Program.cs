@@ -12,7 +12,8 @@ public static class Program
 	const int DEFAULT_FRAMES = 600;
 
 	/// <summary>
-	/// Runs the boot; exits 0, or 2 on a bad argument.
+	/// Runs the boot; exits 0, or 2 on a bad argument. The process ends as the player's does, with the threads the
+	/// game started (the network modules' ping threads).
 	/// </summary>
 	public static int Main(string[] a_Args)
 	{
@@ -23,7 +24,7 @@ public static class Program
 			return 2;
 		}
 
-		SceneManager.sceneLoaded += (a_Scene, a_Mode) => Console.WriteLine("Loaded level [" + a_Scene.name + "] (" + a_Mode + ") at frame " + Time.frameCount + ".");
+		SceneManager.sceneLoaded += OnSceneLoaded;
 		Scenes.RegisterAll();
 		Scenes.LoadFirstScene();
 
@@ -34,6 +35,19 @@ public static class Program
 			l_Ran++;
 		}
 		Console.WriteLine("Ran " + l_Ran + " frames" + (EngineHost.IsQuitRequested ? " (Application.Quit)" : "") + "; active level [" + SceneManager.GetActiveScene().name + "].");
+		Environment.Exit(0);
 		return 0;
+	}
+
+	/// <summary>
+	/// Reports each level load, and once the first scene is in, each console user sign-in.
+	/// </summary>
+	static void OnSceneLoaded(Scene a_Scene, LoadSceneMode a_Mode)
+	{
+		Console.WriteLine("Loaded level [" + a_Scene.name + "] (" + a_Mode + ") at frame " + Time.frameCount + ".");
+		if (a_Scene.name == Scenes.FIRST_SCENE)
+		{
+			ConsoleUserManager.Instance.OnConsoleUserSignedIn += a_User => Console.WriteLine("Console user [" + a_User.UserUniqueID + "] (" + a_User.UserDisplayName + ") signed in at frame " + Time.frameCount + ".");
+		}
 	}
 }

@@ -92,6 +92,7 @@ public abstract class ModularManagerBase<TManager, TModule> : MonoBehaviourSingl
 			{
 				m_ModulesList[i].Initialise(this);
 			}
+			Debug.Log(typeof(TManager).Name + " initialised with module(s) [" + string.Join(", ", m_ModulesList.ConvertAll(a_Module => a_Module.GetType().Name)) + "].");
 
 			if (OnInitialised_Private != null)
 			{

@@ -5,17 +5,13 @@ using System.Collections.Generic;
 /// Binary heap ordered by a comparison: Pop gives the item that compares greatest, so a
 /// comparison that answers 1 for the cheaper node makes it pop the cheapest first.
 /// </summary>
-public class BinaryHeap<T>
+public class BinaryHeap<T> : Heap<T>
 {
-	private readonly List<T> m_Items = new List<T>();
-	private readonly Comparison<T> m_Comparison;
-
 	/// <summary>
 	/// An empty heap ordered by a_Comparison.
 	/// </summary>
-	public BinaryHeap(Comparison<T> a_Comparison)
+	public BinaryHeap(Comparison<T> a_Comparison) : base(Comparer<T>.Create((a_First, a_Second) => a_Comparison(a_Second, a_First)))
 	{
-		m_Comparison = a_Comparison;
 	}
 
 	/// <summary>
@@ -23,15 +19,7 @@ public class BinaryHeap<T>
 	/// </summary>
 	public int Size
 	{
-		get { return m_Items.Count; }
-	}
-
-	/// <summary>
-	/// Removes every item.
-	/// </summary>
-	public void Clear()
-	{
-		m_Items.Clear();
+		get { return Count; }
 	}
 
 	/// <summary>
@@ -39,55 +27,6 @@ public class BinaryHeap<T>
 	/// </summary>
 	public void Insert(T a_Item)
 	{
-		m_Items.Add(a_Item);
-		int _Child = m_Items.Count - 1;
-		while (_Child > 0)
-		{
-			int _Parent = (_Child - 1) / 2;
-			if (m_Comparison(m_Items[_Child], m_Items[_Parent]) <= 0)
-			{
-				break;
-			}
-			Swap(_Child, _Parent);
-			_Child = _Parent;
-		}
-	}
-
-	/// <summary>
-	/// Removes and returns the greatest item.
-	/// </summary>
-	public T Pop()
-	{
-		T _Top = m_Items[0];
-		int _Last = m_Items.Count - 1;
-		m_Items[0] = m_Items[_Last];
-		m_Items.RemoveAt(_Last);
-		int _Parent = 0;
-		while (true)
-		{
-			int _Child = _Parent * 2 + 1;
-			if (_Child >= m_Items.Count)
-			{
-				break;
-			}
-			if (_Child + 1 < m_Items.Count && m_Comparison(m_Items[_Child + 1], m_Items[_Child]) > 0)
-			{
-				++_Child;
-			}
-			if (m_Comparison(m_Items[_Child], m_Items[_Parent]) <= 0)
-			{
-				break;
-			}
-			Swap(_Child, _Parent);
-			_Parent = _Child;
-		}
-		return _Top;
-	}
-
-	private void Swap(int a_First, int a_Second)
-	{
-		T _Item = m_Items[a_First];
-		m_Items[a_First] = m_Items[a_Second];
-		m_Items[a_Second] = _Item;
+		Push(a_Item);
 	}
 }

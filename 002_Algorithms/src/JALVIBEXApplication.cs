@@ -22,7 +22,6 @@ public static class JALVIBEXApplication
 	private static Action m_PostLoadCallback;
 	private static bool m_LoadingThroughBlank = false;
 	private static bool m_BlockActivation = false;
-	private static bool m_ListeningForLoads = false;
 	private static AsyncOperation m_LoadOperation;
 	private static string m_LoadOperationLevel;
 
@@ -148,11 +147,8 @@ public static class JALVIBEXApplication
 
 	private static void ListenForLoads()
 	{
-		if (!m_ListeningForLoads)
-		{
-			m_ListeningForLoads = true;
-			SceneManager.sceneLoaded += OnSceneLoaded;
-		}
+		SceneManager.sceneLoaded -= OnSceneLoaded;
+		SceneManager.sceneLoaded += OnSceneLoaded;
 	}
 
 	private static void OnSceneLoaded(Scene a_Scene, LoadSceneMode a_Mode)

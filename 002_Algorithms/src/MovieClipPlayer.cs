@@ -46,6 +46,7 @@ public class MovieClipPlayer : MonoBehaviour
 	// Use this for initialization
 	void Awake()
     {
+        this.GetComponentInChildrenIfNull( ref m_MovieTexture );
 	}
 	
 	void Start()

@@ -33,7 +33,7 @@ public class TechTreeNode_Unit : TechTreeNode
             m_refUIElement.ShowAsDim(a_iNodesRemoved);
         }
 
-        UpdateChildren(a_refSource, a_refSelectedNode, a_iNodesRemoved+1);
+        UpdateChildren(a_refSource, a_refSelectedNode, a_iNodesRemoved);
 
         // Update Parent
         if (m_refParentNode != null && m_refParentNode != a_refSource)

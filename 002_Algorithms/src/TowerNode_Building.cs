@@ -933,14 +933,12 @@ public class TowerNode_Building : Destroyable
             if (_Cam.m_TowerTrack == this || _Cam.m_TrackBackTarget == this)
             {
                 _Cam.CancelTrackBack();
-                // This lookup uses PlayerID without minus one, unlike the registry removal in
-                // DelayedDestroy.
-                if (GameManager.Instance.m_TowerReferences.ContainsKey(m_HitPoints.PlayerID))
+                if (GameManager.Instance.m_TowerReferences.ContainsKey(m_HitPoints.PlayerID - 1))
                 {
-                    List<string> _TrackList = new List<string>(GameManager.Instance.m_TowerReferences[m_HitPoints.PlayerID].Keys);
+                    List<string> _TrackList = new List<string>(GameManager.Instance.m_TowerReferences[m_HitPoints.PlayerID - 1].Keys);
                     if (_TrackList.Count > 0)
                     {
-                        TowerNode_Building _NewBuilding = GameManager.Instance.m_TowerReferences[m_HitPoints.PlayerID][_TrackList[0]];
+                        TowerNode_Building _NewBuilding = GameManager.Instance.m_TowerReferences[m_HitPoints.PlayerID - 1][_TrackList[0]];
 
                         _Cam.TrackBackToTower(_NewBuilding.transform, 2f);
                     }

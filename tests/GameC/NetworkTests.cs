@@ -10,7 +10,7 @@ using Xunit;
 public class NetworkTests
 {
 	/// <summary>A server socket on this machine that takes one client and speaks the game's framing.</summary>
-	private sealed class LocalServer : IDisposable
+	internal sealed class LocalServer : IDisposable
 	{
 		private TcpListener m_Listener;
 		private TcpClient m_Client;
@@ -77,13 +77,13 @@ public class NetworkTests
 	}
 
 	/// <summary>Runs frames, a little apart, until the condition holds or about four seconds pass.</summary>
-	private static bool RunUntil(Func<bool> a_Condition)
+	internal static bool RunUntil(Func<bool> a_Condition)
 	{
 		return EngineHost.RunUntil(() => { Thread.Sleep(2); return a_Condition(); }, 2000);
 	}
 
 	/// <summary>A fresh world with a signed-in console user, a chosen commander and the network manager.</summary>
-	private static NetworkManager CreateNetwork()
+	internal static NetworkManager CreateNetwork()
 	{
 		EngineHost.Reset();
 		NetworkManager.OutboundRoutingMessages.Clear();
@@ -96,7 +96,7 @@ public class NetworkTests
 	}
 
 	/// <summary>Checks the message's code and gives its body.</summary>
-	private static string Body(string a_Message, NetworkCodePair a_Code)
+	internal static string Body(string a_Message, NetworkCodePair a_Code)
 	{
 		Assert.Equal(a_Code.m_Key, a_Message[1].ToString());
 		return NetworkManager.extractMsg(ref a_Message, a_Code);
