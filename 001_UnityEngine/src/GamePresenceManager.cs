@@ -72,7 +72,7 @@ public class GamePresenceManager : ModularManagerBase<GamePresenceManager, IGame
 
 	protected override IGamePresenceModule GetModuleForPlatform(SupportedModulePlatforms a_Platform)
 	{
-		return base.GetModuleForPlatform(a_Platform);
+		return a_Platform == SupportedModulePlatforms.Editor ? new EditorGamePresenceModule() : base.GetModuleForPlatform(a_Platform);
 	}
 
 	public override void RegisterNewModule(IGamePresenceModule a_ModuleToRegister)

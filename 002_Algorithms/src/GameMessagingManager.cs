@@ -66,9 +66,7 @@ public class GameMessagingManager : MonoBehaviourSingleton<GameMessagingManager>
 
 
         GameMessage gameMessage = GameMessage.FromJson(a_MessageJsonString);
-        // The prefab instance has already been created at this point and is not destroyed when
-        // parsing fails.
-        if (gameMessage == null) return false;
+        if (gameMessage == null) { Destroy(newUIElement.gameObject); return false; }
 
 
 
