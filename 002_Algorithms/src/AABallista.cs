@@ -557,7 +557,7 @@ public class AABallista : ReactiveTowerBehaviour
 		// If the effect block threw before setting zapPosition, the force direction is taken from
 		// the world origin.
 		a_Flyer.TN_Building.m_HitPoints.ApplyPunchForce((m_TargetProjectile.position - zapPosition).normalized * 150.0f);
-		a_Flyer.TN_Building.TakeHit(m_MyTowerNode_Building.m_HitPoints.PlayerID, 0.3f, DamageType.EXPLOSIVE);
+		a_Flyer.TN_Building.TakeHit(m_MyTowerNode_Building.m_HitPoints.PlayerID - 1, 0.3f, DamageType.EXPLOSIVE);
 		
 		if (m_State != TrackingStates.FIRE){
             m_State = TrackingStates.FIRE;

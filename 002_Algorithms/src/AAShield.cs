@@ -56,7 +56,7 @@ public class AAShield : ReactiveTowerBehaviour
 	{
 		Vector3 zapPosition = a_Flyer.transform.position;
 		m_BubbleEffect.HitShield(zapPosition, new System.Action(AdjustShieldBubble));
-		a_Flyer.TN_Building.TakeHit(m_MyTowerNode_Building.m_HitPoints.PlayerID, 1.0f, DamageType.ELECTRIC);	
+		a_Flyer.TN_Building.TakeHit(m_MyTowerNode_Building.m_HitPoints.PlayerID - 1, 1.0f, DamageType.ELECTRIC);	
 	}
 	
 	public void FireAtProjectile(Projectile a_Projectile)

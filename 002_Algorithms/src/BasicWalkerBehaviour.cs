@@ -140,7 +140,7 @@ public class BasicWalkerBehaviour : MonoBehaviour
 						Hitpoints l_TowerData = col.GetComponent<Hitpoints>();
 						if( l_TowerData != null && col.GetComponent<Hitpoints>().PlayerID != gameObject.GetComponent<Hitpoints>().PlayerID)
 						{
-							l_TowerData.ApplyDamage(m_MyTowerNode_Building.m_HitPoints.PlayerID, m_Damage, DamageType.EXPLOSIVE);
+							l_TowerData.ApplyDamage(m_MyTowerNode_Building.m_HitPoints.PlayerID - 1, m_Damage, DamageType.EXPLOSIVE);
 						}
 						GameObject l_Tempobject = Instantiate(m_ExplodePrefab, m_Transform.position, Quaternion.identity) as GameObject;
 						

@@ -1087,7 +1087,7 @@ public class CameraControl : MonoBehaviour
                 Touch tOne = Input.touches[1];
 
 
-                if (tZero.phase == TouchPhase.Moved && tZero.phase == TouchPhase.Moved)
+                if (tZero.phase == TouchPhase.Moved && tOne.phase == TouchPhase.Moved)
                 {
 
                     Vector3 tz = tZero.position - tZero.deltaPosition - (tOne.position - tOne.deltaPosition);

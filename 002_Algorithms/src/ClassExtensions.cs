@@ -174,6 +174,7 @@ public static class ClassExtensions
 
     public static void SafelyClose(this Socket a_Socket)
     {
+        try { a_Socket.Close(); } catch (Exception) { }
     }
 
     public static void SafelyAbort(this Thread a_Thread)

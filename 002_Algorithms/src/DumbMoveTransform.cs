@@ -15,6 +15,6 @@ public class DumbMoveTransform : MonoBehaviour {
 	void Update () {
 		// Moves velocity units per second; absolute skips rotating velocity by the object's
 		// rotation.
-		t.Translate ( (absolute)? Quaternion.identity * velocity * Time.deltaTime : t.rotation*velocity * Time.deltaTime);
+		t.Translate ( (absolute)? Quaternion.identity * velocity * Time.deltaTime : t.rotation*velocity * Time.deltaTime, Space.World);
 	}
 }

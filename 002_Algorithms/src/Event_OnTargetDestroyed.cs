@@ -123,6 +123,11 @@ public class Event_OnTargetDestroyed : EventTriggerBase
 	public override void LoadTrigger(bool a_Triggered, int[] a_PlayerIDs, string[] a_Towers)
 	{
 		base.LoadTrigger(a_Triggered, a_PlayerIDs, a_Towers);
+		// A fired trigger is gone, and its targets with it: nothing to re-register.
+		if (a_Triggered)
+		{
+			return;
+		}
 		// Counters restart from zero on load, so targets killed before the save are not counted.
 		m_NumberOfTargets = 0;
 		m_KillTracker = 0;

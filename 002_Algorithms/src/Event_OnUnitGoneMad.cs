@@ -18,7 +18,7 @@ public class Event_OnUnitGoneMad : EventTriggerBase
 	protected override void Start()
 	{
 		base.Start();
-		// Saved with the same type value that Event_OnTargetDestroyed uses.
+		// Saved with the same type value that Event_OnTargetDestroyed uses, so SerializeTrigger adds its (empty) target count.
 		m_Type = TriggerType.ONTARGETDESTROYED;
 		for (int i = 0; i < m_ObjectsToTrack.Length; i++)
 		{
@@ -57,6 +57,15 @@ public class Event_OnUnitGoneMad : EventTriggerBase
 		{
 			StartCoroutine(DelayedTrigger());
 		}
+	}
+
+	/// <summary>
+	/// Writes a target count of 0 after the base fields, as the loader reads one for this trigger type.
+	/// </summary>
+	public override void SerializeTrigger(UnitySerializer a_US)
+	{
+		base.SerializeTrigger(a_US);
+		a_US.Serialize(0);
 	}
 
 	IEnumerator DelayedTrigger()

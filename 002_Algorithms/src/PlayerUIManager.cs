@@ -192,8 +192,10 @@ public class PlayerUIManager : MonoBehaviour
         // A raised depth draws the enlarged view above the other players' cameras.
         m_LocalCamera.ScreenCamera.depth = 20.0f;
         // Stopping all coroutines cancels a pending shrink, so a later shrink cannot undo this
-        // enlargement. It also stops any input pause coroutine without clearing its handle.
+        // enlargement. A running input pause is started again, or input would stay blocked.
         StopAllCoroutines();
+        if (m_InputPauseCoroutine != null)
+            m_InputPauseCoroutine = StartCoroutine(Coroutine_InputEnableDelay());
         StartCoroutine(ScreenScaleRoutine(true, 0.25f));
     }
 

@@ -21,7 +21,7 @@ public class Projectile_RaidingParty : Projectile_Base
             // found.
             if (hp != null && hp.m_isGroundUnit == false && hp.m_isAirUnit == false)
             {
-                hp.ApplyDamage(m_MyProjectile.m_OwnerID, m_Damage, DamageType.EXPLOSIVE);
+                hp.ApplyDamage(m_MyProjectile.m_OwnerID - 1, m_Damage, DamageType.EXPLOSIVE);
                 hitDamageableTarget = true;
 
                 if (m_DamageTowerExplodePrefab != null)

@@ -516,9 +516,8 @@ public class UnitAI : MonoBehaviour, IMoveable
     {        
         while(enabled && m_Dying == false && m_TutorialGoIdle == false && m_Disabled == false)
         {
-            // This clears the flag on the tile the unit stands on at the start of every pass. The
-            // tile being stepped onto is set again after each move, so the order of these calls
-            // matters.
+            // Marks the tile the unit stands on as occupied at the start of every pass; the tile
+            // being stepped onto is marked occupied after each move.
             PathingManager.m_Instance.TogglePositionState(m_CurrentPoint.X, m_CurrentPoint.Y, false);
             if ((GameManager.GetInstance().m_CurrentState == GameManager.GameState.Running || 
                 GameManager.GetInstance().m_CurrentState == GameManager.GameState.Unit_Movement))
@@ -589,7 +588,7 @@ public class UnitAI : MonoBehaviour, IMoveable
 										// later.
 										gameObject.GetComponent<TowerNode_Building>().m_SurroundingPathSlots = PathingManager.m_Instance.MoveToPosition(m_CurrentPoint.X, m_CurrentPoint.Y, _PreviousPoint.X, _PreviousPoint.Y);
 										m_LastOccupiedPoint = m_CurrentPoint;
-                                        PathingManager.m_Instance.TogglePositionState(m_LastOccupiedPoint.X, m_LastOccupiedPoint.Y, true);
+                                        PathingManager.m_Instance.TogglePositionState(m_LastOccupiedPoint.X, m_LastOccupiedPoint.Y, false);
 
                                         m_CurrentMovesLeft--;
 

@@ -374,7 +374,7 @@ public class adv_DialogueTree : MonoBehaviour
 		
 		// A subtree reader is made over the node, so its reads stay inside this node. The outer
 		// reader is then moved on by StepOut.
-		XmlReader reader = XmlReader.Create(a_Reader, a_Reader.Settings);
+		XmlReader reader = a_Reader.ReadSubtree();
 
 		reader.ReadToDescendant("actor");
 		
@@ -430,7 +430,7 @@ public class adv_DialogueTree : MonoBehaviour
 	{
 		adv_DialogueAction result = new adv_DialogueAction();
 		
-		XmlReader reader = XmlReader.Create(a_Reader, a_Reader.Settings);
+		XmlReader reader = a_Reader.ReadSubtree();
 		
 		reader.ReadToDescendant("interface");
 		
@@ -475,7 +475,7 @@ public class adv_DialogueTree : MonoBehaviour
 	{
 		adv_DialogueDataCheck result = new adv_DialogueDataCheck();
 		
-		XmlReader reader = XmlReader.Create(a_Reader, a_Reader.Settings);
+		XmlReader reader = a_Reader.ReadSubtree();
 		
 		reader.ReadToDescendant("interface");
 		
@@ -522,7 +522,7 @@ public class adv_DialogueTree : MonoBehaviour
 	{
 		adv_DialogueLocalCall result = new adv_DialogueLocalCall();
 		
-		XmlReader reader = XmlReader.Create(a_Reader, a_Reader.Settings);
+		XmlReader reader = a_Reader.ReadSubtree();
 
 		reader.ReadToDescendant("objectIn");
 		
@@ -556,7 +556,7 @@ public class adv_DialogueTree : MonoBehaviour
 	{
 		adv_DialogueRandomChoice result = new adv_DialogueRandomChoice();
 		
-		XmlReader reader = XmlReader.Create(a_Reader, a_Reader.Settings);
+		XmlReader reader = a_Reader.ReadSubtree();
 
 		reader.ReadToDescendant("lowestIndex");
 		

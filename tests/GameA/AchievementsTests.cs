@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,10 +7,10 @@ public class AchievementsTests
 	private static AchievementsDatabase LoadDatabase(string a_Csv)
 	{
 		EngineHost.Reset();
-		string l_Folder = Path.Combine(Application.dataPath, "Resources");
-		Directory.CreateDirectory(l_Folder);
-		File.WriteAllText(Path.Combine(l_Folder, "Achievements.csv"), a_Csv);
-		return new GameObject("Achievements").AddComponent<AchievementsDatabase>();
+		GameAScene.WriteResource("Achievements.csv", a_Csv);
+		AchievementsDatabase l_Database = new GameObject("Achievements").AddComponent<AchievementsDatabase>();
+		GameAScene.DeleteResource("Achievements.csv");
+		return l_Database;
 	}
 
 	[Fact]

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -22,18 +21,13 @@ public class DialogueTests
 	private static DialogueManager MakeDialogueScene()
 	{
 		EngineHost.Reset();
-		string l_Folder = Path.Combine(Application.dataPath, "Resources");
-		Directory.CreateDirectory(l_Folder);
-		File.WriteAllText(Path.Combine(l_Folder, "Dialogues.csv"), DIALOGUES);
-		File.WriteAllText(Path.Combine(l_Folder, "Characters.csv"), "id,name,sprite\nhero,Hero,heroSprite\nvillain,Villain,villainSprite\n");
+		GameAScene.WriteResource("Dialogues.csv", DIALOGUES);
+		GameAScene.WriteResource("Characters.csv", "id,name,sprite\nhero,Hero,heroSprite\nvillain,Villain,villainSprite\n");
 		new GameObject("Characters").AddComponent<CharactersDatabase>();
 		new GameObject("Dialogues").AddComponent<DialoguesDatabase>();
-		GameObject l_Screens = new GameObject("Screens");
-		l_Screens.SetActive(false);
-		ScreenManager.m_Instance = l_Screens.AddComponent<ScreenManager>();
-		PlayerUIManager l_Screen = l_Screens.AddComponent<PlayerUIManager>();
-		l_Screen.m_GUIScreen = l_Screens.AddComponent<GUIManager>();
-		ScreenManager.m_Instance.m_Screens.Add(l_Screen);
+		GameAScene.DeleteResource("Dialogues.csv");
+		GameAScene.DeleteResource("Characters.csv");
+		GameAScene.MakeScreen();
 		GameObject l_Go = new GameObject("DialogueManager");
 		DialogueManager l_Manager = l_Go.AddComponent<DialogueManager>();
 		l_Go.AddComponent<BoxCollider>();

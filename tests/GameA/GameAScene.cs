@@ -4,26 +4,46 @@ using UnityEngine;
 /// <summary>Builds what a match scene would hold for the GameA tests: game manager, rules, flat terrain, players and towers.</summary>
 internal static class GameAScene
 {
-	/// <summary>Sets a field (inspector-serialized, possibly private or inherited) by name.</summary>
-	internal static void Set(object a_Target, string a_Field, object a_Value)
+	private static FieldInfo Field(object a_Target, string a_Field)
 	{
 		FieldInfo l_Field = null;
 		for (System.Type t = a_Target.GetType(); l_Field == null && t != null; t = t.BaseType)
 		{
 			l_Field = t.GetField(a_Field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 		}
-		l_Field.SetValue(a_Target, a_Value);
+		return l_Field;
 	}
 
+	/// <summary>Sets a field (inspector-serialized, possibly private or inherited) by name.</summary>
+	internal static void Set(object a_Target, string a_Field, object a_Value) { Field(a_Target, a_Field).SetValue(a_Target, a_Value); }
+
 	/// <summary>Reads a field by name.</summary>
-	internal static T Get<T>(object a_Target, string a_Field)
+	internal static T Get<T>(object a_Target, string a_Field) { return (T)Field(a_Target, a_Field).GetValue(a_Target); }
+
+	/// <summary>Writes a data file under the Resources folder the game reads.</summary>
+	internal static void WriteResource(string a_File, string a_Text)
 	{
-		FieldInfo l_Field = null;
-		for (System.Type t = a_Target.GetType(); l_Field == null && t != null; t = t.BaseType)
-		{
-			l_Field = t.GetField(a_Field, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-		}
-		return (T)l_Field.GetValue(a_Target);
+		string l_Folder = System.IO.Path.Combine(Application.dataPath, "Resources");
+		System.IO.Directory.CreateDirectory(l_Folder);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(l_Folder, a_File), a_Text);
+	}
+
+	/// <summary>Removes a data file written by WriteResource (once the game has read it), so later tests see the folder as before.</summary>
+	internal static void DeleteResource(string a_File)
+	{
+		System.IO.File.Delete(System.IO.Path.Combine(Application.dataPath, "Resources", a_File));
+	}
+
+	/// <summary>A screen manager (kept inactive) holding one player screen with its GUI manager.</summary>
+	internal static GUIManager MakeScreen()
+	{
+		GameObject l_Screens = new GameObject("Screens");
+		l_Screens.SetActive(false);
+		ScreenManager.m_Instance = l_Screens.AddComponent<ScreenManager>();
+		PlayerUIManager l_Screen = l_Screens.AddComponent<PlayerUIManager>();
+		l_Screen.m_GUIScreen = l_Screens.AddComponent<GUIManager>();
+		ScreenManager.m_Instance.m_Screens.Add(l_Screen);
+		return l_Screen.m_GUIScreen;
 	}
 
 	/// <summary>

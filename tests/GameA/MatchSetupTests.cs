@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -26,9 +25,7 @@ public class MatchSetupTests
 	public void MapsFromTheXmlFillTheMapMissionAndPlayerChoices()
 	{
 		EngineHost.Reset();
-		string l_Folder = Path.Combine(Application.dataPath, "Resources");
-		Directory.CreateDirectory(l_Folder);
-		File.WriteAllText(Path.Combine(l_Folder, "maps.xml"), MAPS);
+		GameAScene.WriteResource("maps.xml", MAPS);
 		GameObject l_Go = new GameObject("CreateGame");
 		l_Go.SetActive(false);
 		CreateGameMenuManager l_Menu = l_Go.AddComponent<CreateGameMenuManager>();
@@ -36,6 +33,7 @@ public class MatchSetupTests
 		l_Menu.m_Mission_GUI = MakeOption("Mission");
 		l_Menu.m_NumberOfPlayers_GUI = MakeOption("Players");
 		l_Go.SetActive(true);
+		GameAScene.DeleteResource("maps.xml");
 
 		EngineHost.RunFrame();
 		Assert.Equal(new[] { "Valley", "Isle" }, l_Menu.m_Map_GUI.m_Choices);

@@ -80,4 +80,29 @@ public class SoundTests
 		Assert.Equal(a_SpatialBlend, l_Playing.spatialBlend);
 		Assert.Equal(0f, l_Playing.panStereo);
 	}
+
+	[Fact]
+	public void AmbientLoopStartsAfterItsDelayAndFollowsTheVolumeSettings()
+	{
+		EngineHost.Reset();
+		float l_Master = UserSettings.MasterVolume;
+		GameObject l_Go = new GameObject("Ambient");
+		l_Go.SetActive(false);
+		AmbientSFXController l_Ambient = l_Go.AddComponent<AmbientSFXController>();
+		l_Ambient.m_SFX = l_Go.AddComponent<AudioSource>();
+		l_Ambient.m_SFX.clip = MakeClip(60f);
+		l_Ambient.m_Delay = 0.5f;
+		l_Ambient.m_Volume = 0.5f;
+		l_Go.SetActive(true);
+
+		EngineHost.RunFrames(2);
+		Assert.False(l_Ambient.m_SFX.isPlaying);
+		Assert.True(EngineHost.RunUntil(() => l_Ambient.m_SFX.isPlaying, 120));
+		UserSettings.MasterVolume = 0.5f;
+
+		Assert.Equal(0.25f * UserSettings.SoundVolume, l_Ambient.m_SFX.volume, 4);
+		Object.Destroy(l_Go);
+		EngineHost.RunFrame();
+		UserSettings.MasterVolume = l_Master;
+	}
 }

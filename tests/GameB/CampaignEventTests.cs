@@ -46,7 +46,7 @@ public class CampaignEventTests
 		return l_Trigger;
 	}
 
-	/// <summary>The trigger and event counts that SerializeQuest writes for the save file (triggers with no extra fields).</summary>
+	/// <summary>The trigger and event counts of SerializeQuest's output, read in the layout SaveLoadManager reads (no home tower).</summary>
 	static int[] SavedCounts(CampaignQuest a_Quest)
 	{
 		UnitySerializer l_Out = new UnitySerializer();
@@ -56,9 +56,14 @@ public class CampaignEventTests
 		int l_Triggers = l_In.DeserializeInt();
 		for (int i = 0; i < l_Triggers; i++)
 		{
-			l_In.DeserializeInt();
+			EventTriggerBase.TriggerType l_Type = (EventTriggerBase.TriggerType)l_In.DeserializeInt();
 			l_In.DeserializeInt();
 			l_In.DeserializeBool();
+			for (int j = l_Type == EventTriggerBase.TriggerType.ONTARGETDESTROYED ? l_In.DeserializeInt() : 0; j > 0; j--)
+			{
+				l_In.DeserializeInt();
+				l_In.DeserializeString();
+			}
 		}
 		return new[] { l_Triggers, l_In.DeserializeInt() };
 	}
@@ -148,9 +153,27 @@ public class CampaignEventTests
 		l_Trigger.TriggerID = 4;
 		EngineHost.RunFrame();
 
-		l_Quest.LoadTrigger(4, true, new int[0], new string[0]);
+		l_Quest.LoadTrigger(4, true, new[] { 1 }, new[] { "destroyed" });
 		EngineHost.RunFrame();
 
 		Assert.True(l_Trigger == null);
+	}
+
+	[Fact]
+	public void UnitGoingMadFiresTheEffectAndSavesInTheLoadersLayout()
+	{
+		EngineHost.Reset();
+		CampaignQuest l_Quest = NewCampaignScene();
+		int[] l_Count = new int[1];
+		Hitpoints l_Target = NewTarget();
+		Event_OnUnitGoneMad l_Trigger = new GameObject("OnMad").AddComponent<Event_OnUnitGoneMad>();
+		l_Trigger.m_ObjectsToTrack = new[] { l_Target };
+		l_Trigger.m_EventsToTrigger = new CampaignCustomEvent[] { NewCountingEffect(l_Count) };
+		EngineHost.RunFrame();
+
+		l_Target.ApplyMadness(true);
+
+		Assert.Equal(1, l_Count[0]);
+		Assert.Equal(new[] { 1, 1 }, SavedCounts(l_Quest));
 	}
 }

@@ -53,7 +53,11 @@ public class CombatTests
 		l_Unit.OnDeathEvent += () => l_Deaths++;
 		EngineHost.RunFrame();
 
+		l_Unit.m_Invulnerable = true;
+		Assert.False(l_Unit.ApplyDamage(0, 9f));
+		l_Unit.m_Invulnerable = false;
 		Assert.False(l_Unit.ApplyDamage(0, 1.5f, DamageType.EXPLOSIVE));
+		Assert.Equal(0.5f, l_Unit.m_CurrentHP);
 		l_Unit.ApplyHeal(5f);
 		Assert.Equal(2f, l_Unit.m_CurrentHP);
 		Assert.True(l_Unit.ApplyDamage(1, 9f));
@@ -62,22 +66,6 @@ public class CombatTests
 		Assert.True(l_Unit == null);
 		Assert.Equal(1, l_Deaths);
 		Assert.Equal(1, l_Unit.m_LastAttackerID);
-	}
-
-	[Fact]
-	public void InvulnerableUnitTakesNoDamage()
-	{
-		EngineHost.Reset();
-		NewGameManager(true);
-		Hitpoints l_Unit = NewUnit(Vector3.zero);
-		l_Unit.m_Invulnerable = true;
-		EngineHost.RunFrame();
-
-		Assert.False(l_Unit.ApplyDamage(0, 9f));
-		EngineHost.RunFrames(3);
-
-		Assert.True(l_Unit != null);
-		Assert.Equal(1f, l_Unit.m_CurrentHP);
 	}
 
 	[Fact]
@@ -126,5 +114,28 @@ public class CombatTests
 		FlammableSubstance.DouseEvent(new Vector3(10f, 0f, 0f), 1f);
 		Assert.False(l_Near.Ignited);
 		Assert.DoesNotContain(l_Near, FlammableSubstance.m_DormantFlammable);
+	}
+
+	[Fact]
+	public void PoolHandsOutFreeObjectsInTurnAndTakesThemBack()
+	{
+		EngineHost.Reset();
+		GameObject l_Object = new GameObject("Pool");
+		l_Object.SetActive(false);
+		GameObjectPoolManager l_Pool = l_Object.AddComponent<GameObjectPoolManager>();
+		l_Pool.m_Prefab = EngineHost.CreatePrefab("Wall");
+		l_Pool.m_PoolSize = 3;
+		l_Object.SetActive(true);
+
+		GameObject[] l_Taken = { l_Pool.GetFreeGameObject(), l_Pool.GetFreeGameObject(), l_Pool.GetFreeGameObject() };
+		Assert.Null(l_Pool.GetFreeGameObject());
+		l_Pool.FreeObject(l_Taken[1]);
+		Assert.Same(l_Taken[1], l_Pool.GetFreeGameObject());
+		Assert.Same(l_Taken[2], l_Pool.GetFreeGameObject(true));
+		l_Pool.DeactivateAll();
+
+		Assert.Equal(3, l_Pool.numFreeObjects);
+		Assert.All(l_Taken, a_Taken => Assert.False(a_Taken.activeSelf));
+		Assert.All(l_Taken, a_Taken => Assert.Same(l_Object.transform, a_Taken.transform.parent));
 	}
 }

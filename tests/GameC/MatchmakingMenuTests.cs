@@ -92,23 +92,23 @@ public class MatchmakingMenuTests
 	[Fact]
 	public void QuickJoinSearchesAgainOnReattemptAndReportsAFailedJoin()
 	{
-		NetworkManager l_Manager = NetworkTests.CreateNetwork();
+		NetworkManager l_Manager = NetworkMessagingTests.CreateNetwork();
 		NotificationWindow l_Window = CreateWindow();
 		MultiplayerMenuManager l_Menu = CreateMenu();
-		using (NetworkTests.LocalServer l_Routing = new NetworkTests.LocalServer(NetworkInstance.SERVER_PORT_TO_USE))
+		using (NetworkMessagingTests.LocalServer l_Routing = new NetworkMessagingTests.LocalServer(NetworkInstance.SERVER_PORT_TO_USE))
 		{
 			try
 			{
 				Assert.True(l_Menu.m_NoInternetParent.activeSelf);
 				NetworkInstance.Instance.ConnectToRoutingServer(true);
-				NetworkTests.Body(l_Routing.WaitForMessage(), NetworkCodes.LOGIN);
+				NetworkMessagingTests.Body(l_Routing.WaitForMessage(), NetworkCodes.LOGIN);
 				l_Routing.Send(NetworkCodes.LOGIN.GenerateNetworkString(LoginStates.SUCCESSFUL, "Tester", "Tester_u1_0"));
-				Assert.True(NetworkTests.RunUntil(() => !l_Menu.m_NoInternetParent.activeSelf));
+				Assert.True(NetworkMessagingTests.RunUntil(() => !l_Menu.m_NoInternetParent.activeSelf));
 				Assert.Equal(1f, l_Menu.m_QuickPlayRTButton.alpha);
 
 				l_Menu.QuickJoinRealtimeGame();
-				string l_Search = NetworkTests.Body(l_Routing.WaitForMessage(), RoutingCodes.MATCHMAKE_GAME);
-				Assert.True(NetworkTests.RunUntil(() => l_Window.m_Content.text.StartsWith("Finding suitable games")));
+				string l_Search = NetworkMessagingTests.Body(l_Routing.WaitForMessage(), RoutingCodes.MATCHMAKE_GAME);
+				Assert.True(NetworkMessagingTests.RunUntil(() => l_Window.m_Content.text.StartsWith("Finding suitable games")));
 				for (int i = 0; i < 7; i++)
 				{
 					TranslationBase.decodeAttrib<string>(ref l_Search);
@@ -116,11 +116,11 @@ public class MatchmakingMenuTests
 				Assert.False(TranslationBase.decodeAttrib<bool>(ref l_Search));
 
 				l_Routing.Send(RoutingCodes.FAILED_JOIN_REQUEST.GenerateNetworkString(JoinRequestResponses.REATTEMPT_SEARCH));
-				NetworkTests.Body(l_Routing.WaitForMessage(), RoutingCodes.MATCHMAKE_GAME);
+				NetworkMessagingTests.Body(l_Routing.WaitForMessage(), RoutingCodes.MATCHMAKE_GAME);
 				Assert.True(l_Manager.m_LookingForGames);
 
 				l_Routing.Send(RoutingCodes.FAILED_JOIN_REQUEST.GenerateNetworkString(JoinRequestResponses.ROOM_FULL));
-				Assert.True(NetworkTests.RunUntil(() => l_Window.m_Content.text == "Error finding game"));
+				Assert.True(NetworkMessagingTests.RunUntil(() => l_Window.m_Content.text == "Error finding game"));
 				Assert.False(l_Manager.m_LookingForGames);
 			}
 			finally
@@ -133,7 +133,7 @@ public class MatchmakingMenuTests
 	[Fact]
 	public void ASearchWithoutAnswerShowsTheTimeoutPopupAfterTenSeconds()
 	{
-		NetworkTests.CreateNetwork();
+		NetworkMessagingTests.CreateNetwork();
 		NotificationWindow l_Window = CreateWindow();
 		MultiplayerMenuManager l_Menu = CreateMenu();
 		try

@@ -14,14 +14,16 @@ internal static class GameDMatch
 		l_Manager.m_GameRules.m_GameMode = a_Mode;
 		GameObject l_Book = new GameObject("Book");
 		l_Book.SetActive(false);
-		GameDKit.Set(l_Book.AddComponent<BookManager>(), "m_BookParent", new GameObject("BookParent"));
+		BookManager l_BookManager = l_Book.AddComponent<BookManager>();
+		l_BookManager.m_RenderTextureSwitchers = new RenderCameraSwitcher[0];
+		GameDKit.Set(l_BookManager, "m_BookParent", new GameObject("BookParent"));
 		l_Book.SetActive(true);
 		for (int i = 1; i <= 2; i++)
 		{
 			GameObject l_PlayerObject = new GameObject("Player" + i);
 			l_PlayerObject.SetActive(false);
 			Player l_Player = l_PlayerObject.AddComponent<Player>();
-			l_Player.m_PlayerID = i;
+			l_Player.m_PlayerID = i - 1;
 			l_Manager.m_PlayerList.Add(l_Player);
 		}
 		return l_Manager;

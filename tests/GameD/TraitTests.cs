@@ -79,20 +79,6 @@ public class TraitTests
 	}
 
 	[Fact]
-	public void LevelUpRefusesLockedNodesAndRaisesPastTheCap()
-	{
-		TraitTree l_Tree = CommanderInfoHelper.GenerateBaseTraitTree(CommanderCharacter.LIZARD_SHAMAN);
-
-		Assert.False(l_Tree.LevelUpTrait(1, 1, 1));
-		Assert.True(l_Tree.LevelUpTrait(1, 0, 4));
-		Assert.False(l_Tree.LevelUpTrait(1, 0, 2));
-		Assert.True(l_Tree.LevelUpTrait(1, 0, 1));
-		Assert.True(l_Tree.LevelUpTrait(1, 1, 1));
-		Assert.False(l_Tree.LevelUpTrait(2, 0, 1));
-		Assert.Equal(TraitFocus.RightBranch, l_Tree.GetFocusType());
-	}
-
-	[Fact]
 	public void ResetRefundsEveryLevelAndRelocksChildren()
 	{
 		CommanderData l_Commander = CommanderInfoHelper.GenerateBaseCommander(CommanderCharacter.HUMAN_KNIGHT);

@@ -6,6 +6,7 @@ namespace UnityEngine
 	{
 		private bool m_Playing;
 		private float m_StartTime;
+		private bool m_RanOut;
 
 		/// <summary>Length of one cycle in seconds.</summary>
 		public float duration { get; set; } = 5f;
@@ -30,7 +31,10 @@ namespace UnityEngine
 			get
 			{
 				if (m_Playing && !loop && Time.time - m_StartTime >= duration)
+				{
 					m_Playing = false;
+					m_RanOut = true;
+				}
 				return m_Playing;
 			}
 		}
@@ -38,10 +42,10 @@ namespace UnityEngine
 		/// <summary>Not playing (there are never particles left over).</summary>
 		public bool isStopped { get { return !isPlaying; } }
 
-		/// <summary>Seconds into the cycle.</summary>
+		/// <summary>Seconds into the cycle; a non-looping system that ran to its end stays at its duration until Stop.</summary>
 		public float time
 		{
-			get { return isPlaying ? (loop && duration > 0f ? (Time.time - m_StartTime) % duration : Time.time - m_StartTime) : 0f; }
+			get { return isPlaying ? (loop && duration > 0f ? (Time.time - m_StartTime) % duration : Time.time - m_StartTime) : m_RanOut ? duration : 0f; }
 			set { m_StartTime = Time.time - value; }
 		}
 
@@ -51,10 +55,11 @@ namespace UnityEngine
 			if (!m_Playing)
 				m_StartTime = Time.time;
 			m_Playing = true;
+			m_RanOut = false;
 		}
 
 		/// <summary>Stops playing.</summary>
-		public void Stop(bool a_WithChildren = true) { m_Playing = false; }
+		public void Stop(bool a_WithChildren = true) { m_Playing = m_RanOut = false; }
 
 		/// <summary>Removes the particles: there are none.</summary>
 		public void Clear(bool a_WithChildren = true) { }

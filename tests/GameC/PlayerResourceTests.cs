@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Per-player resources shown on the HUD frames, and the end-of-match ranking.</summary>
-public class PlayerTests
+public class PlayerResourceTests
 {
 	/// <summary>A frame manager whose frame prefab holds a name label, two small avatars and the gold and gem icons.</summary>
 	private static PlayerFrameManager CreateFrames()

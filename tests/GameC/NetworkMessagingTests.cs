@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Online play through NetworkInstance, NetworkManager and the Translation handlers, against servers the test opens on 127.0.0.1.</summary>
-public class NetworkTests
+public class NetworkMessagingTests
 {
 	/// <summary>A server socket on this machine that takes one client and speaks the game's framing.</summary>
 	internal sealed class LocalServer : IDisposable

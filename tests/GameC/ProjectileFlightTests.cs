@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Projectile ballistics over flat ground: the aiming preview and a fired shot that flies its path and lands.</summary>
-public class ProjectileTests
+public class ProjectileFlightTests
 {
 	/// <summary>A fresh world with a local game and flat ground at height 0 over a 200 by 200 map.</summary>
 	private static void CreateFlatWorld()

@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Ground units: move points walked tile by tile along a grid path, locally or as the server syncs it; saving a unit.</summary>
+public class UnitTests
+{
+	/// <summary>A running match on an open 256x256 grid with one ground unit of player 1 at the centre tile.</summary>
+	private static UnitAI MakeUnit(GameManager a_Game)
+	{
+		a_Game.m_CurrentState = GameManager.GameState.Running;
+		EnvironmentHelper.m_WorldBounds = new Rect(-50f, -50f, 100f, 100f);
+		GameObject l_EnvironmentObject = new GameObject("Environment");
+		l_EnvironmentObject.SetActive(false);
+		EnvironmentManager.m_Instance = l_EnvironmentObject.AddComponent<EnvironmentManager>();
+		GameDKit.Set(EnvironmentManager.m_Instance, "m_IsInitialised", true);
+		byte[,] l_Grid = new byte[256, 256];
+		for (int x = 0; x < 256; x++)
+		{
+			for (int y = 0; y < 256; y++)
+			{
+				l_Grid[x, y] = 1;
+			}
+		}
+		new GameObject("Pathing").AddComponent<PathingManager>().Initialize(l_Grid);
+
+		GameObject l_Object = new GameObject("Warrior");
+		l_Object.SetActive(false);
+		Hitpoints l_Health = l_Object.AddComponent<Hitpoints>();
+		l_Health.PlayerID = 1;
+		l_Health.m_isGroundUnit = true;
+		l_Health.m_NoHealthPlate = true;
+		TowerNode_Building l_Body = l_Object.AddComponent<TowerNode_Building>();
+		l_Body.m_HitPoints = l_Health;
+		l_Body.m_SkipGrowingMeshes = true;
+		// As the prefab holds them: the engine's serializer gives serialized arrays and Points an instance.
+		l_Body.m_E3TempRenderersListOverride = new Renderer[0];
+		UnitAI l_Unit = l_Object.AddComponent<UnitAI>();
+		l_Unit.m_Animator = l_Object.AddComponent<UnitAnimator>();
+		l_Unit.m_PlayerID = 1;
+		l_Unit.m_CurrentPoint = new Point(0, 0);
+		l_Body.m_TowerID = "W1";
+		l_Object.SetActive(true);
+		GameObject l_Keep = new GameObject("EnemyKeep");
+		l_Keep.SetActive(false);
+		TowerNode_Building l_KeepBody = l_Keep.AddComponent<TowerNode_Building>();
+		l_KeepBody.m_HitPoints = l_Keep.AddComponent<Hitpoints>();
+		l_KeepBody.m_HitPoints.PlayerID = 2;
+		a_Game.RegisterNewTower(l_KeepBody, "K2");
+		l_Unit.Initialize(false);
+		EngineHost.RunFrames(40);
+		return l_Unit;
+	}
+
+	[Fact]
+	public void TurnBasedUnitWalksItsMovePointsTowardItsTarget()
+	{
+		GameManager l_Game = GameDMatch.Make(true);
+		UnitAI l_Unit = MakeUnit(l_Game);
+		Point l_Start = l_Unit.m_CurrentPoint;
+
+		GameDKit.Set(l_Unit, "m_TargetPoint", new Point(l_Start.X + 20, l_Start.Y));
+		l_Unit.AddMovePoints(5);
+		EngineHost.RunUntil(() => GameDKit.Get<bool>(l_Unit, "m_Moving"), 100);
+		bool l_FreeWhileEntering = PathingManager.m_Instance.VerifyPathableState(l_Unit.m_CurrentPoint);
+		EngineHost.RunFrames(300);
+
+		Assert.Equal(new Point(128, 128), l_Start);
+		Assert.False(l_FreeWhileEntering);
+		Assert.False(PathingManager.m_Instance.VerifyPathableState(l_Unit.m_CurrentPoint));
+		Assert.True(PathingManager.m_Instance.VerifyPathableState(l_Start));
+		Assert.Equal(new Point(132, 128), l_Unit.m_CurrentPoint);
+		Assert.Equal(EnvironmentHelper.ConvertMatrixPointToWorldPoint(l_Unit.m_CurrentPoint).x, l_Unit.transform.position.x, 2);
+		Assert.Contains(l_Unit, l_Game.m_UnitList);
+		UnitySerializer l_Save = new UnitySerializer();
+		l_Unit.SerializeUnit(l_Save);
+		UnitySerializer l_Load = new UnitySerializer(l_Save.ByteArray);
+		Assert.Equal(l_Unit.transform.position.x, l_Load.DeserializeFloat());
+		Assert.Equal(l_Unit.transform.position.z, l_Load.DeserializeFloat());
+		Assert.Equal(l_Unit.TowerNode_Building.m_HitPoints.m_CurrentHP, l_Load.DeserializeFloat());
+		Assert.Equal(1, l_Load.DeserializeInt());
+		Assert.Equal("W1", l_Load.DeserializeString());
+	}
+
+	[Fact]
+	public void RemoteUnitFollowsThePathTheServerSyncs()
+	{
+		GameManager l_Game = GameDMatch.Make(true, GameConditions.GameModeType.Online_Skirmish);
+		NetworkManager.m_UnitSyncingEnabled = true;
+		UnitAI l_Unit = MakeUnit(l_Game);
+		GameObject l_Net = new GameObject("Network");
+		l_Net.SetActive(false);
+		NetworkManager l_Router = l_Net.AddComponent<NetworkManager>();
+		l_Router.InitializeNetworkCallbacks();
+		List<Point> l_Path = new List<Point>();
+		for (int i = 0; i <= 6; i++)
+		{
+			l_Path.Add(new Point(128, 128 + i));
+		}
+		string l_PathString = PathingManager.m_Instance.ConvertPathToPathString(l_Path);
+
+		GameDKit.Set(l_Unit, "m_TargetPoint", new Point(128, 148));
+		l_Unit.AddMovePoints(4);
+		EngineHost.RunFrames(100);
+		Point l_BeforeSync = l_Unit.m_CurrentPoint;
+		l_Router.HandleInput(ServerRole.Game_Server, NetworkCodes.SYNC_UNIT.GenerateNetworkString("W1", 0, l_PathString, Vector3.zero, FrameManager.FrameCounter).ToString());
+		l_Unit.AddMovePoints(4);
+		EngineHost.RunFrames(300);
+
+		Assert.Equal(new Point(128, 128), l_BeforeSync);
+		Assert.Equal(new Point(128, 132), l_Unit.m_CurrentPoint);
+	}
+}
