@@ -1,5 +1,6 @@
 // The start: the Unity player's part (load the first scene, run the frame loop); the game does the rest.
 using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -10,6 +11,7 @@ using UnityEngine.SceneManagement;
 public static class Program
 {
 	const int DEFAULT_FRAMES = 600;
+	const string RESOURCES_PATH_VARIABLE = "UNITY_RESOURCES_PATH";
 
 	/// <summary>
 	/// Runs the boot; exits 0, or 2 on a bad argument. The process ends as the player's does, with the threads the
@@ -22,6 +24,13 @@ public static class Program
 		{
 			Console.Error.WriteLine("Usage: dotnet run --project Start -- [frames]");
 			return 2;
+		}
+
+		// The game's data files ship beside the start (Start.csproj copies 002_Algorithms/Resources), unless the
+		// variable points Resources.Load elsewhere.
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(RESOURCES_PATH_VARIABLE)))
+		{
+			Environment.SetEnvironmentVariable(RESOURCES_PATH_VARIABLE, Path.Combine(AppContext.BaseDirectory, "Resources"));
 		}
 
 		SceneManager.sceneLoaded += OnSceneLoaded;

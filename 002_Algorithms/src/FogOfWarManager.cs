@@ -354,8 +354,8 @@ public class FogOfWarManager : MonoBehaviour
 					return;
 				}
 				
-				// Restored fog is opaque white at alpha 1, not the half-black initial colour.
-				Color colour = Color.white;
+				// Restored fog takes the initial fog colour, as before the save.
+				Color colour = m_InitialColour;
 				
 				// restore the bit at the correct position to see if it's set or not
 				if (GetBit(fogData[fogDataIndex], fogDataPos))

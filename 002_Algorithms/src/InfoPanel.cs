@@ -113,6 +113,9 @@ public class InfoPanel : MonoBehaviour
         if (!m_ProjectileActive)
         {
             m_ProjectileActive = true;
+            // The resting height is recorded here too, so the next DeactivateProjectile slides back to it.
+            if (m_OriginalYPos == -1)
+                m_OriginalYPos = gameObject.transform.localPosition.y;
         }        
 
         // Dropping the nearest tower makes UpdateFromNearest a no-op until a new one is assigned.

@@ -1,7 +1,8 @@
 /// <summary>
 /// A cell on the game's grids (pathing, height and fog maps). Two points are equal when their
-/// X and Y are; a point may be null.
+/// X and Y are; a point may be null. Serializable: a unit prefab carries its cell, so a spawned unit has one.
 /// </summary>
+[System.Serializable]
 public class Point
 {
 	/// <summary>

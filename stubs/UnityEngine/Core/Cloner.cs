@@ -1,4 +1,4 @@
-// Stand-in for Unity's Instantiate (engine host): clones objects and their serialized fields, re-pointing inner references.
+// Stand-in for Unity's Instantiate and serializer defaults (engine host): clones objects and their serialized fields, re-pointing inner references; fills null serialized fields.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,7 +28,11 @@ namespace UnityEngine
 			root.name = src.name + "(Clone)";
 			foreach (KeyValuePair<Object, Object> pair in map)
 			{
-				if (pair.Key is Component c && !(c is Transform)) CopyFields(pair.Key, pair.Value, map);
+				if (pair.Key is Component c && !(c is Transform))
+				{
+					CopyFields(pair.Key, pair.Value, map);
+					FillNulls(pair.Value);
+				}
 			}
 			Transform t = root.m_Transform;
 			if (a_Parent == null || a_WorldStays)
@@ -90,6 +94,7 @@ namespace UnityEngine
 			{
 				o = (Object)Activator.CreateInstance(a_Original.GetType(), true);
 				CopyFields(a_Original, o, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance));
+				FillNulls(o);
 			}
 			else
 			{
@@ -176,10 +181,46 @@ namespace UnityEngine
 			}
 			if (!(t.Assembly == s_Engine ? Marked(t) : Serializable(t))) return a_Value;
 			if (a_Depth >= 10) return null;
-			object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-				? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+			object n = New(t);
 			CopyFields(a_Value, n, a_Map, a_Depth + 1);
 			return n;
+		}
+
+		private static object New(Type a_Type)
+		{
+			return a_Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(a_Type, true) : RuntimeHelpers.GetUninitializedObject(a_Type);
+		}
+
+		/// <summary>
+		/// Gives the null serialized fields of the game's object what Unity's serializer gives them: an empty array or list,
+		/// "", a new instance of a serializable class (or UnityEvent) whose own fields are filled alike, down to a depth of 7.
+		/// Object references stay null; set values are kept (nested serializable values get their nulls filled too).
+		/// </summary>
+		internal static void FillNulls(object a_Target, int a_Depth = 0)
+		{
+			foreach (FieldInfo f in Fields(a_Target.GetType()))
+			{
+				Type t = f.FieldType;
+				if (f.DeclaringType.Assembly == s_Engine || typeof(Object).IsAssignableFrom(t)) continue;
+				object v = f.GetValue(a_Target);
+				bool nested = t.Assembly == s_Engine ? typeof(Events.UnityEvent).IsAssignableFrom(t)
+					: !t.IsPrimitive && !t.IsEnum && !t.IsArray && t != typeof(string) && !t.IsGenericType;
+				if (v == null)
+				{
+					if (t == typeof(string)) v = "";
+					else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+					else if (t.IsGenericType) v = Activator.CreateInstance(t);
+					else if (nested && a_Depth < 7) v = New(t);
+					else continue;
+					f.SetValue(a_Target, v);
+				}
+				if (nested && a_Depth < 7 && v != null)
+				{
+					FillNulls(v, a_Depth + 1);
+					if (t.IsValueType) f.SetValue(a_Target, v);
+				}
+			}
 		}
 	}
 }

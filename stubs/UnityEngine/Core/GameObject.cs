@@ -80,11 +80,12 @@ namespace UnityEngine
 		public bool CompareTag(string a_Tag) { return m_Tag == a_Tag; }
 
 		#region Components
-		/// <summary>Adds a component of the given type (Awake, then OnEnable when active).</summary>
+		/// <summary>Adds a component of the given type (null serialized fields filled as Unity's serializer does, then Awake, then OnEnable when active).</summary>
 		public Component AddComponent(Type a_Type)
 		{
 			if (a_Type == typeof(Transform)) return m_Transform;
 			Component c = (Component)Activator.CreateInstance(a_Type, true);
+			Cloner.FillNulls(c);
 			Attach(c);
 			EngineLoop.Register(c);
 			EngineLoop.Refresh(c);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.RaycastHit (engine host): what a physics query hit (never filled here).
+// Stand-in for Unity's UnityEngine.RaycastHit (engine host): what a physics query hit.
 namespace UnityEngine
 {
 	/// <summary>The result of a ray or sphere cast.</summary>
