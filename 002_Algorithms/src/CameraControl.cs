@@ -1494,7 +1494,7 @@ public class CameraControl : MonoBehaviour
     private IEnumerator ResetToGameplayPosition()
     {
         float _Timer = 0;
-        while (camTransform.localPosition.y != m_ResetCamPos.y && camTransform.localRotation != Quaternion.identity && _Timer < 3.0f && ScreenCamera.fieldOfView != 60)
+        while ((camTransform.localPosition.y != m_ResetCamPos.y || camTransform.localRotation != Quaternion.identity || ScreenCamera.fieldOfView != 60) && _Timer < 3.0f)
         {
 
             camTransform.localRotation = Quaternion.Slerp(camTransform.localRotation, Quaternion.identity, 2 * deltaT);
@@ -1685,7 +1685,8 @@ public class CameraControl : MonoBehaviour
                             // A tower becomes the new best if it narrows the angle by more than
                             // m_MinimumAngle degrees. Otherwise it must be nearer than the best
                             // squared distance plus 300. This trades angle against closeness.
-                            if (_LowestAngle - _Angle > m_MinimumAngle || _Dist > 0 && _Dist < _ClosestDist + 300)
+                            // The highlighted tower itself (distance 0, angle 0) is never a candidate.
+                            if (_Dist > 0 && (_LowestAngle - _Angle > m_MinimumAngle || _Dist < _ClosestDist + 300))
                             {
                                 _LowestAngle = _Angle;
                                 _ClosestDist = _Dist;

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Mission script whose zone landing jumps to step 4, which fails the quest; step 2 plays the outro
-/// and step 3 completes.
+/// Mission script whose zone landing jumps to step 2, the outro; step 3 completes and step 4 fails.
 /// </summary>
 public class Campaign_Lizard06 : CampaignQuest
 {
@@ -46,8 +45,8 @@ public class Campaign_Lizard06 : CampaignQuest
 
 		if (_Success)
 		{
-			// Step 4 here calls FailQuest, unlike Lizard05, where a landing leads to the outro.
-			ProceedToStep(4);
+			// A landing in the capture zone leads to the outro, as in Lizard05.
+			ProceedToStep(2);
 		}
 	}
 

@@ -415,7 +415,7 @@ public class CowAI : UnitAI
                 else 
                 {
                     // Local
-                    GameManager.Instance.m_TowerList[i].m_HitPoints.ApplyDamage( m_PlayerID-1, m_ExplosionDamage, DamageType.EXPLOSIVE ); 
+                    GameManager.Instance.m_TowerList[i].m_HitPoints.ApplyDamage( m_MadCowOwnerID-1, m_ExplosionDamage, DamageType.EXPLOSIVE ); 
                 }
 			}
 		}

@@ -1557,7 +1557,11 @@ public class GameManager : MonoBehaviour
 			{
 				Player player = m_PlayerList[num];
 				player.m_TowerCount++;
-				player.AddTower(a_TowerToAdd);
+				// SortTeams has already added the keep it registers; it is listed once.
+				if (!player.m_Towers.Contains(a_TowerToAdd))
+				{
+					player.AddTower(a_TowerToAdd);
+				}
 			}
 			a_TowerToAdd.m_TowerID = a_RegisteredID;
 			if (!m_TowerReferences.ContainsKey(num))

@@ -20,6 +20,9 @@ public class ShootCursorManager : MonoBehaviour
     /// </summary>
     public void Initialize(int a_PlayerScreenID, Rect a_ScreenPosition, Color a_Color)
     {
+        // A re-attach (each hotseat turn) replaces the cursor, so the old one is removed.
+        if (m_MyCursor != null)
+            Destroy(m_MyCursor);
         m_MyCursor = Instantiate(m_CursorPrefab);
         m_CursorCamera.rect = a_ScreenPosition;
 

@@ -9,19 +9,8 @@ public class AimingPanelTests
 	public void PowerBarDropsOnTheTowerShowsItsRangeAndClampsPower()
 	{
 		GameDMatch.Make(true);
-		GameObject l_Root = new GameObject("PowerBar");
-		l_Root.SetActive(false);
-		PowerBar l_Bar = l_Root.AddComponent<PowerBar>();
-		l_Bar.m_CompassRose = Child(l_Root, "Rose");
-		l_Bar.m_CompassRoseRenderer = l_Bar.m_CompassRose.AddComponent<MeshRenderer>();
-		l_Bar.m_PowerMarker = Child(l_Root, "Marker");
-		l_Bar.m_AimingComplex = Child(l_Root, "Aim");
-		l_Bar.m_LastShotMarker = Child(l_Root, "LastShot");
-		l_Bar.m_PercentageLabel = Child<UILabel>(l_Root, "Percent");
-		l_Bar.m_CurrentPowerLabel = Child<UILabel>(l_Root, "Power");
-		l_Bar.m_MinPowerLabel = Child<UILabel>(l_Root, "Min");
-		l_Bar.m_MaxPowerLabel = Child<UILabel>(l_Root, "Max");
-		l_Root.SetActive(true);
+		PowerBar l_Bar = PowerBar(new GameObject("Hud"));
+		GameObject l_Root = l_Bar.gameObject;
 		EngineHost.RunFrame();
 		GameObject l_Tower = new GameObject("Tower");
 		l_Tower.SetActive(false);
@@ -47,37 +36,20 @@ public class AimingPanelTests
 		Assert.False(l_Bar.m_CompassRose.activeSelf || l_Bar.m_AimingComplex.activeSelf || l_Bar.m_LastShotMarker.activeSelf);
 	}
 
-	static InfoPanel NewInfoPanel()
-	{
-		GameObject l_Root = new GameObject("InfoPanel");
-		l_Root.transform.localPosition = new Vector3(0f, 50f, 0f);
-		InfoPanel l_Panel = l_Root.AddComponent<InfoPanel>();
-		l_Panel.m_DescriptionName = Child<UILabel>(l_Root, "Name");
-		l_Panel.m_DescriptionInfo = Child<UILabel>(l_Root, "Info");
-		l_Panel.m_SelectedIcon = Child<UITexture>(l_Root, "Icon");
-		l_Panel.m_HealthBarInfo = Child<BlockHPBar>(l_Root, "Hearts");
-		l_Panel.m_HealthBarInfo.m_Hearts = new[] { Child<UISprite>(l_Root, "H0"), Child<UISprite>(l_Root, "H1"), Child<UISprite>(l_Root, "H2") };
-		l_Panel.m_HealthBarInfo.m_Backgrounds = new[] { Child<UISprite>(l_Root, "B0"), Child<UISprite>(l_Root, "B1"), Child<UISprite>(l_Root, "B2") };
-		return l_Panel;
-	}
-
 	[Fact]
 	public void InfoPanelDescribesTheRingChoiceAndSlidesBackToRest()
 	{
 		EngineHost.Reset();
-		InfoPanel l_Panel = NewInfoPanel();
-		GameObject l_Shot = EngineHost.CreatePrefab("Boulder");
-		Projectile l_Projectile = l_Shot.AddComponent<Projectile>();
-		l_Projectile.m_ProjectileName = "Boulder";
-		l_Projectile.m_ProjectileDescription = "Heavy rock";
-		l_Shot.AddComponent<Projectile_Base>().m_Damage = 2f;
+		InfoPanel l_Panel = InfoPanel(new GameObject("Hud"), "InfoPanel");
+		l_Panel.transform.localPosition = new Vector3(0f, 50f, 0f);
+		Projectile l_Projectile = Shot("Boulder", 2f);
 		GameObject l_Tower = new GameObject("Tower");
 		l_Tower.SetActive(false);
 		TowerNode_Flinger l_Flinger = l_Tower.AddComponent<TowerNode_Flinger>();
 		l_Flinger.m_ThingsToFling = new[] { l_Projectile };
 
 		l_Panel.UpdateFromSelectionRing(l_Flinger, 0);
-		Assert.Equal("Heavy rock", l_Panel.m_DescriptionInfo.text);
+		Assert.Equal("Boulder description", l_Panel.m_DescriptionInfo.text);
 		Assert.Equal(new[] { 1f, 1f, 0f }, System.Array.ConvertAll(l_Panel.m_HealthBarInfo.m_Hearts, h => h.fillAmount));
 		Assert.Equal(Color.red, l_Panel.m_HealthBarInfo.m_Hearts[0].color);
 		l_Panel.DeactivateProjectile();

@@ -23,6 +23,7 @@ public class PauseTests
 		a_Game.m_GameRules = l_Object.AddComponent<GameConditions>();
 		a_Game.m_PlayerControllers = new List<PlayerController>();
 		a_Game.m_CurrentState = GameManager.GameState.Running;
+		GameManager.UnpauseGame();
 		PlayerUIManager l_Screen = Screens();
 		l_Screen.m_Controllers.Add(l_Pads.GetKeyboardMouseController());
 		GameObject l_Gui = Child(l_Screen.gameObject, "GUI");

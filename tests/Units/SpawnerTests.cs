@@ -1,0 +1,77 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Barracks and worker huts: who may spawn, when, where and how many.</summary>
+public class SpawnerTests
+{
+	private static readonly Point[] s_Slots = { new Point(120, 120), new Point(121, 120), new Point(122, 120), new Point(123, 120), new Point(124, 120), new Point(125, 120), new Point(126, 120) };
+
+	[Fact]
+	public void TurnBasedBarracksSpawnsOnItsOwnersTurnUpToFive()
+	{
+		GameManager l_Game = UnitsKit.Match(true);
+		UnitsKit.Tower(l_Game, 2, new Point(200, 200));
+		UnitSpawner l_Barracks = UnitsKit.Spawner<UnitSpawner>(l_Game, 1, UnitsKit.Prefab<CombatAI>("Warrior"), s_Slots);
+		Player l_Owner = l_Game.m_PlayerList[0];
+		EngineHost.RunFrame();
+
+		l_Game.m_Turn = 2;
+		l_Barracks.SpawnTurn();
+		int l_OnOtherTurn = l_Owner.WarriorsCount;
+		l_Game.m_Turn = 1;
+		for (int i = 0; i < 6; i++)
+		{
+			l_Barracks.SpawnTurn();
+			EngineHost.RunFrames(3);
+		}
+
+		Assert.Equal(0, l_OnOtherTurn);
+		Assert.Equal(5, l_Owner.WarriorsCount);
+		Assert.Equal(5, l_Owner.NumSpawnerUnitsRemaining(l_Barracks));
+		Assert.Equal(0, l_Owner.m_NumInSpawnQueue);
+		Assert.Equal(5, l_Owner.m_UnitList.Count);
+		Assert.All(l_Owner.m_UnitList.Values, a_Unit => Assert.Equal(1, ((UnitAI)a_Unit).GetComponent<Hitpoints>().PlayerID));
+		Assert.Equal(new Point(124, 120), ((UnitAI)System.Linq.Enumerable.Last(l_Owner.m_UnitList.Values)).m_CurrentPoint);
+	}
+
+	[Fact]
+	public void RealTimeBarracksSpawnsOnceItsLandingStunAndCooldownHavePassed()
+	{
+		GameManager l_Game = UnitsKit.Match(false);
+		UnitsKit.Tower(l_Game, 2, new Point(200, 200));
+		UnitsKit.Spawner<UnitSpawner>(l_Game, 1, UnitsKit.Prefab<CombatAI>("Warrior"), s_Slots);
+		Player l_Owner = l_Game.m_PlayerList[0];
+		l_Game.StartCoroutine(l_Game.RealTimeTickCounter());
+
+		EngineHost.RunUntil(() => Time.time >= 3.3f, 1000);
+		int l_Early = l_Owner.WarriorsCount;
+		EngineHost.RunUntil(() => Time.time >= 3.7f, 1000);
+
+		Assert.Equal(0, l_Early);
+		Assert.Equal(1, l_Owner.WarriorsCount);
+	}
+
+	[Fact]
+	public void WorkerHutKeepsToOneWorkerPlusOnePerThreeTowers()
+	{
+		GameManager l_Game = UnitsKit.Match(true);
+		new GameObject("Workers").AddComponent<WorkerManager>();
+		WorkerSpawner l_Hut = UnitsKit.Spawner<WorkerSpawner>(l_Game, 1, UnitsKit.Prefab<WorkerAI>("Worker"), s_Slots);
+		for (int i = 0; i < 4; i++)
+		{
+			UnitsKit.Tower(l_Game, 1, new Point(100 + 3 * i, 140), new Point(101 + 3 * i, 140));
+		}
+		Player l_Owner = l_Game.m_PlayerList[0];
+		l_Game.m_Turn = 1;
+		EngineHost.RunFrame();
+
+		for (int i = 0; i < 4; i++)
+		{
+			l_Hut.SpawnTurn();
+			EngineHost.RunFrames(3);
+		}
+
+		Assert.Equal(2, l_Owner.m_WorkerList.Count);
+		Assert.All(l_Owner.m_WorkerList, a_Worker => Assert.NotEqual(new Point(0, 0), a_Worker.m_CurrentPoint));
+	}
+}
