@@ -57,7 +57,7 @@ public class TranslationSystem : TranslationBase
         // open lobby
         MonoBehaviourSingleton<MainMenuManager>.Instance.m_LobbyNavigator.OnClick();
         // Created only after all players are decoded, so the lobby starts with the full list.
-        LobbyManager.m_Instance.CreateLobby(_HostName, _Mission, _Map, _MaxPlayers, _Players, a_NetworkManager.m_HostID);
+        LobbyManager.m_Instance.CreateLobby(_HostName, _Map, _Mission, _MaxPlayers, _Players, a_NetworkManager.m_HostID);
 
         // Close Window
         NotificationWindow.m_Instance.CloseWindow(false);
