@@ -1,4 +1,5 @@
 // The scenes' content, as the Unity player would load it from scene files (none exist): the game's real components, built by code.
+using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -93,7 +94,8 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The main menu level: MainMenuManager with the console sign-in screen, which signs in the primary user.
+	/// The main menu level: MainMenuManager with the console sign-in screen, which signs in the primary user, and the
+	/// menu it then shows.
 	/// Optional fields that the code checks for null stay null.
 	/// </summary>
 	static void BuildMainMenu()
@@ -105,7 +107,92 @@ public static class Scenes
 		Set(l_SignInGUI, "m_PressAnyKeyParent", Child(l_SignIn, "PressAnyKey"));
 		Set(l_SignInGUI, "m_LoadingParent", l_Loading);
 		Set(l_SignInGUI, "m_LoadingLabel", Child(l_Loading, "LoadingLabel").AddComponent<UILabel>());
-		l_Menu.AddComponent<MainMenuManager>().m_ConsoleSignInParent = l_SignIn;
+		MainMenuManager l_Manager = l_Menu.AddComponent<MainMenuManager>();
+		l_Manager.m_ConsoleSignInParent = l_SignIn;
+		l_Manager.m_MainMenuParent = Child(l_Menu, "Menu");
+		l_Manager.m_MainMenuParent.SetActive(false);
+		BuildMenuSections(l_Manager);
+	}
+
+	/// <summary>
+	/// The signed-in menu, shown once a user signs in: the root page with a button (NavigateTo) to each section, the
+	/// custom match page with the local player selection (four slots) it opens, the create-game page reading the
+	/// shipped maps, the graphics options, and the commander model the match pages hide.
+	/// </summary>
+	static void BuildMenuSections(MainMenuManager a_Manager)
+	{
+		GameObject l_Parent = a_Manager.m_MainMenuParent;
+		GameObject l_Root = Child(l_Parent, "Root");
+		CommanderUIManager l_Commanders = Fill(Child(l_Parent, "Commanders").AddComponent<CommanderUIManager>());
+		l_Commanders.m_CurrentMenuModel = Child(l_Commanders.gameObject, "Model").AddComponent<CommanderMenuModel>();
+
+		GameObject l_CustomMatch = Section(l_Parent, l_Root, "CustomMatch", out a_Manager.m_GameSetupNavigator);
+		GameObject l_Selection = Child(l_Parent, "LocalSelection");
+		GameObject l_Slots = Child(l_Selection, "Slots");
+		l_Slots.SetActive(false);
+		LocalPlayerMenuUI[] l_SlotList = new LocalPlayerMenuUI[4];
+		for (int i = 0; i < l_SlotList.Length; i++)
+		{
+			l_SlotList[i] = Fill(Child(l_Slots, "Slot" + i).AddComponent<LocalPlayerMenuUI>());
+			Set(l_SlotList[i], "m_TraitUI", Fill(Child(l_SlotList[i].gameObject, "Traits").AddComponent<LocalPlayerTraitUI>()));
+		}
+		LocalPlayerSelectionManager l_SelectionManager = l_Selection.AddComponent<LocalPlayerSelectionManager>();
+		Set(l_SelectionManager, "m_CharacterSlots", l_SlotList);
+		Set(l_SelectionManager, "m_ParentGO", l_Slots);
+		Set(l_SelectionManager, "m_PrevScreen", l_CustomMatch);
+		Fill(l_SelectionManager);
+		CustomMatchUIManager l_CustomMatchManager = l_CustomMatch.AddComponent<CustomMatchUIManager>();
+		Set(l_CustomMatchManager, "m_LocalSelectionWindow", l_SelectionManager);
+		Set(l_CustomMatchManager, "m_MapList", new string[] { "RANDOM", "MP_1" });
+		Set(l_CustomMatchManager, "m_ScoreAttackGroup", new GameObject[0]);
+		Fill(l_CustomMatchManager);
+
+		CreateGameMenuManager l_CreateGame = Section(l_Parent, l_Root, "CreateGame", out _).AddComponent<CreateGameMenuManager>();
+		foreach (FieldInfo l_Field in typeof(CreateGameMenuManager).GetFields())
+		{
+			if (l_Field.FieldType == typeof(MultiplayerOptionGUI))
+			{
+				MultiplayerOptionGUI l_Option = Child(l_CreateGame.gameObject, l_Field.Name).AddComponent<MultiplayerOptionGUI>();
+				l_Option.m_ChoiceLabel = l_Option.gameObject.AddComponent<UILabel>();
+				l_Option.m_Choices = new string[] { "0", "1" };
+				l_Field.SetValue(l_CreateGame, l_Option);
+			}
+		}
+		l_CreateGame.m_TurnTime_GUI.m_Choices = new string[] { "Unlimited", "30", "60" };
+		Fill(Section(l_Parent, l_Root, "Options", out _).AddComponent<GraphicSettings>());
+	}
+
+	/// <summary>
+	/// A hidden page of the menu and the root page's button (NavigateTo) that swaps the root page for it.
+	/// </summary>
+	static GameObject Section(GameObject a_Parent, GameObject a_Root, string a_Name, out NavigateTo a_Button)
+	{
+		GameObject l_Section = Child(a_Parent, a_Name);
+		l_Section.SetActive(false);
+		a_Button = Child(a_Root, a_Name + "Button").AddComponent<NavigateTo>();
+		a_Button.m_PreviousSection = new GameObject[] { a_Root };
+		a_Button.m_NextSection = new GameObject[] { l_Section };
+		return l_Section;
+	}
+
+	/// <summary>
+	/// Gives each unset serialized GameObject field of a_Target a new child, and each unset widget or engine component
+	/// field a child holding one, as the scene file links them.
+	/// </summary>
+	static T Fill<T>(T a_Target) where T : Component
+	{
+		foreach (FieldInfo l_Field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			Type l_Type = l_Field.FieldType;
+			bool l_Serialized = l_Field.IsPublic || l_Field.IsDefined(typeof(SerializeField), false);
+			bool l_Part = l_Type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(l_Type) && l_Type.Assembly != typeof(T).Assembly);
+			if (l_Serialized && l_Part && l_Field.GetValue(a_Target) as UnityEngine.Object == null)
+			{
+				GameObject l_Child = Child(a_Target.gameObject, l_Field.Name);
+				l_Field.SetValue(a_Target, l_Type == typeof(GameObject) ? l_Child : l_Child.AddComponent(l_Type));
+			}
+		}
+		return a_Target;
 	}
 
 	/// <summary>
