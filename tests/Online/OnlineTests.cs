@@ -157,7 +157,7 @@ public class OnlineTests
 				l_Peer.Send(NetworkCodes.SET_READY.GenerateNetworkString(l_Peer.m_PlayerID));
 				l_Lobby.ToggleReady();
 				l_Peer.Take(NetworkCodes.LAUNCH_GAME);
-				Assert.True(EngineHost.RunUntil(() => l_Game.m_PlayerList.Count == 2 && l_Game.m_CurrentState == GameManager.GameState.Waiting, 3000));
+				Assert.True(EngineHost.RunUntil(() => { System.Threading.Thread.Sleep(1); return l_Game.m_PlayerList.Count == 2 && l_Game.m_CurrentState == GameManager.GameState.Waiting; }, 3000));
 				l_Peer.Send(NetworkCodes.SET_READY.GenerateNetworkString(l_Peer.m_PlayerID));
 				l_Peer.Take(NetworkCodes.UPDATE_ROOM_STATE);
 				Assert.True(OnlineKit.RunUntil(() => l_Game.m_CurrentState == GameManager.GameState.Running));
