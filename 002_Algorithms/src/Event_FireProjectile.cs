@@ -47,14 +47,13 @@ public class Event_FireProjectile : CampaignCustomEvent
 	{
 		base.SerializeEvent(a_US);
 
-		// Only the value 1 is ever written; with no flinger, nothing after the ID is written.
-		int _HasTower = 0;
+		// A count of 0 or 1 flinger towers, then the pair, in the layout the loader reads for WAKEAITOWER.
+		int _HasTower = m_Flinger != null ? 1 : 0;
+		a_US.Serialize(_HasTower);
 		if (m_Flinger != null)
 		{
-			_HasTower = 1;
-			a_US.Serialize(_HasTower);
-			a_US.Serialize(m_Flinger.m_ThisBuilding.m_HitPoints.PlayerID);
-			a_US.Serialize(m_Flinger.m_ThisBuilding.m_TowerID);
+			a_US.Serialize(m_Flinger.ThisBuilding.m_HitPoints.PlayerID);
+			a_US.Serialize(m_Flinger.ThisBuilding.m_TowerID);
 		}
 	}
 }

@@ -472,6 +472,8 @@ public class GameManager : MonoBehaviour
 		m_TowersToAssign.Clear();
 		m_Teams.Clear();
 		m_Projectiles.Clear();
+		// Buff zones leave this list only when they expire, not with their scene.
+		m_BuffNodes.Clear();
 		m_TowerReferences.Clear();
 		m_TowerList.Clear();
 		m_DefeatedPlayers.Clear();
@@ -875,6 +877,8 @@ public class GameManager : MonoBehaviour
 			{
 				yield return null;
 			}
+			// SortTeams skipped the objectives while the towers were still to be rebuilt.
+			SetupObjectives();
 		}
 		if (m_Mission.m_Type == Mission.MissionType.Campaign && MonoBehaviourSingleton<CampaignQuest>.Instance != null)
 		{

@@ -220,6 +220,8 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
 
         // Is the game a campaign
         bool campaignMission = jSerializer.DeserializeBool();
+        // Cleared on each load: the manager, and so its last campaign record, lives on across loads.
+        _Campaign = new CampaignQuestSaveData();
 
         if (campaignMission)
         {
@@ -276,6 +278,7 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
                 {
                     case CampaignCustomEvent.EventType.WAKESPAWNER:
                     case CampaignCustomEvent.EventType.WAKEAITOWER:
+                    case CampaignCustomEvent.EventType.FIREPROJECTILE:
                         {
                             // Retrieve count of owners/towers
                             count = jSerializer.DeserializeInt();
@@ -430,9 +433,17 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
         for (int i = 0; i < _Players.Length; i++)
         {
             List<Controller> controllers = new List<Controller>();
-            // In split-screen every player receives all joysticks plus the keyboard and mouse; the
-            // saved controller IDs are not used here.
+            // In split-screen each player gets back the controllers saved for it (owner index 0 is the
+            // keyboard and mouse, 1-8 the joysticks); other local players share all joysticks plus
+            // the keyboard and mouse, as the local match setup hands them.
             if (_GameState.m_Gamemode == GameConditions.GameModeType.Local_Splitscreen)
+            {
+                for (int j = 0; j < _Players[i].m_ControlerIDs.Length; j++)
+                {
+                    controllers.Add(_Players[i].m_ControlerIDs[j] == 0 ? (Controller)MonoBehaviourSingletonPersistent<ControllerManager>.Instance.GetKeyboardMouseController() : MonoBehaviourSingletonPersistent<ControllerManager>.Instance.GetXboxController(_Players[i].m_ControlerIDs[j]));
+                }
+            }
+            else
             {
                 Controller[] joysticks = MonoBehaviourSingletonPersistent<ControllerManager>.Instance.GetAllJoystickControllers();
                 for (int j = 0; j < joysticks.Length; j++)
@@ -487,8 +498,9 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
                     _NewTower.transform.position = new Vector3(_TowerData[i].m_XPos, 0, _TowerData[i].m_YPos);
                     _NewTower.transform.eulerAngles = new Vector3(0, _TowerData[i].m_YRot, 0);
                     _NewTower.m_HitPoints.m_CurrentHP = _TowerData[i].m_Health;
-                    // The saved cooldown is restored as stun time.
-                    _NewTower.AddStun(_TowerData[i].m_Cooldown);
+                    // The saved cooldown is the stored stun, which in turn-based rules already holds
+                    // the extra turn that AddStun adds.
+                    _NewTower.AddStun(_TowerData[i].m_Cooldown - (GameManager.Instance.m_GameRules.m_TurnBased ? 1f : 0f));
                     _NewTower.m_HitPoints.PlayerID = _TowerData[i].m_PlayerID;
                     _NewTower.m_PlayerToAssignTo = _TowerData[i].m_PlayerID;
 
@@ -525,7 +537,9 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
                     {
                         _Towers[i].m_LinkedChildrenTowers[x] = GameManager.Instance.m_TowerReferences[_Towers[i].m_HitPoints.PlayerID - 1][_TowerData[i].m_ChildTowers[x]];
                     }
+                }
 
+                    // Once per tower, linked or not.
                     if (_Towers[i].m_TowerNodeFlinger != null && _Towers[i].m_TowerNodeFlinger.m_AIShots.Count > 0)
                     {
                         for (int j = 0; j < _TowerData[i].m_AIShotsActive.Length; j++)
@@ -533,7 +547,6 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
                             _Towers[i].m_TowerNodeFlinger.m_AIShots[j].Active = _TowerData[i].m_AIShotsActive[j];
                         }
                     }
-                }
 
                 _Towers[i].WaitForPrePlacement();
             }
