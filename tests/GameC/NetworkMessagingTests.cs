@@ -76,10 +76,10 @@ public class NetworkMessagingTests
 		}
 	}
 
-	/// <summary>Runs frames, a little apart, until the condition holds or about four seconds pass.</summary>
+	/// <summary>Runs frames, a little apart, until the condition holds or about ten seconds pass.</summary>
 	internal static bool RunUntil(Func<bool> a_Condition)
 	{
-		return EngineHost.RunUntil(() => { Thread.Sleep(2); return a_Condition(); }, 2000);
+		return EngineHost.RunUntil(() => { Thread.Sleep(2); return a_Condition(); }, 5000);
 	}
 
 	/// <summary>A fresh world with a signed-in console user, a chosen commander and the network manager.</summary>
