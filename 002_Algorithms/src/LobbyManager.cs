@@ -787,7 +787,8 @@ public class LobbyManager : MonoBehaviour
                 {
                     if (l_Player.m_PlayerType == Lobby_Player_Type.LocalPlayer)
                     {
-                        return l_Player.m_IsHost;
+                        // The slot's flag, which ChangeHost updates (the model keeps the state at join).
+                        return m_Teams[i].m_Players[j].m_IsHost;
                     }
                 }
             }

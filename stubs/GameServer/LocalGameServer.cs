@@ -22,6 +22,8 @@ public class LocalGameServer : IDisposable
 	private int m_NextID = 0;
 	private Random m_Random = new Random();
 	private volatile bool m_Stopped;
+	/// <summary>Password and map of each player's last routing search, by login name, for the room the game server opens.</summary>
+	private Dictionary<string, string[]> m_Searches = new Dictionary<string, string[]>();
 
 	/// <summary>Port of the game server (picked by the system when 0 was asked).</summary>
 	public int GamePort { get; private set; }
@@ -97,17 +99,22 @@ public class LocalGameServer : IDisposable
 	{
 		if (a_Code.Equals(NetworkCodes.LOGIN))
 		{
-			string l_Name = TranslationBase.decodeAttrib<string>(ref a_Body);
+			string l_Name = a_From.m_NameFull = TranslationBase.decodeAttrib<string>(ref a_Body);
 			a_From.Send(NetworkCodes.LOGIN.GenerateNetworkString(LoginStates.SUCCESSFUL, HelperFunctions.GetSplitValue(l_Name, 0), l_Name));
 		}
 		else if (a_Code.Equals(RoutingCodes.MATCHMAKE_GAME))
 		{
-			// Fields: version, build, region, count, cross-play, VR only, password, turn based, ...
-			for (int i = 0; i < 7; i++)
+			// Fields: version, build, region, count, cross-play, VR only, password, turn based, turn timer, AI, map, password.
+			for (int i = 0; i < 6; i++)
 			{
 				TranslationBase.decodeAttrib<string>(ref a_Body);
 			}
-			ServerRoom l_Room = FindOpenRoom(TranslationBase.decodeAttrib<bool>(ref a_Body));
+			string l_Password = TranslationBase.decodeAttrib<string>(ref a_Body);
+			bool l_TurnBased = TranslationBase.decodeAttrib<bool>(ref a_Body);
+			TranslationBase.decodeAttrib<string>(ref a_Body);
+			TranslationBase.decodeAttrib<string>(ref a_Body);
+			m_Searches[a_From.m_NameFull] = new[] { l_Password, TranslationBase.decodeAttrib<string>(ref a_Body) };
+			ServerRoom l_Room = FindOpenRoom(l_TurnBased, l_Password);
 			if (l_Room != null)
 			{
 				a_From.Send(RoutingCodes.MATCHMAKE_GAME.GenerateNetworkString(MatchMakeStates.FOUND_ROOM, "1", l_Room.m_RoomID, HOST, GamePort, ServerProtocolType.TCP));
@@ -148,10 +155,16 @@ public class LocalGameServer : IDisposable
 			bool l_TurnBased = TranslationBase.decodeAttrib<bool>(ref a_Body);
 			TranslationBase.decodeAttrib<bool>(ref a_Body);
 			int l_Timer = TranslationBase.decodeAttrib<int>(ref a_Body);
-			l_Room = FindOpenRoom(l_TurnBased);
+			// A search made at the routing server (custom match) brings its password and map; a random map ("") takes the server's.
+			string[] l_Search;
+			if (!m_Searches.TryGetValue(a_From.m_NameFull, out l_Search))
+			{
+				l_Search = new[] { string.Empty, string.Empty };
+			}
+			l_Room = FindOpenRoom(l_TurnBased, l_Search[0]);
 			if (l_Room == null)
 			{
-				l_Room = new ServerRoom { m_RoomID = "R" + (++m_NextID), m_TurnBased = l_TurnBased, m_TurnDuration = l_Timer, m_Map = m_Map, m_Mission = m_Mission };
+				l_Room = new ServerRoom { m_RoomID = "R" + (++m_NextID), m_TurnBased = l_TurnBased, m_TurnDuration = l_Timer, m_Map = l_Search[1] == string.Empty ? m_Map : l_Search[1], m_Mission = m_Mission, m_Password = l_Search[0] };
 				m_Rooms.Add(l_Room);
 			}
 			Join(a_From, l_Room);
@@ -205,9 +218,9 @@ public class LocalGameServer : IDisposable
 		}
 	}
 
-	private ServerRoom FindOpenRoom(bool a_TurnBased)
+	private ServerRoom FindOpenRoom(bool a_TurnBased, string a_Password)
 	{
-		return m_Rooms.Find(a_Room => a_Room.IsOpen && a_Room.m_TurnBased == a_TurnBased);
+		return m_Rooms.Find(a_Room => a_Room.IsOpen && a_Room.m_TurnBased == a_TurnBased && a_Room.m_Password == a_Password);
 	}
 
 	/// <summary>Puts a player in the first free slot, sends them the room and tells the others.</summary>

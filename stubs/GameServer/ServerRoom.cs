@@ -19,6 +19,8 @@ public class ServerRoom
 	/// <summary>Map and mission of the room.</summary>
 	public string m_Map;
 	public string m_Mission;
+	/// <summary>Password of a private room ("" for public ones); only a search with the same one joins it.</summary>
+	public string m_Password = string.Empty;
 	/// <summary>Set once the match is launched; a started room takes no one.</summary>
 	public bool m_Started;
 

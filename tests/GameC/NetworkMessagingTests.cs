@@ -89,6 +89,9 @@ public class NetworkMessagingTests
 		NetworkManager.OutboundRoutingMessages.Clear();
 		NetworkManager.OutboundGameMessages.Clear();
 		NetworkManager.OutboundAccountMessages.Clear();
+		NetworkManager.InboundRoutingMessages.Clear();
+		NetworkManager.InboundGameMessages.Clear();
+		NetworkManager.InboundAccountMessages.Clear();
 		new GameObject("RootConsoleManager").AddComponent<RootConsoleManager>();
 		new GameObject("ConsoleUserManager").AddComponent<ConsoleUserManager>().PrimaryUser = new DummyUser("u1", "Tester");
 		CommanderDataUI.m_CurrentCommander = new CommanderData(CommanderCharacter.LIZARD_KNIGHT, 0, 0, 0, 0, 0, 0, CommanderInfoHelper.GenerateBaseTraitTree(CommanderCharacter.LIZARD_KNIGHT), Race.RaceType.Lizardmen);

@@ -183,4 +183,74 @@ public class OnlineTests
 			}
 		}
 	}
+
+	[Fact]
+	public void WhenTheHostLeavesTheLobbyTheOtherSeesThemRemovedAndBecomesHost()
+	{
+		OnlineKit.Client();
+		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
+		using (OnlineKit.Peer l_Peer = new OnlineKit.Peer(l_Server.GamePort, "Rival"))
+		{
+			try
+			{
+				LobbyManager l_Lobby = JoinPeersRoom(l_Peer);
+				Assert.False(l_Lobby.IsHost());
+
+				l_Peer.Send(NetworkCodes.LEAVE_ROOM.GenerateNetworkString(1));
+				Assert.True(OnlineKit.RunUntil(() => l_Lobby.m_ActivePlayers == 1 && l_Lobby.IsHost()));
+				Assert.Equal("1 / 4", l_Lobby.m_MatchManager.m_PlayerCount.text);
+				Assert.Null(GameManager.Instance.GetPlayerControllerByID(l_Peer.m_PlayerID));
+			}
+			finally
+			{
+				EngineHost.Reset();
+			}
+		}
+	}
+
+	[Theory]
+	[InlineData(GameConnectivityType.OnlineMatchmaking, 1)]
+	[InlineData(GameConnectivityType.OnlinePrivateGame, 2)]
+	public void ACustomOnlineMatchOpensARoomOnTheChosenMapThatOnlyTheSameKindOfSearchJoins(GameConnectivityType a_Type, int a_Rooms)
+	{
+		OnlineKit.Client();
+		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
+		using (OnlineKit.Peer l_Peer = new OnlineKit.Peer(l_Server.GamePort, "Rival"))
+		{
+			try
+			{
+				LobbyManager l_Lobby = OnlineKit.Lobby();
+				SignIn();
+				GameObject l_Object = new GameObject("CustomMatch");
+				l_Object.SetActive(false);
+				CustomMatchUIManager l_Menu = l_Object.AddComponent<CustomMatchUIManager>();
+				foreach (string l_Field in new[] { "m_ConectivityType", "m_LabelTurnType", "m_LabelTurnLength", "m_LabelAIEnabled", "m_LabelMapName" })
+				{
+					GameDKit.Set(l_Menu, l_Field, MatchScene.Child(l_Object, l_Field).AddComponent<UILabel>());
+				}
+				GameDKit.Set(l_Menu, "m_TurnLengthGO", MatchScene.Child(l_Object, "TurnLength"));
+				GameDKit.Set(l_Menu, "m_TurnBasedGroup", MatchScene.Child(l_Object, "TurnBased"));
+				GameDKit.Set(l_Menu, "m_MapImage", MatchScene.Child(l_Object, "MapImage").AddComponent<UITexture>());
+				GameDKit.Set(l_Menu, "m_LobbyManager_Temp", l_Lobby);
+				GameDKit.Set(l_Menu, "m_MapList", new[] { "RANDOM", "MP_1", "MP_2" });
+				l_Object.SetActive(true);
+				l_Menu.GameConnectivityType = a_Type;
+				l_Menu.SelectPrev_Map();
+				l_Menu.OnClick_Start();
+
+				Assert.True(OnlineKit.RunUntil(() => l_Lobby.m_ActivePlayers == 1));
+				Assert.False(l_Object.activeSelf);
+				Assert.Equal(LobbyManager.Temp_MapNameConverter("MP_2"), l_Lobby.m_MapNameLabel.text);
+				Assert.True(l_Lobby.IsHost());
+				l_Peer.FindGame();
+				Assert.Equal(a_Rooms, l_Server.Rooms.Count);
+				Assert.Equal("MP_2", l_Server.Rooms[0].m_Map);
+				Assert.True(OnlineKit.RunUntil(() => l_Lobby.m_ActivePlayers == 3 - a_Rooms));
+			}
+			finally
+			{
+				EngineHost.Reset();
+			}
+		}
+	}
 }
