@@ -166,11 +166,11 @@ public abstract class BaseTCPModule
             m_SendPing = true;
         }
 
-        if (a_Message.StartsWith(NetworkCodes.BIT_CODE_SIGNAL.m_Opening, StringComparison.Ordinal))
+        if (a_Message.StartsWith(NetworkCodes.BIT_CODE_SIGNAL.m_Opening))
         {
             if (m_BufferCounter == 0 && a_Message.Contains(NetworkCodes.MESSAGE_DELIMITER))
             {
-                m_BufferCounter = int.Parse(a_Message.Substring(a_Message.IndexOf(NetworkCodes.BIT_CODE_SIGNAL.m_Opening, StringComparison.Ordinal) + NetworkCodes.BIT_CODE_SIGNAL.m_Opening.Length, a_Message.IndexOf(NetworkCodes.MESSAGE_DELIMITER) - NetworkCodes.BIT_CODE_SIGNAL.m_Opening.Length));
+                m_BufferCounter = int.Parse(a_Message.Substring(a_Message.IndexOf(NetworkCodes.BIT_CODE_SIGNAL.m_Opening) + NetworkCodes.BIT_CODE_SIGNAL.m_Opening.Length, a_Message.IndexOf(NetworkCodes.MESSAGE_DELIMITER) - NetworkCodes.BIT_CODE_SIGNAL.m_Opening.Length));
                 m_BufferCounter += NetworkCodes.BIT_CODE_SIGNAL.m_Opening.Length;
                 a_Message = NetworkCodes.BIT_CODE_SIGNAL.m_Opening + a_Message.Substring(a_Message.IndexOf(NetworkCodes.MESSAGE_DELIMITER) + 1);
                 m_TotalMapBytes = m_BufferCounter;
@@ -198,7 +198,7 @@ public abstract class BaseTCPModule
             string Message = string.Empty;
             while ((Message = NetworkManager.extractMsg(ref a_Message, NetworkCodes.START_OF_MESSAGE.ToString(), NetworkCodes.END_OF_MESSAGE.ToString())).Length > 0)
             {
-                if (a_Message.StartsWith(NetworkCodes.BIT_CODE_SIGNAL.m_Opening, StringComparison.Ordinal))
+                if (a_Message.StartsWith(NetworkCodes.BIT_CODE_SIGNAL.m_Opening))
                 {
                     break;
                 }

@@ -542,11 +542,11 @@ public class NetworkManager : MonoBehaviour {
         if (a_Source.Contains(a_StartTag) && a_Source.Contains(a_EndTag)) {
             // Only the first occurrence of each tag is used. If the end tag appears before the
             // start tag, the computed length is negative and Substring throws.
-            string FinalString = a_Source.Substring(a_Source.IndexOf(a_StartTag, System.StringComparison.Ordinal), (a_Source.IndexOf(a_EndTag, System.StringComparison.Ordinal) - a_Source.IndexOf(a_StartTag, System.StringComparison.Ordinal)) + a_EndTag.Length);
+            string FinalString = a_Source.Substring(a_Source.IndexOf(a_StartTag), (a_Source.IndexOf(a_EndTag) - a_Source.IndexOf(a_StartTag)) + a_EndTag.Length);
             if (FinalString.Length > 0) {
                 // The extracted block, including both tags, is cut out of a_Source. This lets a
                 // caller call again on the same ref string to pull out the next message.
-                a_Source = a_Source.Substring(0, a_Source.IndexOf(a_StartTag, System.StringComparison.Ordinal)) + a_Source.Substring((a_Source.IndexOf(a_EndTag, System.StringComparison.Ordinal)) + a_EndTag.Length);
+                a_Source = a_Source.Substring(0, a_Source.IndexOf(a_StartTag)) + a_Source.Substring((a_Source.IndexOf(a_EndTag)) + a_EndTag.Length);
             }
             // Every occurrence of either tag inside the extracted block is stripped, not just the
             // outer pair.
