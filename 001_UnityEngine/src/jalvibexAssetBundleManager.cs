@@ -267,7 +267,7 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 		m_LoadingAssetBundleManifest = true;
 		m_FinishedLoadingAssetBundleManifest = false;
 
-		string l_URL = jalvibexBuildHelper.ReplaceStringWithVersionAndPlatform( "http://" + ( System.Environment.GetEnvironmentVariable( "GAME_SERVER_HOST" ) ?? "127.0.0.1" ) + "/files/" );
+		string l_URL = jalvibexBuildHelper.ReplaceStringWithVersionAndPlatform( "http://" + NetworkInstance.IP_ADDRESS + "/files/" );
 		Debug.Log( "Downloading Asset Bundle Manifest from [" + l_URL + "]..." );
 
 		WWW l_ManifestWWW = new WWW( l_URL );

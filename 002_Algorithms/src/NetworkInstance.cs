@@ -13,7 +13,7 @@ public class NetworkInstance : MonoBehaviourSingletonPersistent<NetworkInstance>
 	//Ports
 	private const int LIVE_SERVER_PORT = 11101; 
 	private const int TEST_SERVER_PORT = 11001;
-    // Routing and account host: the GAME_SERVER_HOST setting, else this machine.
+    // Host of the game's servers (also the version file and asset bundles): the GAME_SERVER_HOST setting, else this machine.
     private static readonly string DOMAIN_NAME = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1";
 	public static readonly string IP_ADDRESS = DOMAIN_NAME;
 	

@@ -7,7 +7,7 @@ using System.Linq;
 
 public class NetworkManager : MonoBehaviour {
     public const string NETWORKING_VERSION_COMPLETE = "0.2";
-    private static readonly string NETWORK_VERSION_JSON_URL = "http://" + (System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1") + "/game/NetworkVersion_ANDROID.JSON";
+    private static readonly string NETWORK_VERSION_JSON_URL = "http://" + NetworkInstance.IP_ADDRESS + "/game/NetworkVersion_ANDROID.JSON";
 
     public static NetworkManager m_Instance;
 
