@@ -13,6 +13,9 @@ public class AchievementData
 	public int maxValue;
 	public string steamIcon;
 
+	/// <summary>
+	/// One row, field by field.
+	/// </summary>
 	public AchievementData(int a_ID, string a_Title, string a_Description, string a_SteamTitle, int a_MaxValue, string a_SteamIcon)
 	{
 		id = a_ID;

@@ -12,6 +12,9 @@ public class ControlSchemeItem : MonoBehaviour
 	public UISprite m_SelectionSprite;
 	public UILabel m_SchemeNameLabel;
 
+	/// <summary>
+	/// Holds the scheme and shows its name.
+	/// </summary>
 	public void Initialize(ControlScheme a_Scheme)
 	{
 		m_SchemeActual = a_Scheme;

@@ -7,10 +7,16 @@ public class EditorGamePresenceModule : IModularModuleBase, IGamePresenceModule
 {
     #region --- INITIALISATION ---
 
+    /// <summary>
+    /// Nothing to set up in the editor.
+    /// </summary>
     public void Initialise(MonoBehaviour a_GamePresenceMB)
     {
     }
 
+    /// <summary>
+    /// Nothing to release in the editor.
+    /// </summary>
     public void Shutdown()
     {
     }

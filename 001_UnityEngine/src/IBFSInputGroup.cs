@@ -13,13 +13,28 @@ public interface IBFSInputGroup
 	/// </summary>
 	void Update();
 
+	/// <summary>
+	/// True while the action is held.
+	/// </summary>
 	bool GetButton(int a_InputKey);
 
+	/// <summary>
+	/// True in the frame the action is pressed.
+	/// </summary>
 	bool GetButtonDown(int a_InputKey);
 
+	/// <summary>
+	/// True in the frame the action is released.
+	/// </summary>
 	bool GetButtonUp(int a_InputKey);
 
+	/// <summary>
+	/// The axis value, smoothed.
+	/// </summary>
 	float GetAxis(int a_AxisKey);
 
+	/// <summary>
+	/// The axis value, unsmoothed.
+	/// </summary>
 	float GetAxisRaw(int a_AxisKey);
 }

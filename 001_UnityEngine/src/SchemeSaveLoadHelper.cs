@@ -90,6 +90,9 @@ public static class SchemeSaveLoadHelper
 		File.WriteAllText(GetSchemePath(a_Scheme.m_ID), JsonSerializer.Serialize(a_Scheme, m_JsonOptions));
 	}
 
+	/// <summary>
+	/// Saves each scheme to its own file.
+	/// </summary>
 	public static void SaveAllSchemes(ControlScheme[] a_Schemes)
 	{
 		for (int i = 0; i < a_Schemes.Length; i++)
@@ -98,6 +101,9 @@ public static class SchemeSaveLoadHelper
 		}
 	}
 
+	/// <summary>
+	/// Deletes the scheme's file, if there is one.
+	/// </summary>
 	public static void DeleteOneScheme(int a_ID)
 	{
 		string _Path = GetSchemePath(a_ID);

@@ -9,12 +9,18 @@ public class VoiceChatHelper : MonoBehaviour
 	private bool m_IsLocalUser;
 	private bool m_IsMuted;
 
+	/// <summary>
+	/// Binds this helper to a voice chat user.
+	/// </summary>
 	public void AssignVoiceChatUserUniqueID(string a_UserUniqueID, bool a_IsLocalUser)
 	{
 		m_VoiceChatUserUniqueID = a_UserUniqueID;
 		m_IsLocalUser = a_IsLocalUser;
 	}
 
+	/// <summary>
+	/// Mutes or unmutes the user, and logs the new state.
+	/// </summary>
 	public void ToggleMute()
 	{
 		m_IsMuted = !m_IsMuted;

@@ -14,6 +14,9 @@ public class VoiceChatManager : MonoBehaviourSingletonPersistent<VoiceChatManage
 
 	private bool m_VoiceChatStarted;
 
+	/// <summary>
+	/// No voice chat platform here: always false.
+	/// </summary>
 	public bool IsVoiceChatPossible()
 	{
 		return false;
@@ -50,6 +53,9 @@ public class VoiceChatManager : MonoBehaviourSingletonPersistent<VoiceChatManage
 	{
 	}
 
+	/// <summary>
+	/// Marks voice chat as stopped.
+	/// </summary>
 	public void EndVoiceChat()
 	{
 		m_VoiceChatStarted = false;

@@ -126,17 +126,13 @@ internal static class CampaignKit
 			GameObject l_Blank = new GameObject("PreGameplay");
 			l_Blank.AddComponent<PreGameplay>().m_Bars = new UISprite[] { l_Blank.AddComponent<UISprite>() };
 		});
-		GameObject l_Loading = new GameObject("LoadingScreen");
-		l_Loading.SetActive(false);
-		LoadingScreen l_Screen = l_Loading.AddComponent<LoadingScreen>();
-		l_Screen.m_LoadingScreen = Child(l_Loading, "Screen");
-		l_Screen.m_Spinner = Child(l_Loading, "Spinner");
-		l_Screen.m_SmallSpinner = Child(l_Loading, "SmallSpinner");
-		l_Screen.m_ProgressBar = Child(l_Loading, "Bar").AddComponent<UISlider>();
-		l_Screen.m_LoadingDescriptionText = Child(l_Loading, "Text").AddComponent<UILabel>();
-		l_Screen.m_FadeShift = Child(l_Loading, "Fade").AddComponent<FadeShift>();
-		l_Screen.m_FadeShift.m_FadeSprite = l_Screen.m_FadeShift.gameObject.AddComponent<UISprite>();
-		l_Loading.SetActive(true);
+		MatchScene.LoadingOverlay();
+		return KeptManagers();
+	}
+
+	/// <summary>The kept managers alone: game manager (local hot-seat) with team and player prefabs, scene-change helper, statistics.</summary>
+	internal static GameManager KeptManagers()
+	{
 		GameObject l_Managers = new GameObject("Managers");
 		Object.DontDestroyOnLoad(l_Managers);
 		l_Managers.AddComponent<JALVIBEXApplicationHelper>();

@@ -22,26 +22,7 @@ public class LoadingAndExitTests
 	/// <summary>The persistent loading screen overlay with its fader, as the first scene holds it.</summary>
 	static LoadingScreen NewLoadingScreen()
 	{
-		GameObject l_Root = new GameObject("LoadingScreen");
-		l_Root.SetActive(false);
-		LoadingScreen l_Screen = l_Root.AddComponent<LoadingScreen>();
-		l_Screen.m_LoadingScreen = Child(l_Root, "Screen");
-		l_Screen.m_Spinner = Child(l_Root, "Spinner");
-		l_Screen.m_SmallSpinner = Child(l_Root, "SmallSpinner");
-		l_Screen.m_ProgressBar = Child(l_Root, "Bar").AddComponent<UISlider>();
-		l_Screen.m_LoadingDescriptionText = Child(l_Root, "Text").AddComponent<UILabel>();
-		GameObject l_Fade = Child(l_Root, "Fade");
-		l_Screen.m_FadeShift = l_Fade.AddComponent<FadeShift>();
-		l_Screen.m_FadeShift.m_FadeSprite = l_Fade.AddComponent<UISprite>();
-		l_Root.SetActive(true);
-		return l_Screen;
-	}
-
-	static GameObject Child(GameObject a_Parent, string a_Name)
-	{
-		GameObject l_Child = new GameObject(a_Name);
-		l_Child.transform.SetParent(a_Parent.transform, false);
-		return l_Child;
+		return MatchScene.LoadingOverlay();
 	}
 
 	[Fact]
@@ -126,18 +107,7 @@ public class LoadingAndExitTests
 		EngineHost.Reset();
 		RegisterLevels();
 		LoadingScreen l_Screen = NewLoadingScreen();
-		GameObject l_Managers = new GameObject("Managers");
-		Object.DontDestroyOnLoad(l_Managers);
-		l_Managers.AddComponent<JALVIBEXApplicationHelper>();
-		l_Managers.AddComponent<GameStatisticsManager>();
-		GameManager l_Manager = l_Managers.AddComponent<GameManager>();
-		l_Manager.m_GameRules = l_Managers.AddComponent<GameConditions>();
-		l_Manager.m_GameRules.m_GameMode = GameConditions.GameModeType.Local_Hotseat;
-		l_Manager.m_PlayerControllers = new List<PlayerController>();
-		l_Manager.m_Team_Prefab = EngineHost.CreatePrefab("Team");
-		l_Manager.m_Team_Prefab.AddComponent<Team>();
-		l_Manager.m_Player_Prefab = EngineHost.CreatePrefab("Player");
-		l_Manager.m_Player_Prefab.AddComponent<Player>();
+		GameManager l_Manager = CampaignKit.KeptManagers();
 
 		l_Manager.StartGame(MAP, "Skirmish", null);
 		l_Manager.StartGame("scMainMenu", "Skirmish", null);
@@ -151,6 +121,6 @@ public class LoadingAndExitTests
 		Assert.True(l_Second.m_IsLocalPlayer);
 		Assert.Equal(CommanderCharacter.HUMAN_PEON, l_Second.m_Commander.CommanderID);
 		Assert.Same(ControllerManager.Instance.GetXboxController(2), l_Second.m_ControllerList[0]);
-		Assert.Same(l_Managers.transform, l_Manager.m_Teams[0].transform.parent);
+		Assert.Same(l_Manager.transform, l_Manager.m_Teams[0].transform.parent);
 	}
 }

@@ -86,6 +86,13 @@ public class NetworkMessagingTests
 	internal static NetworkManager CreateNetwork()
 	{
 		EngineHost.Reset();
+		SignIn();
+		return new GameObject("NetworkManager").AddComponent<NetworkManager>();
+	}
+
+	/// <summary>Empty network queues, a signed-in console user and a chosen commander.</summary>
+	internal static void SignIn()
+	{
 		NetworkManager.OutboundRoutingMessages.Clear();
 		NetworkManager.OutboundGameMessages.Clear();
 		NetworkManager.OutboundAccountMessages.Clear();
@@ -95,7 +102,6 @@ public class NetworkMessagingTests
 		new GameObject("RootConsoleManager").AddComponent<RootConsoleManager>();
 		new GameObject("ConsoleUserManager").AddComponent<ConsoleUserManager>().PrimaryUser = new DummyUser("u1", "Tester");
 		CommanderDataUI.m_CurrentCommander = new CommanderData(CommanderCharacter.LIZARD_KNIGHT, 0, 0, 0, 0, 0, 0, CommanderInfoHelper.GenerateBaseTraitTree(CommanderCharacter.LIZARD_KNIGHT), Race.RaceType.Lizardmen);
-		return new GameObject("NetworkManager").AddComponent<NetworkManager>();
 	}
 
 	/// <summary>Checks the message's code and gives its body.</summary>

@@ -16,16 +16,7 @@ public class ProjectileFlightTests
 
 		EnvironmentHelper.m_WorldBounds = new Rect(0f, 0f, 200f, 200f);
 		EnvironmentManager l_Environment = new GameObject("Environment").AddComponent<EnvironmentManager>();
-		l_Environment.m_CollisionMap = new Texture2D(64, 64);
-		l_Environment.m_HeightMapData = new float[64, 64];
-		l_Environment.m_TowerHeightMapData = new float[64, 64];
-		for (int x = 0; x < 64; x++)
-		{
-			for (int y = 0; y < 64; y++)
-			{
-				l_Environment.m_HeightMapData[x, y] = 15f / 35f;
-			}
-		}
+		UnitsKit.FlatTerrain(l_Environment);
 	}
 
 	[Fact]

@@ -9,20 +9,7 @@ public class UnitTests
 	private static UnitAI MakeUnit(GameManager a_Game)
 	{
 		a_Game.m_CurrentState = GameManager.GameState.Running;
-		EnvironmentHelper.m_WorldBounds = new Rect(-50f, -50f, 100f, 100f);
-		GameObject l_EnvironmentObject = new GameObject("Environment");
-		l_EnvironmentObject.SetActive(false);
-		EnvironmentManager.m_Instance = l_EnvironmentObject.AddComponent<EnvironmentManager>();
-		GameDKit.Set(EnvironmentManager.m_Instance, "m_IsInitialised", true);
-		byte[,] l_Grid = new byte[256, 256];
-		for (int x = 0; x < 256; x++)
-		{
-			for (int y = 0; y < 256; y++)
-			{
-				l_Grid[x, y] = 1;
-			}
-		}
-		new GameObject("Pathing").AddComponent<PathingManager>().Initialize(l_Grid);
+		UnitsKit.OpenGrid();
 
 		GameObject l_Object = new GameObject("Warrior");
 		l_Object.SetActive(false);

@@ -56,7 +56,7 @@ internal static class MatchScene
 	}
 
 	/// <summary>The persistent loading screen overlay with its fader, as the first scene holds it.</summary>
-	static void LoadingOverlay()
+	internal static LoadingScreen LoadingOverlay()
 	{
 		GameObject l_Root = new GameObject("LoadingScreen");
 		l_Root.SetActive(false);
@@ -70,6 +70,7 @@ internal static class MatchScene
 		l_Screen.m_FadeShift = l_Fade.AddComponent<FadeShift>();
 		l_Screen.m_FadeShift.m_FadeSprite = l_Fade.AddComponent<UISprite>();
 		l_Root.SetActive(true);
+		return l_Screen;
 	}
 
 	/// <summary>Two local hot-seat or split-screen players, as the local match setup hands them to StartGame.</summary>

@@ -54,17 +54,7 @@ public class PauseTests
 		}
 		l_Popup.m_NoInputIcon = Child<UISprite>(l_Window, "NoInput");
 		l_Window.SetActive(true);
-		GameObject l_Loading = new GameObject("LoadingScreen");
-		l_Loading.SetActive(false);
-		LoadingScreen l_Load = l_Loading.AddComponent<LoadingScreen>();
-		l_Load.m_LoadingScreen = Child(l_Loading, "Screen");
-		l_Load.m_Spinner = Child(l_Loading, "Spinner");
-		l_Load.m_SmallSpinner = Child(l_Loading, "SmallSpinner");
-		l_Load.m_ProgressBar = Child<UISlider>(l_Loading, "Bar");
-		l_Load.m_LoadingDescriptionText = Child<UILabel>(l_Loading, "Text");
-		l_Load.m_FadeShift = Child<FadeShift>(l_Loading, "Fade");
-		l_Load.m_FadeShift.m_FadeSprite = l_Load.m_FadeShift.gameObject.AddComponent<UISprite>();
-		l_Loading.SetActive(true);
+		MatchScene.LoadingOverlay();
 
 		GameObject l_Root = new GameObject("PausePanel");
 		l_Root.SetActive(false);

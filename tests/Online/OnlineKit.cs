@@ -20,15 +20,7 @@ internal static class OnlineKit
 		GameObject l_Controller = EngineHost.CreatePrefab("PlayerController");
 		l_Controller.AddComponent<PlayerController>();
 		GameDKit.Set(l_Game, "m_PlayerControllerPrefab", l_Controller);
-		NetworkManager.OutboundRoutingMessages.Clear();
-		NetworkManager.OutboundGameMessages.Clear();
-		NetworkManager.OutboundAccountMessages.Clear();
-		NetworkManager.InboundRoutingMessages.Clear();
-		NetworkManager.InboundGameMessages.Clear();
-		NetworkManager.InboundAccountMessages.Clear();
-		new GameObject("RootConsoleManager").AddComponent<RootConsoleManager>();
-		new GameObject("ConsoleUserManager").AddComponent<ConsoleUserManager>().PrimaryUser = new DummyUser("u1", "Tester");
-		CommanderDataUI.m_CurrentCommander = new CommanderData(CommanderCharacter.LIZARD_KNIGHT, 0, 0, 0, 0, 0, 0, CommanderInfoHelper.GenerateBaseTraitTree(CommanderCharacter.LIZARD_KNIGHT), Race.RaceType.Lizardmen);
+		NetworkMessagingTests.SignIn();
 		GameObject l_Network = new GameObject("NetworkManager");
 		UnityEngine.Object.DontDestroyOnLoad(l_Network);
 		l_Network.AddComponent<NetworkManager>();

@@ -40,16 +40,7 @@ public class CowTests
 	{
 		GameManager l_Game = UnitsKit.Match(false);
 		EnvironmentManager l_Environment = EnvironmentManager.m_Instance;
-		l_Environment.m_CollisionMap = new Texture2D(64, 64);
-		l_Environment.m_HeightMapData = new float[64, 64];
-		l_Environment.m_TowerHeightMapData = new float[64, 64];
-		for (int x = 0; x < 64; x++)
-		{
-			for (int y = 0; y < 64; y++)
-			{
-				l_Environment.m_HeightMapData[x, y] = 15f / 35f;
-			}
-		}
+		UnitsKit.FlatTerrain(l_Environment);
 		TowerNode_Building l_Tower = UnitsKit.Tower(l_Game, 1, new Point(133, 128), new Point(133, 129));
 		GameDKit.Set(l_Tower, "m_OriginPoint", new Point(134, 128));
 		TowerNode_Building l_Far = UnitsKit.Tower(l_Game, 1, new Point(150, 128));

@@ -14,16 +14,7 @@ public class ShotTests
 		GameObject l_EnvironmentObject = new GameObject("Environment");
 		l_EnvironmentObject.SetActive(false);
 		EnvironmentManager l_Environment = EnvironmentManager.m_Instance = l_EnvironmentObject.AddComponent<EnvironmentManager>();
-		l_Environment.m_CollisionMap = new Texture2D(64, 64);
-		l_Environment.m_HeightMapData = new float[64, 64];
-		l_Environment.m_TowerHeightMapData = new float[64, 64];
-		for (int x = 0; x < 64; x++)
-		{
-			for (int y = 0; y < 64; y++)
-			{
-				l_Environment.m_HeightMapData[x, y] = 15f / 35f;
-			}
-		}
+		UnitsKit.FlatTerrain(l_Environment);
 		return l_Game;
 	}
 

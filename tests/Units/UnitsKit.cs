@@ -8,6 +8,37 @@ internal static class UnitsKit
 	{
 		GameManager l_Game = GameDMatch.Make(a_TurnBased);
 		l_Game.m_CurrentState = GameManager.GameState.Running;
+		OpenGrid();
+		GameObject l_Screens = new GameObject("Screens");
+		l_Screens.SetActive(false);
+		ScreenManager.m_Instance = l_Screens.AddComponent<ScreenManager>();
+		PlayerUIManager l_Screen = l_Screens.AddComponent<PlayerUIManager>();
+		l_Screen.m_LocalCamera = l_Screens.AddComponent<CameraControl>();
+		l_Screen.m_GUIScreen = l_Screens.AddComponent<GUIManager>();
+		l_Screen.m_GUIScreen.m_PipManager = l_Screens.AddComponent<PipManager>();
+		ScreenManager.m_Instance.m_Screens.Add(l_Screen);
+		new GameObject("Statistics").AddComponent<GameStatisticsManager>();
+		return l_Game;
+	}
+
+	/// <summary>A 64x64 collision map and flat height maps (every height 15/35) on the environment.</summary>
+	internal static void FlatTerrain(EnvironmentManager a_Environment)
+	{
+		a_Environment.m_CollisionMap = new Texture2D(64, 64);
+		a_Environment.m_HeightMapData = new float[64, 64];
+		a_Environment.m_TowerHeightMapData = new float[64, 64];
+		for (int x = 0; x < 64; x++)
+		{
+			for (int y = 0; y < 64; y++)
+			{
+				a_Environment.m_HeightMapData[x, y] = 15f / 35f;
+			}
+		}
+	}
+
+	/// <summary>An initialised environment over 100x100 world units and an open 256x256 pathing grid.</summary>
+	internal static void OpenGrid()
+	{
 		EnvironmentHelper.m_WorldBounds = new Rect(-50f, -50f, 100f, 100f);
 		GameObject l_EnvironmentObject = new GameObject("Environment");
 		l_EnvironmentObject.SetActive(false);
@@ -22,16 +53,6 @@ internal static class UnitsKit
 			}
 		}
 		new GameObject("Pathing").AddComponent<PathingManager>().Initialize(l_Grid);
-		GameObject l_Screens = new GameObject("Screens");
-		l_Screens.SetActive(false);
-		ScreenManager.m_Instance = l_Screens.AddComponent<ScreenManager>();
-		PlayerUIManager l_Screen = l_Screens.AddComponent<PlayerUIManager>();
-		l_Screen.m_LocalCamera = l_Screens.AddComponent<CameraControl>();
-		l_Screen.m_GUIScreen = l_Screens.AddComponent<GUIManager>();
-		l_Screen.m_GUIScreen.m_PipManager = l_Screens.AddComponent<PipManager>();
-		ScreenManager.m_Instance.m_Screens.Add(l_Screen);
-		new GameObject("Statistics").AddComponent<GameStatisticsManager>();
-		return l_Game;
 	}
 
 	/// <summary>The body of a ground unit of a player (1-based) at a grid cell, inactive: a prefab or a unit to finish.</summary>
