@@ -15,14 +15,8 @@ namespace Fungus
 		{
 			foreach (Flowchart l_Flowchart in Object.FindObjectsOfType<Flowchart>())
 			{
-				l_Flowchart.SendFungusMessage(a_MessageName);
+				l_Flowchart.m_ReceivedMessages.Add(a_MessageName);
 			}
-		}
-
-		/// <summary>Receives a_MessageName.</summary>
-		public void SendFungusMessage(string a_MessageName)
-		{
-			m_ReceivedMessages.Add(a_MessageName);
 		}
 	}
 }

@@ -10,9 +10,6 @@ namespace Fungus
 		/// <summary>The text shown now.</summary>
 		public string m_StoryText = string.Empty;
 
-		/// <summary>The character speaking, or null.</summary>
-		public Character m_SpeakingCharacter;
-
 		/// <summary>True while the line shown waits for the player to move on (see DialogInput).</summary>
 		public bool m_WaitingForInput;
 
@@ -41,10 +38,9 @@ namespace Fungus
 			}
 		}
 
-		/// <summary>Sets the speaking character.</summary>
+		/// <summary>Sets the speaking character (not kept: nothing is drawn).</summary>
 		public virtual void SetCharacter(Character a_Character, Flowchart a_Flowchart)
 		{
-			m_SpeakingCharacter = a_Character;
 		}
 
 		/// <summary>Ends the line that waits for input.</summary>

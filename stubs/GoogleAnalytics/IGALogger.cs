@@ -1,16 +1,5 @@
-// Stand-in for a Google Analytics plugin's IGALogger: the logger interface.
+// Stand-in for a Google Analytics plugin's IGALogger: the logger interface (nothing here logs through it).
 /// <summary>Receives the analytics plugin's log lines.</summary>
 public interface IGALogger
 {
-	/// <summary>A log line.</summary>
-	void log(string a_Data);
-
-	/// <summary>A request to a_Url starts.</summary>
-	void logStartRequest(string a_Url);
-
-	/// <summary>A request to a_Url succeeded.</summary>
-	void logSuccessfulRequest(string a_Url);
-
-	/// <summary>A request to a_Url failed with a_Error.</summary>
-	void logFailedRequest(string a_Url, string a_Error);
 }

@@ -10,13 +10,13 @@ namespace SimpleJSON
 		private readonly List<JSONNode> m_Items = new List<JSONNode>();
 
 		/// <summary>The item at a_Index, or null.</summary>
-		public override JSONNode this[int a_Index]
+		public JSONNode this[int a_Index]
 		{
 			get { return a_Index < 0 || a_Index >= m_Items.Count ? null : m_Items[a_Index]; }
 		}
 
 		/// <summary>The number of items.</summary>
-		public override int Count
+		public int Count
 		{
 			get { return m_Items.Count; }
 		}

@@ -19,18 +19,6 @@ namespace SimpleJSON
 			}
 		}
 
-		/// <summary>The member at a_Index in adding order, or null.</summary>
-		public override JSONNode this[int a_Index]
-		{
-			get { return a_Index < 0 || a_Index >= m_Members.Count ? null : m_Members[a_Index].Value; }
-		}
-
-		/// <summary>The number of members.</summary>
-		public override int Count
-		{
-			get { return m_Members.Count; }
-		}
-
 		/// <summary>Sets the member a_Key, replacing one of the same name.</summary>
 		public override void Add(string a_Key, JSONNode a_Item)
 		{

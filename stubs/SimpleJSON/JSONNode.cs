@@ -17,22 +17,10 @@ namespace SimpleJSON
 			get { return null; }
 		}
 
-		/// <summary>The item at a_Index of an array, or null where there is none.</summary>
-		public virtual JSONNode this[int a_Index]
-		{
-			get { return null; }
-		}
-
 		/// <summary>The text of a value; empty for objects and arrays.</summary>
 		public virtual string Value
 		{
 			get { return string.Empty; }
-		}
-
-		/// <summary>The number of members or items.</summary>
-		public virtual int Count
-		{
-			get { return 0; }
 		}
 
 		/// <summary>Adds a member (to an object) or an item (to an array).</summary>

@@ -10,11 +10,7 @@ namespace WellFired
 		private float m_Duration = 10f;
 
 		/// <summary>Length of the sequence in seconds.</summary>
-		public float Duration
-		{
-			get { return m_Duration; }
-			set { m_Duration = value; }
-		}
+		public float Duration { get { return m_Duration; } }
 
 		/// <summary>Starts the sequence (its tracks of animation and sound are not part of this build).</summary>
 		public void Play()

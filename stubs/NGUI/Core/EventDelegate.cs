@@ -16,9 +16,6 @@ public class EventDelegate
 	[SerializeField] MonoBehaviour m_Target;
 	[SerializeField] string m_MethodName;
 
-	/// <summary>Removed from its list after it has run once.</summary>
-	public bool oneShot = false;
-
 	Callback m_Callback;
 
 	/// <summary>An empty entry.</summary>
@@ -38,12 +35,6 @@ public class EventDelegate
 		m_Target = a_Target;
 		m_MethodName = a_MethodName;
 	}
-
-	/// <summary>The MonoBehaviour the entry calls into.</summary>
-	public MonoBehaviour target { get { return m_Target; } }
-
-	/// <summary>The name of the method the entry calls.</summary>
-	public string methodName { get { return m_MethodName; } }
 
 	/// <summary>True when there is something to call (a destroyed target counts as nothing).</summary>
 	public bool isValid
@@ -84,10 +75,7 @@ public class EventDelegate
 		return true;
 	}
 
-	/// <summary>
-	/// Runs every entry of the list in order. An exception in one entry is logged and the rest still
-	/// run; one-shot entries are removed after they have run.
-	/// </summary>
+	/// <summary>Runs every entry of the list in order; an exception in one is logged and the rest still run.</summary>
 	public static void Execute(List<EventDelegate> a_List)
 	{
 		if (a_List == null)
@@ -115,18 +103,13 @@ public class EventDelegate
 				{
 					continue;
 				}
-				if (_Del.oneShot)
-				{
-					a_List.RemoveAt(i);
-					continue;
-				}
 			}
 			++i;
 		}
 	}
 
 	/// <summary>Appends a_Call to the list unless it is already there; returns its entry.</summary>
-	public static EventDelegate Add(List<EventDelegate> a_List, Callback a_Call, bool a_OneShot = false)
+	public static EventDelegate Add(List<EventDelegate> a_List, Callback a_Call)
 	{
 		if (a_List == null)
 		{
@@ -141,7 +124,6 @@ public class EventDelegate
 			}
 		}
 		EventDelegate _New = new EventDelegate(a_Call);
-		_New.oneShot = a_OneShot;
 		a_List.Add(_New);
 		return _New;
 	}

@@ -4,9 +4,6 @@ using UnityEngine;
 /// <summary>NGUI's static helpers.</summary>
 public static class NGUITools
 {
-	/// <summary>Screen size in pixels.</summary>
-	public static Vector2 screenSize { get { return new Vector2(Screen.width, Screen.height); } }
-
 	/// <summary>A random integer from a_Min to a_Max, both included.</summary>
 	public static int RandomRange(int a_Min, int a_Max)
 	{

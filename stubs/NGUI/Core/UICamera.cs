@@ -36,9 +36,6 @@ public class UICamera : MonoBehaviour
 	/// <summary>The pointer of the event being handled.</summary>
 	public static MouseOrTouch currentTouch;
 
-	/// <summary>The key of the event being handled.</summary>
-	public static KeyCode currentKey = KeyCode.None;
-
 	/// <summary>
 	/// This game's NGUI addition: whether the controller check for tower selection runs. Set by the
 	/// book overlay; no input here reads it.
@@ -122,7 +119,7 @@ public class UICamera : MonoBehaviour
 		}
 		if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
 		{
-			SetKey(KeyCode.Return);
+			currentScheme = ControlScheme.Controller;
 			GameObject _GO = selectedObject;
 			if (_GO != null)
 			{
@@ -137,16 +134,9 @@ public class UICamera : MonoBehaviour
 		{
 			if (Input.GetKeyDown(_Key))
 			{
-				SetKey(_Key);
+				currentScheme = ControlScheme.Controller;
 				Notify(selectedObject, "OnKey", _Key);
 			}
 		}
-		currentKey = KeyCode.None;
-	}
-
-	static void SetKey(KeyCode a_Key)
-	{
-		currentKey = a_Key;
-		currentScheme = ControlScheme.Controller;
 	}
 }

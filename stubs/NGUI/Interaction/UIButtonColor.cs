@@ -44,11 +44,7 @@ public class UIButtonColor : UIWidgetContainer
 	}
 
 	/// <summary>The current state.</summary>
-	public State state
-	{
-		get { return m_State; }
-		set { SetState(value, false); }
-	}
+	public State state { get { return m_State; } }
 
 	/// <summary>Whether the button reacts; here, whether the component is enabled.</summary>
 	public virtual bool isEnabled

@@ -1,11 +1,11 @@
-// Stand-in for NGUI's UIInput: an editable text field keeping its value, selection and event lists.
+// Stand-in for NGUI's UIInput: an editable text field keeping its value, selection and onChange list.
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A text field: its value is shown on its label; Submit runs onSubmit.</summary>
+/// <summary>A text field: its value is shown on its label.</summary>
 public class UIInput : UIWidgetContainer
 {
-	/// <summary>The field whose event list is running.</summary>
+	/// <summary>The field whose onChange list is running.</summary>
 	public static UIInput current;
 
 	/// <summary>The label showing the text.</summary>
@@ -16,8 +16,6 @@ public class UIInput : UIWidgetContainer
 	public Color caretColor = new Color(1f, 1f, 1f, 0.8f);
 	/// <summary>Selected text highlight colour.</summary>
 	public Color selectionColor = new Color(1f, 223f / 255f, 141f / 255f, 0.5f);
-	/// <summary>Run when the text is submitted.</summary>
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	/// <summary>Run when the text changes.</summary>
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
@@ -39,7 +37,18 @@ public class UIInput : UIWidgetContainer
 			{
 				label.text = value;
 			}
-			Run(onChange);
+			if (current == null)
+			{
+				current = this;
+				try
+				{
+					EventDelegate.Execute(onChange);
+				}
+				finally
+				{
+					current = null;
+				}
+			}
 		}
 	}
 
@@ -57,41 +66,6 @@ public class UIInput : UIWidgetContainer
 			{
 				UICamera.selectedObject = null;
 			}
-		}
-	}
-
-	/// <summary>Submits the text: runs onSubmit when the field is active.</summary>
-	public void Submit()
-	{
-		if (NGUITools.GetActive(this))
-		{
-			Run(onSubmit);
-		}
-	}
-
-	void Run(List<EventDelegate> a_List)
-	{
-		if (current != null)
-		{
-			return;
-		}
-		current = this;
-		try
-		{
-			EventDelegate.Execute(a_List);
-		}
-		finally
-		{
-			current = null;
-		}
-	}
-
-	/// <summary>NGUI message: Return submits while the field has the focus.</summary>
-	void OnKey(KeyCode a_Key)
-	{
-		if (a_Key == KeyCode.Return || a_Key == KeyCode.KeypadEnter)
-		{
-			Submit();
 		}
 	}
 }

@@ -19,8 +19,6 @@ public class UIProgressBar : UIWidgetContainer
 
 	/// <summary>The way the bar fills.</summary>
 	public FillDirection fillDirection = FillDirection.LeftToRight;
-	/// <summary>The filled widget; a sprite gets the value as its fill amount.</summary>
-	public UIWidget foregroundWidget;
 	/// <summary>Number of values the bar snaps to (0 or 1 = no snapping).</summary>
 	public int numberOfSteps = 0;
 	/// <summary>Run when the value changes while the bar is active.</summary>
@@ -52,7 +50,6 @@ public class UIProgressBar : UIWidgetContainer
 			{
 				return;
 			}
-			ForceUpdate();
 			if (current == null && NGUITools.GetActive(this))
 			{
 				current = this;
@@ -65,16 +62,6 @@ public class UIProgressBar : UIWidgetContainer
 					current = null;
 				}
 			}
-		}
-	}
-
-	/// <summary>Shows the value on the foreground sprite.</summary>
-	public void ForceUpdate()
-	{
-		UISprite _Sprite = foregroundWidget as UISprite;
-		if (_Sprite != null)
-		{
-			_Sprite.fillAmount = value;
 		}
 	}
 }

@@ -12,9 +12,6 @@ public class UITextList : MonoBehaviour
 
 	readonly List<string> m_Paragraphs = new List<string>();
 
-	/// <summary>The kept paragraphs, oldest first.</summary>
-	public List<string> paragraphs { get { return m_Paragraphs; } }
-
 	/// <summary>Adds a paragraph, dropping the oldest past the history size.</summary>
 	public void Add(string a_Text)
 	{

@@ -1,11 +1,10 @@
-// Stand-in for NGUI's UITweener: a tween that advances each Update with the engine's Time and fires onFinished.
-using System.Collections.Generic;
+// Stand-in for NGUI's UITweener: a tween that advances each Update with the engine's Time.
 using UnityEngine;
 
 /// <summary>
 /// Base of NGUI's tweens: moves a factor from 0 to 1 (or back) over duration seconds after delay,
-/// and samples the tweened value at each step. A Once tween ends at its target, disables itself
-/// and runs onFinished; Loop restarts; PingPong goes back and forth.
+/// and samples the tweened value at each step. A Once tween ends at its target and disables itself;
+/// Loop restarts; PingPong goes back and forth.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
@@ -17,9 +16,6 @@ public abstract class UITweener : MonoBehaviour
 		PingPong,
 	}
 
-	/// <summary>The tween whose onFinished list is running.</summary>
-	public static UITweener current;
-
 	/// <summary>How the tween repeats.</summary>
 	public Style style = Style.Once;
 	/// <summary>Seconds from start to end.</summary>
@@ -28,8 +24,6 @@ public abstract class UITweener : MonoBehaviour
 	public float delay = 0f;
 	/// <summary>Run on unscaled time.</summary>
 	public bool ignoreTimeScale = true;
-	/// <summary>Run when a Once tween reaches its end.</summary>
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	bool m_Started;
 	float m_StartTime;
@@ -49,13 +43,6 @@ public abstract class UITweener : MonoBehaviour
 			}
 			return m_AmountPerDelta;
 		}
-	}
-
-	/// <summary>Progress, 0..1.</summary>
-	public float tweenFactor
-	{
-		get { return m_Factor; }
-		set { m_Factor = Mathf.Clamp01(value); }
 	}
 
 	/// <summary>Advances the factor by the frame's time and samples the value.</summary>
@@ -100,19 +87,6 @@ public abstract class UITweener : MonoBehaviour
 			m_Factor = Mathf.Clamp01(m_Factor);
 			Sample(m_Factor, true);
 			enabled = false;
-			if (current != this)
-			{
-				UITweener _Before = current;
-				current = this;
-				try
-				{
-					EventDelegate.Execute(onFinished);
-				}
-				finally
-				{
-					current = _Before;
-				}
-			}
 		}
 		else
 		{
@@ -167,7 +141,7 @@ public abstract class UITweener : MonoBehaviour
 
 	/// <summary>
 	/// Gets or adds a tween of type T on a_GameObject and restarts it as a Once tween of a_Duration
-	/// seconds with an empty onFinished list.
+	/// seconds.
 	/// </summary>
 	public static T Begin<T>(GameObject a_GameObject, float a_Duration) where T : UITweener
 	{
@@ -181,7 +155,6 @@ public abstract class UITweener : MonoBehaviour
 		_Tween.m_Factor = 0f;
 		_Tween.m_AmountPerDelta = Mathf.Abs(_Tween.amountPerDelta);
 		_Tween.style = Style.Once;
-		_Tween.onFinished.Clear();
 		_Tween.enabled = true;
 		return _Tween;
 	}

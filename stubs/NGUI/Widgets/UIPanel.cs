@@ -43,7 +43,7 @@ public class UIPanel : UIRect
 		{
 			return new Vector2(baseClipRegion.z, baseClipRegion.w);
 		}
-		return NGUITools.screenSize;
+		return new Vector2(Screen.width, Screen.height);
 	}
 
 	/// <summary>

@@ -61,12 +61,6 @@ public abstract class UIRect : MonoBehaviour
 		topAnchor.target = a_Target;
 	}
 
-	/// <summary>Anchors all four sides to a_Target's transform.</summary>
-	public void SetAnchor(GameObject a_Target)
-	{
-		SetAnchor(a_Target != null ? a_Target.transform : null);
-	}
-
 	/// <summary>Recalculates the anchors; nothing is laid out here, so the values stay as set.</summary>
 	public void ResetAndUpdateAnchors()
 	{
