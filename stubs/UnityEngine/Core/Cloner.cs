@@ -86,26 +86,11 @@ namespace UnityEngine
 			return g;
 		}
 
-		/// <summary>Clones an object that is not part of a GameObject (ScriptableObject, material, ...).</summary>
+		/// <summary>Clones an object that is not part of a GameObject (material, ...).</summary>
 		private static Object CloneOther(Object a_Original)
 		{
-			Object o;
-			if (a_Original is ScriptableObject)
-			{
-				o = (Object)Activator.CreateInstance(a_Original.GetType(), true);
-				CopyFields(a_Original, o, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance));
-				FillNulls(o);
-			}
-			else
-			{
-				o = a_Original.CloneShallow();
-			}
+			Object o = a_Original.CloneShallow();
 			o.name = a_Original.name + "(Clone)";
-			if (o is ScriptableObject)
-			{
-				Messages.Call(o, "Awake");
-				Messages.Call(o, "OnEnable");
-			}
 			return o;
 		}
 
@@ -114,7 +99,7 @@ namespace UnityEngine
 		{
 			if (s_Fields.TryGetValue(a_Type, out FieldInfo[] found)) return found;
 			List<FieldInfo> l = new List<FieldInfo>();
-			for (Type t = a_Type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+			for (Type t = a_Type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Transform) && t != typeof(object); t = t.BaseType)
 			{
 				bool engine = t.Assembly == s_Engine;
 				foreach (FieldInfo f in t.GetFields(c_Flags))

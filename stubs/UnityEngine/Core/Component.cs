@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Component (engine host): a part of a GameObject.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -32,37 +31,13 @@ namespace UnityEngine
 		/// <summary>Forwards to the GameObject.</summary>
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		/// <summary>Forwards to the GameObject.</summary>
-		public void GetComponents<T>(List<T> a_Results) { m_GameObject.GetComponents(a_Results); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public Component[] GetComponents(Type a_Type) { return m_GameObject.GetComponents(a_Type); }
-		/// <summary>Forwards to the GameObject.</summary>
 		public T GetComponentInChildren<T>(bool a_IncludeInactive = false) { return m_GameObject.GetComponentInChildren<T>(a_IncludeInactive); }
 		/// <summary>Forwards to the GameObject.</summary>
-		public Component GetComponentInChildren(Type a_Type, bool a_IncludeInactive = false) { return m_GameObject.GetComponentInChildren(a_Type, a_IncludeInactive); }
-		/// <summary>Forwards to the GameObject.</summary>
 		public T[] GetComponentsInChildren<T>(bool a_IncludeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(a_IncludeInactive); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public void GetComponentsInChildren<T>(bool a_IncludeInactive, List<T> a_Results) { m_GameObject.GetComponentsInChildren(a_IncludeInactive, a_Results); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public Component[] GetComponentsInChildren(Type a_Type, bool a_IncludeInactive = false) { return m_GameObject.GetComponentsInChildren(a_Type, a_IncludeInactive); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public Component GetComponentInParent(Type a_Type) { return m_GameObject.GetComponentInParent(a_Type); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public T[] GetComponentsInParent<T>(bool a_IncludeInactive = false) { return m_GameObject.GetComponentsInParent<T>(a_IncludeInactive); }
 
 		/// <summary>Forwards to the GameObject.</summary>
 		public void SendMessage(string a_Method, object a_Value = null, SendMessageOptions a_Options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessage(a_Method, a_Value, a_Options); }
 		/// <summary>Forwards to the GameObject.</summary>
 		public void SendMessage(string a_Method, SendMessageOptions a_Options) { m_GameObject.SendMessage(a_Method, null, a_Options); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public void BroadcastMessage(string a_Method, object a_Value = null, SendMessageOptions a_Options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(a_Method, a_Value, a_Options); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public void BroadcastMessage(string a_Method, SendMessageOptions a_Options) { m_GameObject.BroadcastMessage(a_Method, null, a_Options); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public void SendMessageUpwards(string a_Method, object a_Value = null, SendMessageOptions a_Options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessageUpwards(a_Method, a_Value, a_Options); }
-		/// <summary>Forwards to the GameObject.</summary>
-		public void SendMessageUpwards(string a_Method, SendMessageOptions a_Options) { m_GameObject.SendMessageUpwards(a_Method, null, a_Options); }
 	}
 }

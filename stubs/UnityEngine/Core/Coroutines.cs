@@ -9,7 +9,7 @@ namespace UnityEngine
 	internal static class Coroutines
 	{
 		/// <summary>Where in the frame a waiting coroutine is resumed.</summary>
-		internal enum Phase { Update, Fixed, EndOfFrame }
+		internal enum Phase { Update, EndOfFrame }
 
 		private static readonly List<Coroutine> s_Running = new List<Coroutine>();
 
@@ -102,7 +102,6 @@ namespace UnityEngine
 		{
 			object y = a_Coroutine.m_Wait;
 			if (y is WaitForEndOfFrame) return a_Phase == Phase.EndOfFrame;
-			if (y is WaitForFixedUpdate) return a_Phase == Phase.Fixed;
 			if (a_Phase != Phase.Update) return false;
 			if (y is Coroutine c) return c.m_Done;
 			if (y is AsyncOperation op) return op.isDone;

@@ -135,11 +135,6 @@ namespace UnityEngine
 			}
 			else
 			{
-				if (a_Obj is ScriptableObject)
-				{
-					Messages.Call(a_Obj, "OnDisable");
-					Messages.Call(a_Obj, "OnDestroy");
-				}
 				a_Obj.m_Destroyed = true;
 			}
 		}
@@ -239,7 +234,6 @@ namespace UnityEngine
 				Time.s_FixedTime += Time.fixedDeltaTime;
 				Time.s_InFixed = true;
 				CallAll("FixedUpdate");
-				Coroutines.Run(Coroutines.Phase.Fixed);
 				Time.s_InFixed = false;
 			}
 			StartPending();

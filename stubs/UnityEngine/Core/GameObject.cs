@@ -128,12 +128,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>All components of the type on this object.</summary>
-		public Component[] GetComponents(Type a_Type)
-		{
-			return m_Components.FindAll(c => !c.m_Destroyed && a_Type.IsInstanceOfType(c)).ToArray();
-		}
-
 		private void Collect<T>(List<T> a_Results, bool a_IncludeInactive, bool a_FirstOnly)
 		{
 			if (!a_IncludeInactive && !activeInHierarchy) return;
@@ -160,67 +154,11 @@ namespace UnityEngine
 			return l.Count > 0 ? l[0] : default(T);
 		}
 
-		/// <summary>The first component of the type on this object or a child.</summary>
-		public Component GetComponentInChildren(Type a_Type, bool a_IncludeInactive = false)
-		{
-			Component[] all = GetComponentsInChildren(a_Type, a_IncludeInactive);
-			return all.Length > 0 ? all[0] : null;
-		}
-
 		/// <summary>All components of type T on this object and its children.</summary>
 		public T[] GetComponentsInChildren<T>(bool a_IncludeInactive = false)
 		{
 			List<T> l = new List<T>();
 			Collect(l, a_IncludeInactive, false);
-			return l.ToArray();
-		}
-
-		/// <summary>All components of type T on this object and its children, into a list.</summary>
-		public void GetComponentsInChildren<T>(bool a_IncludeInactive, List<T> a_Results)
-		{
-			a_Results.Clear();
-			Collect(a_Results, a_IncludeInactive, false);
-		}
-
-		/// <summary>All components of the type on this object and its children.</summary>
-		public Component[] GetComponentsInChildren(Type a_Type, bool a_IncludeInactive = false)
-		{
-			List<Component> l = new List<Component>();
-			Collect(l, a_IncludeInactive, false);
-			return l.FindAll(c => a_Type.IsInstanceOfType(c)).ToArray();
-		}
-
-		/// <summary>The first component of type T on this object or a parent.</summary>
-		public T GetComponentInParent<T>()
-		{
-			T[] all = GetComponentsInParent<T>();
-			return all.Length > 0 ? all[0] : default(T);
-		}
-
-		/// <summary>The first component of the type on this object or a parent.</summary>
-		public Component GetComponentInParent(Type a_Type)
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				if (!t.m_GameObject.activeInHierarchy) continue;
-				Component c = t.m_GameObject.GetComponent(a_Type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-
-		/// <summary>All components of type T on this object and its parents.</summary>
-		public T[] GetComponentsInParent<T>(bool a_IncludeInactive = false)
-		{
-			List<T> l = new List<T>();
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				if (!a_IncludeInactive && !t.m_GameObject.activeInHierarchy) continue;
-				foreach (Component c in t.m_GameObject.m_Components)
-				{
-					if (!c.m_Destroyed && c is T x) l.Add(x);
-				}
-			}
 			return l.ToArray();
 		}
 		#endregion
@@ -237,40 +175,6 @@ namespace UnityEngine
 
 		/// <summary>Calls the named method on every MonoBehaviour of this object.</summary>
 		public void SendMessage(string a_Method, SendMessageOptions a_Options) { SendMessage(a_Method, null, a_Options); }
-
-		/// <summary>Calls the named method on every MonoBehaviour of this object and its children.</summary>
-		public void BroadcastMessage(string a_Method, object a_Value = null, SendMessageOptions a_Options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach (Transform t in GetComponentsInChildren<Transform>())
-			{
-				any |= EngineLoop.Send(t.m_GameObject, a_Method, a_Value);
-			}
-			if (!any && a_Options == SendMessageOptions.RequireReceiver)
-			{
-				Console.Error.WriteLine("BroadcastMessage " + a_Method + " has no receiver on " + name + "!");
-			}
-		}
-
-		/// <summary>Calls the named method on every MonoBehaviour of this object and its children.</summary>
-		public void BroadcastMessage(string a_Method, SendMessageOptions a_Options) { BroadcastMessage(a_Method, null, a_Options); }
-
-		/// <summary>Calls the named method on every MonoBehaviour of this object and its parents.</summary>
-		public void SendMessageUpwards(string a_Method, object a_Value = null, SendMessageOptions a_Options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				any |= EngineLoop.Send(t.m_GameObject, a_Method, a_Value);
-			}
-			if (!any && a_Options == SendMessageOptions.RequireReceiver)
-			{
-				Console.Error.WriteLine("SendMessageUpwards " + a_Method + " has no receiver on " + name + "!");
-			}
-		}
-
-		/// <summary>Calls the named method on every MonoBehaviour of this object and its parents.</summary>
-		public void SendMessageUpwards(string a_Method, SendMessageOptions a_Options) { SendMessageUpwards(a_Method, null, a_Options); }
 		#endregion
 
 		#region Finding
@@ -293,21 +197,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>All active objects with the tag.</summary>
-		public static GameObject[] FindGameObjectsWithTag(string a_Tag)
-		{
-			return EngineLoop.s_Objects.FindAll(g => !g.m_Destroyed && g.m_Tag == a_Tag && g.activeInHierarchy).ToArray();
-		}
-
 		/// <summary>One active object with the tag, or null.</summary>
 		public static GameObject FindGameObjectWithTag(string a_Tag)
 		{
-			GameObject[] all = FindGameObjectsWithTag(a_Tag);
-			return all.Length > 0 ? all[0] : null;
+			return EngineLoop.s_Objects.Find(g => !g.m_Destroyed && g.m_Tag == a_Tag && g.activeInHierarchy);
 		}
-
-		/// <summary>One active object with the tag, or null.</summary>
-		public static GameObject FindWithTag(string a_Tag) { return FindGameObjectWithTag(a_Tag); }
 		#endregion
 	}
 }

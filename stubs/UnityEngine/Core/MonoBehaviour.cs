@@ -37,24 +37,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
 		/// <summary>Calls the named method after a delay in game time.</summary>
-		public void Invoke(string a_MethodName, float a_Time) { Invokes.Add(this, a_MethodName, a_Time, -1f); }
-
-		/// <summary>Calls the named method after a delay, then at every interval.</summary>
-		public void InvokeRepeating(string a_MethodName, float a_Time, float a_RepeatRate) { Invokes.Add(this, a_MethodName, a_Time, a_RepeatRate); }
-
-		/// <summary>Cancels every Invoke of this behaviour.</summary>
-		public void CancelInvoke() { Invokes.Cancel(this, null); }
-
-		/// <summary>Cancels the Invokes of the named method.</summary>
-		public void CancelInvoke(string a_MethodName) { Invokes.Cancel(this, a_MethodName); }
-
-		/// <summary>True when any Invoke of this behaviour is pending.</summary>
-		public bool IsInvoking() { return Invokes.IsPending(this, null); }
-
-		/// <summary>True when an Invoke of the named method is pending.</summary>
-		public bool IsInvoking(string a_MethodName) { return Invokes.IsPending(this, a_MethodName); }
-
-		/// <summary>Writes a message to standard output.</summary>
-		public static void print(object a_Message) { Console.WriteLine(a_Message); }
+		public void Invoke(string a_MethodName, float a_Time) { Invokes.Add(this, a_MethodName, a_Time); }
 	}
 }

@@ -18,9 +18,6 @@ namespace UnityEngine
 		/// <summary>Hide flags (kept only).</summary>
 		public HideFlags hideFlags { get; set; }
 
-		/// <summary>Unique id of this object.</summary>
-		public int GetInstanceID() { return m_InstanceID; }
-
 		/// <inheritdoc/>
 		public override int GetHashCode() { return m_InstanceID; }
 
@@ -94,9 +91,6 @@ namespace UnityEngine
 
 		/// <summary>Destroys the object now.</summary>
 		public static void DestroyImmediate(Object a_Obj) { EngineLoop.DestroyNow(a_Obj); }
-
-		/// <summary>Destroys the object now.</summary>
-		public static void DestroyImmediate(Object a_Obj, bool a_AllowDestroyingAssets) { EngineLoop.DestroyNow(a_Obj); }
 
 		/// <summary>Keeps the object's root through single-mode scene loads.</summary>
 		public static void DontDestroyOnLoad(Object a_Target)

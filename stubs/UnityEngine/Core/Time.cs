@@ -5,7 +5,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static float s_FrameStep = 1f / 60f;
-		internal static double s_Time, s_UnscaledTime, s_FixedTime, s_LevelLoadTime;
+		internal static double s_Time, s_UnscaledTime, s_FixedTime;
 		internal static float s_DeltaTime, s_SmoothDeltaTime = s_FrameStep;
 		internal static bool s_InFixed;
 		private static float s_TimeScale = 1f;
@@ -15,9 +15,6 @@ namespace UnityEngine
 
 		/// <summary>Game seconds since the last frame (the fixed step inside FixedUpdate).</summary>
 		public static float deltaTime { get { return s_InFixed ? fixedDeltaTime : s_DeltaTime; } }
-
-		/// <summary>Game time of the last fixed step.</summary>
-		public static float fixedTime { get { return (float)s_FixedTime; } }
 
 		/// <summary>Game seconds per fixed step.</summary>
 		public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -30,9 +27,6 @@ namespace UnityEngine
 
 		/// <summary>Unscaled seconds since start (advances with the frames).</summary>
 		public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
-
-		/// <summary>Game time since the last scene load.</summary>
-		public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoadTime); } }
 
 		/// <summary>Smoothed deltaTime.</summary>
 		public static float smoothDeltaTime { get { return s_SmoothDeltaTime; } }
@@ -54,7 +48,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_Time = s_UnscaledTime = s_FixedTime = s_LevelLoadTime = 0.0;
+			s_Time = s_UnscaledTime = s_FixedTime = 0.0;
 			s_DeltaTime = 0f;
 			s_SmoothDeltaTime = s_FrameStep;
 			s_InFixed = false;

@@ -79,40 +79,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		/// <summary>True when this is the given transform or one of its descendants.</summary>
-		public bool IsChildOf(Transform a_Parent)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent)
-			{
-				if (t == a_Parent) return true;
-			}
-			return false;
-		}
-
-		/// <summary>Index among the parent's children.</summary>
-		public int GetSiblingIndex() { return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : 0; }
-
-		/// <summary>Moves this transform to the index among its siblings.</summary>
-		public void SetSiblingIndex(int a_Index)
-		{
-			if (m_Parent == null) return;
-			List<Transform> l = m_Parent.m_Children;
-			l.Remove(this);
-			l.Insert(System.Math.Max(0, System.Math.Min(a_Index, l.Count)), this);
-		}
-
-		/// <summary>Moves this transform first among its siblings.</summary>
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		/// <summary>Moves this transform last among its siblings.</summary>
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-		/// <summary>Unparents every child.</summary>
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true);
-		}
-
 		/// <summary>Enumerates the direct children.</summary>
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 		#endregion
@@ -206,12 +172,6 @@ namespace UnityEngine
 		public void Translate(Vector3 a_Translation, Space a_RelativeTo)
 		{
 			position += a_RelativeTo == Space.World ? a_Translation : TransformDirection(a_Translation);
-		}
-
-		/// <summary>Moves by the vector in the axes of another transform (world when null).</summary>
-		public void Translate(Vector3 a_Translation, Transform a_RelativeTo)
-		{
-			position += a_RelativeTo != null ? a_RelativeTo.TransformDirection(a_Translation) : a_Translation;
 		}
 
 		/// <summary>Moves by the amounts in local or world axes.</summary>

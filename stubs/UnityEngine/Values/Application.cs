@@ -36,32 +36,14 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return Folder("Persistent"); } }
 		/// <summary>Folder of shipped raw files.</summary>
 		public static string streamingAssetsPath { get { return Folder("Data/StreamingAssets"); } }
-		/// <summary>Folder for temporary files.</summary>
-		public static string temporaryCachePath { get { return Folder("Cache"); } }
 
 		/// <summary>A desktop Linux player.</summary>
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		/// <summary>Not the editor.</summary>
 		public static bool isEditor { get { return false; } }
-		/// <summary>Not a mobile platform.</summary>
-		public static bool isMobilePlatform { get { return false; } }
-		/// <summary>Not a console platform.</summary>
-		public static bool isConsolePlatform { get { return false; } }
-		/// <summary>Game version (kept value).</summary>
-		public static string version { get; set; } = "1.0";
-		/// <summary>Engine version of the stand-in.</summary>
-		public static string unityVersion { get { return "5.6.0f1"; } }
-		/// <summary>Product name (kept value).</summary>
-		public static string productName { get; set; } = "Game";
-		/// <summary>Company name (kept value).</summary>
-		public static string companyName { get; set; } = "";
 		/// <summary>Frame rate target (kept value).</summary>
 		public static int targetFrameRate { get; set; } = -1;
-		/// <summary>Run while unfocused (kept value).</summary>
-		public static bool runInBackground { get; set; }
 		/// <summary>Network reachability (local network: the stand-in's servers are on this machine).</summary>
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-		/// <summary>Opening a URL only logs it.</summary>
-		public static void OpenURL(string a_url) { Debug.Log("Application.OpenURL: " + a_url); }
 	}
 }

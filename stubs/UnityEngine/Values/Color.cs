@@ -46,50 +46,12 @@ namespace UnityEngine
 		/// <summary>Fully transparent black.</summary>
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
-		/// <summary>Luminance-like gray value.</summary>
-		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-		/// <summary>Largest of r, g, b.</summary>
-		public float maxColorComponent { get { return Math.Max(Math.Max(r, g), b); } }
-
 		/// <summary>Linear interpolation, t clamped.</summary>
 		public static Color Lerp(Color a_a, Color a_b, float a_t) { return LerpUnclamped(a_a, a_b, Mathf.Clamp01(a_t)); }
 		/// <summary>Linear interpolation.</summary>
 		public static Color LerpUnclamped(Color a_a, Color a_b, float a_t)
 		{
 			return new Color(a_a.r + (a_b.r - a_a.r) * a_t, a_a.g + (a_b.g - a_a.g) * a_t, a_a.b + (a_b.b - a_a.b) * a_t, a_a.a + (a_b.a - a_a.a) * a_t);
-		}
-
-		/// <summary>Colour from hue, saturation, value in [0, 1].</summary>
-		public static Color HSVToRGB(float a_h, float a_s, float a_v)
-		{
-			if (a_s <= 0f) { return new Color(a_v, a_v, a_v, 1f); }
-			float l_h = (a_h - (float)Math.Floor(a_h)) * 6f;
-			int l_i = (int)Math.Floor(l_h);
-			float l_f = l_h - l_i;
-			float p = a_v * (1f - a_s), q = a_v * (1f - a_s * l_f), t = a_v * (1f - a_s * (1f - l_f));
-			switch (l_i % 6)
-			{
-				case 0: return new Color(a_v, t, p, 1f);
-				case 1: return new Color(q, a_v, p, 1f);
-				case 2: return new Color(p, a_v, t, 1f);
-				case 3: return new Color(p, q, a_v, 1f);
-				case 4: return new Color(t, p, a_v, 1f);
-				default: return new Color(a_v, p, q, 1f);
-			}
-		}
-
-		/// <summary>Hue, saturation, value in [0, 1] of a colour.</summary>
-		public static void RGBToHSV(Color a_c, out float a_h, out float a_s, out float a_v)
-		{
-			float l_max = a_c.maxColorComponent, l_min = Math.Min(Math.Min(a_c.r, a_c.g), a_c.b), l_d = l_max - l_min;
-			a_v = l_max;
-			a_s = l_max > 0f ? l_d / l_max : 0f;
-			if (l_d <= 0f) { a_h = 0f; return; }
-			if (l_max == a_c.r) { a_h = (a_c.g - a_c.b) / l_d; }
-			else if (l_max == a_c.g) { a_h = 2f + (a_c.b - a_c.r) / l_d; }
-			else { a_h = 4f + (a_c.r - a_c.g) / l_d; }
-			a_h /= 6f;
-			if (a_h < 0f) { a_h += 1f; }
 		}
 
 		/// <summary>Sum.</summary>

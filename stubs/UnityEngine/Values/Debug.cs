@@ -25,30 +25,8 @@ namespace UnityEngine
 		public static void LogError(object a_msg) { Write(LogType.Error, a_msg); }
 		/// <summary>Logs an error about an object.</summary>
 		public static void LogError(object a_msg, Object a_context) { Write(LogType.Error, a_msg); }
-		/// <summary>Logs an exception.</summary>
-		public static void LogException(Exception a_ex) { Write(LogType.Exception, a_ex); }
-		/// <summary>Logs an exception about an object.</summary>
-		public static void LogException(Exception a_ex, Object a_context) { Write(LogType.Exception, a_ex); }
-		/// <summary>Logs a formatted message.</summary>
-		public static void LogFormat(string a_fmt, params object[] a_args) { Write(LogType.Log, string.Format(a_fmt, a_args)); }
-		/// <summary>Logs a formatted warning.</summary>
-		public static void LogWarningFormat(string a_fmt, params object[] a_args) { Write(LogType.Warning, string.Format(a_fmt, a_args)); }
-		/// <summary>Logs a formatted error.</summary>
-		public static void LogErrorFormat(string a_fmt, params object[] a_args) { Write(LogType.Error, string.Format(a_fmt, a_args)); }
-		/// <summary>Draws nothing.</summary>
-		public static void DrawLine(Vector3 a_start, Vector3 a_end) { }
-		/// <summary>Draws nothing.</summary>
-		public static void DrawLine(Vector3 a_start, Vector3 a_end, Color a_color) { }
 		/// <summary>Draws nothing.</summary>
 		public static void DrawLine(Vector3 a_start, Vector3 a_end, Color a_color, float a_duration) { }
-		/// <summary>Draws nothing.</summary>
-		public static void DrawLine(Vector3 a_start, Vector3 a_end, Color a_color, float a_duration, bool a_depthTest) { }
-		/// <summary>Draws nothing.</summary>
-		public static void DrawRay(Vector3 a_start, Vector3 a_dir) { }
-		/// <summary>Draws nothing.</summary>
-		public static void DrawRay(Vector3 a_start, Vector3 a_dir, Color a_color) { }
-		/// <summary>Draws nothing.</summary>
-		public static void DrawRay(Vector3 a_start, Vector3 a_dir, Color a_color, float a_duration) { }
 
 		static void Write(LogType a_type, object a_msg)
 		{

@@ -16,12 +16,9 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_Prev = new HashSet<KeyCode>();
 		static readonly HashSet<string> s_PrevButtons = new HashSet<string>();
 		internal static Vector3 s_MousePosition;
-		internal static Vector2 s_ScrollDelta;
 		internal static Vector3 s_Acceleration;
 		internal static string[] s_JoystickNames = new string[0];
 		internal static Touch[] s_Touches = new Touch[0];
-		internal static string s_InputString = "";
-		internal static string s_PendingString = "";
 
 		/// <summary>Presses or releases a key, mouse button or joystick button.</summary>
 		public static void SetKey(KeyCode a_key, bool a_down)
@@ -37,16 +34,10 @@ namespace UnityEngine
 		public static void SetAxis(string a_name, float a_value) { s_Axes[a_name] = a_value; }
 		/// <summary>Sets the mouse position in pixels.</summary>
 		public static void SetMousePosition(Vector3 a_pos) { s_MousePosition = a_pos; }
-		/// <summary>Sets this frame's scroll wheel delta.</summary>
-		public static void SetMouseScrollDelta(Vector2 a_delta) { s_ScrollDelta = a_delta; }
-		/// <summary>Sets the accelerometer value.</summary>
-		public static void SetAcceleration(Vector3 a_acc) { s_Acceleration = a_acc; }
 		/// <summary>Sets the names of the connected joysticks.</summary>
 		public static void SetJoystickNames(string[] a_names) { s_JoystickNames = a_names ?? new string[0]; }
 		/// <summary>Sets the active touches.</summary>
 		public static void SetTouches(Touch[] a_touches) { s_Touches = a_touches ?? new Touch[0]; }
-		/// <summary>Queues typed text for the next frame's Input.inputString.</summary>
-		public static void TypeText(string a_text) { s_PendingString += a_text; }
 		/// <summary>Releases every key, button and axis.</summary>
 		public static void Clear()
 		{
@@ -71,8 +62,6 @@ namespace UnityEngine
 			foreach (string l_b in s_PrevButtons) { if (!s_ButtonsHeld.Contains(l_b)) { s_ButtonsUp.Add(l_b); } }
 			s_PrevButtons.Clear();
 			s_PrevButtons.UnionWith(s_ButtonsHeld);
-			s_InputString = s_PendingString;
-			s_PendingString = "";
 		}
 	}
 }

@@ -31,12 +31,5 @@ namespace UnityEngine
 		public static int NameToLayer(string a_name) { return string.IsNullOrEmpty(a_name) ? -1 : Array.IndexOf(s_names, a_name); }
 		/// <summary>Name of a layer index ("" when unnamed).</summary>
 		public static string LayerToName(int a_layer) { return a_layer >= 0 && a_layer < 32 ? s_names[a_layer] : ""; }
-		/// <summary>Mask of named layers.</summary>
-		public static int GetMask(params string[] a_names)
-		{
-			int l_m = 0;
-			foreach (string l_n in a_names) { int l_i = NameToLayer(l_n); if (l_i >= 0) { l_m |= 1 << l_i; } }
-			return l_m;
-		}
 	}
 }

@@ -54,25 +54,10 @@ namespace UnityEngine
 		/// <summary>Identity.</summary>
 		public static Matrix4x4 identity { get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; } }
 
-		/// <summary>A column.</summary>
-		public Vector4 GetColumn(int a_i) { return new Vector4(this[0, a_i], this[1, a_i], this[2, a_i], this[3, a_i]); }
 		/// <summary>A row.</summary>
 		public Vector4 GetRow(int a_i) { return new Vector4(this[a_i, 0], this[a_i, 1], this[a_i, 2], this[a_i, 3]); }
-		/// <summary>Sets a column.</summary>
-		public void SetColumn(int a_i, Vector4 a_v) { this[0, a_i] = a_v.x; this[1, a_i] = a_v.y; this[2, a_i] = a_v.z; this[3, a_i] = a_v.w; }
 		/// <summary>Sets a row.</summary>
 		public void SetRow(int a_i, Vector4 a_v) { this[a_i, 0] = a_v.x; this[a_i, 1] = a_v.y; this[a_i, 2] = a_v.z; this[a_i, 3] = a_v.w; }
-
-		/// <summary>Transposed matrix.</summary>
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 r = new Matrix4x4();
-				for (int i = 0; i < 4; i++) { for (int j = 0; j < 4; j++) { r[i, j] = this[j, i]; } }
-				return r;
-			}
-		}
 
 		/// <summary>Inverse matrix (zero when singular).</summary>
 		public Matrix4x4 inverse

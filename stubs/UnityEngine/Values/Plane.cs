@@ -23,14 +23,6 @@ namespace UnityEngine
 
 		/// <summary>Signed distance of a point.</summary>
 		public float GetDistanceToPoint(Vector3 a_p) { return Vector3.Dot(m_Normal, a_p) + m_Distance; }
-		/// <summary>Whether a point is on the normal's side.</summary>
-		public bool GetSide(Vector3 a_p) { return GetDistanceToPoint(a_p) > 0f; }
-		/// <summary>Whether two points are on the same side.</summary>
-		public bool SameSide(Vector3 a_a, Vector3 a_b) { return GetSide(a_a) == GetSide(a_b); }
-		/// <summary>Nearest point on the plane.</summary>
-		public Vector3 ClosestPointOnPlane(Vector3 a_p) { return a_p - m_Normal * GetDistanceToPoint(a_p); }
-		/// <summary>Sets from a normal and a point.</summary>
-		public void SetNormalAndPosition(Vector3 a_normal, Vector3 a_point) { this = new Plane(a_normal, a_point); }
 		/// <summary>Ray intersection: true when hit in front; distance along the ray (negative when behind, 0 when parallel).</summary>
 		public bool Raycast(Ray a_ray, out float a_enter)
 		{

@@ -90,8 +90,6 @@ namespace UnityEngine
 		public static bool HasKey(string a_key) { lock (s_lock) { return Prefs.ContainsKey(a_key ?? ""); } }
 		/// <summary>Removes a key.</summary>
 		public static void DeleteKey(string a_key) { lock (s_lock) { Prefs.Remove(a_key ?? ""); } }
-		/// <summary>Removes every key.</summary>
-		public static void DeleteAll() { lock (s_lock) { Prefs.Clear(); } }
 
 		/// <summary>Writes the preferences to the file.</summary>
 		public static void Save()

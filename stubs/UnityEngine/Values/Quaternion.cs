@@ -61,23 +61,6 @@ namespace UnityEngine
 
 		/// <summary>Sets the components.</summary>
 		public void Set(float a_x, float a_y, float a_z, float a_w) { x = a_x; y = a_y; z = a_z; w = a_w; }
-		/// <summary>Makes this a unit quaternion.</summary>
-		public void Normalize() { this = Normalize(this); }
-		/// <summary>Sets this to a look rotation.</summary>
-		public void SetLookRotation(Vector3 a_fwd) { this = LookRotation(a_fwd); }
-		/// <summary>Sets this to a look rotation.</summary>
-		public void SetLookRotation(Vector3 a_fwd, Vector3 a_up) { this = LookRotation(a_fwd, a_up); }
-		/// <summary>Sets this to a from-to rotation.</summary>
-		public void SetFromToRotation(Vector3 a_from, Vector3 a_to) { this = FromToRotation(a_from, a_to); }
-		/// <summary>Angle in degrees and axis.</summary>
-		public void ToAngleAxis(out float a_angle, out Vector3 a_axis)
-		{
-			Quaternion q = Normalize(this);
-			float l_w = Mathf.Clamp(q.w, -1f, 1f);
-			a_angle = 2f * (float)Math.Acos(l_w) * Mathf.Rad2Deg;
-			float l_s = (float)Math.Sqrt(1f - l_w * l_w);
-			a_axis = l_s < 1E-06f ? Vector3.right : new Vector3(q.x / l_s, q.y / l_s, q.z / l_s);
-		}
 
 		/// <summary>Unit quaternion.</summary>
 		public static Quaternion Normalize(Quaternion a_q)
@@ -203,13 +186,6 @@ namespace UnityEngine
 		{
 			if (Dot(a_a, a_b) < 0f) { a_b = new Quaternion(-a_b.x, -a_b.y, -a_b.z, -a_b.w); }
 			return Normalize(new Quaternion(a_a.x + (a_b.x - a_a.x) * a_t, a_a.y + (a_b.y - a_a.y) * a_t, a_a.z + (a_b.z - a_a.z) * a_t, a_a.w + (a_b.w - a_a.w) * a_t));
-		}
-		/// <summary>Rotates towards a target by at most an angle in degrees.</summary>
-		public static Quaternion RotateTowards(Quaternion a_from, Quaternion a_to, float a_maxDeg)
-		{
-			float l_ang = Angle(a_from, a_to);
-			if (l_ang == 0f) { return a_to; }
-			return SlerpUnclamped(a_from, a_to, Math.Min(1f, a_maxDeg / l_ang));
 		}
 
 		/// <summary>Combined rotation (rhs first, then lhs).</summary>

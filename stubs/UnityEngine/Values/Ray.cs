@@ -13,8 +13,6 @@ namespace UnityEngine
 		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
 		/// <summary>Unit direction.</summary>
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-		/// <summary>Point at a distance along the ray.</summary>
-		public Vector3 GetPoint(float a_distance) { return m_Origin + m_Direction * a_distance; }
 		/// <summary>"Origin: .., Dir: ..".</summary>
 		public override string ToString() { return "Origin: " + m_Origin + ", Dir: " + m_Direction; }
 	}

@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		/// <summary>Empty rectangle.</summary>
 		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-		/// <summary>Rectangle from edges.</summary>
-		public static Rect MinMaxRect(float a_xmin, float a_ymin, float a_xmax, float a_ymax) { return new Rect(a_xmin, a_ymin, a_xmax - a_xmin, a_ymax - a_ymin); }
 
 		/// <summary>X position.</summary>
 		public float x { get { return m_x; } set { m_x = value; } }
@@ -36,8 +34,6 @@ namespace UnityEngine
 		public Vector2 size { get { return new Vector2(m_w, m_h); } set { m_w = value.x; m_h = value.y; } }
 		/// <summary>Centre.</summary>
 		public Vector2 center { get { return new Vector2(m_x + m_w / 2f, m_y + m_h / 2f); } set { m_x = value.x - m_w / 2f; m_y = value.y - m_h / 2f; } }
-		/// <summary>Min corner.</summary>
-		public Vector2 min { get { return new Vector2(xMin, yMin); } set { xMin = value.x; yMin = value.y; } }
 		/// <summary>Max corner.</summary>
 		public Vector2 max { get { return new Vector2(xMax, yMax); } set { xMax = value.x; yMax = value.y; } }
 		/// <summary>Left edge (keeps the right edge).</summary>
@@ -55,8 +51,6 @@ namespace UnityEngine
 		public bool Contains(Vector2 a_p) { return a_p.x >= xMin && a_p.x < xMax && a_p.y >= yMin && a_p.y < yMax; }
 		/// <summary>Whether a point is inside (z ignored).</summary>
 		public bool Contains(Vector3 a_p) { return Contains(new Vector2(a_p.x, a_p.y)); }
-		/// <summary>Whether two rectangles overlap.</summary>
-		public bool Overlaps(Rect a_o) { return a_o.xMax > xMin && a_o.xMin < xMax && a_o.yMax > yMin && a_o.yMin < yMax; }
 
 		/// <summary>Exact equality.</summary>
 		public static bool operator ==(Rect a_a, Rect a_b) { return a_a.Equals(a_b); }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Resources (engine host): reads data files shipped under a Resources folder.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -49,27 +48,6 @@ namespace UnityEngine
 		public static T Load<T>(string a_path) where T : Object { return Load(a_path, typeof(T)) as T; }
 		/// <summary>Loads an asset; the request completes at once.</summary>
 		public static ResourceRequest LoadAsync<T>(string a_path) where T : Object { return new ResourceRequest(Load<T>(a_path)); }
-		/// <summary>Loads an asset; the request completes at once.</summary>
-		public static ResourceRequest LoadAsync(string a_path) { return new ResourceRequest(Load(a_path)); }
-		/// <summary>Every asset in a folder (and its subfolders).</summary>
-		public static Object[] LoadAll(string a_path)
-		{
-			string l_dir = Path.Combine(Root, (a_path ?? "").TrimStart('/'));
-			List<Object> l_list = new List<Object>();
-			if (Directory.Exists(l_dir))
-			{
-				string[] l_files = Directory.GetFiles(l_dir, "*", SearchOption.AllDirectories);
-				Array.Sort(l_files, StringComparer.Ordinal);
-				foreach (string l_f in l_files) { if (IsData(l_f)) { l_list.Add(Read(l_f)); } }
-			}
-			return l_list.ToArray();
-		}
-		/// <summary>Every asset of a type in a folder.</summary>
-		public static T[] LoadAll<T>(string a_path) where T : Object
-		{
-			if (!Fits(typeof(T))) { return new T[0]; }
-			return Array.ConvertAll(LoadAll(a_path), o => (T)o);
-		}
 		/// <summary>Nothing to free; a finished operation.</summary>
 		public static AsyncOperation UnloadUnusedAssets()
 		{
@@ -77,7 +55,5 @@ namespace UnityEngine
 			l_op.Finish();
 			return l_op;
 		}
-		/// <summary>Nothing to free.</summary>
-		public static void UnloadAsset(Object a_asset) { }
 	}
 }

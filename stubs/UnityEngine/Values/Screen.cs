@@ -14,8 +14,6 @@ namespace UnityEngine
 		public static int width { get { return s_width; } }
 		/// <summary>Height in pixels.</summary>
 		public static int height { get { return s_height; } }
-		/// <summary>Dots per inch.</summary>
-		public static float dpi { get { return 96f; } }
 		/// <summary>Full screen (kept value).</summary>
 		public static bool fullScreen { get; set; } = true;
 		/// <summary>Supported resolutions (a copy).</summary>
@@ -30,7 +28,5 @@ namespace UnityEngine
 			if (a_refreshRate > 0) { s_refresh = a_refreshRate; }
 			fullScreen = a_fullScreen;
 		}
-		/// <summary>Sets the size and mode.</summary>
-		public static void SetResolution(int a_width, int a_height, bool a_fullScreen) { SetResolution(a_width, a_height, a_fullScreen, 0); }
 	}
 }

@@ -27,9 +27,5 @@ namespace UnityEngine
 				return s_id;
 			}
 		}
-		/// <summary>Operating system description.</summary>
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		/// <summary>Machine name.</summary>
-		public static string deviceName { get { return Environment.MachineName; } }
 	}
 }

@@ -4,16 +4,12 @@ namespace UnityEngine
 	/// <summary>One touch on the screen, as Unity's Touch.</summary>
 	public struct Touch
 	{
-		/// <summary>Finger id.</summary>
-		public int fingerId { get; set; }
 		/// <summary>Position in pixels.</summary>
 		public Vector2 position { get; set; }
 		/// <summary>Movement since the last frame.</summary>
 		public Vector2 deltaPosition { get; set; }
 		/// <summary>Time since the last change.</summary>
 		public float deltaTime { get; set; }
-		/// <summary>Number of taps.</summary>
-		public int tapCount { get; set; }
 		/// <summary>Phase.</summary>
 		public TouchPhase phase { get; set; }
 	}

@@ -49,8 +49,6 @@ namespace UnityEngine
 			float l_m = magnitude;
 			if (l_m > 1E-05f) { x /= l_m; y /= l_m; } else { x = 0f; y = 0f; }
 		}
-		/// <summary>Multiplies component-wise in place.</summary>
-		public void Scale(Vector2 a_s) { x *= a_s.x; y *= a_s.y; }
 
 		/// <summary>Dot product.</summary>
 		public static float Dot(Vector2 a_a, Vector2 a_b) { return a_a.x * a_b.x + a_a.y * a_b.y; }
@@ -60,28 +58,6 @@ namespace UnityEngine
 		public static Vector2 Lerp(Vector2 a_a, Vector2 a_b, float a_t) { return LerpUnclamped(a_a, a_b, Mathf.Clamp01(a_t)); }
 		/// <summary>Linear interpolation.</summary>
 		public static Vector2 LerpUnclamped(Vector2 a_a, Vector2 a_b, float a_t) { return new Vector2(a_a.x + (a_b.x - a_a.x) * a_t, a_a.y + (a_b.y - a_a.y) * a_t); }
-		/// <summary>Moves towards a target by at most a distance.</summary>
-		public static Vector2 MoveTowards(Vector2 a_cur, Vector2 a_target, float a_maxDelta)
-		{
-			Vector2 l_d = a_target - a_cur;
-			float l_m = l_d.magnitude;
-			if (l_m <= a_maxDelta || l_m == 0f) { return a_target; }
-			return a_cur + l_d / l_m * a_maxDelta;
-		}
-		/// <summary>Critically damped spring towards a target.</summary>
-		public static Vector2 SmoothDamp(Vector2 a_cur, Vector2 a_target, ref Vector2 a_vel, float a_time, float a_maxSpeed, float a_dt)
-		{
-			float l_vx = a_vel.x, l_vy = a_vel.y;
-			Vector2 l_r = new Vector2(Mathf.SmoothDamp(a_cur.x, a_target.x, ref l_vx, a_time, a_maxSpeed, a_dt),
-				Mathf.SmoothDamp(a_cur.y, a_target.y, ref l_vy, a_time, a_maxSpeed, a_dt));
-			a_vel = new Vector2(l_vx, l_vy);
-			return l_r;
-		}
-		/// <summary>SmoothDamp using Time.deltaTime.</summary>
-		public static Vector2 SmoothDamp(Vector2 a_cur, Vector2 a_target, ref Vector2 a_vel, float a_time)
-		{
-			return SmoothDamp(a_cur, a_target, ref a_vel, a_time, Mathf.Infinity, Time.deltaTime);
-		}
 		/// <summary>Unsigned angle in degrees.</summary>
 		public static float Angle(Vector2 a_a, Vector2 a_b)
 		{
@@ -89,19 +65,10 @@ namespace UnityEngine
 			if (l_den < 1E-15f) { return 0f; }
 			return (float)Math.Acos(Mathf.Clamp(Dot(a_a, a_b) / l_den, -1f, 1f)) * Mathf.Rad2Deg;
 		}
-		/// <summary>Signed angle in degrees, counter-clockwise positive.</summary>
-		public static float SignedAngle(Vector2 a_a, Vector2 a_b)
-		{
-			return Angle(a_a, a_b) * Mathf.Sign(a_a.x * a_b.y - a_a.y * a_b.x);
-		}
-		/// <summary>Component-wise product.</summary>
-		public static Vector2 Scale(Vector2 a_a, Vector2 a_b) { return new Vector2(a_a.x * a_b.x, a_a.y * a_b.y); }
 		/// <summary>Component-wise minimum.</summary>
 		public static Vector2 Min(Vector2 a_a, Vector2 a_b) { return new Vector2(Math.Min(a_a.x, a_b.x), Math.Min(a_a.y, a_b.y)); }
 		/// <summary>Component-wise maximum.</summary>
 		public static Vector2 Max(Vector2 a_a, Vector2 a_b) { return new Vector2(Math.Max(a_a.x, a_b.x), Math.Max(a_a.y, a_b.y)); }
-		/// <summary>Reflection off a line with a normal.</summary>
-		public static Vector2 Reflect(Vector2 a_v, Vector2 a_n) { return -2f * Dot(a_n, a_v) * a_n + a_v; }
 		/// <summary>Vector with its length clamped.</summary>
 		public static Vector2 ClampMagnitude(Vector2 a_v, float a_max) { return a_v.sqrMagnitude > a_max * a_max ? a_v.normalized * a_max : a_v; }
 

@@ -39,10 +39,6 @@ namespace UnityEngine
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 		/// <summary>(0,0,-1).</summary>
 		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-		/// <summary>All components +infinity.</summary>
-		public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-		/// <summary>All components -infinity.</summary>
-		public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
 
 		/// <summary>Length.</summary>
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -55,8 +51,6 @@ namespace UnityEngine
 		public void Set(float a_x, float a_y, float a_z) { x = a_x; y = a_y; z = a_z; }
 		/// <summary>Makes this a unit vector.</summary>
 		public void Normalize() { this = Normalize(this); }
-		/// <summary>Multiplies component-wise in place.</summary>
-		public void Scale(Vector3 a_s) { x *= a_s.x; y *= a_s.y; z *= a_s.z; }
 
 		/// <summary>Unit vector (zero when tiny).</summary>
 		public static Vector3 Normalize(Vector3 a_v)
@@ -103,42 +97,6 @@ namespace UnityEngine
 			}
 			return Quaternion.AngleAxis(l_ang * a_t * Mathf.Rad2Deg, l_axis) * l_na * l_mag;
 		}
-		/// <summary>Moves towards a target by at most a distance.</summary>
-		public static Vector3 MoveTowards(Vector3 a_cur, Vector3 a_target, float a_maxDelta)
-		{
-			Vector3 l_d = a_target - a_cur;
-			float l_m = l_d.magnitude;
-			if (l_m <= a_maxDelta || l_m == 0f) { return a_target; }
-			return a_cur + l_d / l_m * a_maxDelta;
-		}
-		/// <summary>Rotates a direction towards a target by at most an angle (radians) and a length change.</summary>
-		public static Vector3 RotateTowards(Vector3 a_cur, Vector3 a_target, float a_maxRad, float a_maxMag)
-		{
-			float l_ang = Angle(a_cur, a_target) * Mathf.Deg2Rad;
-			float l_mag = Mathf.MoveTowards(a_cur.magnitude, a_target.magnitude, a_maxMag);
-			if (l_ang <= a_maxRad) { return a_target.normalized * l_mag; }
-			return Slerp(a_cur.normalized, a_target.normalized, a_maxRad / l_ang).normalized * l_mag;
-		}
-		/// <summary>Critically damped spring towards a target.</summary>
-		public static Vector3 SmoothDamp(Vector3 a_cur, Vector3 a_target, ref Vector3 a_vel, float a_time, float a_maxSpeed, float a_dt)
-		{
-			float l_vx = a_vel.x, l_vy = a_vel.y, l_vz = a_vel.z;
-			Vector3 l_r = new Vector3(Mathf.SmoothDamp(a_cur.x, a_target.x, ref l_vx, a_time, a_maxSpeed, a_dt),
-				Mathf.SmoothDamp(a_cur.y, a_target.y, ref l_vy, a_time, a_maxSpeed, a_dt),
-				Mathf.SmoothDamp(a_cur.z, a_target.z, ref l_vz, a_time, a_maxSpeed, a_dt));
-			a_vel = new Vector3(l_vx, l_vy, l_vz);
-			return l_r;
-		}
-		/// <summary>SmoothDamp using Time.deltaTime.</summary>
-		public static Vector3 SmoothDamp(Vector3 a_cur, Vector3 a_target, ref Vector3 a_vel, float a_time)
-		{
-			return SmoothDamp(a_cur, a_target, ref a_vel, a_time, Mathf.Infinity, Time.deltaTime);
-		}
-		/// <summary>SmoothDamp using Time.deltaTime.</summary>
-		public static Vector3 SmoothDamp(Vector3 a_cur, Vector3 a_target, ref Vector3 a_vel, float a_time, float a_maxSpeed)
-		{
-			return SmoothDamp(a_cur, a_target, ref a_vel, a_time, a_maxSpeed, Time.deltaTime);
-		}
 		/// <summary>Unsigned angle in degrees.</summary>
 		public static float Angle(Vector3 a_a, Vector3 a_b)
 		{
@@ -146,29 +104,11 @@ namespace UnityEngine
 			if (l_den < 1E-15f) { return 0f; }
 			return (float)Math.Acos(Mathf.Clamp(Dot(a_a, a_b) / l_den, -1f, 1f)) * Mathf.Rad2Deg;
 		}
-		/// <summary>Signed angle in degrees around an axis.</summary>
-		public static float SignedAngle(Vector3 a_a, Vector3 a_b, Vector3 a_axis)
-		{
-			float l_ang = Angle(a_a, a_b);
-			return Dot(a_axis, Cross(a_a, a_b)) < 0f ? -l_ang : l_ang;
-		}
-		/// <summary>Projection onto a direction.</summary>
-		public static Vector3 Project(Vector3 a_v, Vector3 a_n)
-		{
-			float l_s = Dot(a_n, a_n);
-			return l_s < Mathf.Epsilon ? zero : a_n * (Dot(a_v, a_n) / l_s);
-		}
-		/// <summary>Projection onto a plane with a normal.</summary>
-		public static Vector3 ProjectOnPlane(Vector3 a_v, Vector3 a_n) { return a_v - Project(a_v, a_n); }
-		/// <summary>Reflection off a plane with a normal.</summary>
-		public static Vector3 Reflect(Vector3 a_v, Vector3 a_n) { return -2f * Dot(a_n, a_v) * a_n + a_v; }
 		/// <summary>Vector with its length clamped.</summary>
 		public static Vector3 ClampMagnitude(Vector3 a_v, float a_max)
 		{
 			return a_v.sqrMagnitude > a_max * a_max ? a_v.normalized * a_max : a_v;
 		}
-		/// <summary>Length.</summary>
-		public static float Magnitude(Vector3 a_v) { return a_v.magnitude; }
 		/// <summary>Squared length.</summary>
 		public static float SqrMagnitude(Vector3 a_v) { return a_v.sqrMagnitude; }
 

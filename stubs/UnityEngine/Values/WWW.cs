@@ -79,8 +79,6 @@ namespace UnityEngine
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		/// <summary>Downloaded bytes as UTF-8 text.</summary>
 		public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
-		/// <summary>Response headers (upper-case names).</summary>
-		public Dictionary<string, string> responseHeaders { get { return m_Headers; } }
 		/// <summary>A blank texture (images are not decoded), with the bytes kept.</summary>
 		public Texture2D texture
 		{
@@ -94,9 +92,5 @@ namespace UnityEngine
 		public AssetBundle assetBundle { get { return null; } }
 		/// <summary>Stops caring about the download.</summary>
 		public void Dispose() { }
-		/// <summary>Escapes a string for a URL.</summary>
-		public static string EscapeURL(string a_s) { return Uri.EscapeDataString(a_s ?? ""); }
-		/// <summary>Unescapes a URL string.</summary>
-		public static string UnEscapeURL(string a_s) { return Uri.UnescapeDataString((a_s ?? "").Replace('+', ' ')); }
 	}
 }

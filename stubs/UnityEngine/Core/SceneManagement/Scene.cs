@@ -13,15 +13,6 @@ namespace UnityEngine.SceneManagement
 		/// <summary>The scene's name ("" when invalid).</summary>
 		public string name { get { return SceneManager.Get(m_Handle)?.m_Name ?? ""; } }
 
-		/// <summary>Position in the build order, or -1.</summary>
-		public int buildIndex { get { return SceneManager.Get(m_Handle)?.m_BuildIndex ?? -1; } }
-
-		/// <summary>True while the scene is loaded.</summary>
-		public bool isLoaded { get { return SceneManager.Get(m_Handle)?.m_Loaded ?? false; } }
-
-		/// <summary>True for a handle to a scene that was loaded.</summary>
-		public bool IsValid() { return SceneManager.Get(m_Handle) != null; }
-
 		/// <summary>Same scene.</summary>
 		public static bool operator ==(Scene a_A, Scene a_B) { return a_A.m_Handle == a_B.m_Handle; }
 

@@ -12,8 +12,6 @@ namespace UnityEngine.SceneManagement
 		internal sealed class Data
 		{
 			public string m_Name;
-			public int m_BuildIndex;
-			public bool m_Loaded;
 		}
 
 		private sealed class Load
@@ -40,13 +38,10 @@ namespace UnityEngine.SceneManagement
 		/// <summary>The scene that new objects join: the one being built, else the active one.</summary>
 		internal static int SceneForNewObjects { get { return s_Building != 0 ? s_Building : GetActiveScene().handle; } }
 
-		/// <summary>True while a load is queued.</summary>
-		internal static bool IsLoading { get { return s_Loads.Count > 0; } }
-
 		/// <summary>The active scene (an empty untitled one before any load).</summary>
 		public static Scene GetActiveScene()
 		{
-			if (s_Active == 0) s_Active = Create("", -1);
+			if (s_Active == 0) s_Active = Create("");
 			return new Scene(s_Active);
 		}
 
@@ -68,13 +63,6 @@ namespace UnityEngine.SceneManagement
 			return l.m_Op;
 		}
 
-		/// <summary>Loads the scene of the build index on a later frame.</summary>
-		public static AsyncOperation LoadSceneAsync(int a_Index, LoadSceneMode a_Mode = LoadSceneMode.Single)
-		{
-			string name = NameOf(a_Index);
-			return name != null ? LoadSceneAsync(name, a_Mode) : null;
-		}
-
 		private static string NameOf(int a_Index)
 		{
 			if (a_Index >= 0 && a_Index < s_BuildOrder.Count) return s_BuildOrder[a_Index];
@@ -82,10 +70,10 @@ namespace UnityEngine.SceneManagement
 			return null;
 		}
 
-		private static int Create(string a_Name, int a_BuildIndex)
+		private static int Create(string a_Name)
 		{
 			int h = s_NextHandle++;
-			s_Scenes[h] = new Data { m_Name = a_Name, m_BuildIndex = a_BuildIndex, m_Loaded = true };
+			s_Scenes[h] = new Data { m_Name = a_Name };
 			return h;
 		}
 
@@ -115,17 +103,12 @@ namespace UnityEngine.SceneManagement
 				{
 					if (g.m_Transform.m_Parent == null && g.m_Scene != c_DontDestroyHandle && !g.m_IsPrefab) EngineLoop.DestroyNow(g);
 				}
-				foreach (var p in s_Scenes)
-				{
-					if (p.Key != c_DontDestroyHandle) p.Value.m_Loaded = false;
-				}
 			}
 			int index = s_BuildOrder.IndexOf(a_Name);
-			int h = Create(a_Name, index);
+			int h = Create(a_Name);
 			if (a_Mode == LoadSceneMode.Single)
 			{
 				s_Active = h;
-				Time.s_LevelLoadTime = Time.s_Time;
 			}
 			if (s_Builders.TryGetValue(a_Name, out Action build) && build != null)
 			{
@@ -174,7 +157,7 @@ namespace UnityEngine.SceneManagement
 			s_Loads.Clear();
 			s_BuildOrder.Clear();
 			s_Builders.Clear();
-			s_Scenes[c_DontDestroyHandle] = new Data { m_Name = "DontDestroyOnLoad", m_BuildIndex = -1, m_Loaded = true };
+			s_Scenes[c_DontDestroyHandle] = new Data { m_Name = "DontDestroyOnLoad" };
 			s_Active = s_Building = 0;
 			sceneLoaded = null;
 		}

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
 
 		/// <summary>Adds a listener.</summary>
 		public void AddListener(UnityAction a_Call) { m_Listeners.Add(a_Call); }
-		/// <summary>Removes a listener.</summary>
-		public void RemoveListener(UnityAction a_Call) { m_Listeners.Remove(a_Call); }
 
 		/// <summary>Calls every listener in the order they were added.</summary>
 		public void Invoke()

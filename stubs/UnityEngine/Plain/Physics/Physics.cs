@@ -7,13 +7,8 @@ namespace UnityEngine
 		/// <summary>The layer mask that hits every default layer.</summary>
 		public const int DefaultRaycastLayers = -5;
 
-
-		/// <summary>Casts a ray; true when it hits a collider.</summary>
-		public static bool Raycast(Vector3 a_Origin, Vector3 a_Direction, float a_MaxDistance = Mathf.Infinity, int a_LayerMask = DefaultRaycastLayers) { return Cast(new Ray(a_Origin, a_Direction), 0f, out _, a_MaxDistance, a_LayerMask); }
 		/// <summary>Casts a ray; the nearest hit.</summary>
 		public static bool Raycast(Vector3 a_Origin, Vector3 a_Direction, out RaycastHit a_Hit, float a_MaxDistance = Mathf.Infinity, int a_LayerMask = DefaultRaycastLayers) { return Cast(new Ray(a_Origin, a_Direction), 0f, out a_Hit, a_MaxDistance, a_LayerMask); }
-		/// <summary>Casts a ray; true when it hits a collider.</summary>
-		public static bool Raycast(Ray a_Ray, float a_MaxDistance = Mathf.Infinity, int a_LayerMask = DefaultRaycastLayers) { return Cast(a_Ray, 0f, out _, a_MaxDistance, a_LayerMask); }
 		/// <summary>Casts a ray; the nearest hit.</summary>
 		public static bool Raycast(Ray a_Ray, out RaycastHit a_Hit, float a_MaxDistance = Mathf.Infinity, int a_LayerMask = DefaultRaycastLayers) { return Cast(a_Ray, 0f, out a_Hit, a_MaxDistance, a_LayerMask); }
 

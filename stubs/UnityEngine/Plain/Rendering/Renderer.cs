@@ -11,8 +11,6 @@ namespace UnityEngine
 
 		/// <summary>Whether it would draw.</summary>
 		public bool enabled { get; set; } = true;
-		/// <summary>Never seen by a camera, as nothing is drawn.</summary>
-		public bool isVisible { get { return false; } }
 		/// <summary>The world bounds: an empty box at the Transform's position.</summary>
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
