@@ -6,7 +6,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Boots the game: `dotnet run --project Start -- [frames]` runs that many frames (default 600, ten seconds of game
-/// time), or fewer if the game calls Application.Quit.
+/// time), or fewer if the game calls Application.Quit. The player's steps (Steps), from a file named after the frames
+/// or from redirected input, are played instead (within the frames when given).
 /// </summary>
 public static class Program
 {
@@ -20,9 +21,9 @@ public static class Program
 	public static int Main(string[] a_Args)
 	{
 		int l_Frames = DEFAULT_FRAMES;
-		if (a_Args.Length > 0 && (!int.TryParse(a_Args[0], out l_Frames) || l_Frames < 0))
+		if (a_Args.Length > 2 || (a_Args.Length > 0 && (!int.TryParse(a_Args[0], out l_Frames) || l_Frames < 0)))
 		{
-			Console.Error.WriteLine("Usage: dotnet run --project Start -- [frames]");
+			Console.Error.WriteLine("Usage: dotnet run --project Start -- [frames [steps-file]] (or steps on redirected input)");
 			return 2;
 		}
 
@@ -37,8 +38,10 @@ public static class Program
 		Scenes.RegisterAll();
 		Scenes.LoadFirstScene();
 
-		int l_Ran = 0;
-		while (l_Ran < l_Frames && !EngineHost.IsQuitRequested)
+		int l_Ran = Steps.Run(Steps.Open(a_Args.Length > 1 ? a_Args[1] : null), Console.Out, a_Args.Length > 0 ? l_Frames : int.MaxValue);
+		bool l_NoSteps = l_Ran < 0;
+		l_Ran = Math.Max(l_Ran, 0);
+		while (l_NoSteps && l_Ran < l_Frames && !EngineHost.IsQuitRequested)
 		{
 			EngineHost.RunFrame();
 			l_Ran++;

@@ -1,9 +1,13 @@
-// Stand-in for NGUI's UIButton: a button that can be switched on and off (collider and disabled tint).
+// Stand-in for NGUI's UIButton: a button that can be switched on and off (collider and disabled tint) and runs its onClick list.
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>A button that can be switched on and off.</summary>
 public class UIButton : UIButtonColor
 {
+	/// <summary>What a click runs (the handlers the scene wires).</summary>
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
 	/// <summary>
 	/// Whether the button can be clicked: the component is enabled and its collider is present and
 	/// enabled. Setting it switches the collider and the disabled tint.
@@ -35,6 +39,15 @@ public class UIButton : UIButtonColor
 				enabled = value;
 			}
 			SetState(value ? State.Normal : State.Disabled, false);
+		}
+	}
+
+	/// <summary>NGUI message: the object was clicked; an enabled button runs its onClick list.</summary>
+	protected virtual void OnClick()
+	{
+		if (isEnabled)
+		{
+			EventDelegate.Execute(onClick);
 		}
 	}
 }
