@@ -34,6 +34,7 @@ public static class Scenes
 		EngineHost.RegisterScene(JALVIBEXApplication.BLANK_LEVEL_NAME, BuildBlank);
 		EngineHost.RegisterScene(PRE_MAIN_MENU_SCENE, BuildPreMainMenu);
 		EngineHost.RegisterScene(MAIN_MENU_SCENE, BuildMainMenu);
+		MatchScenes.RegisterAll();
 	}
 
 	/// <summary>
@@ -60,6 +61,7 @@ public static class Scenes
 		Add<JALVIBEXInput>();
 		Add<ControllerManager>();
 		Add<jalvibexAssetBundleManager>();
+		KeptObjects.Build();
 
 		GameObject l_Intro = new GameObject("IntroVideo");
 		GameObject l_VideoParent = Child(l_Intro, "VideoParent");
@@ -145,7 +147,22 @@ public static class Scenes
 		Set(l_CustomMatchManager, "m_LocalSelectionWindow", l_SelectionManager);
 		Set(l_CustomMatchManager, "m_MapList", new string[] { "RANDOM", "MP_1" });
 		Set(l_CustomMatchManager, "m_ScoreAttackGroup", new GameObject[0]);
+		GameObject l_Lobby = Child(l_Parent, "Lobby");
+		l_Lobby.SetActive(false);
+		LobbyManager l_LobbyManager = l_Lobby.AddComponent<LobbyManager>();
+		l_LobbyManager.m_MapTextureOptions = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
+		Set(l_CustomMatchManager, "m_LobbyManager_Temp", l_LobbyManager);
 		Fill(l_CustomMatchManager);
+		foreach (string l_Handler in new string[] { "TurnType", "TurnLength", "Connectivity", "MapSize", "Map", "AIEnabled", "GameMode", "Start", "Back" })
+		{
+			Button(l_CustomMatch, l_Handler + "Button", l_CustomMatchManager, "OnClick_" + l_Handler);
+		}
+		UIXbox360Events l_Join = l_Selection.AddComponent<UIXbox360Events>();
+		l_Join.m_ButtonToTrigger = JoystickButton.A;
+		l_Join.onButtonPressed.Add(new EventDelegate(l_SelectionManager, "OnClick_Activation"));
+		UIXbox360Events l_Cancel = l_Selection.AddComponent<UIXbox360Events>();
+		l_Cancel.m_ButtonToTrigger = JoystickButton.B;
+		l_Cancel.onButtonPressed.Add(new EventDelegate(l_SelectionManager, "OnClick_Cancel"));
 
 		CreateGameMenuManager l_CreateGame = Section(l_Parent, l_Root, "CreateGame", out _).AddComponent<CreateGameMenuManager>();
 		foreach (FieldInfo l_Field in typeof(CreateGameMenuManager).GetFields())
@@ -153,13 +170,22 @@ public static class Scenes
 			if (l_Field.FieldType == typeof(MultiplayerOptionGUI))
 			{
 				MultiplayerOptionGUI l_Option = Child(l_CreateGame.gameObject, l_Field.Name).AddComponent<MultiplayerOptionGUI>();
-				l_Option.m_ChoiceLabel = l_Option.gameObject.AddComponent<UILabel>();
+				l_Option.gameObject.AddComponent<BoxCollider>();
+				l_Option.m_NameLabel = Child(l_Option.gameObject, "Name").AddComponent<UILabel>();
+				l_Option.m_ChoiceLabel = Child(l_Option.gameObject, "Choice").AddComponent<UILabel>();
+				l_Option.m_LeftArrow = Button(l_Option.gameObject, "Left", l_Option, "MoveLeft").gameObject.AddComponent<UISprite>();
+				l_Option.m_RightArrow = Button(l_Option.gameObject, "Right", l_Option, "MoveRight").gameObject.AddComponent<UISprite>();
 				l_Option.m_Choices = new string[] { "0", "1" };
 				l_Field.SetValue(l_CreateGame, l_Option);
 			}
 		}
 		l_CreateGame.m_TurnTime_GUI.m_Choices = new string[] { "Unlimited", "30", "60" };
-		Fill(Section(l_Parent, l_Root, "Options", out _).AddComponent<GraphicSettings>());
+		Button(l_CreateGame.gameObject, "SplitscreenButton", l_CreateGame, "SetLocalSplitscreen");
+		Button(l_CreateGame.gameObject, "HotseatButton", l_CreateGame, "SetLocalHotseat");
+		Button(l_CreateGame.gameObject, "CreateButton", l_CreateGame, "CreateGame");
+		GraphicSettings l_Graphics = Section(l_Parent, l_Root, "Options", out _).AddComponent<GraphicSettings>();
+		l_Graphics.m_ApplyButton = Button(l_Graphics.gameObject, "ApplyButton", l_Graphics, "ApplyChanges");
+		Fill(l_Graphics);
 	}
 
 	/// <summary>
@@ -179,7 +205,7 @@ public static class Scenes
 	/// Gives each unset serialized GameObject field of a_Target a new child, and each unset widget or engine component
 	/// field a child holding one, as the scene file links them.
 	/// </summary>
-	static T Fill<T>(T a_Target) where T : Component
+	internal static T Fill<T>(T a_Target) where T : Component
 	{
 		foreach (FieldInfo l_Field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 		{
@@ -196,9 +222,21 @@ public static class Scenes
 	}
 
 	/// <summary>
+	/// A clickable button child of a_Parent (UIButton with the collider that NGUI's enabled state and clicks read),
+	/// whose onClick runs a_Method on a_Target, as the scene wires it.
+	/// </summary>
+	internal static UIButton Button(GameObject a_Parent, string a_Name, MonoBehaviour a_Target, string a_Method)
+	{
+		UIButton l_Button = Child(a_Parent, a_Name).AddComponent<UIButton>();
+		l_Button.gameObject.AddComponent<BoxCollider>();
+		l_Button.onClick.Add(new EventDelegate(a_Target, a_Method));
+		return l_Button;
+	}
+
+	/// <summary>
 	/// A root object named after the component, holding one.
 	/// </summary>
-	static T Add<T>() where T : Component
+	internal static T Add<T>() where T : Component
 	{
 		return new GameObject(typeof(T).Name).AddComponent<T>();
 	}
@@ -206,7 +244,7 @@ public static class Scenes
 	/// <summary>
 	/// A new child of a_Parent.
 	/// </summary>
-	static GameObject Child(GameObject a_Parent, string a_Name)
+	internal static GameObject Child(GameObject a_Parent, string a_Name)
 	{
 		GameObject l_Child = new GameObject(a_Name);
 		l_Child.transform.SetParent(a_Parent.transform, false);
@@ -216,7 +254,7 @@ public static class Scenes
 	/// <summary>
 	/// Sets a serialized private field, as a scene file would.
 	/// </summary>
-	static void Set(object a_Target, string a_Field, object a_Value)
+	internal static void Set(object a_Target, string a_Field, object a_Value)
 	{
 		a_Target.GetType().GetField(a_Field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(a_Target, a_Value);
 	}

@@ -10,7 +10,7 @@ using UnityEngine;
 /// "release KEY" (KEY a KeyCode name: Space, Return, Joystick1Button0, Mouse0), "axis NAME VALUE", "mouse X Y",
 /// "pads NAME, NAME" (the connected pads' names, an empty name for an empty slot; none unplugs all) and
 /// "click NAME" (a named active object, or a path "a/b" from a root, clicked as NGUI delivers a click).
-/// "press" and "click" run one frame; the others only set the devices' state.
+/// "press" runs two frames (down, then up), "click" one; the others only set the devices' state.
 /// </summary>
 public static class Steps
 {
@@ -123,6 +123,11 @@ public static class Steps
 			if (l_Pressed != KeyCode.None)
 			{
 				InputDevice.SetKey(l_Pressed, false);
+				if (l_Ran < a_MaxFrames && !EngineHost.IsQuitRequested)
+				{
+					EngineHost.RunFrame();
+					l_Ran++;
+				}
 			}
 		}
 		return l_Any ? l_Ran : -1;

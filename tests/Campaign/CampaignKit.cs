@@ -126,7 +126,7 @@ internal static class CampaignKit
 			GameObject l_Blank = new GameObject("PreGameplay");
 			l_Blank.AddComponent<PreGameplay>().m_Bars = new UISprite[] { l_Blank.AddComponent<UISprite>() };
 		});
-		MatchScene.LoadingOverlay();
+		KeptObjects.LoadingOverlay();
 		return KeptManagers();
 	}
 

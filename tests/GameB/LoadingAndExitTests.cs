@@ -22,7 +22,7 @@ public class LoadingAndExitTests
 	/// <summary>The persistent loading screen overlay with its fader, as the first scene holds it.</summary>
 	static LoadingScreen NewLoadingScreen()
 	{
-		return MatchScene.LoadingOverlay();
+		return KeptObjects.LoadingOverlay();
 	}
 
 	[Fact]

@@ -54,7 +54,7 @@ public class PauseTests
 		}
 		l_Popup.m_NoInputIcon = Child<UISprite>(l_Window, "NoInput");
 		l_Window.SetActive(true);
-		MatchScene.LoadingOverlay();
+		KeptObjects.LoadingOverlay();
 
 		GameObject l_Root = new GameObject("PausePanel");
 		l_Root.SetActive(false);
