@@ -30,6 +30,9 @@ public static class Scenes
 	/// </summary>
 	public static void RegisterAll()
 	{
+#if UNITY_ANDROID && DEVICE_BUILD
+		AndroidScenes.Register();
+#endif
 		EngineHost.RegisterScene(FIRST_SCENE, BuildConsoleManagersInit);
 		EngineHost.RegisterScene(JALVIBEXApplication.BLANK_LEVEL_NAME, BuildBlank);
 		EngineHost.RegisterScene(PRE_MAIN_MENU_SCENE, BuildPreMainMenu);
@@ -37,11 +40,16 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// Loads the first scene, as the player does at launch (it is in place at the end of the next frame).
+	/// Loads the first scene, as the player does at launch (it is in place at the end of the next frame); on Android,
+	/// the OBB scene that loads it.
 	/// </summary>
 	public static void LoadFirstScene()
 	{
+#if UNITY_ANDROID && DEVICE_BUILD
+		SceneManager.LoadScene(AndroidScenes.LOAD_OBB_SCENE);
+#else
 		SceneManager.LoadScene(FIRST_SCENE);
+#endif
 	}
 
 	/// <summary>

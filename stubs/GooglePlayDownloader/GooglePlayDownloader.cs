@@ -1,7 +1,27 @@
-// Stand-in for the Google Play OBB Downloader plugin: this is not Android, so there are no expansion files.
+// Stand-in for the Google Play OBB Downloader plugin. Desktop build: not Android, so there are no expansion files. Android
+// device build: a device whose main expansion file is already in place, so there is nothing to fetch.
 /// <summary>Fetches Android expansion (OBB) files.</summary>
 public static class GooglePlayDownloader
 {
+#if UNITY_ANDROID
+	/// <summary>True: the Android device build.</summary>
+	public static bool RunningOnAndroid()
+	{
+		return true;
+	}
+
+	/// <summary>The expansion file folder on the device's storage.</summary>
+	public static string GetExpansionFilePath()
+	{
+		return UnityEngine.Application.persistentDataPath + "/obb";
+	}
+
+	/// <summary>The main OBB path under a_ExpansionPath: in place.</summary>
+	public static string GetMainOBBPath(string a_ExpansionPath)
+	{
+		return a_ExpansionPath + "/main.obb";
+	}
+#else
 	/// <summary>False: not running on Android.</summary>
 	public static bool RunningOnAndroid()
 	{
@@ -19,8 +39,9 @@ public static class GooglePlayDownloader
 	{
 		return null;
 	}
+#endif
 
-	/// <summary>The patch OBB path under a_ExpansionPath: null, there is none.</summary>
+	/// <summary>The patch OBB path under a_ExpansionPath: null, there is none (the game needs only the main one).</summary>
 	public static string GetPatchOBBPath(string a_ExpansionPath)
 	{
 		return null;

@@ -37,8 +37,13 @@ namespace UnityEngine
 		/// <summary>Folder of shipped raw files.</summary>
 		public static string streamingAssetsPath { get { return Folder("Data/StreamingAssets"); } }
 
+#if UNITY_ANDROID
+		/// <summary>An Android player (the Android device build).</summary>
+		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+#else
 		/// <summary>A desktop Linux player.</summary>
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+#endif
 		/// <summary>Not the editor.</summary>
 		public static bool isEditor { get { return false; } }
 		/// <summary>Frame rate target (kept value).</summary>
