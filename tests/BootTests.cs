@@ -15,6 +15,7 @@ public class BootTests
 		List<string> l_Loaded = new List<string>();
 		SceneManager.sceneLoaded += (a_Scene, a_Mode) => l_Loaded.Add(a_Scene.name);
 		Scenes.RegisterAll();
+		AssetBundleKit.Relaunch();
 		Scenes.LoadFirstScene();
 
 		EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == Scenes.MAIN_MENU_SCENE, 1200);

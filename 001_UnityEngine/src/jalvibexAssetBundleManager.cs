@@ -52,6 +52,7 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 	private bool m_FinishedLoadingAssetBundleManifest = false;
 	private AssetBundleManifest m_ServerAssetBundleManifest = null;
 	private AssetBundleManifest m_LocalAssetBundleManifest = null;
+	private byte[] m_ServerAssetBundleManifestBytes = null;
 
 	List<AssetBundleLoadingCallback> m_AssetBundleLoadingCallbacks = new List<AssetBundleLoadingCallback>();
 
@@ -267,6 +268,14 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 		m_LoadingAssetBundleManifest = true;
 		m_FinishedLoadingAssetBundleManifest = false;
 
+		// The local manifest: the saved copy of the server's for the cached bundles, else the shipped one.
+		string l_LocalManifestPath = LocalStorage.GetFullPath( ASSET_BUNDLE_LOCAL_CACHING_FOLDER + "/" + ASSET_BUNDLE_SAVED_VERSION_FILENAME );
+		if( !LocalStorage.HasFileAtPath( l_LocalManifestPath, false ) )
+		{
+			l_LocalManifestPath = JALVIBEXApplication.streamingAssetsPath + "/" + ASSET_BUNDLE_STREAMING_ASSETS_DIRECTORY + "/" + ASSET_BUNDLE_STREAMING_ASSETS_MANIFEST_FILENAME;
+		}
+		m_LocalAssetBundleManifest = AssetBundle.LoadFromFile( l_LocalManifestPath ).LoadAsset<AssetBundleManifest>( ASSET_BUNDLE_MANIFEST_FILENAME );
+
 		string l_URL = jalvibexBuildHelper.ReplaceStringWithVersionAndPlatform( "http://" + NetworkInstance.IP_ADDRESS + "/files/" );
 		Debug.Log( "Downloading Asset Bundle Manifest from [" + l_URL + "]..." );
 
@@ -283,6 +292,7 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 			if( l_ManifestAB != null )
 			{
 				m_ServerAssetBundleManifest = l_ManifestAB.LoadAsset<AssetBundleManifest>( ASSET_BUNDLE_MANIFEST_FILENAME );
+				m_ServerAssetBundleManifestBytes = l_ManifestWWW.bytes;
 				Debug.Log( "Got Asset Bundle Manifest!" );
 			}
 			else
@@ -372,6 +382,7 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 
 					l_JALVIBEXAssetBundle = new jalvibexAssetBundle( l_DownloadedBundle );
 					LocalStorage.SaveBytes( LocalStorage.GetFullPath( ASSET_BUNDLE_LOCAL_CACHING_FOLDER + "/" + a_AssetBundleDetails.m_BundleName ), l_WWW.bytes, false );
+					LocalStorage.SaveBytes( LocalStorage.GetFullPath( ASSET_BUNDLE_LOCAL_CACHING_FOLDER + "/" + ASSET_BUNDLE_SAVED_VERSION_FILENAME ), m_ServerAssetBundleManifestBytes, false );
 				}
 				else
 				{

@@ -1,4 +1,4 @@
-// Stand-in for the game's online servers (routing, account and game server) on 127.0.0.1: any login is accepted, rooms live in memory only.
+// Stand-in for the game's online servers (routing, account and game server) on this machine: any login is accepted, rooms live in memory only.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -12,8 +12,8 @@ using System.Threading;
 /// </summary>
 public class LocalGameServer : IDisposable
 {
-	/// <summary>Address handed to clients for the game server.</summary>
-	public const string HOST = "127.0.0.1";
+	/// <summary>Address handed to clients for the game server: the game's host setting (GAME_SERVER_HOST, else this machine).</summary>
+	public static readonly string HOST = NetworkInstance.IP_ADDRESS;
 
 	private List<TcpListener> m_Listeners = new List<TcpListener>();
 	private List<ServerConnection> m_Connections = new List<ServerConnection>();
@@ -35,7 +35,7 @@ public class LocalGameServer : IDisposable
 	/// <summary>Full names of the players logged in at the account server.</summary>
 	public List<string> m_AccountLogins = new List<string>();
 
-	/// <summary>Starts the three listeners on 127.0.0.1.</summary>
+	/// <summary>Starts the three listeners on this machine (127.0.0.1).</summary>
 	public LocalGameServer(int a_RoutingPort, int a_AccountPort = 11113, int a_GamePort = 0)
 	{
 		Listen(a_RoutingPort, ServerRole.Routing_Server);

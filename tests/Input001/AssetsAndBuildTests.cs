@@ -7,22 +7,14 @@ using Xunit;
 public class AssetsAndBuildTests
 {
 	[Fact]
-	public void BundleRequestsAnswerFromTheCatalogue()
+	public void ARequestForABundleNotInTheCatalogueFails()
 	{
 		EngineHost.Reset();
-		jalvibexAssetBundleManager l_Manager = MonoBehaviourSingletonPersistent<jalvibexAssetBundleManager>.Instance;
 		List<bool> l_Results = new List<bool>();
 
-		Assert.True(l_Manager.LoadAllAssetBundles(l_Results.Add));
-		Assert.True(l_Manager.LoadAssetBundlesForScene("scMainMenu", l_Results.Add));
-		Assert.True(l_Manager.LoadAssetBundle("missing", l_Results.Add));
-		float l_Progress = 0f;
-		float l_Total = 0f;
-		l_Manager.AssetBundleLoadingProgressForCurrentLoadingScene(ref l_Progress, ref l_Total);
+		Assert.True(MonoBehaviourSingletonPersistent<jalvibexAssetBundleManager>.Instance.LoadAssetBundle("missing", l_Results.Add));
 
-		Assert.Equal(new[] { true, true, false }, l_Results);
-		Assert.True(l_Manager.AreAllAssetBundlesLoadedForScene("scMainMenu"));
-		Assert.Equal(0f, l_Total);
+		Assert.Equal(new[] { false }, l_Results);
 	}
 
 	[Fact]

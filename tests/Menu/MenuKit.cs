@@ -10,7 +10,7 @@ internal static class MenuKit
 
 	/// <summary>
 	/// A fresh world with the match tests' persistent game manager, loading overlay and notification window (hidden, with its labels), the
-	/// shipped map's level registered; then the start's boot, run until the signed-in user sees the menu.
+	/// shipped map's level registered; then the start's boot as a new launch, run until the signed-in user sees the menu.
 	/// a_Loaded gets each level's name as it loads.
 	/// </summary>
 	internal static MainMenuManager Boot(List<string> a_Loaded)
@@ -27,6 +27,7 @@ internal static class MenuKit
 		NotificationWindow.m_Instance.m_ViewChild.SetActive(false);
 		EngineHost.RegisterScene(MAP, () => new GameObject("Statistics").AddComponent<GameStatisticsManager>());
 		SceneManager.sceneLoaded += (a_Scene, a_Mode) => a_Loaded.Add(a_Scene.name);
+		AssetBundleKit.Relaunch();
 		Scenes.LoadFirstScene();
 		EngineHost.RunUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.m_MainMenuParent.activeSelf, 1200);
 		return MainMenuManager.Instance;

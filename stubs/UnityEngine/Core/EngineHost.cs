@@ -51,7 +51,7 @@ namespace UnityEngine
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool IsQuitRequested { get { return EngineLoop.s_QuitRequested; } }
 
-		/// <summary>Destroys every object at once (DontDestroyOnLoad ones too) and clears scenes, builders, time, Invokes and coroutines.</summary>
+		/// <summary>Destroys every object at once (DontDestroyOnLoad ones too) and clears scenes, builders, time, Invokes, coroutines and loaded asset bundles.</summary>
 		public static void Reset() { EngineLoop.Reset(); }
 	}
 }

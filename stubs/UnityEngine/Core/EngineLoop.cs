@@ -269,6 +269,7 @@ namespace UnityEngine
 			Invokes.Reset();
 			Time.Reset();
 			SceneManagement.SceneManager.Reset();
+			AssetBundle.UnloadAll();
 		}
 		#endregion
 	}

@@ -34,8 +34,8 @@ namespace UnityEngine
 		public static string dataPath { get { return Folder("Data"); } }
 		/// <summary>Folder for saved data.</summary>
 		public static string persistentDataPath { get { return Folder("Persistent"); } }
-		/// <summary>Folder of shipped raw files.</summary>
-		public static string streamingAssetsPath { get { return Folder("Data/StreamingAssets"); } }
+		/// <summary>Folder of shipped raw files: StreamingAssets beside the program, as the build ships it.</summary>
+		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets").Replace('\\', '/'); } }
 
 		/// <summary>A desktop Linux player.</summary>
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }

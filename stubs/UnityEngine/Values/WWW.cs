@@ -65,8 +65,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>True while not done.</summary>
-		public override bool keepWaiting { get { return !m_Done; } }
+		/// <summary>True while not done; a frame that waits on the download lasts up to a frame step of real time, as a player's frame.</summary>
+		public override bool keepWaiting { get { if (!m_Done) m_Task.Wait(TimeSpan.FromSeconds(Time.s_FrameStep)); return !m_Done; } }
 		/// <summary>Whether the download finished (well or not).</summary>
 		public bool isDone { get { return m_Done; } }
 		/// <summary>0 until done, then 1.</summary>
@@ -88,8 +88,8 @@ namespace UnityEngine
 				return m_Texture;
 			}
 		}
-		/// <summary>The downloaded data as a bundle: null (Unity's bundle format is not read here).</summary>
-		public AssetBundle assetBundle { get { return null; } }
+		/// <summary>The downloaded data as a bundle (the stand-in's own format), or null when it is not one.</summary>
+		public AssetBundle assetBundle { get { return m_Done ? AssetBundle.Read(m_Bytes) : null; } }
 		/// <summary>Stops caring about the download.</summary>
 		public void Dispose() { }
 	}
