@@ -27,6 +27,7 @@ internal static class MatchScene
 	{
 		EngineHost.Reset();
 		Scenes.RegisterAll();
+		AssetBundleKit.Relaunch();
 		Scenes.LoadFirstScene();
 		EngineHost.RunUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.m_MainMenuParent.activeSelf, 1200);
 		GameManager l_Manager = GameManager.GetInstance();

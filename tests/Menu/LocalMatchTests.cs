@@ -5,39 +5,23 @@ using Xunit;
 /// <summary>Local matches set up in the booted menu: the custom match page and its couch player selection, and the create-game page on the shipped maps.</summary>
 public class LocalMatchTests
 {
-	/// <summary>A key or pad button held for one frame, then let go; a_WhileDown is what the menu's input polling does while it is down.</summary>
-	private static void Press(KeyCode a_Key, System.Action a_WhileDown = null)
+	/// <summary>Plays the player's steps through the start's step reader.</summary>
+	private static void Play(string a_Steps)
 	{
-		InputDevice.SetKey(a_Key, true);
-		EngineHost.RunFrame();
-		if (a_WhileDown != null)
-		{
-			a_WhileDown();
-		}
-		InputDevice.SetKey(a_Key, false);
-		EngineHost.RunFrame();
+		Steps.Run(new System.IO.StringReader(a_Steps), System.IO.TextWriter.Null, 5000);
 	}
 
 	[Fact]
 	public void KeyboardAndPadJoinReadyUpAndTheCountdownLoadsTheMapThroughTheBlankLevel()
 	{
 		List<string> l_Loaded = new List<string>();
-		MainMenuManager l_Menu = MenuKit.Boot(l_Loaded);
-		l_Menu.m_GameSetupNavigator.OnClick();
-		EngineHost.RunFrames(2);
-		CustomMatchUIManager.Instance.OnClick_Start();
+		MenuKit.Boot(l_Loaded);
+		Play("click CustomMatchButton\nframes 2\nclick StartButton");
 		LocalPlayerSelectionManager l_Selection = CustomMatchUIManager.Instance.LocalSelectionWindow;
 
 		for (int i = 0; i < 3; i++)
 		{
-			Press(KeyCode.Space);
-			Press(KeyCode.Joystick1Button0, () =>
-			{
-				if (ControllerManager.Instance.GetAnyButtonDown(2))
-				{
-					l_Selection.OnClick_Activation();
-				}
-			});
+			Play("press Space\npress Joystick1Button0");
 		}
 		Assert.Equal(2, l_Selection.ReadyPlayers);
 		Assert.True(l_Selection.IsCountingDownToStart);
@@ -56,13 +40,12 @@ public class LocalMatchTests
 	public void CreateGamePageStartsTheShippedMapsMissionWithTheChosenTurnRules()
 	{
 		List<string> l_Loaded = new List<string>();
-		MainMenuManager l_Menu = MenuKit.Boot(l_Loaded);
+		MenuKit.Boot(l_Loaded);
 		string l_Resources = System.Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
 		System.Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources"));
 		try
 		{
-			MenuKit.Find("CreateGameButton").GetComponent<NavigateTo>().OnClick();
-			EngineHost.RunFrame();
+			Play("click CreateGameButton");
 		}
 		finally
 		{
@@ -72,9 +55,7 @@ public class LocalMatchTests
 		Assert.Equal(new[] { "Crater's Valley" }, l_Page.m_Map_GUI.m_Choices);
 		Assert.Equal("Deathmatch Demo", l_Page.m_Mission_GUI.m_ChoiceLabel.text);
 
-		l_Page.m_TurnTime_GUI.MoveRight();
-		l_Page.SetLocalHotseat();
-		l_Page.CreateGame();
+		Play("click MainMenu/Menu/CreateGame/m_TurnTime_GUI/Right\nclick HotseatButton\nclick CreateButton");
 		EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == MenuKit.MAP, 2000);
 
 		GameManager l_Game = GameManager.GetInstance();
@@ -92,10 +73,7 @@ public class LocalMatchTests
 	public void OneKeyboardFillsTheHotseatSlotsInTurnAndStartsWithTwoReady(int a_Players)
 	{
 		MenuKit.Boot(new List<string>());
-		MainMenuManager.Instance.m_GameSetupNavigator.OnClick();
-		EngineHost.RunFrames(2);
-		CustomMatchUIManager.Instance.OnClick_TurnType();
-		CustomMatchUIManager.Instance.OnClick_Start();
+		Play("click CustomMatchButton\nframes 2\nclick TurnTypeButton\nclick StartButton");
 		LocalPlayerSelectionManager l_Selection = CustomMatchUIManager.Instance.LocalSelectionWindow;
 		List<KeyCode> l_Keys = new List<KeyCode> { KeyCode.Return };
 		for (int i = 0; i < 4; i++)
@@ -104,11 +82,7 @@ public class LocalMatchTests
 			l_Keys.AddRange(i < a_Players ? new[] { KeyCode.Return, KeyCode.Return, KeyCode.Return } : new[] { KeyCode.RightArrow, KeyCode.Return });
 		}
 
-		foreach (KeyCode l_Key in l_Keys)
-		{
-			Press(l_Key, () => ControllerManager.Instance.GetAnyButtonDown(2));
-		}
-		EngineHost.RunFrames(10);
+		Play(string.Join("\n", l_Keys.ConvertAll(a_Key => "press " + a_Key)) + "\nframes 10");
 
 		Assert.Equal(a_Players == 2, l_Selection.IsCountingDownToStart);
 		if (a_Players == 1)
@@ -127,23 +101,21 @@ public class LocalMatchTests
 	public void EscapeStepsTheKeyboardsSlotBackThenLeavesToTheCustomMatchPage()
 	{
 		MenuKit.Boot(new List<string>());
-		MainMenuManager.Instance.m_GameSetupNavigator.OnClick();
-		EngineHost.RunFrames(2);
+		Play("click CustomMatchButton\nframes 2");
 		GameObject l_Page = CustomMatchUIManager.Instance.gameObject;
-		CustomMatchUIManager.Instance.OnClick_Start();
+		Play("click StartButton");
 		LocalPlayerSelectionManager l_Selection = CustomMatchUIManager.Instance.LocalSelectionWindow;
 		LocalPlayerMenuUI l_Slot = GameDKit.Get<LocalPlayerMenuUI[]>(l_Selection, "m_CharacterSlots")[0];
-		Press(KeyCode.Space);
-		Press(KeyCode.Space);
+		Play("press Space\npress Space");
 		Assert.True(l_Slot.SelectingTraits);
 		Assert.False(l_Page.activeSelf);
 
-		Press(KeyCode.Escape, l_Selection.OnClick_Cancel);
+		Play("press Escape");
 		Assert.False(l_Slot.SelectingTraits);
 		Assert.NotNull(l_Slot.CurrentController);
-		Press(KeyCode.Escape, l_Selection.OnClick_Cancel);
+		Play("press Escape");
 		Assert.Null(l_Slot.CurrentController);
-		Press(KeyCode.Escape, l_Selection.OnClick_Cancel);
+		Play("press Escape");
 
 		Assert.True(l_Page.activeSelf);
 		Assert.False(GameDKit.Get<GameObject>(l_Selection, "m_ParentGO").activeSelf);

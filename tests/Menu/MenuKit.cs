@@ -16,6 +16,7 @@ internal static class MenuKit
 		EngineHost.Reset();
 		Scenes.RegisterAll();
 		SceneManager.sceneLoaded += (a_Scene, a_Mode) => a_Loaded.Add(a_Scene.name);
+		AssetBundleKit.Relaunch();
 		Scenes.LoadFirstScene();
 		EngineHost.RunUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.m_MainMenuParent.activeSelf, 1200);
 		return MainMenuManager.Instance;

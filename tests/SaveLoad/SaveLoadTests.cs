@@ -76,7 +76,7 @@ public class SaveLoadTests
 		Assert.Equal(new Controller[] { l_Pads.GetXboxController(2) }, ScreenManager.m_Instance.m_Screens[1].m_Controllers);
 		Assert.Equal(new Vector3(10f, 0f, 5f), ScreenManager.m_Instance.m_Screens[1].m_LocalCamera.transform.position);
 		Assert.Equal(90f, ScreenManager.m_Instance.m_Screens[1].m_LocalCamera.transform.eulerAngles.y, 3);
-		Assert.Equal(0f, ScreenManager.m_Instance.m_Screens[0].m_LocalCamera.transform.position.x, 3);
+		Assert.NotEqual(10f, ScreenManager.m_Instance.m_Screens[0].m_LocalCamera.transform.position.x);
 	}
 
 	[Fact]

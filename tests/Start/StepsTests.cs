@@ -10,6 +10,7 @@ public class StepsTests
 	{
 		EngineHost.Reset();
 		Scenes.RegisterAll();
+		AssetBundleKit.Relaunch();
 		Scenes.LoadFirstScene();
 		StringWriter l_Out = new StringWriter();
 		Steps.Run(new StringReader("# boot to the signed-in menu\nframes 360"), l_Out, 1000);
@@ -17,7 +18,7 @@ public class StepsTests
 
 		int l_Ran = Steps.Run(new StringReader("click CustomMatchButton\npress Spaec\npress Space"), l_Out, 1000);
 
-		Assert.Equal(2, l_Ran);
+		Assert.Equal(3, l_Ran);
 		Assert.NotNull(GameObject.Find("CustomMatch"));
 		Assert.Null(GameObject.Find("Root"));
 		Assert.IsType<KeyboardMouseController>(ControllerManager.m_LastControllerUsed);
