@@ -48,12 +48,7 @@ public static class MatchScenes
 		E3CrappySoundManager l_SoundManager = l_Sound.AddComponent<E3CrappySoundManager>();
 		l_SoundManager.m_PoolSize = 0;
 		l_Sound.SetActive(true);
-		GameObject l_Book = new GameObject("Book");
-		l_Book.SetActive(false);
-		BookManager l_BookManager = l_Book.AddComponent<BookManager>();
-		l_BookManager.m_RenderTextureSwitchers = new RenderCameraSwitcher[0];
-		Scenes.Set(l_BookManager, "m_BookParent", Scenes.Child(l_Book, "BookParent"));
-		l_Book.SetActive(true);
+		Book();
 		new GameObject("ProjectilesParent");
 		new GameObject("TowersParent");
 		GameObject l_Pool = new GameObject("WallPool");
@@ -90,6 +85,36 @@ public static class MatchScenes
 			l_Team.m_Spawnpoints = new Waypoint[] { l_Waypoint };
 			l_Mission.m_TeamRules[i] = l_Team;
 		}
+	}
+
+	/// <summary>
+	/// The book the match opens over the map (results, dialogue): its parent, camera, black fade, animation with its
+	/// clips and the GUI camera it hides.
+	/// </summary>
+	public static BookManager Book()
+	{
+		GameObject l_Root = new GameObject("Book");
+		l_Root.SetActive(false);
+		BookManager l_Book = l_Root.AddComponent<BookManager>();
+		l_Book.m_BookParent = Scenes.Child(l_Root, "BookParent");
+		l_Book.m_BookCamera = Scenes.Child(l_Root, "BookCamera").AddComponent<Camera>();
+		l_Book.m_GUIToHide = Scenes.Child(l_Root, "GUICamera").AddComponent<Camera>();
+		l_Book.m_BlackQuad = Scenes.Child(l_Root, "BlackQuad").AddComponent<MeshRenderer>();
+		l_Book.m_BlackQuad.material = new Material((Shader)null);
+		l_Book.m_BookAnimation = Scenes.Child(l_Root, "BookAnimation").AddComponent<Animation>();
+		l_Book.m_RenderTextureSwitchers = new RenderCameraSwitcher[0];
+		l_Book.m_AdditionalRenderTextureSwitchers = new RenderCameraSwitcher[0];
+		l_Book.m_MaterialSwitchers = new MaterialSwitcher[0];
+		foreach (string l_Clip in new string[] { "m_OpenBookClip", "m_IdleAClip", "m_IdleBClip", "m_TurnPageAClip", "m_TurnPageBClip", "m_TurnBackPageAClip", "m_TurnBackPageBClip", "m_CloseAClip", "m_CloseBClip", "m_PopOpenClip", "m_PopCloseClip", "m_QuickPopOpenClip", "m_QuickPopCloseAClip", "m_QuickPopCloseBClip" })
+		{
+			AnimationClip l_Animation = new AnimationClip();
+			l_Animation.name = l_Clip;
+			l_Animation.length = 0.25f;
+			l_Book.m_BookAnimation.AddClip(l_Animation, l_Clip);
+			Scenes.Set(l_Book, l_Clip, l_Animation);
+		}
+		l_Root.SetActive(true);
+		return l_Book;
 	}
 
 	/// <summary>The screen manager with one player screen and the prefab for more (split screen), the HUD and the player frames.</summary>
@@ -165,8 +190,21 @@ public static class MatchScenes
 		l_PowerBar.m_PowerMarker = Scenes.Child(l_Bar, "Marker");
 		l_PowerBar.m_AimingComplex = Scenes.Child(l_Bar, "Aiming");
 		l_PowerBar.m_LastShotMarker = Scenes.Child(l_Bar, "LastShot");
+		l_PowerBar.m_PercentageLabel = Scenes.Child(l_Bar, "Percent").AddComponent<UILabel>();
+		l_PowerBar.m_CurrentPowerLabel = Scenes.Child(l_Bar, "Power").AddComponent<UILabel>();
+		l_PowerBar.m_MinPowerLabel = Scenes.Child(l_Bar, "Min").AddComponent<UILabel>();
+		l_PowerBar.m_MaxPowerLabel = Scenes.Child(l_Bar, "Max").AddComponent<UILabel>();
 		l_Gui.m_BuildMenu.m_PowerBar = l_PowerBar;
-		l_Gui.m_BuildMenu.m_ProjectileName = Scenes.Child(l_Gui.m_BuildMenu.gameObject, "Name").AddComponent<UILabel>();
+		GameObject l_MenuObject = l_Gui.m_BuildMenu.gameObject;
+		l_Gui.m_BuildMenu.m_UIRoot = Scenes.Child(l_MenuObject, "Root").AddComponent<UIRoot>();
+		l_Gui.m_BuildMenu.m_ProjectileName = Scenes.Child(l_MenuObject, "Name").AddComponent<UILabel>();
+		l_Gui.m_BuildMenu.m_ProjectileDescription = Scenes.Child(l_MenuObject, "Description").AddComponent<UILabel>();
+		l_Gui.m_BuildMenu.m_Selector = Scenes.Child(l_MenuObject, "Selector").AddComponent<UIWidget>();
+		l_Gui.m_BuildMenu.m_Selector.gameObject.AddComponent<BoxCollider>();
+		l_Gui.m_BuildMenu.m_Selector.gameObject.SetActive(false);
+		l_Gui.m_BuildMenu.m_SelectorRing = Scenes.Child(l_MenuObject, "Ring").AddComponent<UISprite>();
+		l_Gui.m_BuildMenu.m_Arrows = new GameObject[0];
+		Scenes.Set(l_Gui.m_BuildMenu, "m_SelfDestructButton", Scenes.Child(l_MenuObject, "SelfDestruct"));
 		l_Gui.m_BuildMenu.m_MenuItemIcons = new BuildMenuIcon[8];
 		for (int i = 0; i < l_Gui.m_BuildMenu.m_MenuItemIcons.Length; i++)
 		{
