@@ -70,12 +70,13 @@ public static class MatchScenes
 		l_FogManager.m_FowLUTR = new Texture2D(8, 8);
 		l_Fog.SetActive(true);
 		BuildScreens();
+		MatchHud.Build();
 		BuildEndScreen();
 		BuildPausePanel();
 		MissionManager l_Missions = new GameObject("MissionManager").AddComponent<MissionManager>();
 		Mission l_Mission = Scenes.Child(l_Missions.gameObject, "Mission").AddComponent<Mission>();
 		l_Mission.m_MissionName = MISSION;
-		l_Mission.m_Resources = new Resource[0];
+		MatchResources.Build(l_Mission);
 		l_Mission.m_NeutralTowers = new TowerNode[0];
 		for (int i = 0; i < 2; i++)
 		{
