@@ -14,8 +14,8 @@ public static class MatchResources
 	/// <summary>Where the gold field (0) and the gem field (1) of each team lie, by team.</summary>
 	public static readonly Vector3[][] FIELDS =
 	{
-		new[] { new Vector3(-30f, 0f, 20f), new Vector3(-30f, 0f, -20f) },
-		new[] { new Vector3(30f, 0f, 20f), new Vector3(30f, 0f, -20f) },
+		new[] { new Vector3(-24f, 0f, 20f), new Vector3(-24f, 0f, -20f) },
+		new[] { new Vector3(24f, 0f, 20f), new Vector3(24f, 0f, -20f) },
 	};
 
 	/// <summary>The mission's fields under a ResourceManager, hidden until the match starts.</summary>

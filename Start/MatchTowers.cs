@@ -17,6 +17,7 @@ public static class MatchTowers
 			l_Trebuchet.m_canMineGold = true;
 			l_Trebuchet.m_canMineGems = true;
 			l_Trebuchet.m_TowerNodeFlinger = Flinger(l_Trebuchet.gameObject, l_KeepFlinger.m_ThingsToFling[0]);
+			l_KeepFlinger.m_ThingsToFling = new Projectile[] { l_KeepFlinger.m_ThingsToFling[0], l_KeepFlinger.m_ThingsToFling[1], MatchUnits.Barracks(l_Trebuchet.m_RaceType) };
 		}
 	}
 

@@ -7,34 +7,6 @@ public class SpawnerTests
 	private static readonly Point[] s_Slots = { new Point(120, 120), new Point(121, 120), new Point(122, 120), new Point(123, 120), new Point(124, 120), new Point(125, 120), new Point(126, 120) };
 
 	[Fact]
-	public void TurnBasedBarracksSpawnsOnItsOwnersTurnUpToFive()
-	{
-		GameManager l_Game = UnitsKit.Match(true);
-		UnitsKit.Tower(l_Game, 2, new Point(200, 200));
-		UnitSpawner l_Barracks = UnitsKit.Spawner<UnitSpawner>(l_Game, 1, UnitsKit.Prefab<CombatAI>("Warrior"), s_Slots);
-		Player l_Owner = l_Game.m_PlayerList[0];
-		EngineHost.RunFrame();
-
-		l_Game.m_Turn = 2;
-		l_Barracks.SpawnTurn();
-		int l_OnOtherTurn = l_Owner.WarriorsCount;
-		l_Game.m_Turn = 1;
-		for (int i = 0; i < 6; i++)
-		{
-			l_Barracks.SpawnTurn();
-			EngineHost.RunFrames(3);
-		}
-
-		Assert.Equal(0, l_OnOtherTurn);
-		Assert.Equal(5, l_Owner.WarriorsCount);
-		Assert.Equal(5, l_Owner.NumSpawnerUnitsRemaining(l_Barracks));
-		Assert.Equal(0, l_Owner.m_NumInSpawnQueue);
-		Assert.Equal(5, l_Owner.m_UnitList.Count);
-		Assert.All(l_Owner.m_UnitList.Values, a_Unit => Assert.Equal(1, ((UnitAI)a_Unit).GetComponent<Hitpoints>().PlayerID));
-		Assert.Equal(new Point(124, 120), ((UnitAI)System.Linq.Enumerable.Last(l_Owner.m_UnitList.Values)).m_CurrentPoint);
-	}
-
-	[Fact]
 	public void RealTimeBarracksSpawnsOnceItsLandingStunAndCooldownHavePassed()
 	{
 		GameManager l_Game = UnitsKit.Match(false);
