@@ -70,6 +70,7 @@ public static class Scenes
 		Add<ControllerManager>();
 		Add<jalvibexAssetBundleManager>();
 		KeptObjects.Build();
+		OptionsPages.Languages();
 
 		GameObject l_Intro = new GameObject("IntroVideo");
 		GameObject l_VideoParent = Child(l_Intro, "VideoParent");
@@ -127,14 +128,12 @@ public static class Scenes
 	/// <summary>
 	/// The signed-in menu, shown once a user signs in: the root page with a button (NavigateTo) to each section, the
 	/// custom match page with the local player selection (four slots) it opens, the create-game page reading the
-	/// shipped maps, the graphics options, and the commander model the match pages hide.
+	/// shipped maps, the graphics options, and the menu's other pages and parts (MenuPages).
 	/// </summary>
 	static void BuildMenuSections(MainMenuManager a_Manager)
 	{
 		GameObject l_Parent = a_Manager.m_MainMenuParent;
 		GameObject l_Root = Child(l_Parent, "Root");
-		CommanderUIManager l_Commanders = Fill(Child(l_Parent, "Commanders").AddComponent<CommanderUIManager>());
-		l_Commanders.m_CurrentMenuModel = Child(l_Commanders.gameObject, "Model").AddComponent<CommanderMenuModel>();
 
 		GameObject l_CustomMatch = Section(l_Parent, l_Root, "CustomMatch", out a_Manager.m_GameSetupNavigator);
 		GameObject l_Selection = Child(l_Parent, "LocalSelection");
@@ -194,6 +193,7 @@ public static class Scenes
 		GraphicSettings l_Graphics = Section(l_Parent, l_Root, "Options", out _).AddComponent<GraphicSettings>();
 		l_Graphics.m_ApplyButton = Button(l_Graphics.gameObject, "ApplyButton", l_Graphics, "ApplyChanges");
 		Fill(l_Graphics);
+		MenuPages.Build(a_Manager, l_Root, l_Graphics, l_CreateGame.gameObject);
 	}
 
 	/// <summary>

@@ -159,6 +159,25 @@ public class JALVIBEXInput : MonoBehaviourSingletonPersistent<JALVIBEXInput>
 				}
 			}
 		}
+
+		// A pad whose name changed since the last frame was unplugged and/or plugged in (slot i is joystick i + 1).
+		string[] _Names = Input.GetJoystickNames();
+		for (int _I = 0; m_ConnectedJoystickNames != null && _I < Mathf.Max(_Names.Length, m_ConnectedJoystickNames.Length); _I++)
+		{
+			string _Old = _I < m_ConnectedJoystickNames.Length ? m_ConnectedJoystickNames[_I] : "";
+			string _New = _I < _Names.Length ? _Names[_I] : "";
+			if (_Old != _New && !string.IsNullOrEmpty(_Old))
+			{
+				OnJoystickDisconnectedEvent(_I, _Old);
+				OnControllerDisconnectedEvent(_I + 1);
+			}
+			if (_Old != _New && !string.IsNullOrEmpty(_New))
+			{
+				OnJoystickConnectedEvent(_I, _New);
+				OnControllerConnectedEvent(_I + 1);
+			}
+		}
+		m_ConnectedJoystickNames = _Names;
     }
 
 	/// <summary>

@@ -1,31 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Option screens: volume sliders, control scheme and cross-play choices read and write the user settings; the constant mover.</summary>
+/// <summary>Option screens: control scheme and cross-play choices read and write the user settings; the constant mover.</summary>
 public class OptionsTests
 {
-	[Fact]
-	public void VolumeSliderShowsAndWritesItsSetting()
-	{
-		EngineHost.Reset();
-		float l_Before = UserSettings.MusicVolume;
-		UserSettings.MusicVolume = 0.3f;
-		GameObject l_Go = new GameObject("MusicVolume");
-		l_Go.SetActive(false);
-		AudioVolumeSwitcher l_Switcher = l_Go.AddComponent<AudioVolumeSwitcher>();
-		l_Switcher.m_VolumeType = VolumeTypes.MUSIC;
-		l_Switcher.m_Slider = l_Go.AddComponent<UISlider>();
-		l_Go.SetActive(true);
-		EngineHost.RunFrame();
-		Assert.Equal(0.3f, l_Switcher.m_Slider.value, 4);
-
-		l_Switcher.m_Slider.value = 0.8f;
-
-		Assert.Equal(0.8f, UserSettings.MusicVolume, 4);
-		Assert.Equal(0.8f, LocalPlayerPrefs.GetFloat("MusicVol"), 4);
-		UserSettings.MusicVolume = l_Before;
-	}
-
 	[Fact]
 	public void ControlAndCrossPlayChoicesFollowTheirOptionRows()
 	{

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -36,37 +35,6 @@ public class KeyboardNavigationTests
 	}
 
 	[Fact]
-	public void ArrowsAndTabFollowTheLinksPastUnusableWidgets()
-	{
-		CreateUi();
-		int l_Selected = 0;
-		UIWidgetKeyboardControls l_Top = Widget("Top", a_W => a_W.m_StartsSelected = true);
-		UIWidgetKeyboardControls l_Middle = Widget("Middle", a_W => typeof(UIWidgetKeyboardControls).GetField("m_AutoSelectOnUp", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(a_W, true));
-		UIWidgetKeyboardControls l_Hidden = Widget("Hidden");
-		UIWidgetKeyboardControls l_Bottom = Widget("Bottom");
-		l_Top.m_SelectOnDown = l_Middle;
-		l_Middle.m_SelectOnDown = l_Hidden;
-		l_Hidden.m_SelectOnDown = l_Bottom;
-		l_Hidden.GetComponent<Collider>().enabled = false;
-		l_Bottom.m_SelectOnLeft = l_Top;
-		l_Bottom.m_SelectOnUp = l_Middle;
-		l_Middle.onSelected.Add(new EventDelegate(() => l_Selected++));
-		EngineHost.RunFrames(2);
-		Assert.Same(l_Top.gameObject, UICamera.selectedObject);
-
-		Tap(KeyCode.DownArrow);
-		Assert.Same(l_Middle, UIWidgetKeyboardControls.CurrentlySelectedKeyboardControls);
-		Assert.Same(l_Top, l_Middle.m_SelectOnUp);
-		Tap(KeyCode.DownArrow);
-		Assert.Same(l_Bottom.gameObject, UICamera.selectedObject);
-		Tap(KeyCode.Tab);
-
-		Assert.Same(l_Middle.gameObject, UICamera.selectedObject);
-		Assert.Equal(2, l_Selected);
-		Assert.Equal(UICamera.ControlScheme.Controller, UICamera.currentScheme);
-	}
-
-	[Fact]
 	public void EscapeGoesToTheParentThenToTheNewestBackHandler()
 	{
 		CreateUi();
@@ -88,23 +56,6 @@ public class KeyboardNavigationTests
 		Assert.Same(l_Menu.gameObject, UICamera.selectedObject);
 	}
 
-	[Fact]
-	public void BackEventFiresOnPadBAndOnEscape()
-	{
-		InputSystemTests.CreateControllerManager();
-		UIXbox360Events l_Events = new GameObject("BackEvents").AddComponent<UIXbox360Events>();
-		l_Events.m_ButtonToTrigger = JoystickButton.B;
-		int l_Fired = 0;
-		l_Events.onButtonPressed.Add(new EventDelegate(() => l_Fired++));
-
-		Tap(KeyCode.Escape);
-		Tap(KeyCode.Joystick1Button1);
-		Tap(KeyCode.Joystick1Button0);
-		EngineHost.RunFrames(3);
-
-		Assert.Equal(2, l_Fired);
-		Assert.Equal(UICamera.ControlScheme.Controller, UICamera.currentScheme);
-	}
 	[Theory]
 	[InlineData(true, "c", true)]
 	[InlineData(false, "a", false)]

@@ -2,50 +2,81 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The booted main menu: sign-in, page navigation and its way back, and a pad press signing a user in.</summary>
+/// <summary>The booted main menu driven by the player's input: its pages, navigation, commanders, user name and pad prompt.</summary>
 public class MainMenuTests
 {
 	[Fact]
-	public void SignedInMenuNavigatesToPagesAndBackToRoot()
+	public void RootButtonsOpenPagesAndBackOrEscapeReturns()
 	{
-		List<string> l_Loaded = new List<string>();
-		MainMenuManager l_Menu = MenuKit.Boot(l_Loaded);
+		MainMenuManager l_Menu = MenuKit.Boot(new List<string>());
 		GameObject l_Root = MenuKit.Find("Root");
-		Assert.Equal("Dummy_0", ConsoleUserManager.Instance.PrimaryUser.UserUniqueID);
-		Assert.False(l_Menu.m_ConsoleSignInParent.activeSelf);
-		Assert.True(l_Root.activeInHierarchy);
 
-		MenuKit.Find("OptionsButton").GetComponent<NavigateTo>().OnClick();
-		EngineHost.RunFrame();
-
+		MenuKit.Play("click OptionsButton");
 		Assert.False(l_Root.activeSelf);
 		Assert.True(MenuKit.Find("Options").activeInHierarchy);
-		Assert.False(l_Menu.StackIsEmpty());
-		l_Menu.ReturnToRoot();
+		MenuKit.Play("click PageBackButton");
 		Assert.True(l_Root.activeSelf);
 		Assert.False(MenuKit.Find("Options").activeSelf);
+		MenuKit.Play("click CreateGameButton\npress Escape");
+		Assert.True(l_Root.activeSelf);
+		Assert.False(MenuKit.Find("CreateGame").activeSelf);
+		MenuKit.Play("press Escape");
+
+		Assert.True(l_Root.activeSelf);
 		Assert.True(l_Menu.StackIsEmpty());
+		Assert.True(l_Menu.m_MainMenuParent.activeSelf);
 	}
 
 	[Fact]
-	public void ChangingUserShowsTheSignInScreenWhereAPadPressSignsItsUserIn()
+	public void ArrowKeysAndAPadMoveTheSelectionAndReturnOrPadAClicks()
+	{
+		MenuKit.Boot(new List<string>());
+		MenuKit.Play("frames 2");
+		Assert.Equal("CustomMatchButton", UICamera.selectedObject.name);
+
+		MenuKit.Play("press DownArrow");
+		Assert.Equal("CreateGameButton", UICamera.selectedObject.name);
+		MenuKit.Play("axis Vertical -1\nframes 1\naxis Vertical 0\nframes 1");
+		Assert.Equal("OptionsButton", UICamera.selectedObject.name);
+		MenuKit.Play("press Return");
+		Assert.True(MenuKit.Find("Options").activeSelf);
+		MenuKit.Play("press Escape\nframes 2\npress Joystick1Button0");
+
+		Assert.True(MenuKit.Find("CustomMatch").activeSelf);
+	}
+
+	[Fact]
+	public void TheUserNameShowsAfterSignInAndAfterChangingUser()
 	{
 		MainMenuManager l_Menu = MenuKit.Boot(new List<string>());
-		GameObject l_PressAnyKey = MenuKit.Find("PressAnyKey");
+		UILabel l_Name = MenuKit.Find("UserName").GetComponent<UILabel>();
+		Assert.True(l_Name.gameObject.activeSelf);
+		Assert.Equal(ConsoleUserManager.Instance.PrimaryUser.UserDisplayName, l_Name.text);
 
-		l_Menu.OnClick_ChangeUser();
-
-		Assert.True(l_Menu.m_ConsoleSignInParent.activeSelf);
-		Assert.False(l_Menu.m_MainMenuParent.activeSelf);
-		Assert.True(l_PressAnyKey.activeSelf);
-		InputDevice.SetKey(KeyCode.Joystick3Button0, true);
-		EngineHost.RunFrame();
-		InputDevice.SetKey(KeyCode.Joystick3Button0, false);
-		EngineHost.RunFrames(30);
+		MenuKit.Play("click ChangeUserButton");
+		Assert.False(l_Name.gameObject.activeSelf);
+		MenuKit.Play("press Joystick3Button0\nframes 30");
 
 		Assert.Equal("Dummy_3", ConsoleUserManager.Instance.PrimaryUser.UserUniqueID);
-		Assert.False(l_Menu.m_ConsoleSignInParent.activeSelf);
 		Assert.True(l_Menu.m_MainMenuParent.activeSelf);
+		Assert.True(l_Name.gameObject.activeSelf);
+		Assert.Equal(ConsoleUserManager.Instance.PrimaryUser.UserDisplayName, l_Name.text);
+	}
+
+	[Fact]
+	public void UnpluggingThePadShowsThePromptAndPluggingItBackHidesIt()
+	{
+		MenuKit.Play("pads Pad");
+		MenuKit.Boot(new List<string>());
+		GameObject l_Prompt = MenuKit.Find("ReconnectPad");
+		MenuKit.Play("press Joystick1Button0");
+
+		MenuKit.Play("pads \nframes 1");
+		Assert.True(l_Prompt.activeSelf);
+		MenuKit.Play("pads Pad\nframes 1");
+
+		Assert.False(l_Prompt.activeSelf);
+		InputDevice.SetJoystickNames(null);
 	}
 
 	[Fact]

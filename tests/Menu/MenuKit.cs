@@ -21,6 +21,12 @@ internal static class MenuKit
 		return MainMenuManager.Instance;
 	}
 
+	/// <summary>Plays the player's steps (Start/Steps.cs syntax, one a line).</summary>
+	internal static void Play(string a_Steps)
+	{
+		Steps.Run(new System.IO.StringReader(a_Steps), System.IO.TextWriter.Null, 5000);
+	}
+
 	/// <summary>The menu's object with that name, shown or hidden.</summary>
 	internal static GameObject Find(string a_Name)
 	{

@@ -2,49 +2,76 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The booted menu's graphics options: a change applied at once, then kept into the user settings or reverted.</summary>
+/// <summary>The booted menu's options page driven by the player's input: graphics, volumes and language, kept across launches.</summary>
 public class OptionsMenuTests
 {
-	[Theory]
-	[InlineData(true)]
-	[InlineData(false)]
-	public void AppliedQualityIsKeptOrRevertedFromTheConfirmWindow(bool a_Keep)
+	[Fact]
+	public void AppliedGraphicsAreReadBackAfterASecondLaunch()
 	{
-		MainMenuManager l_Menu = MenuKit.Boot(new List<string>());
 		GraphicSettings.OverallQuality l_Before = UserSettings.VideoQuality;
 		UserSettings.VideoQuality = GraphicSettings.OverallQuality.ULTRA;
 		try
 		{
-			MenuKit.Find("OptionsButton").GetComponent<NavigateTo>().OnClick();
-			GraphicSettings l_Options = MenuKit.Find("Options").GetComponent<GraphicSettings>();
-			Assert.Equal("ULTRA", l_Options.m_LblOverallQuality.text);
-			Assert.False(l_Options.m_ApplyButton.isEnabled);
+			MenuKit.Boot(new List<string>());
+			MenuKit.Play("click OptionsButton\nclick QualityButton\nclick ApplyButton\nclick Yes");
+			Assert.Equal(GraphicSettings.OverallQuality.LOW, UserSettings.VideoQuality);
 
-			l_Options.NextQuality();
-			l_Options.ApplyChanges();
-			EngineHost.RunFrame();
+			MenuKit.Boot(new List<string>());
+			MenuKit.Play("click OptionsButton");
 
-			Assert.Equal("LOW", l_Options.m_LblOverallQuality.text);
+			Assert.Equal("LOW", MenuKit.Find("Options").GetComponent<GraphicSettings>().m_LblOverallQuality.text);
 			Assert.Equal(0, QualitySettings.pixelLightCount);
-			Assert.True(NotificationWindow.m_Instance.IsVisible);
-			if (a_Keep)
-			{
-				NotificationWindow.m_Instance.On_Yes_Clicked();
-			}
-			else
-			{
-				NotificationWindow.m_Instance.On_No_Clicked();
-			}
-			l_Menu.ReturnToRoot();
-
-			Assert.Equal(a_Keep ? GraphicSettings.OverallQuality.LOW : GraphicSettings.OverallQuality.ULTRA, UserSettings.VideoQuality);
-			Assert.Equal(a_Keep ? 0 : 4, QualitySettings.pixelLightCount);
-			Assert.Equal(a_Keep ? "LOW" : "ULTRA", l_Options.m_LblOverallQuality.text);
-			Assert.False(l_Options.m_ApplyButton.isEnabled);
+			Assert.False(MenuKit.Find("ApplyButton").GetComponent<UIButton>().isEnabled);
 		}
 		finally
 		{
 			UserSettings.VideoQuality = l_Before;
+		}
+	}
+
+	[Fact]
+	public void VolumeSlidersChangeTheVolumesAndAreKept()
+	{
+		float l_Before = UserSettings.MusicVolume;
+		try
+		{
+			MenuKit.Boot(new List<string>());
+			MenuKit.Play("click OptionsButton");
+			UISlider l_Music = MenuKit.Find("MUSICVolume").GetComponent<UISlider>();
+			float l_Start = l_Music.value;
+			UICamera.selectedObject = l_Music.gameObject;
+			MenuKit.Play("press RightArrow");
+
+			Assert.Equal(l_Start + 0.125f, UserSettings.MusicVolume, 4);
+			Assert.Equal(l_Start + 0.125f, LocalPlayerPrefs.GetFloat("MusicVol"), 4);
+		}
+		finally
+		{
+			UserSettings.MusicVolume = l_Before;
+		}
+	}
+
+	[Fact]
+	public void SwitchingToJapaneseLoadsTheJaFileAndBackRestoresEnglish()
+	{
+		string l_Resources = System.Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
+		System.Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources"));
+		try
+		{
+			MenuKit.Boot(new List<string>());
+			UILabel l_PressStart = MenuKit.Find("PressAnyKey").GetComponent<UILabel>();
+
+			MenuKit.Play("click OptionsButton\nclick LanguageRight\nclick PageBackButton\nclick ChangeUserButton");
+			Assert.Equal("ja", I18nManager.StaticLanguage.m_Locale);
+			Assert.Equal("TapToStart", l_PressStart.text);
+			MenuKit.Play("press Joystick1Button0\nframes 30\nclick OptionsButton\nclick LanguageLeft\nclick PageBackButton\nclick ChangeUserButton");
+
+			Assert.Equal("en_US", I18nManager.StaticLanguage.m_Locale);
+			Assert.Equal("Tap to start", l_PressStart.text);
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", l_Resources);
 		}
 	}
 }

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// NGUI's event system. This stand-in keeps the selected object and the control scheme, sends the
 /// UI messages (Notify), and turns arrow keys, Tab, Escape and Return into OnKey messages to the
-/// selected object (Return also presses and clicks it). Pointer events are not raycast here:
+/// selected object (Return also presses and clicks it), as a pad's A button and its "Vertical" and
+/// "Horizontal" axes do (NGUI's controller input). Pointer events are not raycast here:
 /// nothing answers a physics query.
 /// </summary>
 public class UICamera : MonoBehaviour
@@ -117,7 +118,12 @@ public class UICamera : MonoBehaviour
 		{
 			return;
 		}
-		if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
+		bool _Submit = Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.JoystickButton0);
+		for (KeyCode _Pad = KeyCode.Joystick1Button0; _Pad <= KeyCode.Joystick8Button0; _Pad += 20)
+		{
+			_Submit |= Input.GetKeyDown(_Pad);
+		}
+		if (_Submit)
 		{
 			currentScheme = ControlScheme.Controller;
 			GameObject _GO = selectedObject;
@@ -138,5 +144,23 @@ public class UICamera : MonoBehaviour
 				Notify(selectedObject, "OnKey", _Key);
 			}
 		}
+		// A pad's stick or d-pad (the "Vertical" and "Horizontal" axes) past half way sends the arrow key once.
+		m_Vertical = AxisKey("Vertical", m_Vertical, KeyCode.UpArrow, KeyCode.DownArrow);
+		m_Horizontal = AxisKey("Horizontal", m_Horizontal, KeyCode.RightArrow, KeyCode.LeftArrow);
+	}
+
+	float m_Vertical;
+	float m_Horizontal;
+
+	/// <summary>Sends a_Plus or a_Minus as OnKey when the axis a_Axis crosses half way from a_Last; returns its value.</summary>
+	float AxisKey(string a_Axis, float a_Last, KeyCode a_Plus, KeyCode a_Minus)
+	{
+		float _Value = Input.GetAxis(a_Axis);
+		if ((_Value > 0.5f && a_Last <= 0.5f) || (_Value < -0.5f && a_Last >= -0.5f))
+		{
+			currentScheme = ControlScheme.Controller;
+			Notify(selectedObject, "OnKey", _Value > 0f ? a_Plus : a_Minus);
+		}
+		return _Value;
 	}
 }
