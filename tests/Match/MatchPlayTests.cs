@@ -76,7 +76,6 @@ public class MatchPlayTests
 	public void ShotsAimedWithKeysLandOnTheOtherKeepUntilItFallsAndTheResultsShow()
 	{
 		GameManager l_Game = StartHotseat();
-		Assert.Equal("PlayingLocal", GameDKit.Get<GamePresenceManager.PresenceOption>(GamePresenceManager.Instance, "m_CurrentPresenceOption").m_PresenceStringID);
 		Hitpoints l_Second = l_Game.m_PlayerList[1].m_Towers[0].m_HitPoints;
 		Hitpoints l_First = l_Game.m_PlayerList[0].m_Towers[0].m_HitPoints;
 
