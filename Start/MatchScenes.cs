@@ -24,18 +24,21 @@ public static class MatchScenes
 	/// </summary>
 	public static void RegisterAll()
 	{
-		EngineHost.RegisterScene(MAP, BuildMap);
+		EngineHost.RegisterScene(MAP, () => BuildMap(MAP));
 	}
 
-	/// <summary>The map: ground, terrain data, managers, screens, end screens, pause panel and the mission with its two spawn points.</summary>
-	static void BuildMap()
+	/// <summary>
+	/// A map level (MP_1, or a campaign level built on the same shape): ground, terrain data, managers, screens, end
+	/// screens, pause panel and the mission with its two spawn points, which it returns.
+	/// </summary>
+	internal static Mission BuildMap(string a_Map)
 	{
 		GameObject l_Ground = new GameObject("Ground");
 		l_Ground.layer = LayerMask.NameToLayer("Ground");
 		l_Ground.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
 		l_Ground.transform.position = new Vector3(0f, -0.5f, 0f);
 
-		WriteStoredMap();
+		WriteStoredMap(a_Map);
 		GameObject l_EnvironmentObject = new GameObject("Environment");
 		EnvironmentManager l_Environment = l_EnvironmentObject.AddComponent<EnvironmentManager>();
 		l_Environment.m_Camera = Scenes.Child(l_EnvironmentObject, "Camera").AddComponent<Camera>();
@@ -90,6 +93,7 @@ public static class MatchScenes
 			l_Team.m_Spawnpoints = new Waypoint[] { l_Waypoint };
 			l_Mission.m_TeamRules[i] = l_Team;
 		}
+		return l_Mission;
 	}
 
 	/// <summary>The screen manager with one player screen and the prefab for more (split screen), the HUD and the player frames.</summary>
@@ -336,11 +340,11 @@ public static class MatchScenes
 	/// The map's stored terrain data under Resources/CollisionMaps, as the level ships it (written once where it is
 	/// missing): 175 m square, flat at height 0 (stored level 109 of 255), nothing blocked.
 	/// </summary>
-	static void WriteStoredMap()
+	static void WriteStoredMap(string a_Map)
 	{
 		string l_Root = System.Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
 		string l_Folder = Path.Combine(string.IsNullOrEmpty(l_Root) ? Path.Combine(Application.dataPath, "Resources") : l_Root, "CollisionMaps");
-		string l_File = Path.Combine(l_Folder, MAP + ".txt");
+		string l_File = Path.Combine(l_Folder, a_Map + ".txt");
 		if (File.Exists(l_File))
 		{
 			return;

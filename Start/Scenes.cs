@@ -38,6 +38,7 @@ public static class Scenes
 		EngineHost.RegisterScene(PRE_MAIN_MENU_SCENE, BuildPreMainMenu);
 		EngineHost.RegisterScene(MAIN_MENU_SCENE, BuildMainMenu);
 		MatchScenes.RegisterAll();
+		CampaignScenes.RegisterAll();
 	}
 
 	/// <summary>
@@ -194,12 +195,13 @@ public static class Scenes
 		GraphicSettings l_Graphics = Section(l_Parent, l_Root, "Options", out _).AddComponent<GraphicSettings>();
 		l_Graphics.m_ApplyButton = Button(l_Graphics.gameObject, "ApplyButton", l_Graphics, "ApplyChanges");
 		Fill(l_Graphics);
+		CampaignMenu.Build(a_Manager, l_Parent, l_Root);
 	}
 
 	/// <summary>
 	/// A hidden page of the menu and the root page's button (NavigateTo) that swaps the root page for it.
 	/// </summary>
-	static GameObject Section(GameObject a_Parent, GameObject a_Root, string a_Name, out NavigateTo a_Button)
+	internal static GameObject Section(GameObject a_Parent, GameObject a_Root, string a_Name, out NavigateTo a_Button)
 	{
 		GameObject l_Section = Child(a_Parent, a_Name);
 		l_Section.SetActive(false);

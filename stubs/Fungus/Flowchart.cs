@@ -1,4 +1,5 @@
-// Stand-in for the Fungus dialogue asset's Flowchart: receives the game's Fungus messages; it holds no blocks to run.
+// Stand-in for the Fungus dialogue asset's Flowchart: receives the game's Fungus messages; each runs one block that says
+// the message's line (its name) on the flowchart's say dialog, waiting for the player.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,12 +11,20 @@ namespace Fungus
 		/// <summary>The messages received, oldest first (the blocks they would start are not part of this build).</summary>
 		public List<string> m_ReceivedMessages = new List<string>();
 
+		/// <summary>The say dialog that the blocks' Say commands use (none: the messages are only kept).</summary>
+		public SayDialog m_SayDialog;
+
 		/// <summary>Sends a_MessageName to every live flowchart.</summary>
 		public static void BroadcastFungusMessage(string a_MessageName)
 		{
 			foreach (Flowchart l_Flowchart in Object.FindObjectsOfType<Flowchart>())
 			{
 				l_Flowchart.m_ReceivedMessages.Add(a_MessageName);
+				if (l_Flowchart.m_SayDialog != null)
+				{
+					l_Flowchart.m_SayDialog.gameObject.SetActive(true);
+					l_Flowchart.m_SayDialog.Say(a_MessageName, true, true, true, null, null);
+				}
 			}
 		}
 	}

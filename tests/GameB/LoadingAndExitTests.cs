@@ -107,7 +107,7 @@ public class LoadingAndExitTests
 		EngineHost.Reset();
 		RegisterLevels();
 		LoadingScreen l_Screen = NewLoadingScreen();
-		GameManager l_Manager = CampaignKit.KeptManagers();
+		GameManager l_Manager = KeptManagers();
 
 		l_Manager.StartGame(MAP, "Skirmish", null);
 		l_Manager.StartGame("scMainMenu", "Skirmish", null);
@@ -122,5 +122,23 @@ public class LoadingAndExitTests
 		Assert.Equal(CommanderCharacter.HUMAN_PEON, l_Second.m_Commander.CommanderID);
 		Assert.Same(ControllerManager.Instance.GetXboxController(2), l_Second.m_ControllerList[0]);
 		Assert.Same(l_Manager.transform, l_Manager.m_Teams[0].transform.parent);
+	}
+
+	/// <summary>The kept managers alone: game manager (local hot-seat) with team and player prefabs, scene-change helper, statistics.</summary>
+	static GameManager KeptManagers()
+	{
+		GameObject l_Managers = new GameObject("Managers");
+		Object.DontDestroyOnLoad(l_Managers);
+		l_Managers.AddComponent<JALVIBEXApplicationHelper>();
+		l_Managers.AddComponent<GameStatisticsManager>();
+		GameManager l_Manager = l_Managers.AddComponent<GameManager>();
+		l_Manager.m_GameRules = l_Managers.AddComponent<GameConditions>();
+		l_Manager.m_GameRules.m_GameMode = GameConditions.GameModeType.Local_Hotseat;
+		l_Manager.m_PlayerControllers = new System.Collections.Generic.List<PlayerController>();
+		l_Manager.m_Team_Prefab = EngineHost.CreatePrefab("Team");
+		l_Manager.m_Team_Prefab.AddComponent<Team>();
+		l_Manager.m_Player_Prefab = EngineHost.CreatePrefab("Player");
+		l_Manager.m_Player_Prefab.AddComponent<Player>();
+		return l_Manager;
 	}
 }
