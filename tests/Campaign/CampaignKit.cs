@@ -33,7 +33,6 @@ internal static class CampaignKit
 		EngineHost.RunUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.m_MainMenuParent.activeSelf, 1200);
 	}
 
-	internal static void Steps_(string s) { Steps.Run(new StringReader(s), System.Console.Out, 100000); }
 	/// <summary>Runs the player's steps (Start/Steps.cs), one a line.</summary>
 	internal static void Play(string a_Steps)
 	{

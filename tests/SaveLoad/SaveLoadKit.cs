@@ -4,17 +4,13 @@ using UnityEngine.SceneManagement;
 /// <summary>A match on the map scene with the save manager the game keeps across loads, and the map's wall pool that a rebuilt tower link draws from.</summary>
 internal static class SaveLoadKit
 {
-	/// <summary>Whether each load of the map holds a campaign quest with a trigger (ID 1) and a fire effect (ID 2).</summary>
-	internal static bool s_WithQuest;
-
 	/// <summary>
-	/// Starts a local match as MatchScene.Start does, with the wall pool (and the quest when a_WithQuest) added to each
-	/// load of the map; then the save manager, holding the map's keep and builder-tower prefabs (each given its race,
-	/// which picks its wall pieces), the shot and a soldier as its inspector lists.
+	/// Starts a local match as MatchScene.Start does, with the wall pool added to each load of the map; then the save
+	/// manager, holding the map's keep and builder-tower prefabs (each given its race, which picks its wall pieces), the
+	/// shot and a soldier as its inspector lists.
 	/// </summary>
-	internal static GameManager Start(bool a_TurnBased, GameConditions.GameModeType a_Mode, out SaveLoadManager a_Saves, bool a_WithQuest = false)
+	internal static GameManager Start(bool a_TurnBased, GameConditions.GameModeType a_Mode, out SaveLoadManager a_Saves)
 	{
-		s_WithQuest = a_WithQuest;
 		SaveLoadManager.m_LoadingGame = false;
 		GameManager l_Manager = MatchScene.Boot(a_TurnBased, a_Mode);
 		SceneManager.sceneLoaded += (a_Scene, a_LoadMode) =>
@@ -22,10 +18,6 @@ internal static class SaveLoadKit
 			if (a_Scene.name == MatchScene.MAP)
 			{
 				WallPool();
-				if (s_WithQuest)
-				{
-					Quest();
-				}
 			}
 		};
 		EngineHost.RunFrame();
@@ -52,14 +44,6 @@ internal static class SaveLoadKit
 	{
 		a_Saves.LoadGameState();
 		return EngineHost.RunUntil(() => a_Manager.m_CurrentState == GameManager.GameState.Running && !SaveLoadManager.m_LoadingGame && GameDKit.Get<bool>(a_Manager, "m_HasFinishedInitialising"), 3000);
-	}
-
-	/// <summary>A quest, a trigger that fires when a tracked target dies (ID 1) and an effect that fires a flinger (ID 2), as a mission scene holds them.</summary>
-	static void Quest()
-	{
-		new GameObject("Quest").AddComponent<BlankCampaign>();
-		new GameObject("OnTargetDestroyed").AddComponent<Event_OnTargetDestroyed>().TriggerID = 1;
-		new GameObject("FireProjectile").AddComponent<Event_FireProjectile>().EventID = 2;
 	}
 
 	/// <summary>The pool of human (0) and lizard (1) wall pieces: each a drop wall with its landed wall (a tower piece with hit points) and falling copy.</summary>
