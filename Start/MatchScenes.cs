@@ -124,6 +124,7 @@ public static class MatchScenes
 		l_Hud.m_ScoreAttack_Timer = Scenes.Child(l_Hud.gameObject, "ScoreAttack").transform;
 		l_Hud.m_GameTimeGroup = Scenes.Child(l_Hud.gameObject, "GameTime").transform;
 		l_Screens.m_GlobalScreenGUI = l_Hud;
+		MatchChat.Feed(l_Hud.gameObject);
 		l_Root.SetActive(true);
 		Scenes.Child(l_Root, "Frames").AddComponent<PlayerFrameManager>().m_PlayerFrame_Prefab = FramePrefab();
 	}
@@ -185,6 +186,7 @@ public static class MatchScenes
 		l_Turns.m_InfoBanner = Scenes.Child(l_Turns.gameObject, "Banner");
 		l_Turns.m_InfoBannerLabel = Scenes.Child(l_Turns.m_InfoBanner, "Label").AddComponent<UILabel>();
 		l_Gui.m_TurnInfoManager = l_Turns;
+		MatchChat.QuickChat(l_Screen);
 		return l_Screen;
 	}
 

@@ -126,7 +126,7 @@ public static class Scenes
 
 	/// <summary>
 	/// The signed-in menu, shown once a user signs in: the root page with a button (NavigateTo) to each section, the
-	/// custom match page with the local player selection (four slots) it opens, the create-game page reading the
+	/// custom match page with the local player selection (four slots) it opens, the online pages (OnlinePages), the create-game page reading the
 	/// shipped maps, the graphics options, and the commander model the match pages hide.
 	/// </summary>
 	static void BuildMenuSections(MainMenuManager a_Manager)
@@ -155,11 +155,7 @@ public static class Scenes
 		Set(l_CustomMatchManager, "m_LocalSelectionWindow", l_SelectionManager);
 		Set(l_CustomMatchManager, "m_MapList", new string[] { "RANDOM", "MP_1" });
 		Set(l_CustomMatchManager, "m_ScoreAttackGroup", new GameObject[0]);
-		GameObject l_Lobby = Child(l_Parent, "Lobby");
-		l_Lobby.SetActive(false);
-		LobbyManager l_LobbyManager = l_Lobby.AddComponent<LobbyManager>();
-		l_LobbyManager.m_MapTextureOptions = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
-		Set(l_CustomMatchManager, "m_LobbyManager_Temp", l_LobbyManager);
+		OnlinePages.Build(a_Manager, l_Root, l_CustomMatchManager);
 		Fill(l_CustomMatchManager);
 		foreach (string l_Handler in new string[] { "TurnType", "TurnLength", "Connectivity", "MapSize", "Map", "AIEnabled", "GameMode", "Start", "Back" })
 		{

@@ -8,9 +8,9 @@ using UnityEngine;
 /// Reads the player's steps and plays them, as the host hands the player's devices to the game. One step a line
 /// (blank lines and lines from '#' are skipped): "frames N", "press KEY" (down for one frame, then up), "hold KEY",
 /// "release KEY" (KEY a KeyCode name: Space, Return, Joystick1Button0, Mouse0), "axis NAME VALUE", "mouse X Y",
-/// "pads NAME, NAME" (the connected pads' names, an empty name for an empty slot; none unplugs all) and
-/// "click NAME" (a named active object, or a path "a/b" from a root, clicked as NGUI delivers a click).
-/// "press" runs two frames (down, then up), "click" one; the others only set the devices' state.
+/// "pads NAME, NAME" (the connected pads' names, an empty name for an empty slot; none unplugs all),
+/// "type TEXT" (typed into the focused text field) and "click NAME" (a named active object, or a path "a/b" from a root, clicked as NGUI delivers a click).
+/// "press" runs two frames (down, then up), "click" and "type" one; the others only set the devices' state.
 /// </summary>
 public static class Steps
 {
@@ -91,6 +91,10 @@ public static class Steps
 				case "pads":
 					InputDevice.SetJoystickNames(l_Rest.Length == 0 ? new string[0] : Array.ConvertAll(l_Rest.Split(','), a_Name => a_Name.Trim()));
 					break;
+				case "type":
+					InputDevice.Type(l_Rest);
+					l_Frames = 1;
+					break;
 				case "click":
 					GameObject l_Object = GameObject.Find(l_Rest);
 					if (l_Object != null)
@@ -106,7 +110,7 @@ public static class Steps
 					}
 					break;
 				default:
-					l_Error = "a step (frames, press, hold, release, axis, mouse, pads, click)";
+					l_Error = "a step (frames, press, hold, release, axis, mouse, pads, type, click)";
 					break;
 			}
 			if (l_Error != null)

@@ -10,6 +10,21 @@ public class Chat_GUI : MonoBehaviour
 	{
 		// The most recently woken instance becomes the global one.
 		m_Instance = this;
+		TranslationSystem.OnRoomChatMessageReceived += OnRoomChatMessageReceived;
+	}
+
+	void OnDestroy ()
+	{
+		TranslationSystem.OnRoomChatMessageReceived -= OnRoomChatMessageReceived;
+	}
+
+	/// <summary>
+	/// A room line from the game server goes into the chat box under its sender's name.
+	/// </summary>
+	void OnRoomChatMessageReceived (string a_PlayerID, string a_Message)
+	{
+		PlayerController l_Sender = GameManager.Instance.GetPlayerControllerByID(a_PlayerID);
+		m_ChatBox.Add((l_Sender != null ? HelperFunctions.GetSplitValue(l_Sender.PlayerName, 0) : a_PlayerID) + ": " + a_Message);
 	}
 
 	public void Submit ()

@@ -1,100 +1,67 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>What the online tests share: the client as the menus hold it, the lobby, and a scripted second player.</summary>
+/// <summary>What the online tests share: the start's boot, the player's steps and waits, and a scripted second player.</summary>
 internal static class OnlineKit
 {
-	/// <summary>The match world (game manager, notification window, loading screen) and the client's network parts, kept across loads, with a signed-in user.</summary>
-	internal static GameManager Client(bool a_TurnBased = false)
+	/// <summary>The start's boot to the signed-in menu, with the network's message queues empty.</summary>
+	internal static MainMenuManager Boot()
 	{
-		GameManager l_Game = MatchScene.Boot(a_TurnBased, GameConditions.GameModeType.Online_Skirmish);
-		GameObject l_Window = NotificationWindow.m_Instance.gameObject;
-		NotificationWindow.m_Instance.m_Title = MatchScene.Child(l_Window, "Title").AddComponent<UILabel>();
-		NotificationWindow.m_Instance.m_Content = MatchScene.Child(l_Window, "Content").AddComponent<UILabel>();
-		NotificationWindow.m_Instance.m_NoInputIcon = MatchScene.Child(l_Window, "NoInput").AddComponent<UISprite>();
-		GameObject l_Controller = EngineHost.CreatePrefab("PlayerController");
-		l_Controller.AddComponent<PlayerController>();
-		GameDKit.Set(l_Game, "m_PlayerControllerPrefab", l_Controller);
-		NetworkMessagingTests.SignIn();
-		GameObject l_Network = new GameObject("NetworkManager");
-		UnityEngine.Object.DontDestroyOnLoad(l_Network);
-		l_Network.AddComponent<NetworkManager>();
-		return l_Game;
+		NetworkManager.OutboundRoutingMessages.Clear();
+		NetworkManager.OutboundGameMessages.Clear();
+		NetworkManager.OutboundAccountMessages.Clear();
+		NetworkManager.InboundRoutingMessages.Clear();
+		NetworkManager.InboundGameMessages.Clear();
+		NetworkManager.InboundAccountMessages.Clear();
+		return MenuKit.Boot(new List<string>());
 	}
 
-	/// <summary>The main menu's lobby page: lobby manager with its labels, team and slot prefabs, grid and matchmaking window.</summary>
-	internal static LobbyManager Lobby()
+	/// <summary>Plays the player's steps (Start/Steps.cs), one a line.</summary>
+	internal static void Play(params string[] a_Steps)
 	{
-		GameObject l_Menu = new GameObject("MainMenu");
-		l_Menu.SetActive(false);
-		MainMenuManager l_MainMenu = l_Menu.AddComponent<MainMenuManager>();
-		l_MainMenu.m_LobbyNavigator = l_Menu.AddComponent<NavigateTo>();
-		l_MainMenu.m_LobbyNavigator.m_PreviousSection = new GameObject[0];
-		l_MainMenu.m_LobbyNavigator.m_NextSection = new GameObject[0];
-		l_Menu.SetActive(true);
+		Steps.Run(new StringReader(string.Join("\n", a_Steps)), TextWriter.Null, 100000);
+	}
 
-		GameObject l_Root = new GameObject("Lobby");
-		l_Root.SetActive(false);
-		LobbyManager l_Lobby = l_Root.AddComponent<LobbyManager>();
-		foreach (string l_Field in new[] { "m_MutePlayerButtonParent", "m_ViewGamercardButtonParent", "m_InviteFriendsButtonParent", "m_InviteFriendsSpinnerParent", "m_StartGameButtonParent" })
+	/// <summary>Clicks Multiplayer on the root page and waits until the routing server has logged the player in.</summary>
+	internal static MultiplayerMenuManager SignIn()
+	{
+		Play("click MultiplayerButton");
+		Assert.True(RunUntil(() => NetworkManager.m_Instance.m_LoggedIn && !MultiplayerMenuManager.Instance.m_NoInternetParent.activeSelf));
+		return MultiplayerMenuManager.Instance;
+	}
+
+	/// <summary>Signs in and clicks real-time quick play; the peer's search meets it in one room (the first one in opens it).</summary>
+	internal static LobbyManager QuickPlay(Peer a_Peer, bool a_ClientFirst = false)
+	{
+		if (!a_ClientFirst)
 		{
-			GameDKit.Set(l_Lobby, l_Field, MatchScene.Child(l_Root, l_Field));
+			a_Peer.FindGame();
 		}
-		GameDKit.Set(l_Lobby, "m_ViewGamercardLabel", MatchScene.Child(l_Root, "Gamercard").AddComponent<UILabel>());
-		l_Lobby.m_LobbyBodyParent = MatchScene.Child(l_Root, "Body");
-		l_Lobby.m_TeamParent = MatchScene.Child(l_Root, "Teams").transform;
-		l_Lobby.m_TeamParent.gameObject.AddComponent<UIGrid>();
-		l_Lobby.m_TeamParentParentForTransformScale = l_Root.transform;
-		l_Lobby.m_MapNameLabel = MatchScene.Child(l_Root, "Map").AddComponent<UILabel>();
-		l_Lobby.m_MapUITexture = MatchScene.Child(l_Root, "MapTexture").AddComponent<UITexture>();
-		l_Lobby.m_GameType = MatchScene.Child(l_Root, "GameType").AddComponent<UILabel>();
-		l_Lobby.m_TurnDuration = MatchScene.Child(l_Root, "TurnDuration").AddComponent<UILabel>();
-		l_Lobby.m_TurnDurationPrefixParent = MatchScene.Child(l_Root, "TurnPrefix");
-		l_Lobby.m_ReadyStateLabel = MatchScene.Child(l_Root, "Ready").AddComponent<UILabel>();
-		l_Lobby.m_GameStartingInLabel = MatchScene.Child(l_Root, "Starting").AddComponent<UILabel>();
-		l_Lobby.m_StartBtnLabel = MatchScene.Child(l_Root, "StartLabel").AddComponent<UILabel>();
-		l_Lobby.m_MatchManager = MatchScene.Child(l_Root, "Matchmaking").AddComponent<MatchmakingManager>();
-		l_Lobby.m_MatchManager.m_ParentObject = MatchScene.Child(l_Root, "MatchmakingWindow");
-		l_Lobby.m_MatchManager.m_PlayerCount = MatchScene.Child(l_Root, "PlayerCount").AddComponent<UILabel>();
-
-		GameObject l_Slot = EngineHost.CreatePrefab("LobbyPlayer");
-		l_Slot.SetActive(false);
-		Lobby_Player l_Player = l_Slot.AddComponent<Lobby_Player>();
-		GameDKit.Set(l_Player, "m_KeyboardControls", l_Slot.AddComponent<UIWidgetKeyboardControls>());
-		l_Player.m_ViewGamercardButton = MatchScene.Child(l_Slot, "Gamercard");
-		l_Player.m_PlayerName = MatchScene.Child(l_Slot, "Name").AddComponent<UILabel>();
-		l_Player.m_CommanderTitle = MatchScene.Child(l_Slot, "Title").AddComponent<UILabel>();
-		l_Player.m_PlayerColor = MatchScene.Child(l_Slot, "Colour").AddComponent<UISprite>();
-		l_Player.m_CommanderIcon = MatchScene.Child(l_Slot, "Commander").AddComponent<UISprite>();
-		l_Player.m_TraitIcon = MatchScene.Child(l_Slot, "Trait").AddComponent<UISprite>();
-		l_Player.m_NoTraitIcon = MatchScene.Child(l_Slot, "NoTrait").AddComponent<UISprite>();
-		l_Player.m_UserAccountPicture = MatchScene.Child(l_Slot, "Picture").AddComponent<UITexture>();
-		l_Player.m_UserAccountPictureOtherPlatform = MatchScene.Child(l_Slot, "OtherPicture").AddComponent<UITexture>();
-		l_Player.m_WaitingForPlayerGroup = MatchScene.Child(l_Slot, "Waiting");
-		l_Slot.SetActive(true);
-		GameObject l_Team = EngineHost.CreatePrefab("LobbyTeam");
-		Lobby_Team l_TeamView = l_Team.AddComponent<Lobby_Team>();
-		l_TeamView.m_PlayerContainer = MatchScene.Child(l_Team, "Players").AddComponent<UIWidget>();
-		l_TeamView.m_PlayerPrefab = l_Slot;
-		l_Lobby.m_LobbyTeamPrefab = l_Team;
-		l_Root.SetActive(true);
-		return l_Lobby;
+		SignIn();
+		Play("click QuickPlayRealTimeButton");
+		Assert.True(RunUntil(() => LobbyManager.m_Instance != null && LobbyManager.m_Instance.m_ActivePlayers >= 1));
+		if (a_ClientFirst)
+		{
+			a_Peer.FindGame();
+		}
+		Assert.True(RunUntil(() => LobbyManager.m_Instance.m_ActivePlayers == 2));
+		return LobbyManager.m_Instance;
 	}
 
-	/// <summary>Runs frames, a little apart, until the condition holds or about four seconds pass.</summary>
+	/// <summary>Runs frames, a little apart, until the condition holds or about ten seconds pass.</summary>
 	internal static bool RunUntil(Func<bool> a_Condition)
 	{
-		return NetworkMessagingTests.RunUntil(a_Condition);
+		return EngineHost.RunUntil(() => { System.Threading.Thread.Sleep(2); return a_Condition(); }, 5000);
 	}
 
 	/// <summary>
-	/// The second player, scripted on a plain socket in the game's message format (the client's managers are
-	/// static singletons, so a second client can't live in the same process).
+	/// The second player, scripted on a plain socket in the game's message format (the engine stand-in is one static
+	/// world per process, so a second client can't live in the test's process).
 	/// </summary>
 	internal sealed class Peer : IDisposable
 	{
@@ -113,10 +80,10 @@ internal static class OnlineKit
 			Take(NetworkCodes.LOGIN);
 		}
 
-		/// <summary>Searches a quick real-time game as the client does after login; gives the JOIN_ROOM body (this player comes after it as the local player).</summary>
-		public string FindGame(bool a_TurnBased = false)
+		/// <summary>Searches a quick real-time game as the client does after login; gives the JOIN_ROOM body.</summary>
+		public string FindGame()
 		{
-			Send(NetworkCodes.FIND_RANDOM_GAME.GenerateNetworkString("~", a_TurnBased, false, 15));
+			Send(NetworkCodes.FIND_RANDOM_GAME.GenerateNetworkString("~", false, false, 15));
 			string l_Room = Take(NetworkCodes.JOIN_ROOM);
 			string l_Local = Take(NetworkCodes.ADD_PLAYER);
 			m_PlayerID = TranslationBase.decodeAttrib<Lobby_PlayerModel>(ref l_Local).m_PlayerID;
@@ -147,6 +114,13 @@ internal static class OnlineKit
 				return true;
 			}), "no message " + (int)a_Code.m_Key[0]);
 			return NetworkManager.extractMsg(ref l_Found, a_Code);
+		}
+
+		/// <summary>Whether a message with the code has come in (it stays queued).</summary>
+		public bool Has(NetworkCodePair a_Code)
+		{
+			Read();
+			return m_Messages.Exists(a_Message => a_Message[1].ToString() == a_Code.m_Key);
 		}
 
 		private void Read()

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIInput: an editable text field keeping its value, selection and onChange list.
+// Stand-in for NGUI's UIInput: an editable text field keeping its value, selection, onChange and onSubmit lists; a press gives it the focus, and while it has it, it takes the typed text.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,6 +18,8 @@ public class UIInput : UIWidgetContainer
 	public Color selectionColor = new Color(1f, 223f / 255f, 141f / 255f, 0.5f);
 	/// <summary>Run when the text changes.</summary>
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	/// <summary>Run when Return is pressed while the field has the focus.</summary>
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
 	[SerializeField] string m_Value = "";
 
@@ -65,6 +67,47 @@ public class UIInput : UIWidgetContainer
 			else if (isSelected)
 			{
 				UICamera.selectedObject = null;
+			}
+		}
+	}
+
+	/// <summary>A press on the field gives it the focus, as NGUI selects the pressed object.</summary>
+	void OnPress(bool a_Pressed)
+	{
+		if (a_Pressed)
+		{
+			isSelected = true;
+		}
+	}
+
+	/// <summary>While focused: the typed characters edit the text (backspace removes one), Return runs onSubmit.</summary>
+	void Update()
+	{
+		if (!isSelected)
+		{
+			return;
+		}
+		foreach (char l_Char in Input.inputString)
+		{
+			if (l_Char == '\b')
+			{
+				value = m_Value.Length > 0 ? m_Value.Substring(0, m_Value.Length - 1) : m_Value;
+			}
+			else if (l_Char != '\n' && l_Char != '\r')
+			{
+				value = m_Value + l_Char;
+			}
+		}
+		if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
+		{
+			current = this;
+			try
+			{
+				EventDelegate.Execute(onSubmit);
+			}
+			finally
+			{
+				current = null;
 			}
 		}
 	}

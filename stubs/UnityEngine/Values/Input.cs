@@ -32,6 +32,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int a_button) { return GetKeyDown(KeyCode.Mouse0 + a_button); }
 		/// <summary>Whether a mouse button went up this frame.</summary>
 		public static bool GetMouseButtonUp(int a_button) { return GetKeyUp(KeyCode.Mouse0 + a_button); }
+		/// <summary>The text typed this frame.</summary>
+		public static string inputString { get { return InputDevice.s_Text; } }
 		/// <summary>Mouse position in pixels.</summary>
 		public static Vector3 mousePosition { get { return InputDevice.s_MousePosition; } }
 

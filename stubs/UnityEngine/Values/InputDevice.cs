@@ -19,6 +19,8 @@ namespace UnityEngine
 		internal static Vector3 s_Acceleration;
 		internal static string[] s_JoystickNames = new string[0];
 		internal static Touch[] s_Touches = new Touch[0];
+		internal static string s_Text = "";
+		static string s_TypedText = "";
 
 		/// <summary>Presses or releases a key, mouse button or joystick button.</summary>
 		public static void SetKey(KeyCode a_key, bool a_down)
@@ -38,6 +40,8 @@ namespace UnityEngine
 		public static void SetJoystickNames(string[] a_names) { s_JoystickNames = a_names ?? new string[0]; }
 		/// <summary>Sets the active touches.</summary>
 		public static void SetTouches(Touch[] a_touches) { s_Touches = a_touches ?? new Touch[0]; }
+		/// <summary>Types text: Input.inputString holds it during the next frame.</summary>
+		public static void Type(string a_Text) { s_TypedText += a_Text; }
 		/// <summary>Releases every key, button and axis.</summary>
 		public static void Clear()
 		{
@@ -45,6 +49,7 @@ namespace UnityEngine
 			s_ButtonsHeld.Clear();
 			s_Axes.Clear();
 			s_Touches = new Touch[0];
+			s_TypedText = "";
 		}
 
 		/// <summary>Called at the start of each frame: computes the pressed/released edges.</summary>
@@ -52,6 +57,8 @@ namespace UnityEngine
 		{
 			s_Down.Clear();
 			s_Up.Clear();
+			s_Text = s_TypedText;
+			s_TypedText = "";
 			foreach (KeyCode l_k in s_Held) { if (!s_Prev.Contains(l_k)) { s_Down.Add(l_k); } }
 			foreach (KeyCode l_k in s_Prev) { if (!s_Held.Contains(l_k)) { s_Up.Add(l_k); } }
 			s_Prev.Clear();
