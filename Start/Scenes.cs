@@ -191,8 +191,8 @@ public static class Scenes
 		GraphicSettings l_Graphics = Section(l_Parent, l_Root, "Options", out _).AddComponent<GraphicSettings>();
 		l_Graphics.m_ApplyButton = Button(l_Graphics.gameObject, "ApplyButton", l_Graphics, "ApplyChanges");
 		Fill(l_Graphics);
-		MenuPages.Build(a_Manager, l_Root, l_Graphics, l_CreateGame.gameObject);
 		CampaignMenu.Build(a_Manager, l_Parent, l_Root);
+		MenuPages.Build(a_Manager, l_Root, l_Graphics, l_CreateGame.gameObject);
 	}
 
 	/// <summary>

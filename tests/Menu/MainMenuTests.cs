@@ -35,11 +35,11 @@ public class MainMenuTests
 		Assert.Equal("CustomMatchButton", UICamera.selectedObject.name);
 
 		MenuKit.Play("press DownArrow");
-		Assert.Equal("CreateGameButton", UICamera.selectedObject.name);
+		Assert.Equal("MultiplayerButton", UICamera.selectedObject.name);
 		MenuKit.Play("axis Vertical -1\nframes 1\naxis Vertical 0\nframes 1");
-		Assert.Equal("OptionsButton", UICamera.selectedObject.name);
+		Assert.Equal("CreateGameButton", UICamera.selectedObject.name);
 		MenuKit.Play("press Return");
-		Assert.True(MenuKit.Find("Options").activeSelf);
+		Assert.True(MenuKit.Find("CreateGame").activeSelf);
 		MenuKit.Play("press Escape\nframes 2\npress Joystick1Button0");
 
 		Assert.True(MenuKit.Find("CustomMatch").activeSelf);
