@@ -13,8 +13,7 @@ internal static class CampaignKit
 	/// </summary>
 	internal static void Boot(int a_Progress, List<string> a_Loaded)
 	{
-		EngineHost.Reset();
-		SaveLoadManager.m_LoadingGame = false;
+		MenuKit.Relaunch();
 		LocalPlayerPrefs.DeleteKey("CURRENT_HUMAN_LEVEL");
 		LocalPlayerPrefs.DeleteKey("SP_LIZARD_LEVEL");
 		if (a_Progress >= 0)

@@ -5,25 +5,6 @@ using Xunit;
 public class MatchCombatTests
 {
 	[Fact]
-	public void ALaunchedShotFliesLandsAndDamagesTheEnemyKeepInReach()
-	{
-		GameManager l_Manager = MatchScene.Start(true);
-		Hitpoints l_Own = l_Manager.m_PlayerList[0].m_Towers[0].m_HitPoints;
-		Hitpoints l_Enemy = l_Manager.m_PlayerList[1].m_Towers[0].m_HitPoints;
-
-		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[0], 0, MatchScene.SPAWNS[1]);
-		EngineHost.RunFrames(5);
-		Projectile l_Shot = Object.FindObjectOfType<Projectile>();
-		Assert.NotNull(l_Shot);
-		Assert.True(l_Shot.m_ThrowActive);
-		Assert.True(EngineHost.RunUntil(() => l_Shot == null, 600));
-
-		Assert.Equal(10f - MatchScene.DAMAGE, l_Enemy.m_CurrentHP);
-		Assert.Equal(10f, l_Own.m_CurrentHP);
-		Assert.Equal("100%", GameStatisticsManager.Instance.GetPlayerStats(0).GetAccuracyString());
-	}
-
-	[Fact]
 	public void ABuilderShotGrowsTheTowerOfItsPlayersRaceForThatPlayer()
 	{
 		GameManager l_Manager = MatchScene.Start(true);

@@ -25,11 +25,7 @@ internal static class MatchScene
 	/// </summary>
 	internal static GameManager Boot(bool a_TurnBased, GameConditions.GameModeType a_Mode)
 	{
-		EngineHost.Reset();
-		Scenes.RegisterAll();
-		AssetBundleKit.Relaunch();
-		Scenes.LoadFirstScene();
-		EngineHost.RunUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.m_MainMenuParent.activeSelf, 1200);
+		MenuKit.Boot(new List<string>());
 		GameManager l_Manager = GameManager.GetInstance();
 		l_Manager.m_GameRules.m_TurnBased = a_TurnBased;
 		l_Manager.m_GameRules.m_GameMode = a_Mode;

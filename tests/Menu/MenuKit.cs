@@ -13,7 +13,7 @@ internal static class MenuKit
 	/// </summary>
 	internal static MainMenuManager Boot(List<string> a_Loaded)
 	{
-		EngineHost.Reset();
+		Relaunch();
 		Scenes.RegisterAll();
 		SceneManager.sceneLoaded += (a_Scene, a_Mode) => a_Loaded.Add(a_Scene.name);
 		AssetBundleKit.Relaunch();
@@ -26,6 +26,25 @@ internal static class MenuKit
 	internal static void Play(string a_Steps)
 	{
 		Steps.Run(new System.IO.StringReader(a_Steps), System.IO.TextWriter.Null, 5000);
+	}
+
+	/// <summary>
+	/// A fresh world, and the game's static state that earlier tests' matches leave behind set as a new process starts
+	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched).
+	/// </summary>
+	internal static void Relaunch()
+	{
+		EngineHost.Reset();
+		SaveLoadManager.m_LoadingGame = false;
+		TowerNode_Flinger.m_isFlingReady = true;
+		CameraControl.m_DelayedDestructionsInProgress = 0;
+		typeof(DialogueManager).GetField("m_InDialogue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		GameManager.UnpauseGame();
+		typeof(ControllerManager).GetField("p_LastControllerUsed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		typeof(ControllerManager).GetField("m_LastControllerType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public).SetValue(null, null);
+		ControllerManager.m_LastControllerButtonPress = null;
+		InputDevice.Clear();
+		InputDevice.SetMousePosition(Vector3.zero);
 	}
 
 	/// <summary>The menu's object with that name, shown or hidden.</summary>
