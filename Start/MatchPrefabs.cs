@@ -55,6 +55,7 @@ public static class MatchPrefabs
 		m_LizardKeep = Keep("LizardKeep", TowerType.eLizardmen_Building_Keep, TowerType.eLizardmen_Building_Trebuchet, Race.RaceType.Lizardmen);
 		m_Walls = new GameObject[] { Wall("HumanWall"), Wall("LizardWall") };
 		MatchTowers.Build();
+		MatchUnits.Build();
 	}
 
 	/// <summary>A keep prefab: the tower with its launcher, which fires a damaging shot (0) and a builder shot (1) for the race's tower.</summary>

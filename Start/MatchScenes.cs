@@ -75,6 +75,7 @@ public static class MatchScenes
 		Mission l_Mission = Scenes.Child(l_Missions.gameObject, "Mission").AddComponent<Mission>();
 		l_Mission.m_MissionName = MISSION;
 		MatchResources.Build(l_Mission);
+		MatchUnits.BuildMap();
 		l_Mission.m_NeutralTowers = new TowerNode[0];
 		for (int i = 0; i < 2; i++)
 		{

@@ -80,6 +80,12 @@ internal static class MatchKeys
 		return !Menu().m_isAiming;
 	}
 
+	/// <summary>The build menu icon of a player's keep that offers the builder shot for a_Type.</summary>
+	internal static int Icon(Player a_Player, TowerType a_Type)
+	{
+		return System.Array.FindIndex(a_Player.m_Towers[0].m_TowerNodeFlinger.m_ThingsToFling, a_Shot => a_Shot.m_BuilderEffect != null && a_Shot.m_BuilderEffect.m_TowerToBuildPrefab.m_eTechType == a_Type);
+	}
+
 	/// <summary>Ends the current player's turn with their keep's shot (icon 0) at a_Target, and runs to the next player's turn.</summary>
 	internal static bool EndTurn(GameManager a_Manager, Vector3 a_Target)
 	{

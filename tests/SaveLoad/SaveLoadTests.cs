@@ -38,7 +38,7 @@ public class SaveLoadTests
 		Assert.Equal(l_Towers, Towers(l_Manager));
 		TowerNode_Building l_Keep = l_Manager.m_PlayerList[0].m_Towers[0];
 		Assert.Same(l_Manager.m_PlayerList[0].m_Towers[1], Assert.Single(l_Keep.m_LinkedChildrenTowers));
-		UnitAI l_Unit = Assert.Single(l_Manager.m_UnitList);
+		UnitAI l_Unit = Assert.Single(l_Manager.m_UnitList, a_Unit => !(a_Unit is CowAI));
 		Assert.NotSame(l_Soldier, l_Unit);
 		Assert.Equal(new Vector3(l_SoldierAt.x, 0f, l_SoldierAt.z), l_Unit.transform.position);
 		Assert.Equal(0.5f, l_Unit.TowerNode_Building.m_HitPoints.m_CurrentHP);
