@@ -37,5 +37,6 @@ public class BarracksTests
 		Assert.True(l_Target.m_HitPoints.m_CurrentHP < MatchPrefabs.HITPOINTS);
 		Assert.Equal(0, l_Target.m_HitPoints.m_LastAttackerID);
 		Assert.Equal(MatchPrefabs.HITPOINTS, l_Enemy.m_Towers[0].m_HitPoints.m_CurrentHP);
+		Assert.All(l_Player.m_Towers, a_Own => Assert.Equal(MatchPrefabs.HITPOINTS, a_Own.m_HitPoints.m_CurrentHP));
 	}
 }

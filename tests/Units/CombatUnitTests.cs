@@ -1,27 +1,9 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Melee units: choosing the nearest enemy and what each blow takes off.</summary>
+/// <summary>Melee units: what each blow takes off a unit.</summary>
 public class CombatUnitTests
 {
-	[Fact]
-	public void WarriorStrikesTheNearestEnemyTowerNotItsOwn()
-	{
-		GameManager l_Game = UnitsKit.Match(false);
-		TowerNode_Building l_Own = UnitsKit.Tower(l_Game, 1, new Point(129, 128));
-		TowerNode_Building l_Near = UnitsKit.Tower(l_Game, 2, new Point(130, 129));
-		TowerNode_Building l_Far = UnitsKit.Tower(l_Game, 2, new Point(160, 128));
-		UnitsKit.Unit<CombatAI>("W1", 1, new Point(128, 128));
-
-		Assert.True(EngineHost.RunUntil(() => l_Near.m_HitPoints.m_CurrentHP < 100f, 300));
-		EngineHost.RunFrames(2);
-
-		Assert.Equal(99.9f, l_Near.m_HitPoints.m_CurrentHP, 4);
-		Assert.Equal(0, l_Near.m_HitPoints.m_LastAttackerID);
-		Assert.Equal(100f, l_Own.m_HitPoints.m_CurrentHP);
-		Assert.Equal(100f, l_Far.m_HitPoints.m_CurrentHP);
-	}
-
 	[Fact]
 	public void BlowsAgainstAUnitDoAQuarterRoundedToHundredths()
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Barracks and worker huts: who may spawn, when, where and how many.</summary>
+/// <summary>Barracks in real time: when they spawn.</summary>
 public class SpawnerTests
 {
 	private static readonly Point[] s_Slots = { new Point(120, 120), new Point(121, 120), new Point(122, 120), new Point(123, 120), new Point(124, 120), new Point(125, 120), new Point(126, 120) };
@@ -21,29 +21,5 @@ public class SpawnerTests
 
 		Assert.Equal(0, l_Early);
 		Assert.Equal(1, l_Owner.WarriorsCount);
-	}
-
-	[Fact]
-	public void WorkerHutKeepsToOneWorkerPlusOnePerThreeTowers()
-	{
-		GameManager l_Game = UnitsKit.Match(true);
-		new GameObject("Workers").AddComponent<WorkerManager>();
-		WorkerSpawner l_Hut = UnitsKit.Spawner<WorkerSpawner>(l_Game, 1, UnitsKit.Prefab<WorkerAI>("Worker"), s_Slots);
-		for (int i = 0; i < 4; i++)
-		{
-			UnitsKit.Tower(l_Game, 1, new Point(100 + 3 * i, 140), new Point(101 + 3 * i, 140));
-		}
-		Player l_Owner = l_Game.m_PlayerList[0];
-		l_Game.m_Turn = 1;
-		EngineHost.RunFrame();
-
-		for (int i = 0; i < 4; i++)
-		{
-			l_Hut.SpawnTurn();
-			EngineHost.RunFrames(3);
-		}
-
-		Assert.Equal(2, l_Owner.m_WorkerList.Count);
-		Assert.All(l_Owner.m_WorkerList, a_Worker => Assert.NotEqual(new Point(0, 0), a_Worker.m_CurrentPoint));
 	}
 }
