@@ -85,7 +85,7 @@ public static class MatchPrefabs
 	}
 
 	/// <summary>A builder shot prefab that raises a tower of the given type where it lands, with a wall back to the launcher.</summary>
-	static Projectile Builder(TowerType a_Type, Race.RaceType a_Race)
+	internal static Projectile Builder(TowerType a_Type, Race.RaceType a_Race)
 	{
 		GameObject l_Shot = EngineHost.CreatePrefab("Builder" + a_Type);
 		Projectile l_Projectile = l_Shot.AddComponent<Projectile>();
