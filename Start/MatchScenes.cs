@@ -61,12 +61,6 @@ public static class MatchScenes
 		l_PoolManager.m_TargetPoolSize = 8;
 		l_PoolManager.m_PoolPrefabs = MatchPrefabs.m_Walls;
 		l_Pool.SetActive(true);
-		GameObject l_Fog = new GameObject("FogOfWar");
-		l_Fog.SetActive(false);
-		FogOfWarManager l_FogManager = l_Fog.AddComponent<FogOfWarManager>();
-		l_FogManager.m_FowLUT = new Texture2D(8, 8);
-		l_FogManager.m_FowLUTR = new Texture2D(8, 8);
-		l_Fog.SetActive(true);
 		BuildScreens();
 		MatchHud.Build();
 		BuildEndScreen();
@@ -89,6 +83,7 @@ public static class MatchScenes
 			l_Team.m_Spawnpoints = new Waypoint[] { l_Waypoint };
 			l_Mission.m_TeamRules[i] = l_Team;
 		}
+		MatchFog.Build(l_Mission);
 		return l_Mission;
 	}
 
@@ -219,7 +214,7 @@ public static class MatchScenes
 		Scenes.Set(l_Gui.m_BuildMenu, "m_CurrentlySelectedTowerBuildMenuIcon", Icon(l_Gui.m_BuildMenu, "Chosen"));
 		l_Gui.m_GUICamera = Scenes.Child(l_Gui.gameObject, "GUICamera").AddComponent<Camera>();
 		l_Gui.m_ParticleCamera = Scenes.Child(l_Gui.gameObject, "ParticleCamera").AddComponent<Camera>();
-		l_Gui.m_TechTreeManagerPrefab = TechTreePrefab();
+		l_Gui.m_TechTreeManagerPrefab = MatchTechTree.Prefab();
 		l_Screen.m_ShootCursorController = Scenes.Child(a_Screen, "Cursor").AddComponent<ShootCursorManager>();
 		l_Screen.m_ShootCursorController.m_CursorPrefab = EngineHost.CreatePrefab("CursorPrefab");
 		l_Screen.m_ShootCursorController.m_CursorCamera = Scenes.Child(a_Screen, "CursorCamera").AddComponent<Camera>();
@@ -329,15 +324,6 @@ public static class MatchScenes
 		Scenes.Button(l_Panel.m_Parent, "SaveButton", SaveLoadManager.Instance, "SaveGameState");
 		Scenes.Button(l_Panel.m_Parent, "LoadButton", SaveLoadManager.Instance, "LoadGameState");
 		l_Root.SetActive(true);
-	}
-
-	/// <summary>The tech tree prefab that each screen's GUI opens from the build menu (its fader only).</summary>
-	static TechTreeManager TechTreePrefab()
-	{
-		GameObject l_Prefab = EngineHost.CreatePrefab("TechTree");
-		TechTreeManager l_Tree = l_Prefab.AddComponent<TechTreeManager>();
-		l_Tree.m_FadeWidget = Scenes.Child(l_Prefab, "Fade").AddComponent<UIWidget>();
-		return l_Tree;
 	}
 
 	/// <summary>The player frame prefab: name, avatar, highlight, background and resource icons.</summary>

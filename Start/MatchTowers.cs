@@ -1,6 +1,7 @@
 // The towers that the keeps' builder shots raise on MP_1, as their prefabs hold them: the trebuchet with its launcher,
 // mining the resource field it stands on; the energy shield and the anti-air ballista that stop enemy shots; the ice
-// shot that stuns the towers it lands on and the damage buff shot that leaves a buff node.
+// shot that stuns the towers it lands on and the damage buff shot that leaves a buff node. Towers in the fog of war hide
+// their meshes.
 using UnityEngine;
 
 /// <summary>
@@ -32,6 +33,11 @@ public static class MatchTowers
 				Shield(l_Human ? TowerType.eHuman_Building_Outpost : TowerType.eLizardmen_Building_Lightning, l_Race),
 				Ballista(l_Human ? TowerType.eHuman_Building_Ballista : TowerType.eLizardmen_Building_Ballista, l_Race),
 			};
+		}
+		foreach (TowerNode_Building l_Tower in MatchPrefabs.m_Towers)
+		{
+			l_Tower.transform.Find("Mesh").gameObject.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+			l_Tower.gameObject.AddComponent<FogOfWarHideCheck>();
 		}
 	}
 

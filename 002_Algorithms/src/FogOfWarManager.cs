@@ -43,6 +43,8 @@ public class FogOfWarManager : MonoBehaviour
     void Awake()
     {
         m_Instance = this;
+        // The match rules' fog option (the create-game page's choice) turns the fog on or off.
+        m_UsingFogOfWar = GameManager.GetInstance().m_GameRules.m_FogOfWar;
         if (m_UsingFogOfWar)
         {
             m_InitialColour = m_HalfBlackColour;

@@ -49,10 +49,11 @@ internal static class MatchScene
 		return l_Models;
 	}
 
-	/// <summary>Starts a local match on the map, runs frames until the game manager reports it running, then past the 3 s lead-in of the first turn.</summary>
-	internal static GameManager Start(bool a_TurnBased, GameConditions.GameModeType a_Mode = GameConditions.GameModeType.Local_Hotseat)
+	/// <summary>Starts a local match on the map (fog of war as a_FogOfWar), runs frames until the game manager reports it running, then past the 3 s lead-in of the first turn.</summary>
+	internal static GameManager Start(bool a_TurnBased, GameConditions.GameModeType a_Mode = GameConditions.GameModeType.Local_Hotseat, bool a_FogOfWar = true)
 	{
 		GameManager l_Manager = Boot(a_TurnBased, a_Mode);
+		l_Manager.m_GameRules.m_FogOfWar = a_FogOfWar;
 		EngineHost.RunFrame();
 		l_Manager.StartGame(MAP, MISSION, Players());
 		EngineHost.RunUntil(() => l_Manager.m_CurrentState == GameManager.GameState.Running, 2000);

@@ -25,16 +25,22 @@ internal static class MatchKeys
 		return ScreenManager.m_Instance.m_Screens[0].m_GUIScreen.m_BuildMenu;
 	}
 
+	/// <summary>Once the camera rests on a_Tower, opens the build menu on it (K).</summary>
+	internal static void Open(TowerNode_Building a_Tower)
+	{
+		CameraControl l_Camera = ScreenManager.m_Instance.m_Screens[0].m_LocalCamera;
+		EngineHost.RunUntil(() => !l_Camera.m_Tracking && l_Camera.m_CurrentlyHighlightedNode == a_Tower.m_TowerNodeFlinger, 600);
+		EngineHost.RunFrames(30);
+		Tap(KeyCode.K);
+	}
+
 	/// <summary>
 	/// Once the camera rests on a_Tower, opens the build menu on it (K), points at icon a_Icon and takes it (Space);
 	/// true when aiming began.
 	/// </summary>
 	internal static bool Choose(TowerNode_Building a_Tower, int a_Icon)
 	{
-		CameraControl l_Camera = ScreenManager.m_Instance.m_Screens[0].m_LocalCamera;
-		EngineHost.RunUntil(() => !l_Camera.m_Tracking && l_Camera.m_CurrentlyHighlightedNode == a_Tower.m_TowerNodeFlinger, 600);
-		EngineHost.RunFrames(30);
-		Tap(KeyCode.K);
+		Open(a_Tower);
 		foreach (KeyCode l_Key in s_Icons[a_Icon])
 		{
 			InputDevice.SetKey(l_Key, true);

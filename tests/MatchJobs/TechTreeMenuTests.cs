@@ -1,0 +1,29 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The tech tree on MP_1: Y opens it from the keep's build menu on the keep's node, keys walk it, T closes it.</summary>
+public class TechTreeMenuTests
+{
+	[Fact]
+	public void YOpensTheKeepsTreeKeysWalkToItsTowersAndTClosesIt()
+	{
+		GameManager l_Manager = MatchScene.Start(true);
+		MatchKeys.Open(l_Manager.m_PlayerList[0].m_Towers[0]);
+		TechTreeManager l_Trees = ScreenManager.m_Instance.m_Screens[0].m_GUIScreen.TechTreeInstance;
+
+		MatchKeys.Tap(KeyCode.Y);
+		EngineHost.RunFrames(100);
+		TechTree l_Tree = l_Trees.GetComponentInChildren<TechTree>();
+		bool l_Opened = l_Trees.IsTechTreeOpen();
+		TowerType l_First = l_Tree.m_refSelectedNode.m_eTechType;
+		MatchKeys.Tap(KeyCode.D);
+		TowerType l_Right = l_Tree.m_refSelectedNode.m_eTechType;
+		MatchKeys.Tap(KeyCode.T);
+		EngineHost.RunFrames(100);
+
+		Assert.True(l_Opened);
+		Assert.Equal(TowerType.eHuman_Building_Keep, l_First);
+		Assert.Equal(TowerType.eHuman_Building_Trebuchet, l_Right);
+		Assert.False(l_Trees.IsTechTreeOpen());
+	}
+}
