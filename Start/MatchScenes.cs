@@ -44,6 +44,7 @@ public static class MatchScenes
 		l_Environment.m_Camera = Scenes.Child(l_EnvironmentObject, "Camera").AddComponent<Camera>();
 		l_Environment.m_GroundPieces = new GameObject[0];
 		l_Environment.m_PathManager = l_EnvironmentObject.AddComponent<PathingManager>();
+		MatchDevTools.Build(l_Environment);
 
 		new GameObject("Statistics").AddComponent<GameStatisticsManager>();
 		GameObject l_Sound = new GameObject("Sound");

@@ -20,7 +20,7 @@ public class EnvironmentManager : MonoBehaviourSingleton<EnvironmentManager>
     public GameObject[] m_GroundPieces;
     public Camera m_Camera;
     public bool[,] m_CollsionField = null;
-    private GameObject mapOverlay = null;
+    [SerializeField] private GameObject mapOverlay = null;
     public bool m_UseEdgedBrush = false;
     public bool m_CollisionFound = false;
     public bool m_UseCollisionChecker = false;
