@@ -12,14 +12,13 @@ public class TechTreeMenuTests
 		TechTreeManager l_Trees = ScreenManager.m_Instance.m_Screens[0].m_GUIScreen.TechTreeInstance;
 
 		MatchKeys.Tap(KeyCode.Y);
-		EngineHost.RunFrames(100);
+		bool l_Opened = EngineHost.RunUntil(() => l_Trees.IsTechTreeOpen(), 600);
 		TechTree l_Tree = l_Trees.GetComponentInChildren<TechTree>();
-		bool l_Opened = l_Trees.IsTechTreeOpen();
 		TowerType l_First = l_Tree.m_refSelectedNode.m_eTechType;
 		MatchKeys.Tap(KeyCode.D);
 		TowerType l_Right = l_Tree.m_refSelectedNode.m_eTechType;
 		MatchKeys.Tap(KeyCode.T);
-		EngineHost.RunFrames(100);
+		EngineHost.RunUntil(() => !l_Trees.IsTechTreeOpen(), 600);
 
 		Assert.True(l_Opened);
 		Assert.Equal(TowerType.eHuman_Building_Keep, l_First);
