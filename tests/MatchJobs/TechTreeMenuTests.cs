@@ -13,6 +13,7 @@ public class TechTreeMenuTests
 
 		MatchKeys.Tap(KeyCode.Y);
 		bool l_Opened = EngineHost.RunUntil(() => l_Trees.IsTechTreeOpen(), 600);
+		EngineHost.RunFrames(100);
 		TechTree l_Tree = l_Trees.GetComponentInChildren<TechTree>();
 		TowerType l_First = l_Tree.m_refSelectedNode.m_eTechType;
 		MatchKeys.Tap(KeyCode.D);
