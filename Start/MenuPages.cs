@@ -8,8 +8,8 @@ public static class MenuPages
 {
 	/// <summary>
 	/// The UI camera, the commanders page with its button on the root page, the change-user button, the user's name and
-	/// picture, the just-signed-out panel, the pad prompt, the menu music, the options page's rows (OptionsPages), a Back
-	/// button and Escape (pad B) on the pages a_Pages (and the commanders and options pages), and keyboard/pad links
+	/// picture, the just-signed-out panel, the pad prompt, the menu music, the options page's rows and its controls page
+	/// (OptionsPages), a Back button and Escape (pad B) on the pages a_Pages (and the commanders, options and controls pages), and keyboard/pad links
 	/// between the root page's buttons.
 	/// </summary>
 	public static void Build(MainMenuManager a_Manager, GameObject a_Root, GraphicSettings a_Options, params GameObject[] a_Pages)
@@ -48,6 +48,7 @@ public static class MenuPages
 		}
 		BackOut(a_Manager, l_Commanders);
 		BackOut(a_Manager, a_Options.gameObject);
+		BackOut(a_Manager, OptionsPages.Controls(a_Manager.m_MainMenuParent, a_Options.gameObject));
 		LinkButtons(a_Root);
 	}
 

@@ -60,6 +60,11 @@ public class ControlScheme
 		AddDefaultBind((int)MenuAction.SkipBottom, KeyCode.Keypad2, JoystickButton.DpadDown);
 		AddDefaultBind((int)MenuAction.SkipLeft, KeyCode.Keypad4, JoystickButton.DpadLeft);
 		AddDefaultBind((int)MenuAction.SkipRight, KeyCode.Keypad6, JoystickButton.DpadRight);
+		// The quick chat ids (26 to 32) have no default keys; their slots are there to be bound.
+		for (int i = 26; i <= 32; i++)
+		{
+			AddDefaultBind(i, KeyCode.None, JoystickButton.None);
+		}
 
 		AddNewAxisBind((int)GameplayAxis.Horizontal, KeyCode.D, KeyCode.A, false);
 		AddNewAxisBind((int)GameplayAxis.Vertical, KeyCode.W, KeyCode.S, false);

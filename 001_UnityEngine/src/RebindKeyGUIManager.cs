@@ -155,6 +155,18 @@ public class RebindKeyGUIManager : MonoBehaviour
         // Only the new scheme is added as an item; existing items are kept.
         InitializeList(new List<ControlScheme> { a_NewScheme });
     }
+    /// <summary>
+    /// The new-scheme popup's confirm: a scheme named as its field, with the next free ID, selected.
+    /// </summary>
+    public void CreateNewScheme()
+    {
+        ControlScheme _NewScheme = new ControlScheme();
+        _NewScheme.m_Name = m_NewSchemeLabel.value;
+        _NewScheme.m_ID = m_ControlSchemeItemList[m_ControlSchemeItemList.Count - 1].m_SchemeActual.m_ID + 1;
+        CreateNewScheme(_NewScheme);
+        SelectScheme(m_ControlSchemeItemList[m_ControlSchemeItemList.Count - 1]);
+        m_NewSchemePopUpParent.SetActive(false);
+    }
     public void OpenNewSchemeWindow()
     {
         // The suggested name uses the item count, so after deletions it can repeat an existing

@@ -10,6 +10,10 @@ public class KeyboardNavigationTests
 		EngineHost.Reset();
 		InputDevice.Clear();
 		new GameObject("UI Camera").AddComponent<UICamera>();
+		// A back press the last world ended within its three-frame block stays marked (the static outlives the reset):
+		// the game's own block runs out here.
+		UIWidgetKeyboardControls.SetBackKeyJustPressed();
+		EngineHost.RunFrames(4);
 	}
 
 	/// <summary>A focusable widget; a_Setup sets its inspector fields before it is enabled.</summary>
