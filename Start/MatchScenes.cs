@@ -327,7 +327,8 @@ public static class MatchScenes
 		Scenes.Button(l_Panel.m_Parent, "ResumeButton", l_Panel, "HidePauseMenu");
 		Scenes.Button(l_Panel.m_Parent, "QuitButton", l_Panel, "QuitGame");
 		Scenes.Button(l_Panel.m_Parent, "SaveButton", SaveLoadManager.Instance, "SaveGameState");
-		Scenes.Button(l_Panel.m_Parent, "LoadButton", SaveLoadManager.Instance, "LoadGameState");
+		// Loading resumes first: the fade to the saved level runs on game time, which the pause stops.
+		Scenes.Button(l_Panel.m_Parent, "LoadButton", l_Panel, "HidePauseMenu").onClick.Add(new EventDelegate(SaveLoadManager.Instance, "LoadGameState"));
 		l_Root.SetActive(true);
 	}
 

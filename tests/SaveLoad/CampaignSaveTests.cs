@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>A campaign mission saved mid-quest from the pause panel, loaded back with its quest state.</summary>
 public class CampaignSaveTests
 {
-	[Fact(Skip = "The load stays in GameState.Initializing with SaveLoadManager.m_LoadingGame set, as SaveLoadTests do on main (the kept save manager's load path); enable once that is mended")]
+	[Fact]
 	public void AMissionSavedMidQuestLoadsBackItsHomeKeepAndItsFiredTrigger()
 	{
 		CampaignKit.Boot(2, new List<string>());
@@ -18,7 +18,7 @@ public class CampaignSaveTests
 		GameManager l_Manager = GameManager.Instance;
 		string l_Keep = l_Manager.m_PlayerList[0].m_Towers[0].m_TowerID;
 
-		CampaignKit.Play("frames 200\npress Escape\nframes 2\nclick SaveButton\nframes 2\nclick LoadButton");
+		CampaignKit.Play("frames 200\npress Escape\nframes 60\nclick SaveButton\nframes 2\nclick LoadButton");
 		Assert.True(EngineHost.RunUntil(() => l_Manager.m_CurrentState == GameManager.GameState.Running && !SaveLoadManager.m_LoadingGame && CampaignQuest.CampaignActive, 3000));
 		EngineHost.RunFrames(200);
 
