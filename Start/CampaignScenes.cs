@@ -151,7 +151,7 @@ public static class CampaignScenes
 		l_Timed.m_TriggerEffect = new CampaignCustomEvent[] { l_Step };
 	}
 
-	/// <summary>The enemy's target tower standing on the map (a neutral building with hit points).</summary>
+	/// <summary>The enemy's target tower standing on the map (a building with hit points, placed for the AI player).</summary>
 	static TowerNode_Building Target(GameObject a_Parent)
 	{
 		GameObject l_Object = Scenes.Child(a_Parent, "TargetTower");
@@ -162,6 +162,7 @@ public static class CampaignScenes
 		TowerNode_Building l_Tower = l_Object.AddComponent<TowerNode_Building>();
 		l_Tower.m_xLength = 4f;
 		l_Tower.m_zLength = 4f;
+		l_Tower.m_PlayerToAssignTo = 2;
 		l_Tower.m_HitPoints = l_Object.AddComponent<Hitpoints>();
 		l_Tower.m_HitPoints.m_MaximumHP = MatchPrefabs.HITPOINTS;
 		l_Tower.m_HitPoints.m_CurrentHP = MatchPrefabs.HITPOINTS;

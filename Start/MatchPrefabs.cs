@@ -69,6 +69,10 @@ public static class MatchPrefabs
 		l_Tower.m_TowerNodeFlinger.m_ProjectileRange = RANGE;
 		l_Tower.m_TowerNodeFlinger.m_ProjectileSpeed = 45f;
 		l_Tower.m_TowerNodeFlinger.m_ThingsToFling = new Projectile[] { Shot(a_Name + "Shot"), Builder(a_Builds, a_Race) };
+		// What an AI player's keep fires: its damaging shot at enemies within the launcher's reach.
+		AIShotPref l_AIShot = l_Keep.AddComponent<AIShotPref>();
+		Scenes.Set(l_AIShot, "m_ProjectileToFire", l_Tower.m_TowerNodeFlinger.m_ThingsToFling[0]);
+		Scenes.Set(l_AIShot, "m_ProximityRange", RANGE);
 		return l_Keep;
 	}
 

@@ -48,6 +48,19 @@ internal static class CampaignKit
 		return EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == a_Level && CampaignQuest.CampaignActive && GameManager.Instance.m_CurrentState == GameManager.GameState.Running, 3000);
 	}
 
+	/// <summary>
+	/// With the AI's keep shot asleep, the player's two keep shots (choose, aim and fire by keys) at the enemy's target tower.
+	/// </summary>
+	internal static void FireTwiceAtTheTarget()
+	{
+		GameManager.Instance.m_PlayerList[1].m_Towers[0].m_TowerNodeFlinger.m_AIShots[0].Active = false;
+		for (int i = 0; i < 2; i++)
+		{
+			Xunit.Assert.True(MatchKeys.FireAt(GameManager.Instance.m_PlayerList[0], 0, CampaignScenes.TARGET));
+			EngineHost.RunFrames(200);
+		}
+	}
+
 	/// <summary>Runs frames until the level's flowchart has received a_Message.</summary>
 	internal static bool WaitForMessage(string a_Message)
 	{

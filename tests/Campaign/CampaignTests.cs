@@ -53,7 +53,7 @@ public class CampaignTests
 	}
 
 	[Fact]
-	public void DestroyingTheTargetMovesTheQuestOnAndWinningUnlocksAndLoadsTheNextLevelKeptAfterALaunch()
+	public void TheKeepsShotsDestroyingTheTargetMoveTheQuestOnAndWinningUnlocksAndLoadsTheNextLevelKeptAfterALaunch()
 	{
 		CampaignKit.Boot(2, new List<string>());
 		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
@@ -61,7 +61,7 @@ public class CampaignTests
 		Assert.True(CampaignKit.WaitForMessage("02Main_1"));
 		CampaignKit.Play("frames 60\npress Space\nframes 60");
 
-		l_Quest.m_TargetGroups[0].m_Targets[0].m_HitPoints.ForceDestroy();
+		CampaignKit.FireTwiceAtTheTarget();
 		Assert.True(CampaignKit.WaitForMessage("02Main_2"));
 		Assert.Equal(1, l_Quest.QuestStepIndex);
 		l_Quest.ProceedToStep(6);
@@ -77,6 +77,20 @@ public class CampaignTests
 		CampaignKit.Play("click CampaignButton\nframes 2");
 		Assert.True(CampaignKit.Find(MainMenuManager.Instance.gameObject, "SP_Knight_1_3").GetComponent<Collider>().enabled);
 		Assert.False(CampaignKit.Find(MainMenuManager.Instance.gameObject, "SP_Knight_1_4").GetComponent<Collider>().enabled);
+	}
+
+	[Fact]
+	public void TheAIOpponentsKeepFiresAtThePlayerOnItsClock()
+	{
+		CampaignKit.Boot(2, new List<string>());
+		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
+		Assert.True(CampaignKit.WaitForMessage("02Main_1"));
+		CampaignKit.Play("frames 60\npress Space");
+		PlayerStats l_Enemy = MonoBehaviourSingleton<GameStatisticsManager>.Instance.GetAllPlayersStats()[1];
+		Assert.True(GameManager.Instance.m_PlayerList[1].m_isAIController);
+		Assert.Equal(0, l_Enemy.ShotCount);
+
+		Assert.True(EngineHost.RunUntil(() => l_Enemy.ShotCount == 2, 1200));
 	}
 
 	[Fact]

@@ -12,7 +12,7 @@ public class CampaignSaveTests
 		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
 		Assert.True(CampaignKit.WaitForMessage("02Main_1"));
 		CampaignKit.Play("frames 60\npress Space\nframes 60");
-		CampaignQuest.Instance.m_TargetGroups[0].m_Targets[0].m_HitPoints.ForceDestroy();
+		CampaignKit.FireTwiceAtTheTarget();
 		Assert.True(CampaignKit.WaitForMessage("02Main_2"));
 		CampaignKit.Play("frames 60\npress Space\nframes 60");
 		GameManager l_Manager = GameManager.Instance;

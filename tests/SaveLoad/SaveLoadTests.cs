@@ -109,10 +109,7 @@ public class SaveLoadTests
 	public void AnUnlinkedKeepsSleepingAIShotStaysAsleepAfterALoad()
 	{
 		GameManager l_Manager = SaveLoadKit.Start(true, GameConditions.GameModeType.Local_Hotseat, out SaveLoadManager l_Saves);
-		GameDKit.Get<TowerNode_Building[]>(l_Saves, "m_TowerList")[2].gameObject.AddComponent<AIShotPref>();
-		TowerNode_Flinger l_Flinger = l_Manager.m_PlayerList[1].m_Towers[0].m_TowerNodeFlinger;
-		l_Flinger.m_AIShots.Add(l_Flinger.gameObject.AddComponent<AIShotPref>());
-		l_Flinger.m_AIShots[0].Active = false;
+		l_Manager.m_PlayerList[1].m_Towers[0].m_TowerNodeFlinger.m_AIShots[0].Active = false;
 
 		l_Saves.SaveGameState();
 		Assert.True(SaveLoadKit.Load(l_Manager, l_Saves));
