@@ -132,7 +132,7 @@ public static class CampaignScenes
 
 	/// <summary>
 	/// The level's triggers with their IDs: the target tower's fall (trigger 1) moves the quest on a step (effect 1), and
-	/// a timed trigger (effect 2, started disabled, woken by the quest's scripts) does the same on its own clock.
+	/// a timed trigger (effect 2, started disabled) would do the same on its own clock once an effect wakes it (none does yet).
 	/// </summary>
 	static void BuildTriggers(GameObject a_Parent, CampaignQuest a_Quest, TowerNode_Building a_Target)
 	{
