@@ -19,7 +19,7 @@ public static class MatchUnits
 		return l_Projectile;
 	}
 
-	/// <summary>Adds each keep's airship builder shot, and the lizard keep's workshop builder shot, to the keeps' shots.</summary>
+	/// <summary>Adds the human keep's airship builder shot and the lizard keep's workshop builder shot to the keeps' shots (the build menu's eighth icon).</summary>
 	public static void Build()
 	{
 		foreach (GameObject l_Keep in new[] { MatchPrefabs.m_HumanKeep, MatchPrefabs.m_LizardKeep })
@@ -27,11 +27,7 @@ public static class MatchUnits
 			TowerNode_Flinger l_Flinger = l_Keep.GetComponent<TowerNode_Flinger>();
 			Race.RaceType l_Race = l_Keep.GetComponent<TowerNode_Building>().m_RaceType;
 			System.Collections.Generic.List<Projectile> l_Shots = new System.Collections.Generic.List<Projectile>(l_Flinger.m_ThingsToFling);
-			l_Shots.Add(Airship(l_Race));
-			if (l_Race == Race.RaceType.Lizardmen)
-			{
-				l_Shots.Add(Workshop());
-			}
+			l_Shots.Add(l_Race == Race.RaceType.Human ? Airship(l_Race) : Workshop());
 			l_Flinger.m_ThingsToFling = l_Shots.ToArray();
 		}
 	}
