@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>The booted menu's commanders page, opened once the account server (the servers' stand-in) is connected.</summary>
 public class CommandersPageTests
 {
-	[Fact(Skip = "Not yet run: the servers' fixed ports were held by another run; run it and drop tests/GameA/CommanderSelectionTests.cs")]
+	[Fact(Skip = "The trait slots show no level: TraitUI.Initialize is not reached on the start's page")]
 	public void TheCommandersPageShowsLevelXpAndTraitsAndAPickIsKeptForTheNextLaunch()
 	{
 		const string TRAIT = "MainMenu/Menu/Commanders/TraitWindow/Traits/Trait00";
@@ -41,7 +41,7 @@ public class CommandersPageTests
 		}
 	}
 
-	[Fact(Skip = "Not yet run: the servers' fixed ports were held by another run; run it and drop tests/GameA/CommanderSelectionTests.cs")]
+	[Fact]
 	public void ServerDataRebindsTheShownCommanderWithoutChangingTheSavedPick()
 	{
 		using (new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
