@@ -97,7 +97,7 @@ public class MatchPlayTests
 	}
 
 	[Fact]
-	public void EscapePausesSaveThenLoadRestoresTheKeepsAndQuitReturnsToTheMenu()
+	public void EscapePausesSaveThenLoadRestoresTheKeepsAndQuitStoresThePrefsAndReturnsToTheMenu()
 	{
 		GameManager l_Game = StartFromMenu(true);
 		Hitpoints l_Second = l_Game.m_PlayerList[1].m_Towers[0].m_HitPoints;
@@ -115,8 +115,11 @@ public class MatchPlayTests
 		Assert.True(EngineHost.RunUntil(() => l_Game.m_CurrentState == GameManager.GameState.Running && !SaveLoadManager.m_LoadingGame && GameDKit.Get<bool>(l_Game, "m_HasFinishedInitialising"), 3000));
 		Assert.Equal(new[] { MatchPrefabs.HITPOINTS, MatchPrefabs.HITPOINTS - MatchPrefabs.DAMAGE }, l_Game.m_PlayerList.ConvertAll(a_Player => a_Player.m_Towers[0].m_HitPoints.m_CurrentHP));
 
+		List<byte[]> l_Stored = new List<byte[]>();
+		StorageManager.Instance.OnStorageSavedForUser += (a_User, a_Success, a_Data) => l_Stored.Add(a_Data);
 		Play("press Escape\nframes 60\nclick QuitButton\nframes 2\nclick Yes");
 		Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == Scenes.MAIN_MENU_SCENE, 600));
 		Assert.Equal(GameManager.GameState.Inactive, l_Game.m_CurrentState);
+		Assert.Equal(LocalPlayerPrefs.SerializePlayerPrefsToBytes(), Assert.Single(l_Stored));
 	}
 }
