@@ -1,4 +1,4 @@
-// The objects the game keeps across level loads, as the first scene holds them: the game manager, the loading overlay, the notification window, the network manager and the save manager.
+// The objects the game keeps across level loads, as the first scene holds them: the game manager, the loading overlay, the notification window, the network manager (with the frame counter of online matches) and the save manager.
 using UnityEngine;
 
 /// <summary>
@@ -19,6 +19,7 @@ public static class KeptObjects
 		GameObject l_Network = new GameObject("NetworkManager");
 		Object.DontDestroyOnLoad(l_Network);
 		l_Network.AddComponent<NetworkManager>();
+		l_Network.AddComponent<FrameManager>();
 		GameObject l_Saves = new GameObject("SaveLoadManager");
 		l_Saves.SetActive(false);
 		SaveLoadManager l_SaveManager = l_Saves.AddComponent<SaveLoadManager>();

@@ -162,10 +162,14 @@ public class UnsecureTCPModule : BaseTCPModule
         {
             if (m_WorkSocket == null || !m_WorkSocket.Connected || m_ShutdownEventTriggered) { return; }
             int BytesRead = m_WorkSocket.EndReceive(a_Result);
-            if (BytesRead > 0)
+            if (BytesRead == 0)
             {
-                ProcessDataReceived(BytesRead);
+                // A read of nothing: the server closed the link.
+                m_Connected = false;
+                CallDisconnectEvent();
+                return;
             }
+            ProcessDataReceived(BytesRead);
             m_WorkSocket.BeginReceive(m_Buffer, 0, BUFFER_SIZE, SocketFlags.None, ReceiveCallback, null);
         }
         catch (Exception e)

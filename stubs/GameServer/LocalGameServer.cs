@@ -28,9 +28,10 @@ public class LocalGameServer : IDisposable
 	/// <summary>Port of the game server (picked by the system when 0 was asked).</summary>
 	public int GamePort { get; private set; }
 
-	/// <summary>Map and mission of the rooms this server opens.</summary>
+	/// <summary>Map of the rooms this server opens when a search names none.</summary>
 	public string m_Map = "MP_1";
-	public string m_Mission = string.Empty;
+	/// <summary>Milliseconds between spawns of a spawner, as the game's spawners default to.</summary>
+	public int m_SpawnInterval = 2500;
 
 	/// <summary>Full names of the players logged in at the account server.</summary>
 	public List<string> m_AccountLogins = new List<string>();
@@ -41,6 +42,29 @@ public class LocalGameServer : IDisposable
 		Listen(a_RoutingPort, ServerRole.Routing_Server);
 		Listen(a_AccountPort, ServerRole.AccountServer);
 		GamePort = Listen(a_GamePort, ServerRole.Game_Server);
+		m_SpawnTimer = new Timer(a_State => SpawnUnits(), null, m_SpawnInterval, m_SpawnInterval);
+	}
+
+	private Timer m_SpawnTimer;
+
+	/// <summary>
+	/// The first mission that maps.xml (the game's "maps" resource, under UNITY_RESOURCES_PATH or Resources/ beside the
+	/// program) lists for a map's scene, or "" if none.
+	/// </summary>
+	public static string MissionOf(string a_Map)
+	{
+		string l_Folder = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
+		string l_File = System.IO.Path.Combine(string.IsNullOrEmpty(l_Folder) ? System.IO.Path.Combine(AppContext.BaseDirectory, "Resources") : l_Folder, "maps.xml");
+		if (!System.IO.File.Exists(l_File))
+		{
+			return string.Empty;
+		}
+		using (System.IO.StreamReader l_Reader = new System.IO.StreamReader(l_File))
+		{
+			GameMapManager l_Maps = (GameMapManager)new System.Xml.Serialization.XmlSerializer(typeof(GameMapManager)).Deserialize(l_Reader);
+			GameMap l_Map = Array.Find(l_Maps.m_Maps, a_Entry => a_Entry.m_SceneName == a_Map);
+			return l_Map != null && l_Map.m_Missions.Length > 0 ? l_Map.m_Missions[0].m_MissionName : string.Empty;
+		}
 	}
 
 	/// <summary>Rooms open or running, for a look from outside.</summary>
@@ -164,7 +188,8 @@ public class LocalGameServer : IDisposable
 			l_Room = FindOpenRoom(l_TurnBased, l_Search[0]);
 			if (l_Room == null)
 			{
-				l_Room = new ServerRoom { m_RoomID = "R" + (++m_NextID), m_TurnBased = l_TurnBased, m_TurnDuration = l_Timer, m_Map = l_Search[1] == string.Empty ? m_Map : l_Search[1], m_Mission = m_Mission, m_Password = l_Search[0] };
+				l_Room = new ServerRoom { m_RoomID = "R" + (++m_NextID), m_TurnBased = l_TurnBased, m_TurnDuration = l_Timer, m_Map = l_Search[1] == string.Empty ? m_Map : l_Search[1], m_Password = l_Search[0] };
+				l_Room.m_Mission = MissionOf(l_Room.m_Map);
 				m_Rooms.Add(l_Room);
 			}
 			Join(a_From, l_Room);
@@ -200,13 +225,22 @@ public class LocalGameServer : IDisposable
 		}
 		else if (a_Code.Equals(NetworkCodes.FIRE_SHOT_REQUEST))
 		{
-			// The shot goes to every player with what the server adds: collision point, shot ID, frame and seed.
-			l_Room.SendToAll(NetworkCodes.FIRE_SHOT_REQUEST.GenerateNetworkString(a_Body, -1, "S" + (++m_NextID), 0, m_Random.Next(1, 9001)));
+			// The shot goes to every player with what the server adds: collision point, shot ID, frame and seed. The server
+			// works out no collisions: the shot's result lets it end where its own arc meets the ground.
+			string l_ShotID = "S" + (++m_NextID);
+			l_Room.SendToAll(NetworkCodes.FIRE_SHOT_REQUEST.GenerateNetworkString(a_Body, -1, l_ShotID, l_Room.Frame, m_Random.Next(1, 9001)));
+			l_Room.SendToAll(NetworkCodes.SHOT_ACTION_RESULT.GenerateNetworkString(l_ShotID, true, false, 0));
+			l_Room.m_Shots.Add(new KeyValuePair<int, string>(a_From.m_Slot, l_ShotID));
 		}
 		else if (a_Code.Equals(NetworkCodes.DAMAGE_ENTITY))
 		{
 			// Damage and heals apply on every client only when they come back from the server (damage with its frame).
-			l_Room.SendToAll(NetworkCodes.DAMAGE_ENTITY.GenerateNetworkString(a_Body, 0));
+			l_Room.SendToAll(NetworkCodes.DAMAGE_ENTITY.GenerateNetworkString(a_Body, l_Room.Frame));
+		}
+		else if (a_Code.Equals(NetworkCodes.SYNC_UNIT))
+		{
+			// A unit's new path from its owner, with the position (which the clients don't read) and the frame to take it on.
+			l_Room.SendToAll(NetworkCodes.SYNC_UNIT.GenerateNetworkString(a_Body, UnityEngine.Vector3.zero, l_Room.LeadFrame));
 		}
 		else if (a_Code.Equals(NetworkCodes.HEAL_ENTITY))
 		{
@@ -277,8 +311,9 @@ public class LocalGameServer : IDisposable
 		}
 		else if (a_Room.m_Players.TrueForAll(a_Other => a_Other.m_ReadyCount > 1))
 		{
-			DateTime l_Now = DateTime.UtcNow;
-			a_Room.SendToAll(NetworkCodes.TIME_SYNC.GenerateNetworkString(l_Now.Ticks.ToString(), l_Now.Hour, l_Now.Minute, l_Now.Second));
+			// The time, then the frame counter's start, interval (ms) and cap, as FrameManager.InitializeTimer takes them.
+			a_Room.m_FrameStart = DateTime.UtcNow;
+			a_Room.SendToAll(NetworkCodes.TIME_SYNC.GenerateNetworkString(a_Room.m_FrameStart.Ticks.ToString(), 0, ServerRoom.FRAME_INTERVAL, ServerRoom.FRAME_CAP));
 			a_Room.SendToAll(NetworkCodes.UPDATE_ROOM_STATE.GenerateNetworkString(GameStates.IN_GAME));
 		}
 	}
@@ -315,9 +350,39 @@ public class LocalGameServer : IDisposable
 			return;
 		}
 		l_Room.SendToAll(NetworkCodes.REMOVE_PLAYER.GenerateNetworkString(a_Player.m_PlayerID));
+		if (l_Room.m_Started && l_Room.m_Players.Count == 1)
+		{
+			// The last player of a running match wins it: the end of the game with no commander screen (no accounts) and
+			// the commander statistics block the client reads the end from.
+			ServerConnection l_Winner = l_Room.Host;
+			string l_Stats = NetworkCodes.COMMANDER_STATISTICS.GenerateNetworkString(0, 0, 0, 0, 0, 0, 0, 0L, 0f, 0).ToString();
+			l_Winner.Send(NetworkCodes.END_GAME.GenerateNetworkString(false, l_Winner.m_Slot, l_Winner.m_PlayerID, l_Stats));
+		}
 		if (l_WasHost)
 		{
 			l_Room.SendToAll(NetworkCodes.CHANGE_HOST.GenerateNetworkString(l_Room.Host.m_PlayerID));
+		}
+	}
+
+	/// <summary>
+	/// Each interval, every shot of a running real-time room may have raised a spawner: its player's clients are told to
+	/// spawn a unit there on a frame just ahead (a client spawns only from a tower that has a spawner).
+	/// </summary>
+	private void SpawnUnits()
+	{
+		lock (m_Lock)
+		{
+			foreach (ServerRoom l_Room in m_Rooms)
+			{
+				if (l_Room.m_FrameStart == DateTime.MinValue || l_Room.m_TurnBased)
+				{
+					continue;
+				}
+				foreach (KeyValuePair<int, string> l_Shot in l_Room.m_Shots)
+				{
+					l_Room.SendToAll(NetworkCodes.SPAWN_UNIT.GenerateNetworkString(l_Shot.Key, l_Shot.Value, "U" + (++m_NextID), l_Room.LeadFrame));
+				}
+			}
 		}
 	}
 
@@ -334,6 +399,7 @@ public class LocalGameServer : IDisposable
 	public void Dispose()
 	{
 		m_Stopped = true;
+		m_SpawnTimer.Dispose();
 		foreach (TcpListener l_Listener in m_Listeners)
 		{
 			l_Listener.Stop();

@@ -23,6 +23,27 @@ public class ServerRoom
 	public string m_Password = string.Empty;
 	/// <summary>Set once the match is launched; a started room takes no one.</summary>
 	public bool m_Started;
+	/// <summary>When the frame counter started (the time sync once all players loaded the match), or MinValue.</summary>
+	public System.DateTime m_FrameStart = System.DateTime.MinValue;
+	/// <summary>Shots fired in the match: the shooter's slot and the shot ID (a tower built by the shot takes that ID).</summary>
+	public List<KeyValuePair<int, string>> m_Shots = new List<KeyValuePair<int, string>>();
+
+	/// <summary>Milliseconds per frame, the last frame before the counter wraps to 0, and the frames ahead that a synced action is set for.</summary>
+	public const int FRAME_INTERVAL = 50;
+	public const int FRAME_CAP = 99;
+	public const int FRAME_LEAD = 4;
+
+	/// <summary>The room's frame now, as its players' counters run (0 before the time sync).</summary>
+	public int Frame
+	{
+		get { return m_FrameStart == System.DateTime.MinValue ? 0 : (int)((System.DateTime.UtcNow - m_FrameStart).TotalMilliseconds / FRAME_INTERVAL) % (FRAME_CAP + 1); }
+	}
+
+	/// <summary>The frame FRAME_LEAD frames from now, wrapped as the counters wrap.</summary>
+	public int LeadFrame
+	{
+		get { return (Frame + FRAME_LEAD) % (FRAME_CAP + 1); }
+	}
 
 	/// <summary>The host: the player who has been in the room longest.</summary>
 	public ServerConnection Host

@@ -53,6 +53,21 @@ internal static class OnlineKit
 		return LobbyManager.m_Instance;
 	}
 
+	/// <summary>
+	/// Stops the servers and the peer, lets the client take in the lost links in its own world (the network's disconnect
+	/// list and events are static, so a later world would take them in), then resets the world.
+	/// </summary>
+	internal static void End(params IDisposable[] a_Links)
+	{
+		foreach (IDisposable l_Link in a_Links)
+		{
+			l_Link.Dispose();
+		}
+		RunUntil(() => !NetworkManager.IsConnected && !NetworkInstance.Instance.ServerConnected(ServerRole.Game_Server));
+		EngineHost.RunFrames(10);
+		EngineHost.Reset();
+	}
+
 	/// <summary>Runs frames, a little apart, until the condition holds or about ten seconds pass.</summary>
 	internal static bool RunUntil(Func<bool> a_Condition)
 	{
