@@ -38,12 +38,13 @@ public static class Program
 		Scenes.RegisterAll();
 		Scenes.LoadFirstScene();
 
+		Steps.m_RealTime = true;
 		int l_Ran = Steps.Run(Steps.Open(a_Args.Length > 1 ? a_Args[1] : null), Console.Out, a_Args.Length > 0 ? l_Frames : int.MaxValue);
 		bool l_NoSteps = l_Ran < 0;
 		l_Ran = Math.Max(l_Ran, 0);
 		while (l_NoSteps && l_Ran < l_Frames && !EngineHost.IsQuitRequested)
 		{
-			EngineHost.RunFrame();
+			Steps.RunFrame();
 			l_Ran++;
 		}
 		Console.WriteLine("Ran " + l_Ran + " frames" + (EngineHost.IsQuitRequested ? " (Application.Quit)" : "") + "; active level [" + SceneManager.GetActiveScene().name + "].");

@@ -17,6 +17,21 @@ public static class Steps
 	/// <summary>
 	/// The steps: the file a_File when named, else the standard input when it is redirected, else null.
 	/// </summary>
+	/// <summary>Set by the start: frames keep to the game's clock in real time, as a player's game runs (tests run them as fast as they can).</summary>
+	public static bool m_RealTime;
+	static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
+
+	/// <summary>Runs one frame; in real time, then waits while the game's clock is ahead of the wall clock.</summary>
+	public static void RunFrame()
+	{
+		EngineHost.RunFrame();
+		double l_Ahead = Time.unscaledTime - s_Clock.Elapsed.TotalSeconds;
+		if (m_RealTime && l_Ahead > 0)
+		{
+			System.Threading.Thread.Sleep((int)(l_Ahead * 1000));
+		}
+	}
+
 	public static TextReader Open(string a_File)
 	{
 		return a_File != null ? File.OpenText(a_File) : Console.IsInputRedirected ? Console.In : null;
@@ -121,7 +136,7 @@ public static class Steps
 			a_Out.WriteLine("Frame " + Time.frameCount + ": " + l_Text);
 			for (int i = 0; i < l_Frames && l_Ran < a_MaxFrames && !EngineHost.IsQuitRequested; i++)
 			{
-				EngineHost.RunFrame();
+				RunFrame();
 				l_Ran++;
 			}
 			if (l_Pressed != KeyCode.None)
@@ -129,7 +144,7 @@ public static class Steps
 				InputDevice.SetKey(l_Pressed, false);
 				if (l_Ran < a_MaxFrames && !EngineHost.IsQuitRequested)
 				{
-					EngineHost.RunFrame();
+					RunFrame();
 					l_Ran++;
 				}
 			}
