@@ -30,7 +30,7 @@ internal static class MenuKit
 
 	/// <summary>
 	/// A fresh world, and the game's static state that earlier tests' matches leave behind set as a new process starts
-	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched).
+	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched, no destroyed object's handlers on the static events).
 	/// </summary>
 	internal static void Relaunch()
 	{
@@ -45,6 +45,24 @@ internal static class MenuKit
 		ControllerManager.m_LastControllerButtonPress = null;
 		InputDevice.Clear();
 		InputDevice.SetMousePosition(Vector3.zero);
+		foreach (System.Type l_Type in typeof(GameManager).Assembly.GetTypes())
+		{
+			foreach (System.Reflection.EventInfo l_Event in l_Type.GetEvents(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+			{
+				System.Reflection.FieldInfo l_Field = l_Type.GetField(l_Event.Name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+				if (l_Field != null && !l_Type.ContainsGenericParameters && l_Field.GetValue(null) is System.Delegate l_Handlers)
+				{
+					foreach (System.Delegate l_Handler in l_Handlers.GetInvocationList())
+					{
+						if (l_Handler.Target is Object l_Owner && l_Owner == null)
+						{
+							l_Handlers = System.Delegate.Remove(l_Handlers, l_Handler);
+						}
+					}
+					l_Field.SetValue(null, l_Handlers);
+				}
+			}
+		}
 	}
 
 	/// <summary>The menu's object with that name, shown or hidden.</summary>
