@@ -14,7 +14,7 @@ public class SaveLoadTests
 	[Fact]
 	public void AHotseatMatchSavedMidShotLoadsBackItsPlayersTowersLinkCameraAndShot()
 	{
-		GameManager l_Manager = SaveLoadKit.Start(true, GameConditions.GameModeType.Local_Hotseat, out SaveLoadManager l_Saves);
+		GameManager l_Manager = MatchScene.Start(true);
 		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[0], 1, new Vector3(-20f, 0f, 15f));
 		Assert.True(MatchScene.RunToTurn(l_Manager, 2));
 		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[1], 0, MatchScene.SPAWNS[0]);
@@ -22,14 +22,15 @@ public class SaveLoadTests
 		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[0], 0, MatchScene.SPAWNS[1]);
 		EngineHost.RunFrames(20);
 		ScreenManager.m_Instance.m_Screens[0].m_LocalCamera.LoadSettings(new Vector3(3f, 0f, -4f), 20f, 30f);
-		UnitAI l_Soldier = UnitsKit.Unit<CombatAI>("Soldier", 1, EnvironmentHelper.ConvertWorldPointToMatrix(new Vector3(-10f, 0f, 5f)));
+		UnitAI l_Soldier = UnitsKit.Spawn(0, 1, new Vector3(-10f, 0f, 5f));
 		l_Soldier.TowerNode_Building.m_HitPoints.m_CurrentHP = 0.5f;
 		Vector3 l_SoldierAt = l_Soldier.transform.position;
+		string l_SoldierID = l_Soldier.TowerNode_Building.m_TowerID;
 		List<string> l_Towers = Towers(l_Manager);
 		Assert.Equal(3, l_Towers.Count);
 
-		l_Saves.SaveGameState();
-		Assert.True(SaveLoadKit.Load(l_Manager, l_Saves));
+		SaveLoadManager.Instance.SaveGameState();
+		Assert.True(SaveLoadKit.Load(l_Manager));
 
 		Assert.Equal(MatchScene.MAP, JALVIBEXApplication.loadedLevelName);
 		Assert.Equal(new[] { "Player 1", "Player 2" }, l_Manager.m_PlayerList.ConvertAll(p => p.m_PlayerName));
@@ -42,7 +43,7 @@ public class SaveLoadTests
 		Assert.NotSame(l_Soldier, l_Unit);
 		Assert.Equal(new Vector3(l_SoldierAt.x, 0f, l_SoldierAt.z), l_Unit.transform.position);
 		Assert.Equal(0.5f, l_Unit.TowerNode_Building.m_HitPoints.m_CurrentHP);
-		Assert.Equal("Soldier", l_Unit.TowerNode_Building.m_TowerID);
+		Assert.Equal(l_SoldierID, l_Unit.TowerNode_Building.m_TowerID);
 		Assert.Contains(l_Unit.transform, l_Manager.m_PlayerList[0].m_UnitList.Keys);
 		Assert.True(l_Keep.isStunned);
 		Assert.False(l_Manager.m_PlayerList[0].m_Towers[1].isStunned);
@@ -61,13 +62,13 @@ public class SaveLoadTests
 	[Fact]
 	public void ASplitScreenMatchLoadsBackEachPlayersOwnControllersAndEachScreensCamera()
 	{
-		GameManager l_Manager = SaveLoadKit.Start(false, GameConditions.GameModeType.Local_Splitscreen, out SaveLoadManager l_Saves);
+		GameManager l_Manager = MatchScene.Start(false, GameConditions.GameModeType.Local_Splitscreen);
 		ControllerManager l_Pads = MonoBehaviourSingletonPersistent<ControllerManager>.Instance;
 		l_Manager.m_PlayerList[1].m_ControllerList = new List<Controller> { l_Pads.GetXboxController(2) };
 		ScreenManager.m_Instance.m_Screens[1].m_LocalCamera.LoadSettings(new Vector3(10f, 0f, 5f), 20f, 90f);
 
-		l_Saves.SaveGameState();
-		Assert.True(SaveLoadKit.Load(l_Manager, l_Saves));
+		SaveLoadManager.Instance.SaveGameState();
+		Assert.True(SaveLoadKit.Load(l_Manager));
 
 		Assert.Equal(new Controller[] { l_Pads.GetKeyboardMouseController() }, l_Manager.m_PlayerList[0].m_ControllerList);
 		Assert.Equal(new Controller[] { l_Pads.GetXboxController(2) }, l_Manager.m_PlayerList[1].m_ControllerList);
@@ -82,11 +83,11 @@ public class SaveLoadTests
 	[Fact]
 	public void ASaveTakenWhileAWallLinkFallsWritesOnlyItsAnchoredPiecesAndLoadsBackWithTheLinkFallingAsInPlay()
 	{
-		GameManager l_Manager = SaveLoadKit.Start(true, GameConditions.GameModeType.Local_Hotseat, out SaveLoadManager l_Saves);
+		GameManager l_Manager = MatchScene.Start(true);
 		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[0], 1, new Vector3(-20f, 0f, 15f));
 		Assert.True(MatchScene.RunToTurn(l_Manager, 2));
-		l_Saves.SaveGameState();
-		Assert.True(SaveLoadKit.Load(l_Manager, l_Saves));
+		SaveLoadManager.Instance.SaveGameState();
+		Assert.True(SaveLoadKit.Load(l_Manager));
 		EngineHost.RunFrames(200);
 		DropWallManager l_Middle = System.Array.Find(Object.FindObjectsOfType<DropWallManager>(), w => w.transform.parent == null && w.m_Prev != null && w.m_NextNodes[0] is DropWallManager);
 		l_Middle.DestroySelf(null);
@@ -95,8 +96,8 @@ public class SaveLoadTests
 		Assert.Single(TowerNode_Building.m_ThingsBeingDestroyed, d => d.CanSerialize());
 		List<string> l_Towers = Towers(l_Manager);
 
-		l_Saves.SaveGameState();
-		Assert.True(SaveLoadKit.Load(l_Manager, l_Saves));
+		SaveLoadManager.Instance.SaveGameState();
+		Assert.True(SaveLoadKit.Load(l_Manager));
 		EngineHost.RunFrames(200);
 
 		// As in play, the falling link takes the tower at its far end with it.
@@ -108,11 +109,11 @@ public class SaveLoadTests
 	[Fact]
 	public void AnUnlinkedKeepsSleepingAIShotStaysAsleepAfterALoad()
 	{
-		GameManager l_Manager = SaveLoadKit.Start(true, GameConditions.GameModeType.Local_Hotseat, out SaveLoadManager l_Saves);
+		GameManager l_Manager = MatchScene.Start(true);
 		l_Manager.m_PlayerList[1].m_Towers[0].m_TowerNodeFlinger.m_AIShots[0].Active = false;
 
-		l_Saves.SaveGameState();
-		Assert.True(SaveLoadKit.Load(l_Manager, l_Saves));
+		SaveLoadManager.Instance.SaveGameState();
+		Assert.True(SaveLoadKit.Load(l_Manager));
 
 		Assert.False(Assert.Single(l_Manager.m_PlayerList[1].m_Towers[0].m_TowerNodeFlinger.m_AIShots).Active);
 	}
@@ -120,23 +121,20 @@ public class SaveLoadTests
 	[Fact]
 	public void ABuffZoneComesBackOnceThroughTwoSavesAndLoads()
 	{
-		GameManager l_Manager = SaveLoadKit.Start(true, GameConditions.GameModeType.Local_Hotseat, out SaveLoadManager l_Saves);
-		BaseBuffNode l_Prefab = EngineHost.CreatePrefab("Zone").AddComponent<BaseBuffNode>();
-		GameDKit.Set(l_Prefab, "m_DurationTurnBased", 5f);
-		GameDKit.Set(l_Saves, "m_BuffList", new[] { l_Prefab });
-		BaseBuffNode l_Zone = Object.Instantiate(l_Prefab);
-		l_Zone.transform.position = new Vector3(4f, 0f, 10f);
-		l_Zone.Init(1, l_Manager.m_PlayerList[0].m_Towers[0]);
+		GameManager l_Manager = MatchScene.Start(true);
+		Assert.True(MatchKeys.FireAt(l_Manager.m_PlayerList[0], MatchTowers.BUFF, MatchScene.SPAWNS[0] + new Vector3(6f, 0f, 6f)));
+		Assert.True(MatchScene.RunToTurn(l_Manager, 2));
+		Vector3 l_At = Assert.Single(l_Manager.m_BuffNodes).transform.position;
 
-		l_Saves.SaveGameState();
-		Assert.True(SaveLoadKit.Load(l_Manager, l_Saves));
-		l_Saves.SaveGameState();
-		Assert.True(SaveLoadKit.Load(l_Manager, l_Saves));
+		SaveLoadManager.Instance.SaveGameState();
+		Assert.True(SaveLoadKit.Load(l_Manager));
+		SaveLoadManager.Instance.SaveGameState();
+		Assert.True(SaveLoadKit.Load(l_Manager));
 
 		BaseBuffNode l_Loaded = Assert.Single(Object.FindObjectsOfType<BaseBuffNode>());
 		Assert.Same(l_Loaded, Assert.Single(l_Manager.m_BuffNodes));
-		Assert.Equal(4f, l_Loaded.transform.position.x, 3);
-		Assert.Equal(10f, l_Loaded.transform.position.z, 3);
+		Assert.Equal(l_At.x, l_Loaded.transform.position.x, 3);
+		Assert.Equal(l_At.z, l_Loaded.transform.position.z, 3);
 		Assert.Same(l_Loaded, l_Manager.m_PlayerList[0].m_Towers[0].m_TowerNodeFlinger.AttachedBuffNode);
 	}
 }

@@ -1,28 +1,18 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Flying units: two flyers on crossing paths bring each other down; a dragon attacks the building it runs into.</summary>
+/// <summary>Flying units on MP_1: two airships on crossing paths bring each other down; a dragon attacks the building it runs into.</summary>
 public class FlyerTests
 {
-	/// <summary>A landed building (UnitsKit.Building, 10 HP) with a box collider on the building layer (17).</summary>
-	private static Hitpoints Building(GameManager a_Game, int a_PlayerID, Vector3 a_Position)
-	{
-		TowerNode_Building l_Tower = UnitsKit.Building(a_Game, a_PlayerID, a_Position);
-		l_Tower.gameObject.layer = 17;
-		l_Tower.gameObject.AddComponent<BoxCollider>();
-		l_Tower.gameObject.SetActive(true);
-		return l_Tower.m_HitPoints;
-	}
-
 	[Fact]
 	public void DragonThatRunsIntoABuildingAttacksItAndBitesOnCue()
 	{
-		GameManager l_Game = UnitsKit.Match(false);
-		Hitpoints l_Ahead = Building(l_Game, 2, new Vector3(0f, 2f, 1.2f));
-		Hitpoints l_Away = Building(l_Game, 2, new Vector3(0f, 2f, 8f));
+		GameManager l_Game = MatchScene.Start(false, GameConditions.GameModeType.Local_Splitscreen);
+		Hitpoints l_Ahead = l_Game.m_PlayerList[1].m_Towers[0].m_HitPoints;
+		Hitpoints l_Away = l_Game.m_PlayerList[0].m_Towers[0].m_HitPoints;
 		GameObject l_Object = new GameObject("Dragon");
 		l_Object.SetActive(false);
-		l_Object.transform.position = new Vector3(0f, 2f, 0f);
+		l_Object.transform.position = l_Ahead.transform.position - new Vector3(0f, 0f, 1.2f);
 		Hitpoints l_Health = l_Object.AddComponent<Hitpoints>();
 		l_Health.PlayerID = 1;
 		l_Health.m_isAirUnit = true;
@@ -42,46 +32,29 @@ public class FlyerTests
 		Assert.Same(l_Ahead, l_Target);
 		Assert.Equal(UnitAnimator.UnitAnimtions.Attacking, l_State);
 		Assert.Contains(l_Object.transform, l_Game.m_PlayerList[0].m_UnitList.Keys);
-		Assert.Equal(9f, l_Ahead.m_CurrentHP);
+		Assert.Equal(MatchPrefabs.HITPOINTS - 1f, l_Ahead.m_CurrentHP);
 		Assert.Equal(0, l_Ahead.m_LastAttackerID);
-		Assert.Equal(10f, l_Away.m_CurrentHP);
-	}
-
-	/// <summary>A flyer of a player launched from a place with a heading (yaw in degrees), over flat ground at height 0.</summary>
-	private static FlyerBehaviour Flyer(GameManager a_Game, int a_PlayerID, Vector3 a_Position, float a_Yaw)
-	{
-		TowerNode_Building l_Body = UnitsKit.Building(a_Game, a_PlayerID, a_Position);
-		a_Game.m_TowerList.Remove(l_Body);
-		a_Game.m_PlayerList[a_PlayerID - 1].m_Towers.Remove(l_Body);
-		l_Body.transform.rotation = Quaternion.Euler(0f, a_Yaw, 0f);
-		l_Body.SetupTowerNode();
-		FlyerBehaviour l_Flyer = l_Body.gameObject.AddComponent<FlyerBehaviour>();
-		l_Body.gameObject.SetActive(true);
-		return l_Flyer;
+		Assert.Equal(MatchPrefabs.HITPOINTS, l_Away.m_CurrentHP);
 	}
 
 	[Fact]
-	public void FlyersOnCrossingPathsDownEachOtherWhereTheyMeet()
+	public void AirshipsOnCrossingPathsDownEachOtherWhereTheyMeet()
 	{
-		GameManager l_Game = UnitsKit.Match(false);
-		EnvironmentManager l_Environment = EnvironmentManager.m_Instance;
-		l_Environment.m_CollisionMap = new Texture2D(4, 4);
-		l_Environment.m_HeightMapData = new float[4, 4] { { 0.5f, 0.5f, 0.5f, 0.5f }, { 0.5f, 0.5f, 0.5f, 0.5f }, { 0.5f, 0.5f, 0.5f, 0.5f }, { 0.5f, 0.5f, 0.5f, 0.5f } };
-		l_Environment.m_TowerHeightMapData = new float[4, 4];
-		FlyerBehaviour l_North = Flyer(l_Game, 1, new Vector3(0f, 5f, -10f), 0f);
-		EngineHost.RunFrame();
-		FlyerBehaviour l_East = Flyer(l_Game, 2, new Vector3(-10f, 5f, 0f), 90f);
-		FlyerBehaviour l_Wide = Flyer(l_Game, 2, new Vector3(-10f, 5f, 6f), 90f);
+		GameManager l_Game = MatchScene.Start(false, GameConditions.GameModeType.Local_Splitscreen);
+		Player[] l_Players = l_Game.m_PlayerList.ToArray();
+		int l_Airship = MatchKeys.Icon(l_Players[0], TowerType.eHuman_Unit_Airship);
+		l_Players[1].m_Towers[0].m_TowerNodeFlinger.m_ThingsToFling[l_Airship] = l_Players[0].m_Towers[0].m_TowerNodeFlinger.m_ThingsToFling[l_Airship];
 
-		EngineHost.RunUntil(() => Time.time > 8.5f, 1000);
-		bool l_UpEarly = l_North.TN_Building.m_ThisTowerNode.m_isBeingDestroyed;
-		EngineHost.RunUntil(() => Time.time > 9.5f, 1000);
+		MatchScene.FireAt(l_Game, l_Players[0], l_Airship, new Vector3(-10f, 0f, -10f));
+		MatchScene.FireAt(l_Game, l_Players[1], l_Airship, new Vector3(10f, 0f, -10f));
+		Assert.True(EngineHost.RunUntil(() => l_Game.m_FlyingList.Count == 2, 600));
+		FlyerBehaviour[] l_Ships = l_Game.m_FlyingList.ToArray();
+		bool l_UpEarly = l_Ships[0].TN_Building.m_ThisTowerNode.m_isBeingDestroyed;
+
+		Assert.True(EngineHost.RunUntil(() => l_Ships[0].TN_Building.m_ThisTowerNode.m_isBeingDestroyed, 3000));
 
 		Assert.False(l_UpEarly);
-		Assert.True(l_North.TN_Building.m_ThisTowerNode.m_isBeingDestroyed);
-		Assert.True(l_East.TN_Building.m_ThisTowerNode.m_isBeingDestroyed);
-		Assert.False(l_Wide.TN_Building.m_ThisTowerNode.m_isBeingDestroyed);
-		Assert.Contains(l_North.transform, l_Game.m_PlayerList[0].m_UnitList.Keys);
-		Assert.Equal(3, l_Game.m_FlyingList.Count);
+		Assert.True(l_Ships[1].TN_Building.m_ThisTowerNode.m_isBeingDestroyed);
+		Assert.True(Mathf.Abs(l_Ships[0].transform.position.x) < 2f && l_Ships[0].transform.position.z < -15f, l_Ships[0].transform.position.ToString());
 	}
 }

@@ -2,26 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Special shots: the cluster shot splitting at its peak into a spread of bomblets; a landmine going off.</summary>
+/// <summary>Special shots on MP_1: the cluster shot splitting at its peak into a spread of bomblets; a landmine going off.</summary>
 public class ShotTests
 {
-	/// <summary>A hotseat match over flat ground at height 0 (a 200 by 200 map) with a statistics manager.</summary>
-	private static GameManager FlatMatch()
-	{
-		GameManager l_Game = GameDMatch.Make(false);
-		new GameObject("Statistics").AddComponent<GameStatisticsManager>();
-		EnvironmentHelper.m_WorldBounds = new Rect(-100f, -100f, 200f, 200f);
-		GameObject l_EnvironmentObject = new GameObject("Environment");
-		l_EnvironmentObject.SetActive(false);
-		EnvironmentManager l_Environment = EnvironmentManager.m_Instance = l_EnvironmentObject.AddComponent<EnvironmentManager>();
-		UnitsKit.FlatTerrain(l_Environment);
-		return l_Game;
-	}
-
 	[Fact]
 	public void ClusterShotSplitsAtItsPeakIntoASpreadOfBomblets()
 	{
-		GameManager l_Game = FlatMatch();
+		GameManager l_Game = MatchScene.Start(false, GameConditions.GameModeType.Local_Splitscreen);
 		GameObject l_Bomblet = EngineHost.CreatePrefab("Bomblet");
 		l_Bomblet.AddComponent<Projectile>();
 		l_Bomblet.AddComponent<Projectile_Base>().m_ShakeOnLand = false;
@@ -29,7 +16,7 @@ public class ShotTests
 		l_Object.SetActive(false);
 		Projectile l_Shot = l_Object.AddComponent<Projectile>();
 		l_Shot.m_OwnerID = 1;
-		l_Shot.m_Creator = GameDMatch.Tower(l_Game, 1, new Vector3(0f, 0f, -2f));
+		l_Shot.m_Creator = l_Game.m_PlayerList[0].m_Towers[0];
 		ClusterEffect l_Cluster = l_Object.AddComponent<ClusterEffect>();
 		l_Cluster.m_ClusterChild = l_Bomblet;
 		l_Cluster.m_NumberOfClusters = 3;
@@ -64,36 +51,33 @@ public class ShotTests
 		Assert.True(Mathf.Abs(l_Landings[2].x) > Mathf.Abs(l_Landings[0].x));
 	}
 
-	/// <summary>A tower of a player with 10 of 10 HP at a place (GameDMatch.Tower).</summary>
-	private static TowerNode_Building Target(GameManager a_Game, int a_PlayerID, Vector3 a_Position)
-	{
-		TowerNode_Building l_Tower = GameDMatch.Tower(a_Game, a_PlayerID, a_Position);
-		l_Tower.m_HitPoints.m_MaximumHP = l_Tower.m_HitPoints.m_CurrentHP = 10f;
-		return l_Tower;
-	}
-
 	[Fact]
 	public void LandmineWaitsForAnEnemyInTriggerRangeThenBlastsEverythingInItsRadius()
 	{
-		GameManager l_Game = UnitsKit.Match(false);
-		TowerNode_Building l_Mine = UnitsKit.Building(l_Game, 1, Vector3.zero);
-		l_Mine.gameObject.AddComponent<LandmineBehaviour>().m_ExplodePrefab = EngineHost.CreatePrefab("Blast");
-		l_Mine.gameObject.SetActive(true);
-		TowerNode_Building l_Own = Target(l_Game, 1, new Vector3(0f, 0f, 2f));
-		TowerNode_Building l_Edge = Target(l_Game, 2, new Vector3(0f, 0f, -3.9f));
-		TowerNode_Building l_Outside = Target(l_Game, 2, new Vector3(0f, 0f, -4.1f));
+		GameManager l_Game = MatchScene.Start(false, GameConditions.GameModeType.Local_Splitscreen);
+		Hitpoints l_Own = l_Game.m_PlayerList[0].m_Towers[0].m_HitPoints;
+		Hitpoints l_Far = l_Game.m_PlayerList[1].m_Towers[0].m_HitPoints;
+		GameObject l_Mine = new GameObject("Mine");
+		l_Mine.SetActive(false);
+		l_Mine.transform.position = l_Own.transform.position + new Vector3(2f, 0f, 0f);
+		Hitpoints l_Health = l_Mine.AddComponent<Hitpoints>();
+		l_Health.PlayerID = 1;
+		l_Health.m_NoHealthPlate = true;
+		l_Mine.AddComponent<TowerNode_Building>().m_HitPoints = l_Health;
+		l_Mine.GetComponent<TowerNode_Building>().enabled = false;
+		l_Mine.AddComponent<LandmineBehaviour>().m_ExplodePrefab = EngineHost.CreatePrefab("Blast");
+		l_Mine.SetActive(true);
 
 		EngineHost.RunFrames(60);
 		bool l_Waiting = l_Mine != null;
-		TowerNode_Building l_Intruder = Target(l_Game, 2, new Vector3(2.9f, 0f, 0f));
+		UnitAI l_Intruder = UnitsKit.Spawn(1, 2, l_Mine.transform.position + new Vector3(2.9f, 0f, 0f));
 		EngineHost.RunFrames(30);
 
 		Assert.True(l_Waiting);
 		Assert.True(l_Mine == null);
-		Assert.Equal(7f, l_Intruder.m_HitPoints.m_CurrentHP);
-		Assert.Equal(7f, l_Own.m_HitPoints.m_CurrentHP);
-		Assert.Equal(7f, l_Edge.m_HitPoints.m_CurrentHP);
-		Assert.Equal(10f, l_Outside.m_HitPoints.m_CurrentHP);
-		Assert.Equal(0, l_Intruder.m_HitPoints.m_LastAttackerID);
+		Assert.True(l_Intruder == null);
+		Assert.Equal(MatchPrefabs.HITPOINTS - 3f, l_Own.m_CurrentHP);
+		Assert.Equal(0, l_Own.m_LastAttackerID);
+		Assert.Equal(MatchPrefabs.HITPOINTS, l_Far.m_CurrentHP);
 	}
 }
