@@ -112,7 +112,8 @@ public static class MenuPages
 		GameObject l_Page = Scenes.Child(l_Parent, "Commanders");
 		l_Page.SetActive(false);
 		l_Commanders.m_TraitWindow = Scenes.Child(l_Page, "TraitWindow");
-		CommanderDataUI l_Data = l_Commanders.m_TraitWindow.AddComponent<CommanderDataUI>();
+		// The commander's data sits on the always-shown stage: it picks the saved commander at load (the game server login sends it).
+		CommanderDataUI l_Data = Scenes.Child(l_Stage, "CommanderData").AddComponent<CommanderDataUI>();
 		l_Commanders.m_CommanderDataManager = l_Data;
 		GameObject l_Traits = Scenes.Child(l_Commanders.m_TraitWindow, "Traits");
 		TraitManager l_TraitManager = l_Traits.AddComponent<TraitManager>();

@@ -10,7 +10,7 @@ public static class OnlinePages
 {
 	/// <summary>
 	/// Adds both pages beside the menu's parent (the multiplayer page hides that parent while it shows), the root
-	/// page's Multiplayer button, the lobby navigator, the custom match page's link to the lobby, and the commander panel.
+	/// page's Multiplayer button, the lobby navigator and the custom match page's link to the lobby.
 	/// </summary>
 	public static void Build(MainMenuManager a_Manager, GameObject a_Root, CustomMatchUIManager a_CustomMatch)
 	{
@@ -41,14 +41,6 @@ public static class OnlinePages
 		l_Lobby.m_LeaveLobbyNavigate.m_NextSection = new GameObject[] { l_Page };
 		Scenes.Set(a_CustomMatch, "m_LobbyManager_Temp", l_Lobby);
 		l_Object.SetActive(true);
-
-		// The commander panel, which picks the saved commander that the game server login sends.
-		CommanderDataUI l_Commander = Scenes.Child(a_Manager.m_MainMenuParent, "CommanderData").AddComponent<CommanderDataUI>();
-		TraitManager l_Traits = Scenes.Fill(Scenes.Child(l_Commander.gameObject, "Traits").AddComponent<TraitManager>());
-		Scenes.Set(l_Traits, "m_LeftBranch", new TraitUI[0]);
-		Scenes.Set(l_Traits, "m_RightBranch", new TraitUI[0]);
-		Scenes.Set(l_Commander, "m_TraitUIManager", l_Traits);
-		Scenes.Fill(l_Commander);
 	}
 
 	/// <summary>A quick play button: its widget (greyed out while offline), collider and onClick handler.</summary>

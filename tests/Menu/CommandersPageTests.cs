@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>The booted menu's commanders page, opened once the account server (the servers' stand-in) is connected.</summary>
 public class CommandersPageTests
 {
-	[Fact(Skip = "The trait slots show no level: TraitUI.Initialize is not reached on the start's page")]
+	[Fact]
 	public void TheCommandersPageShowsLevelXpAndTraitsAndAPickIsKeptForTheNextLaunch()
 	{
 		const string TRAIT = "MainMenu/Menu/Commanders/TraitWindow/Traits/Trait00";
