@@ -110,6 +110,7 @@ public static class MatchPrefabs
 		l_Prefab.AddComponent<BoxCollider>();
 		Scenes.Child(l_Prefab, "Mesh");
 		TowerNode_Building l_Tower = l_Prefab.AddComponent<TowerNode_Building>();
+		l_Tower.m_TowerName = a_Name;
 		l_Tower.m_eTechType = a_Type;
 		l_Tower.m_RaceType = a_Race;
 		l_Tower.m_xLength = 4f;
@@ -117,7 +118,6 @@ public static class MatchPrefabs
 		l_Tower.m_HitPoints = l_Prefab.AddComponent<Hitpoints>();
 		l_Tower.m_HitPoints.m_MaximumHP = HITPOINTS;
 		l_Tower.m_HitPoints.m_CurrentHP = HITPOINTS;
-		l_Tower.m_HitPoints.m_NoHealthPlate = true;
 		m_Towers.Add(l_Tower);
 		return l_Prefab;
 	}

@@ -354,10 +354,11 @@ public static class MatchScenes
 		return l_Slider;
 	}
 
-	/// <summary>A HUD player box with its portrait, gold, gem and unit widgets.</summary>
+	/// <summary>A HUD player box with its name, portrait, gold, gem and unit widgets.</summary>
 	static MiniPlayerBox PlayerBox(GameObject a_Parent, string a_Name)
 	{
 		MiniPlayerBox l_Box = Scenes.Child(a_Parent, a_Name).AddComponent<MiniPlayerBox>();
+		l_Box.m_PlayerName = Scenes.Child(l_Box.gameObject, "Name").AddComponent<UILabel>();
 		l_Box.m_CommanderIcon = Scenes.Child(l_Box.gameObject, "Icon").AddComponent<UISprite>();
 		l_Box.m_GoldIcon = Scenes.Child(l_Box.gameObject, "Gold");
 		l_Box.m_GemsIcon = Scenes.Child(l_Box.gameObject, "Gems");

@@ -112,7 +112,6 @@ public static class MatchUnits
 		l_Tower.m_zLength = 4f;
 		l_Tower.m_HitPoints = a_Building.AddComponent<Hitpoints>();
 		l_Tower.m_HitPoints.m_MaximumHP = l_Tower.m_HitPoints.m_CurrentHP = MatchPrefabs.HITPOINTS;
-		l_Tower.m_HitPoints.m_NoHealthPlate = true;
 		l_Tower.m_IllegalPlacementHitMarkerPrefab = EngineHost.CreatePrefab("IllegalMarker");
 		l_Builder.m_TowerToBuildPrefab = l_Tower;
 		MatchPrefabs.m_Towers.Add(l_Tower);

@@ -41,6 +41,14 @@ internal static class MatchKeys
 	internal static bool Choose(TowerNode_Building a_Tower, int a_Icon)
 	{
 		Open(a_Tower);
+		Point(a_Icon);
+		Tap(KeyCode.Space);
+		return Menu().m_isAiming;
+	}
+
+	/// <summary>Points the open build menu at its icon a_Icon.</summary>
+	internal static void Point(int a_Icon)
+	{
 		foreach (KeyCode l_Key in s_Icons[a_Icon])
 		{
 			InputDevice.SetKey(l_Key, true);
@@ -48,8 +56,6 @@ internal static class MatchKeys
 		EngineHost.RunFrame();
 		InputDevice.Clear();
 		EngineHost.RunFrame();
-		Tap(KeyCode.Space);
-		return Menu().m_isAiming;
 	}
 
 	/// <summary>
