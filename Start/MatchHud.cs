@@ -25,12 +25,11 @@ public static class MatchHud
 		BookManager.Instance.m_GUIToHide = l_Screens.m_Screens[0].m_GUIScreen.m_GUICamera;
 	}
 
-	/// <summary>One screen's pips (over the whole view, seen through its view camera) and the build menu's tooltip with its launcher's shots.</summary>
+	/// <summary>One screen's pips (over the whole view) and the build menu's tooltip with its launcher's shots.</summary>
 	static void Screen(PlayerUIManager a_Screen, BasePip[] a_Pips)
 	{
 		PipManager l_Pips = a_Screen.m_GUIScreen.m_PipManager;
 		l_Pips.gameObject.AddComponent<UIWidget>();
-		l_Pips.m_AttachedCamera = a_Screen.m_LocalCamera.GetComponentInChildren<Camera>();
 		Scenes.Set(l_Pips, "m_PipPrefabs", a_Pips);
 		BuildMenu l_Menu = a_Screen.m_GUIScreen.m_BuildMenu;
 		l_Menu.m_Tooltip = Scenes.Fill(Scenes.Child(l_Menu.gameObject, "Tooltip").AddComponent<BuildMenuTooltipManager>());

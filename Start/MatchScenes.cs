@@ -215,6 +215,8 @@ public static class MatchScenes
 		}
 		Scenes.Set(l_Gui.m_BuildMenu, "m_CurrentlySelectedTowerBuildMenuIcon", Icon(l_Gui.m_BuildMenu, "Chosen"));
 		l_Gui.m_GUICamera = Scenes.Child(l_Gui.gameObject, "GUICamera").AddComponent<Camera>();
+		l_Gui.m_GUICamera.orthographic = true;
+		l_Gui.m_GUICamera.orthographicSize = 1f;
 		l_Gui.m_ParticleCamera = Scenes.Child(l_Gui.gameObject, "ParticleCamera").AddComponent<Camera>();
 		l_Gui.m_TechTreeManagerPrefab = MatchTechTree.Prefab();
 		l_Screen.m_ShootCursorController = Scenes.Child(a_Screen, "Cursor").AddComponent<ShootCursorManager>();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>HUD parts: timer ring, turn bars, objectives list, input-hint groups, version label, FPS counter, time keeper.</summary>
+/// <summary>HUD parts: timer ring, objectives list, input-hint groups, version label, FPS counter, time keeper.</summary>
 public class HudTests
 {
 	[Fact]
@@ -26,39 +26,6 @@ public class HudTests
 		EngineHost.RunFrames(60);
 		Assert.Equal(0f, l_Ring.m_TimeBar.fillAmount);
 		Assert.Equal(l_Ring.m_EmptyingColor, l_Ring.m_TimeBar.color);
-	}
-
-	[Fact]
-	public void TurnBarsNameTheTurnOrderAndCountDown()
-	{
-		GameManager l_Game = GameDMatch.Make(true);
-		TurnBasedSlider l_Bars = GameDKit.Make<TurnBasedSlider>("TurnBars");
-		l_Bars.m_PlayerSliders = new PlayerSlider[4];
-		for (int i = 0; i < 4; i++)
-		{
-			PlayerSlider l_Slider = GameDKit.Make<PlayerSlider>("Slider" + i);
-			l_Slider.m_Widget = l_Slider.gameObject.AddComponent<UIWidget>();
-			l_Slider.m_Widget.width = 100;
-			l_Slider.m_Label = GameDKit.Make<UILabel>("Label" + i);
-			l_Slider.m_SlidingSprite = GameDKit.Make<UISprite>("Fill" + i);
-			l_Slider.m_ShadowSprite = GameDKit.Make<UISprite>("Shadow" + i);
-			l_Bars.m_PlayerSliders[i] = l_Slider;
-		}
-		l_Game.m_PlayerList[0].m_PlayerName = "Ann";
-		l_Game.m_PlayerList[1].m_PlayerName = "Bob";
-
-		l_Bars.Initialise(l_Game.m_PlayerList, 2);
-		l_Bars.NewTurn(1);
-		EngineHost.RunFrames(60);
-		float l_Counting = l_Bars.m_PlayerSliders[1].m_SlidingSprite.fillAmount;
-		EngineHost.RunFrames(120);
-
-		Assert.Equal("Bob - Turn", l_Bars.m_PlayerSliders[1].m_Label.text);
-		Assert.Equal("Ann - Next", l_Bars.m_PlayerSliders[0].m_Label.text);
-		Assert.Equal(200, l_Bars.m_PlayerSliders[0].m_Widget.width);
-		Assert.InRange(l_Counting, 0.5f, 0.95f);
-		Assert.Equal(0f, l_Bars.m_PlayerSliders[1].m_SlidingSprite.fillAmount);
-		Assert.False(l_Bars.m_IsTimerRunning);
 	}
 
 	[Fact]

@@ -38,6 +38,8 @@ internal static class MenuKit
 		SaveLoadManager.m_LoadingGame = false;
 		TowerNode_Flinger.m_isFlingReady = true;
 		CameraControl.m_DelayedDestructionsInProgress = 0;
+		TowerInfoPlate2D.m_PlateDisplayType = TowerInfoPlate2D.PlateDisplayType.NORMAL;
+		TowerInfoPlate2D.OnPlateDisplayTypeChanged = null;
 		typeof(DialogueManager).GetField("m_InDialogue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		GameManager.UnpauseGame();
 		typeof(ControllerManager).GetField("p_LastControllerUsed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
