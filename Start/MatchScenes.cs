@@ -215,6 +215,8 @@ public static class MatchScenes
 		}
 		Scenes.Set(l_Gui.m_BuildMenu, "m_CurrentlySelectedTowerBuildMenuIcon", Icon(l_Gui.m_BuildMenu, "Chosen"));
 		l_Gui.m_GUICamera = Scenes.Child(l_Gui.gameObject, "GUICamera").AddComponent<Camera>();
+		l_Gui.m_GUICamera.orthographic = true;
+		l_Gui.m_GUICamera.orthographicSize = 1f;
 		l_Gui.m_ParticleCamera = Scenes.Child(l_Gui.gameObject, "ParticleCamera").AddComponent<Camera>();
 		l_Gui.m_TechTreeManagerPrefab = MatchTechTree.Prefab();
 		l_Screen.m_ShootCursorController = Scenes.Child(a_Screen, "Cursor").AddComponent<ShootCursorManager>();
@@ -354,10 +356,11 @@ public static class MatchScenes
 		return l_Slider;
 	}
 
-	/// <summary>A HUD player box with its portrait, gold, gem and unit widgets.</summary>
+	/// <summary>A HUD player box with its name, portrait, gold, gem and unit widgets.</summary>
 	static MiniPlayerBox PlayerBox(GameObject a_Parent, string a_Name)
 	{
 		MiniPlayerBox l_Box = Scenes.Child(a_Parent, a_Name).AddComponent<MiniPlayerBox>();
+		l_Box.m_PlayerName = Scenes.Child(l_Box.gameObject, "Name").AddComponent<UILabel>();
 		l_Box.m_CommanderIcon = Scenes.Child(l_Box.gameObject, "Icon").AddComponent<UISprite>();
 		l_Box.m_GoldIcon = Scenes.Child(l_Box.gameObject, "Gold");
 		l_Box.m_GemsIcon = Scenes.Child(l_Box.gameObject, "Gems");
