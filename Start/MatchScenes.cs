@@ -150,6 +150,8 @@ public static class MatchScenes
 		l_Hud.m_VerticalSplitter = Scenes.Child(l_Hud.gameObject, "Vertical").AddComponent<UISprite>();
 		l_Hud.m_ScoreAttack_Timer = Scenes.Child(l_Hud.gameObject, "ScoreAttack").transform;
 		l_Hud.m_GameTimeGroup = Scenes.Child(l_Hud.gameObject, "GameTime").transform;
+		l_Hud.m_MyTurnParent = Scenes.Child(l_Hud.gameObject, "MyTurn");
+		l_Hud.m_OthersTurnParent = Scenes.Child(l_Hud.gameObject, "OthersTurn");
 		l_Screens.m_GlobalScreenGUI = l_Hud;
 		MatchChat.Feed(l_Hud.gameObject);
 		l_Root.SetActive(true);

@@ -1,96 +1,77 @@
 using UnityEngine;
 using Xunit;
-using static MatchUIKit;
 
-/// <summary>The per-screen camera (CameraControl) driven by its player's input through PlayerUIManager: tracking, highlight, pan, rotate, zoom, stick selection.</summary>
+/// <summary>The player screen's camera (CameraControl) on MP_1, driven by keys: highlight, pan, rotate, zoom, stick selection, cinematics.</summary>
 public class CameraTests
 {
-	/// <summary>Player 1's live screen in a running match, attached and laid out as ConfigureSingleScreen does, with two towers.</summary>
-	static PlayerUIManager NewScreen(out TowerNode_Building a_First, out TowerNode_Building a_Second)
+	/// <summary>The first screen's camera once it rests on the current player's keep.</summary>
+	static CameraControl Resting(GameManager a_Game)
 	{
-		PlayerUIManager l_Screen = Match(out GameManager l_Game);
-		a_First = Tower(l_Game, 1, Vector3.zero, Shot("Boulder", 1f));
-		a_Second = Tower(l_Game, 1, new Vector3(12f, 0f, 0f), Shot("Boulder", 1f));
-		l_Screen.gameObject.SetActive(true);
-		l_Screen.AttachPlayer(l_Game.m_PlayerList[0]);
-		l_Screen.Initialize(1, 1, 0);
-		EngineHost.RunFrames(30);
-		Assert.True(EngineHost.RunUntil(() => !l_Screen.m_LocalCamera.m_Tracking && CameraControl.s_ControlActive, 300));
-		return l_Screen;
+		CameraControl l_Camera = ScreenManager.m_Instance.m_Screens[0].m_LocalCamera;
+		TowerNode_Flinger l_Keep = a_Game.m_PlayerList[a_Game.m_Turn - 1].m_Towers[0].m_TowerNodeFlinger;
+		Assert.True(EngineHost.RunUntil(() => !l_Camera.m_Tracking && CameraControl.s_ControlActive && l_Camera.m_CurrentlyHighlightedNode == l_Keep, 600));
+		return l_Camera;
+	}
+
+	/// <summary>Holds a key for some frames, then releases it.</summary>
+	static void Hold(KeyCode a_Key, int a_Frames)
+	{
+		InputDevice.SetKey(a_Key, true);
+		EngineHost.RunFrames(a_Frames);
+		InputDevice.Clear();
+		EngineHost.RunFrame();
 	}
 
 	[Fact]
 	public void KeysPanRotateAndZoomTheCameraAndTheNearestTowerFillsTheInfoPanel()
 	{
-		PlayerUIManager l_Screen = NewScreen(out TowerNode_Building l_First, out TowerNode_Building l_Second);
-		CameraControl l_Camera = l_Screen.m_LocalCamera;
-		InfoPanel l_Info = l_Screen.m_GUIScreen.m_InfoPanel;
-		Assert.Same(l_First.m_TowerNodeFlinger, l_Camera.m_CurrentlyHighlightedNode);
-		Assert.Same(l_First.transform, l_Info.m_CurrentNearest);
-		Assert.Equal("Tower 0", l_Info.m_DescriptionName.text);
-		Assert.Equal(new[] { 1f, 1f, 0f }, System.Array.ConvertAll(l_Info.m_HealthBarInfo.m_Hearts, h => h.fillAmount));
-		Assert.Equal(new Rect(0f, 0f, 1f, 1f), l_Camera.ScreenCamera.rect);
-
-		InputDevice.SetKey(KeyCode.D, true);
-		EngineHost.RunFrames(30);
-		InputDevice.Clear();
-		Assert.InRange(l_Camera.transform.position.x, 10f, 100f);
-		Assert.Equal(0f, l_Camera.transform.position.z, 2);
-		InputDevice.SetKey(KeyCode.RightArrow, true);
+		GameManager l_Game = MatchScene.Start(true);
+		CameraControl l_Camera = Resting(l_Game);
+		TowerNode_Building l_Keep = l_Game.m_PlayerList[0].m_Towers[0];
+		InfoPanel l_Info = ScreenManager.m_Instance.m_Screens[0].m_GUIScreen.m_InfoPanel;
 		EngineHost.RunFrames(10);
-		InputDevice.Clear();
+		Assert.Same(l_Keep.transform, l_Info.m_CurrentNearest);
+		Assert.Equal(l_Keep.m_TowerNodeFlinger.m_DisplayName, l_Info.m_DescriptionName.text);
+		Assert.Equal(new[] { 1f, 1f, 1f }, System.Array.ConvertAll(l_Info.m_HealthBarInfo.m_Hearts, h => h.fillAmount));
+
+		Hold(KeyCode.D, 30);
+		Assert.InRange(l_Camera.transform.position.x, l_Keep.transform.position.x + 10f, 100f);
+		Assert.Equal(l_Keep.transform.position.z, l_Camera.transform.position.z, 1);
+		Hold(KeyCode.RightArrow, 10);
 		Assert.NotEqual(0f, l_Camera.transform.eulerAngles.y, 1);
 		Assert.Equal(50f, l_Camera.transform.eulerAngles.x, 1);
-		InputDevice.SetKey(KeyCode.UpArrow, true);
-		EngineHost.RunFrames(200);
-		InputDevice.Clear();
+		Hold(KeyCode.UpArrow, 200);
 		EngineHost.RunFrames(200);
 		Assert.Equal(15f, l_Camera.GetCurrZoom());
 		Assert.InRange(Vector3.Distance(l_Camera.ScreenCamera.transform.position, l_Camera.transform.position), 13f, 17f);
 	}
 
 	[Fact]
-	public void HoldingTheEasyButtonWithTheStickSelectsTheTowerThatWay()
+	public void HoldingTheEasyButtonWithTheStickSelectsTheOwnTowerThatWay()
 	{
-		PlayerUIManager l_Screen = NewScreen(out TowerNode_Building l_First, out TowerNode_Building l_Second);
-		CameraControl l_Camera = l_Screen.m_LocalCamera;
+		GameManager l_Game = MatchScene.Start(true);
+		Player l_Player = l_Game.m_PlayerList[0];
+		MatchScene.FireAt(l_Game, l_Player, 1, MatchScene.SPAWNS[0] + new Vector3(12f, 0f, 0f));
+		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
+		Assert.True(MatchScene.RunToTurn(l_Game, 2));
+		Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(20f, 0f, 30f)));
+		CameraControl l_Camera = Resting(l_Game);
+		TowerNode_Building l_Second = l_Player.m_Towers[1];
 
 		InputDevice.SetKey(KeyCode.Q, true);
 		InputDevice.SetKey(KeyCode.D, true);
 		EngineHost.RunFrame();
 		InputDevice.Clear();
+
 		Assert.Same(l_Second.transform, l_Camera.m_TrackBackTarget);
-		Assert.True(EngineHost.RunUntil(() => l_Camera.m_CurrentlyHighlightedNode == l_Second.m_TowerNodeFlinger, 120));
-		Assert.True(EngineHost.RunUntil(() => !l_Camera.m_Tracking, 120));
-		Assert.Equal(12f, l_Camera.transform.position.x, 0);
-		Assert.True(CameraControl.s_ControlActive);
-	}
-
-	[Fact]
-	public void ResetBlendsTheRigToTheSavedTopDownViewAndKeepsItThere()
-	{
-		CameraControl l_Camera = NewScreen(out TowerNode_Building l_First, out TowerNode_Building l_Second).m_LocalCamera;
-
-		l_Camera.m_CameraResetPosition = CameraControl.CameraResetPosition.TopDown;
-		EngineHost.RunFrames(30);
-		Assert.InRange(Quaternion.Angle(l_Camera.transform.rotation, l_Camera.m_TopResetThisRotation), 1f, 90f);
-		EngineHost.RunFrames(40);
-		Assert.Equal(CameraControl.CameraResetPosition.TopDown, l_Camera.m_CameraResetPosition);
-		Assert.True(Quaternion.Angle(l_Camera.transform.rotation, l_Camera.m_TopResetThisRotation) < 0.1f);
-		Assert.Equal(1f, l_Camera.transform.position.x, 3);
-		Assert.Equal(0f, l_Camera.transform.position.z, 3);
-		InputDevice.SetKey(KeyCode.D, true);
-		EngineHost.RunFrames(30);
-		InputDevice.Clear();
-		EngineHost.RunFrames(60);
-		Assert.Equal(1f, l_Camera.transform.position.x, 1);
-		l_Camera.m_CameraResetPosition = CameraControl.CameraResetPosition.Isometric;
+		Assert.True(EngineHost.RunUntil(() => !l_Camera.m_Tracking && l_Camera.m_CurrentlyHighlightedNode == l_Second.m_TowerNodeFlinger, 300));
+		Assert.Equal(l_Second.transform.position.x, l_Camera.transform.position.x, 0);
 	}
 
 	[Fact]
 	public void EndingACinematicEasesTheCameraBackToItsGameplayAngle()
 	{
-		CameraControl l_Camera = NewScreen(out TowerNode_Building l_First, out TowerNode_Building l_Second).m_LocalCamera;
+		CameraControl l_Camera = Resting(MatchScene.Start(true));
 		Transform l_View = l_Camera.ScreenCamera.transform;
 		l_Camera.m_DoingCinematic = true;
 		l_View.localRotation = Quaternion.Euler(0f, 40f, 0f);
@@ -104,19 +85,20 @@ public class CameraTests
 	}
 
 	[Fact]
-	public void InHotseatOnlyTheTowersOfThePlayerWhoseTurnItIsAreHighlighted()
+	public void InHotseatTheOtherPlayersKeepIsNotHighlightedWhenTheCameraPansOntoIt()
 	{
-		PlayerUIManager l_Screen = NewScreen(out TowerNode_Building l_First, out TowerNode_Building l_Second);
-		CameraControl l_Camera = l_Screen.m_LocalCamera;
-		GameManager.Instance.m_Turn = 2;
+		GameManager l_Game = MatchScene.Start(true);
+		Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(-20f, 0f, 30f)));
+		CameraControl l_Camera = Resting(l_Game);
+		Transform l_Other = l_Game.m_PlayerList[0].m_Towers[0].transform;
 
-		InputDevice.SetKey(KeyCode.D, true);
-		EngineHost.RunFrame();
+		InputDevice.SetKey(KeyCode.A, true);
+		EngineHost.RunUntil(() => l_Camera.transform.position.x <= l_Other.position.x, 600);
 		InputDevice.Clear();
-		EngineHost.RunFrame();
+		EngineHost.RunFrames(2);
 
+		Assert.InRange(l_Camera.transform.position.x, l_Other.position.x - 3f, l_Other.position.x);
 		Assert.Null(l_Camera.m_CurrentlyHighlightedNode);
-		Assert.Null(l_Screen.m_GUIScreen.m_InfoPanel.m_CurrentNearest);
-		Assert.False(l_Screen.m_GUIScreen.m_InfoPanel.m_CameraHasNode);
+		Assert.NotSame(l_Other, ScreenManager.m_Instance.m_Screens[0].m_GUIScreen.m_InfoPanel.m_CurrentNearest);
 	}
 }

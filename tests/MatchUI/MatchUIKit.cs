@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>What a match scene holds for the in-match interface tests: child objects, pads, the screen manager.</summary>
+/// <summary>What a match scene holds for the plate tracking test (PlateTrackingTests): child objects, pads, one player's screen.</summary>
 internal static class MatchUIKit
 {
 	/// <summary>A child object of a parent holding one component of type T.</summary>
@@ -28,35 +28,6 @@ internal static class MatchUIKit
 		ControllerManager l_Manager = new GameObject("ControllerManager").AddComponent<ControllerManager>();
 		EngineHost.RunFrame();
 		return l_Manager;
-	}
-
-	/// <summary>Holds a key for one frame, then releases it.</summary>
-	internal static void Tap(KeyCode a_Key)
-	{
-		InputDevice.SetKey(a_Key, true);
-		EngineHost.RunFrame();
-		InputDevice.SetKey(a_Key, false);
-		EngineHost.RunFrame();
-	}
-
-	/// <summary>
-	/// A screen manager (inactive) with one player screen: the screen's camera rig (inactive, so only what a test
-	/// calls runs) holds a child camera.
-	/// </summary>
-	internal static PlayerUIManager Screens()
-	{
-		GameObject l_Root = new GameObject("Screens");
-		l_Root.SetActive(false);
-		ScreenManager.m_Instance = l_Root.AddComponent<ScreenManager>();
-		GameObject l_ScreenObject = Child(l_Root, "Screen0");
-		PlayerUIManager l_Screen = l_ScreenObject.AddComponent<PlayerUIManager>();
-		GameObject l_Rig = Child(l_ScreenObject, "CameraRig");
-		l_Rig.SetActive(false);
-		l_Screen.m_LocalCamera = l_Rig.AddComponent<CameraControl>();
-		l_Screen.m_LocalCamera.panSpeed = 18f;
-		Child<Camera>(l_Rig, "Camera").transform.localPosition = new Vector3(0f, 0f, -20f);
-		ScreenManager.m_Instance.m_Screens.Add(l_Screen);
-		return l_Screen;
 	}
 
 	/// <summary>
@@ -209,45 +180,5 @@ internal static class MatchUIKit
 		l_Screen.m_Controllers = l_Player.m_ControllerList;
 		ControllerManager.m_LastControllerUsed = l_Pads.GetKeyboardMouseController();
 		return l_Screen;
-	}
-
-	/// <summary>A projectile prefab a tower can fling.</summary>
-	internal static Projectile Shot(string a_Name, float a_Damage)
-	{
-		Projectile l_Shot = EngineHost.CreatePrefab(a_Name).AddComponent<Projectile>();
-		l_Shot.m_ProjectileName = a_Name;
-		l_Shot.m_ProjectileDisplay = a_Name;
-		l_Shot.m_ProjectileDescription = a_Name + " description";
-		l_Shot.m_ProjectileRingSpriteName = "ring";
-		l_Shot.gameObject.AddComponent<Projectile_Base>().m_Damage = a_Damage;
-		return l_Shot;
-	}
-
-	/// <summary>A registered tower of a player (1-based) under the towers' parent, inactive so only the parts under test run.</summary>
-	internal static TowerNode_Building Tower(GameManager a_Game, int a_PlayerID, Vector3 a_Position, params Projectile[] a_Shots)
-	{
-		GameObject l_Object = new GameObject("Tower" + a_Game.m_TowerList.Count);
-		l_Object.SetActive(false);
-		l_Object.transform.SetParent(GameObject.Find("TowersParent").transform, false);
-		l_Object.transform.position = a_Position;
-		TowerNode_Building l_Tower = l_Object.AddComponent<TowerNode_Building>();
-		l_Tower.m_eTechType = TowerType.eHuman_Building_Trebuchet;
-		l_Tower.m_HitPoints = l_Object.AddComponent<Hitpoints>();
-		l_Tower.m_HitPoints.PlayerID = a_PlayerID;
-		l_Tower.m_HitPoints.m_MaximumHP = 3f;
-		l_Tower.m_HitPoints.m_CurrentHP = 2f;
-		l_Tower.m_TowerNodeFlinger = l_Object.AddComponent<TowerNode_Flinger>();
-		l_Tower.m_TowerNodeFlinger.m_ThingsToFling = a_Shots;
-		l_Tower.m_TowerNodeFlinger.m_ThingsToFlingIndexes = new int[a_Shots.Length];
-		for (int i = 0; i < a_Shots.Length; i++)
-		{
-			l_Tower.m_TowerNodeFlinger.m_ThingsToFlingIndexes[i] = i;
-		}
-		l_Tower.m_TowerNodeFlinger.m_DisplayName = "Tower " + a_Game.m_TowerList.Count;
-		l_Tower.m_TowerNodeFlinger.m_ProjectileEmissionLocator = Child(l_Object, "Muzzle").transform;
-		l_Tower.m_TowerNodeFlinger.m_Transform = l_Object.transform;
-		l_Tower.SetupTowerNode();
-		a_Game.RegisterNewTower(l_Tower, "T" + a_Game.m_TowerList.Count);
-		return l_Tower;
 	}
 }
