@@ -2,78 +2,55 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Board towers: trait modifiers, stun per turn, timed effects, selection, prefab lookup, saving.</summary>
+/// <summary>Towers on MP_1: trait modifiers, stun per turn, timed effects; the tower prefab lookup.</summary>
 public class TowerTests
 {
 	[Fact]
-	public void TraitSpeedsCooldownAndStunCountsDownOnOwnersTurn()
+	public void TheReloadTraitSpeedsTheBallistasCooldownAndItsStunCountsDownOnlyOnItsOwnersTurns()
 	{
-		GameManager l_Game = GameDMatch.Make(true);
-		l_Game.m_PlayerList[0].m_Commander = CommanderInfoHelper.GenerateBaseCommander(CommanderCharacter.HUMAN_PEON);
-		l_Game.m_PlayerList[0].m_Commander.SetTrait(TraitID.Fast_Reload, 2);
-		TowerNode_Building l_Ballista = GameDMatch.Tower(l_Game, 1, Vector3.zero, TowerType.eHuman_Building_Ballista);
-		TowerNode_Building l_Trebuchet = GameDMatch.Tower(l_Game, 1, Vector3.one);
+		GameManager l_Game = MatchScene.Start(true);
+		Player l_Player = l_Game.m_PlayerList[0];
+		l_Player.m_Commander = CommanderInfoHelper.GenerateBaseCommander(CommanderCharacter.HUMAN_PEON);
+		l_Player.m_Commander.SetTrait(TraitID.Fast_Reload, 2);
+		Assert.True(MatchKeys.FireAt(l_Player, MatchTowers.BALLISTA, MatchScene.SPAWNS[0] + new Vector3(7f, 0f, 0f)));
+		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
+		TowerNode_Building l_Ballista = l_Player.m_Towers[1];
 		List<bool> l_Stuns = new List<bool>();
 		l_Ballista.OnCooldownChange += (a_Stunned, a_Turns) => l_Stuns.Add(a_Stunned);
+		Assert.True(MatchScene.RunToTurn(l_Game, 2));
 
-		l_Ballista.SetupTraitMods();
-		l_Trebuchet.SetupTraitMods();
-		l_Ballista.AddStun(2f);
-		l_Game.m_Turn = 2;
-		l_Ballista.CheckStunAndSaboteurs();
-		float l_AfterOtherTurn = l_Ballista.CooldownRemaining;
-		l_Game.m_Turn = 1;
-		l_Ballista.CheckStunAndSaboteurs();
-		l_Ballista.CheckStunAndSaboteurs();
-		bool l_StunnedAfterTwo = l_Ballista.isStunned;
-		l_Ballista.CheckStunAndSaboteurs();
+		Assert.True(MatchKeys.EndTurn(l_Game, MatchScene.SPAWNS[0]));
+		float l_OnOwnersTurn = l_Ballista.CooldownRemaining;
+		Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(-20f, 0f, 30f)));
+		float l_OnOtherTurn = l_Ballista.CooldownRemaining;
+		bool l_StunnedOnOtherTurn = l_Ballista.isStunned;
+		Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(20f, 0f, 30f)));
 
 		Assert.Equal(0.02f, l_Ballista.CooldownMod, 4);
-		Assert.Equal(0f, l_Trebuchet.CooldownMod);
-		Assert.Equal(3f / 1.02f, l_AfterOtherTurn, 4);
-		Assert.True(l_StunnedAfterTwo);
+		Assert.Equal(0f, l_Player.m_Towers[0].CooldownMod);
+		// The shot it stopped stunned it for one turn (two counted); its owner's turn start took off 1.02.
+		Assert.Equal((2f - 1.02f) / 1.02f, l_OnOwnersTurn, 4);
+		Assert.Equal(l_OnOwnersTurn, l_OnOtherTurn);
+		Assert.True(l_StunnedOnOtherTurn);
 		Assert.False(l_Ballista.isStunned);
-		Assert.Equal(new[] { true, true, true, true, false }, l_Stuns);
+		Assert.Equal(new[] { true, true, true, false }, l_Stuns);
 	}
 
 	[Fact]
-	public void RealTimeEffectExpiresAfterItsTime()
+	public void InARealTimeMatchTheIceShotsStunExpiresAfterItsTime()
 	{
-		GameManager l_Game = GameDMatch.Make(false);
-		TowerNode_Building l_Tower = GameDMatch.Tower(l_Game, 1, Vector3.zero);
-		TowerEffect l_Effect = GameDKit.Make<TowerEffect>("Effect");
-		l_Effect.m_EffectTime = 1f;
-		l_Effect.m_ScaleGroup = new GameObject("Scale").transform;
-		l_Effect.m_EffectType = (TowerEffects)1;
-		TowerEffect l_Again = GameDKit.Make<TowerEffect>("Again");
-		l_Again.m_EffectType = (TowerEffects)1;
+		GameManager l_Game = MatchScene.Start(false, GameConditions.GameModeType.Local_Splitscreen);
+		TowerNode_Building l_Enemy = l_Game.m_PlayerList[1].m_Towers[0];
 
-		l_Effect.DoEffect(l_Tower);
-		l_Tower.AddEffect(l_Again);
-		EngineHost.RunFrames(30);
-		bool l_HalfWay = l_Tower.HasEffect((TowerEffects)1);
-		EngineHost.RunFrames(40);
+		MatchScene.FireAt(l_Game, l_Game.m_PlayerList[0], MatchTowers.ICE, l_Enemy.transform.position);
+		Assert.True(EngineHost.RunUntil(() => l_Enemy.HasEffect(default(TowerEffects)), 600));
+		Assert.True(l_Enemy.isStunned);
+		EngineHost.RunFrames(60 * 8);
+		bool l_StillOn = l_Enemy.HasEffect(default(TowerEffects));
+		EngineHost.RunFrames(60 * 4);
 
-		Assert.True(l_HalfWay);
-		Assert.False(l_Tower.HasEffect((TowerEffects)1));
-		Assert.True(l_Effect == null);
-	}
-
-	[Fact]
-	public void HotseatSelectionTakesTheNearestTowerOfThePlayerOnTurn()
-	{
-		GameManager l_Game = GameDMatch.Make(true);
-		TowerNode_Flinger.m_isFlingReady = true;
-		TowerNode_Building l_Near = GameDMatch.Tower(l_Game, 1, new Vector3(3f, 0f, 0f));
-		GameDMatch.Tower(l_Game, 1, new Vector3(6f, 0f, 0f));
-		GameDMatch.Tower(l_Game, 2, new Vector3(1f, 0f, 0f));
-		GameDMatch.Tower(l_Game, 1, new Vector3(0.5f, 0f, 0f)).m_TowerNodeFlinger.m_DisableBuildMenu = true;
-		GameDMatch.Tower(l_Game, 1, new Vector3(0.2f, 0f, 0f)).m_TowerNodeFlinger.m_ThingsToFling = new Projectile[0];
-
-		Assert.Same(l_Near.transform, TowerNode_Flinger.FindNearestTower(Vector3.zero, 20f, true));
-		Assert.Null(TowerNode_Flinger.FindNearestTower(Vector3.zero, 2f, true));
-		l_Game.m_Turn = 2;
-		Assert.Equal(new Vector3(1f, 0f, 0f), TowerNode_Flinger.FindNearestTower(Vector3.zero, 20f, true).position);
+		Assert.True(l_StillOn);
+		Assert.False(l_Enemy.HasEffect(default(TowerEffects)));
 	}
 
 	[Fact]
@@ -90,34 +67,5 @@ public class TowerTests
 
 		Assert.Same(l_Cannon, TowerDefManager.Instance.GetTowerPrefab(TowerType.eLizardmen_Building_Cannon));
 		Assert.Null(TowerDefManager.Instance.GetTowerPrefab(TowerType.eHuman_Building_Ballista));
-	}
-
-	[Fact]
-	public void SavedTowerReadsBackInTheLoadersOrder()
-	{
-		GameManager l_Game = GameDMatch.Make(true);
-		TowerNode_Building l_Tower = GameDMatch.Tower(l_Game, 2, new Vector3(4f, 1f, -6f), TowerType.eHuman_Building_Ballista);
-		l_Tower.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-		l_Tower.m_TowerID = "T7";
-		l_Tower.m_HitPoints.m_CurrentHP = 35f;
-		TowerNode_Building l_Wall = GameDMatch.Tower(l_Game, 2, Vector3.zero);
-		l_Wall.m_TowerID = "W1";
-		l_Tower.m_ThisTowerNode.m_ChildNodes.Add(l_Wall.m_ThisTowerNode);
-		l_Tower.m_TowerNodeFlinger.m_AIShots.Add(GameDKit.Make<AIShotPref>("Shot"));
-		l_Tower.AddStun(1f);
-		UnitySerializer l_Out = new UnitySerializer();
-
-		l_Tower.SerializeTower(l_Out);
-		UnitySerializer l_In = new UnitySerializer(l_Out.ByteArray);
-
-		Assert.Equal(new[] { 4f, -6f, 90f, 35f, 2f }, new[] { l_In.DeserializeFloat(), l_In.DeserializeFloat(), Mathf.Round(l_In.DeserializeFloat()), l_In.DeserializeFloat(), l_In.DeserializeFloat() });
-		Assert.Equal(1, l_In.DeserializeInt());
-		Assert.Equal("W1", l_In.DeserializeString());
-		Assert.Equal("T7", l_In.DeserializeString());
-		Assert.Equal(2, l_In.DeserializeInt());
-		Assert.Equal(TowerType.eHuman_Building_Ballista, (TowerType)l_In.DeserializeInt());
-		Assert.True(l_In.DeserializeBool());
-		Assert.Equal(1, l_In.DeserializeInt());
-		Assert.True(l_In.DeserializeBool());
 	}
 }

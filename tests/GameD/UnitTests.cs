@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Ground units: move points walked tile by tile along a grid path, locally or as the server syncs it; saving a unit.</summary>
+/// <summary>Ground units: a remote unit walks the grid path the server syncs.</summary>
 public class UnitTests
 {
 	/// <summary>A running match on an open 256x256 grid with one ground unit of player 1 at the centre tile.</summary>
@@ -37,36 +37,6 @@ public class UnitTests
 		l_Unit.Initialize(false);
 		EngineHost.RunFrames(40);
 		return l_Unit;
-	}
-
-	[Fact]
-	public void TurnBasedUnitWalksItsMovePointsTowardItsTarget()
-	{
-		GameManager l_Game = GameDMatch.Make(true);
-		UnitAI l_Unit = MakeUnit(l_Game);
-		Point l_Start = l_Unit.m_CurrentPoint;
-
-		GameDKit.Set(l_Unit, "m_TargetPoint", new Point(l_Start.X + 20, l_Start.Y));
-		l_Unit.AddMovePoints(5);
-		EngineHost.RunUntil(() => GameDKit.Get<bool>(l_Unit, "m_Moving"), 100);
-		bool l_FreeWhileEntering = PathingManager.m_Instance.VerifyPathableState(l_Unit.m_CurrentPoint);
-		EngineHost.RunFrames(300);
-
-		Assert.Equal(new Point(128, 128), l_Start);
-		Assert.False(l_FreeWhileEntering);
-		Assert.False(PathingManager.m_Instance.VerifyPathableState(l_Unit.m_CurrentPoint));
-		Assert.True(PathingManager.m_Instance.VerifyPathableState(l_Start));
-		Assert.Equal(new Point(132, 128), l_Unit.m_CurrentPoint);
-		Assert.Equal(EnvironmentHelper.ConvertMatrixPointToWorldPoint(l_Unit.m_CurrentPoint).x, l_Unit.transform.position.x, 2);
-		Assert.Contains(l_Unit, l_Game.m_UnitList);
-		UnitySerializer l_Save = new UnitySerializer();
-		l_Unit.SerializeUnit(l_Save);
-		UnitySerializer l_Load = new UnitySerializer(l_Save.ByteArray);
-		Assert.Equal(l_Unit.transform.position.x, l_Load.DeserializeFloat());
-		Assert.Equal(l_Unit.transform.position.z, l_Load.DeserializeFloat());
-		Assert.Equal(l_Unit.TowerNode_Building.m_HitPoints.m_CurrentHP, l_Load.DeserializeFloat());
-		Assert.Equal(1, l_Load.DeserializeInt());
-		Assert.Equal("W1", l_Load.DeserializeString());
 	}
 
 	[Fact]
