@@ -1,13 +1,14 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The lizard AI's build-site graph: waypoints register by cluster, link by distance and building rules, and score by nearness to human towers.</summary>
+/// <summary>The lizard AI's build-site graph on the start's map: waypoints register by cluster, link by distance and building rules, and score by nearness to the human keep.</summary>
 public class AIWaypointTests
 {
+	/// <summary>A build site a_X metres along +x from the human keep, a metre short of it on z.</summary>
 	private static AIWaypoint MakeWaypoint(int a_Cluster, TowerType a_Type, float a_X)
 	{
 		AIWaypoint l_Point = new GameObject("Waypoint").AddComponent<AIWaypoint>();
-		l_Point.transform.position = new Vector3(a_X, 0f, 0f);
+		l_Point.transform.position = MatchScene.SPAWNS[0] + new Vector3(a_X, 0f, -1f);
 		l_Point.m_AIClusterGroup = a_Cluster;
 		l_Point.m_DesiredTowerAtPoint = a_Type;
 		return l_Point;
@@ -16,14 +17,13 @@ public class AIWaypointTests
 	[Fact]
 	public void WaypointsRegisterLinkByRulesAndScoreNearHumanTowers()
 	{
-		GameManager l_Manager = GameAScene.MakeMatch(false);
+		GameManager l_Manager = MatchScene.Start(true);
 		AIWaypoint l_Keep = MakeWaypoint(1, TowerType.eLizardmen_Building_Keep, 0f);
 		AIWaypoint l_Outpost = MakeWaypoint(1, TowerType.eLizardmen_Building_Outpost, 5f);
 		AIWaypoint l_Barracks = MakeWaypoint(1, TowerType.eLizardmen_Building_Barracks, 8f);
 		AIWaypoint l_Other = MakeWaypoint(2, TowerType.eLizardmen_Building_Outpost, 3f);
 		AIWaypointManager l_Graph = new GameObject("Waypoints").AddComponent<AIWaypointManager>();
 		l_Graph.m_LinkDistance = 10f;
-		GameAScene.MakeTower(l_Manager, 1, new Vector3(0f, 0f, 1f));
 
 		EngineHost.RunFrame();
 		l_Graph.GetAllWaypoints();
@@ -44,7 +44,7 @@ public class AIWaypointTests
 	[Fact]
 	public void OneWayLinksFromAStartNodeFollowTheBuildOrder()
 	{
-		GameAScene.MakeMatch(false);
+		MatchScene.Start(true);
 		AIWaypoint l_Keep = MakeWaypoint(1, TowerType.eLizardmen_Building_Keep, 0f);
 		AIWaypoint l_Camp = MakeWaypoint(1, TowerType.eLizardmen_Building_WarCamp, 5f);
 		AIWaypoint l_Barracks = MakeWaypoint(1, TowerType.eLizardmen_Building_Barracks, 9f);

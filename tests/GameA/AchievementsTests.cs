@@ -7,10 +7,10 @@ public class AchievementsTests
 	private static AchievementsDatabase LoadDatabase(string a_Csv)
 	{
 		EngineHost.Reset();
-		GameAScene.WriteResource("Achievements.csv", a_Csv);
-		AchievementsDatabase l_Database = new GameObject("Achievements").AddComponent<AchievementsDatabase>();
-		GameAScene.DeleteResource("Achievements.csv");
-		return l_Database;
+		string l_Folder = System.IO.Path.Combine(Application.dataPath, "Resources");
+		System.IO.Directory.CreateDirectory(l_Folder);
+		System.IO.File.WriteAllText(System.IO.Path.Combine(l_Folder, "Achievements.csv"), a_Csv);
+		return new GameObject("Achievements").AddComponent<AchievementsDatabase>();
 	}
 
 	[Fact]

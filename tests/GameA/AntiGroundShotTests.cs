@@ -1,14 +1,14 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The delayed anti-ground strike: full damage in the inner half of its radius, half beyond, ground units only.</summary>
+/// <summary>The delayed anti-ground strike on the start's map: full damage in the inner half of its radius, half beyond, ground units only.</summary>
 public class AntiGroundShotTests
 {
 	private static Hitpoints MakeUnit(float a_X, bool a_Ground)
 	{
 		GameObject l_Go = new GameObject("Unit");
 		l_Go.layer = 17;
-		l_Go.transform.position = new Vector3(a_X, -15f, 0f);
+		l_Go.transform.position = new Vector3(a_X, 0f, 0f);
 		l_Go.AddComponent<SphereCollider>().radius = 0.1f;
 		Hitpoints l_Hp = l_Go.AddComponent<Hitpoints>();
 		l_Hp.m_MaximumHP = l_Hp.m_CurrentHP = 100f;
@@ -21,7 +21,7 @@ public class AntiGroundShotTests
 	[Fact]
 	public void StrikeAfterItsDelayDamagesGroundUnitsByDistance()
 	{
-		GameAScene.MakeMatch(false);
+		MatchScene.Start(false);
 		Hitpoints l_Near = MakeUnit(1f, true), l_Mid = MakeUnit(4f, true), l_Far = MakeUnit(10f, true), l_Flyer = MakeUnit(1f, false);
 		GameObject l_Go = new GameObject("Shot");
 		GameObject l_Particle = new GameObject("Particle");

@@ -4,9 +4,9 @@ using Xunit;
 /// <summary>Pooled sound effects: the sound manager's pool, 2D pan per player screen, no-repeat, and the delayed quick-play component.</summary>
 public class SoundTests
 {
+	/// <summary>A sound manager with its pool, in the world as it stands.</summary>
 	private static E3CrappySoundManager MakeManager(int a_PoolSize)
 	{
-		EngineHost.Reset();
 		GameObject l_Prefab = EngineHost.CreatePrefab("AudioSource");
 		E3CrappyAudioSource l_Source = l_Prefab.AddComponent<E3CrappyAudioSource>();
 		l_Source.m_AudioSource = l_Prefab.AddComponent<AudioSource>();
@@ -29,6 +29,7 @@ public class SoundTests
 	[Fact]
 	public void TwoDSoundPansBySlotAndReturnsItsSourceToThePool()
 	{
+		EngineHost.Reset();
 		MakeManager(4);
 		AudioClip l_Clip = MakeClip(0.2f);
 
@@ -45,6 +46,7 @@ public class SoundTests
 	[Fact]
 	public void NoRepeatSkipsOnlyTheSameClipTwiceInARow()
 	{
+		EngineHost.Reset();
 		MakeManager(4);
 		AudioClip l_A = MakeClip(5f), l_B = MakeClip(5f);
 
@@ -61,11 +63,8 @@ public class SoundTests
 	[InlineData(GameConditions.GameModeType.Single_Skirmish, 1f)]
 	public void QuickPlayPlaysAfterItsDelayAndRemovesItself(GameConditions.GameModeType a_Mode, float a_SpatialBlend)
 	{
+		MatchScene.Boot(false, a_Mode);
 		MakeManager(4);
-		GameObject l_Game = new GameObject("GameManager");
-		GameManager l_GameManager = l_Game.AddComponent<GameManager>();
-		l_GameManager.m_GameRules = l_Game.AddComponent<GameConditions>();
-		l_GameManager.m_GameRules.m_GameMode = a_Mode;
 		GameObject l_Emitter = new GameObject("Emitter");
 		l_Emitter.transform.position = new Vector3(3f, 0f, 4f);
 		E3SoundQuickPlay l_Quick = l_Emitter.AddComponent<E3SoundQuickPlay>();
@@ -76,7 +75,7 @@ public class SoundTests
 		Assert.Equal(1f, E3CrappySoundManager.GetFreeAudioSourcesRatio());
 		Assert.True(EngineHost.RunUntil(() => l_Quick == null, 120));
 
-		AudioSource l_Playing = System.Array.Find(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
+		AudioSource l_Playing = System.Array.Find(Object.FindObjectsOfType<E3CrappyAudioSource>(), s => s.m_AudioSource.isPlaying).m_AudioSource;
 		Assert.Equal(a_SpatialBlend, l_Playing.spatialBlend);
 		Assert.Equal(0f, l_Playing.panStereo);
 	}

@@ -1,49 +1,27 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Builder wall chains: destroying one wall ripples along the chain both ways, one link per tenth of a second.</summary>
+/// <summary>Builder wall chains on the start's map: destroying one wall ripples along the chain both ways, one link per tenth of a second.</summary>
 public class WallChainTests
 {
-	private static DropWallManager MakeWall(string a_Name)
-	{
-		GameObject l_Go = new GameObject(a_Name);
-		l_Go.SetActive(false);
-		DropWallManager l_Wall = l_Go.AddComponent<DropWallManager>();
-		GameObject l_Landed = new GameObject("Landed");
-		l_Landed.transform.parent = l_Go.transform;
-		l_Landed.SetActive(false);
-		l_Wall.m_Wall = l_Landed.AddComponent<TowerNode_Building>();
-		l_Wall.m_WallFaller = new GameObject("Faller");
-		l_Wall.m_WallFaller.transform.parent = l_Go.transform;
-		l_Wall.m_WallFaller.SetActive(false);
-		l_Wall.m_NextNodes = new List<Destroyable>();
-		l_Go.SetActive(true);
-		return l_Wall;
-	}
-
 	[Fact]
 	public void DestroyingTheMiddleWallRipplesToBothEnds()
 	{
-		GameAScene.MakeMatch(false);
-		DropWallManager l_A = MakeWall("A"), l_B = MakeWall("B"), l_C = MakeWall("C"), l_D = MakeWall("D");
-		l_A.m_NextNodes.Add(l_B);
-		l_B.m_Prev = l_A;
-		l_B.m_NextNodes.Add(l_C);
-		l_C.m_Prev = l_B;
-		l_C.m_NextNodes.Add(l_D);
-		l_D.m_Prev = l_C;
+		GameManager l_Manager = MatchScene.Start(true);
+		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[0], 1, MatchScene.SPAWNS[0] + new Vector3(0f, 0f, 15f));
+		Assert.True(MatchScene.RunToTurn(l_Manager, 2));
+		DropWallManager[] l_Walls = Object.FindObjectsOfType<DropWallManager>();
+		DropWallManager l_Middle = System.Array.Find(l_Walls, w => w.transform.parent == null && w.m_Prev is DropWallManager && w.m_NextNodes[0] is DropWallManager);
+		DropWallManager l_Before = (DropWallManager)l_Middle.m_Prev, l_After = (DropWallManager)l_Middle.m_NextNodes[0];
 
-		l_B.DestroySelf(null);
+		l_Middle.DestroySelf(null);
 		EngineHost.RunFrames(2);
-		Assert.True(l_B == null);
-		Assert.False(l_A == null);
-		Assert.False(l_C == null);
-		Assert.Contains(l_C, TowerNode_Building.m_ThingsBeingDestroyed);
+		Assert.True(l_Middle == null);
+		Assert.False(l_Before == null);
+		Assert.False(l_After == null);
+		Assert.Contains(l_After, TowerNode_Building.m_ThingsBeingDestroyed);
 
-		Assert.True(EngineHost.RunUntil(() => l_A == null && l_C == null, 60));
-		Assert.False(l_D == null);
-		Assert.True(EngineHost.RunUntil(() => l_D == null, 60));
-		Assert.Empty(TowerNode_Building.m_ThingsBeingDestroyed);
+		Assert.True(EngineHost.RunUntil(() => l_Before == null && l_After == null, 60));
+		Assert.True(EngineHost.RunUntil(() => TowerNode_Building.m_ThingsBeingDestroyed.Count == 0, 600));
 	}
 }

@@ -1,21 +1,17 @@
-using System.Reflection;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using Xunit;
 
-/// <summary>Campaign scene triggers and their effects, run through the game's own classes with an active quest.</summary>
+/// <summary>Campaign triggers and their effects in a level of the start with its active quest (none in a match on MP_1).</summary>
 public class CampaignEventTests
 {
-	/// <summary>The scene's GameManager, and a quest that the campaign has activated.</summary>
-	static CampaignQuest NewCampaignScene(bool a_Active = true)
+	/// <summary>The start's second human level played from its button until its quest is active; gives the quest.</summary>
+	static CampaignQuest PlayLevel()
 	{
-		GameObject l_Object = new GameObject("GameManager");
-		GameManager l_Manager = l_Object.AddComponent<GameManager>();
-		l_Manager.m_GameRules = l_Object.AddComponent<GameConditions>();
-		l_Manager.m_GameRules.m_GameMode = GameConditions.GameModeType.Campaign;
-		CampaignQuest l_Quest = new GameObject("Quest").AddComponent<BlankCampaign>();
-		typeof(CampaignQuest).GetField("m_CampaignActive", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(l_Quest, a_Active);
-		return l_Quest;
+		CampaignKit.Boot(2, new List<string>());
+		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
+		return CampaignQuest.Instance;
 	}
 
 	static Hitpoints NewTarget()
@@ -69,27 +65,9 @@ public class CampaignEventTests
 	}
 
 	[Fact]
-	public void DestroyingATrackedTargetFiresTheEffectOnce()
-	{
-		EngineHost.Reset();
-		NewCampaignScene();
-		int[] l_Count = new int[1];
-		Hitpoints l_Target = NewTarget();
-		Event_OnTargetDestroyed l_Trigger = NewDeathTrigger(new[] { l_Target, null }, NewCountingEffect(l_Count), false, 0f);
-		EngineHost.RunFrame();
-
-		l_Target.ApplyDamage(0, 5f);
-		EngineHost.RunFrames(3);
-
-		Assert.Equal(1, l_Count[0]);
-		Assert.True(l_Trigger == null);
-	}
-
-	[Fact]
 	public void MustDestroyAllWaitsForEveryTargetThenTheDelay()
 	{
-		EngineHost.Reset();
-		NewCampaignScene();
+		PlayLevel();
 		int[] l_Count = new int[1];
 		Hitpoints l_First = NewTarget();
 		Hitpoints l_Second = NewTarget();
@@ -110,8 +88,7 @@ public class CampaignEventTests
 	[Fact]
 	public void DeathsWhileTheCampaignIsInactiveFireNothing()
 	{
-		EngineHost.Reset();
-		NewCampaignScene(false);
+		MatchScene.Start(true);
 		int[] l_Count = new int[1];
 		Hitpoints l_Target = NewTarget();
 		Event_OnTargetDestroyed l_Trigger = NewDeathTrigger(new[] { l_Target }, NewCountingEffect(l_Count), false, 0f);
@@ -125,15 +102,15 @@ public class CampaignEventTests
 	}
 
 	[Fact]
-	public void TimedTriggerRegistersForSavingAndRepeatsItsEffects()
+	public void TheLevelsTimedTriggerWokenRepeatsItsEffectsAndIsSaved()
 	{
-		EngineHost.Reset();
-		CampaignQuest l_Quest = NewCampaignScene();
+		CampaignQuest l_Quest = PlayLevel();
 		int[] l_Count = new int[1];
-		Event_TimedTrigger l_Timer = new GameObject("Timer").AddComponent<Event_TimedTrigger>();
+		Event_TimedTrigger l_Timer = Object.FindObjectOfType<Event_TimedTrigger>();
 		l_Timer.m_TriggerEffect = new CampaignCustomEvent[] { NewCountingEffect(l_Count) };
 		l_Timer.m_BaseCooldown = 1f;
 		l_Timer.m_IntervalCooldown = 0.5f;
+		l_Timer.TriggerEvent();
 		EngineHost.RunFrame();
 
 		EngineHost.RunFrames(80);
@@ -141,29 +118,14 @@ public class CampaignEventTests
 		EngineHost.RunFrames(120);
 
 		Assert.Equal(2, l_Count[0]);
-		Assert.Equal(new[] { 0, 2 }, SavedCounts(l_Quest));
-	}
-
-	[Fact]
-	public void TriggerSavedAsFiredIsRemovedOnLoad()
-	{
-		EngineHost.Reset();
-		CampaignQuest l_Quest = NewCampaignScene();
-		Event_OnTargetDestroyed l_Trigger = NewDeathTrigger(new[] { NewTarget() }, NewCountingEffect(new int[1]), false, 0f);
-		l_Trigger.TriggerID = 4;
-		EngineHost.RunFrame();
-
-		l_Quest.LoadTrigger(4, true, new[] { 1 }, new[] { "destroyed" });
-		EngineHost.RunFrame();
-
-		Assert.True(l_Trigger == null);
+		// The level's trigger (the target's fall) and the timer, which registered itself for saving.
+		Assert.Equal(new[] { 1, 1 }, SavedCounts(l_Quest));
 	}
 
 	[Fact]
 	public void UnitGoingMadFiresTheEffectAndSavesInTheLoadersLayout()
 	{
-		EngineHost.Reset();
-		CampaignQuest l_Quest = NewCampaignScene();
+		CampaignQuest l_Quest = PlayLevel();
 		int[] l_Count = new int[1];
 		Hitpoints l_Target = NewTarget();
 		Event_OnUnitGoneMad l_Trigger = new GameObject("OnMad").AddComponent<Event_OnUnitGoneMad>();

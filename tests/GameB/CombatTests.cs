@@ -1,27 +1,20 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Health, death and fire patches, run through the game's own classes in a small scene.</summary>
+/// <summary>Health, death and fire patches in a match on the start's map, and the object pool.</summary>
 public class CombatTests
 {
 	const int GROUND_UNIT_LAYER = 17;
 
-	static GameManager NewGameManager(bool a_TurnBased)
-	{
-		GameObject l_Object = new GameObject("GameManager");
-		GameManager l_Manager = l_Object.AddComponent<GameManager>();
-		l_Manager.m_GameRules = l_Object.AddComponent<GameConditions>();
-		l_Manager.m_GameRules.m_GameMode = GameConditions.GameModeType.Local_Hotseat;
-		l_Manager.m_GameRules.m_TurnBased = a_TurnBased;
-		return l_Manager;
-	}
+	/// <summary>Where the tests' units and fire patches stand on the start's map: clear of both keeps.</summary>
+	static readonly Vector3 AWAY = new Vector3(0f, 0f, 50f);
 
 	/// <summary>A neutral ground unit with no health plate, as the fire and trigger code find them.</summary>
 	static Hitpoints NewUnit(Vector3 a_Position, float a_MaxHP = 1f)
 	{
 		GameObject l_Unit = new GameObject("Unit");
 		l_Unit.layer = GROUND_UNIT_LAYER;
-		l_Unit.transform.position = a_Position;
+		l_Unit.transform.position = a_Position + AWAY;
 		l_Unit.AddComponent<SphereCollider>();
 		Hitpoints l_HP = l_Unit.AddComponent<Hitpoints>();
 		l_HP.m_MaximumHP = a_MaxHP;
@@ -34,7 +27,7 @@ public class CombatTests
 	static FlammableSubstance NewPatch(Vector3 a_Position)
 	{
 		GameObject l_Patch = new GameObject("Fire");
-		l_Patch.transform.position = a_Position;
+		l_Patch.transform.position = a_Position + AWAY;
 		GameObject l_Flame = new GameObject("Flame");
 		l_Flame.transform.SetParent(l_Patch.transform, false);
 		l_Flame.SetActive(false);
@@ -46,8 +39,7 @@ public class CombatTests
 	[Fact]
 	public void LethalDamageDestroysTheUnitAndRaisesItsDeathEvent()
 	{
-		EngineHost.Reset();
-		NewGameManager(true);
+		MatchScene.Start(true);
 		Hitpoints l_Unit = NewUnit(Vector3.zero, 2f);
 		int l_Deaths = 0;
 		l_Unit.OnDeathEvent += () => l_Deaths++;
@@ -71,8 +63,7 @@ public class CombatTests
 	[Fact]
 	public void RealTimeFireBurnsOnItsTickSpreadsAndBurnsOut()
 	{
-		EngineHost.Reset();
-		NewGameManager(false);
+		MatchScene.Start(false);
 		Hitpoints l_Unit = NewUnit(new Vector3(1f, 0f, 0f));
 		FlammableSubstance l_First = NewPatch(Vector3.zero);
 		FlammableSubstance l_Near = NewPatch(new Vector3(10f, 0f, 0f));
@@ -97,8 +88,7 @@ public class CombatTests
 	[Fact]
 	public void TurnBasedFireBurnsAtRoundEndAndSpreadsWithNoUnitNear()
 	{
-		EngineHost.Reset();
-		NewGameManager(true);
+		MatchScene.Start(true);
 		FlammableSubstance l_First = NewPatch(Vector3.zero);
 		FlammableSubstance l_Near = NewPatch(new Vector3(10f, 0f, 0f));
 		l_Near.m_TBDuration = 3;
@@ -111,7 +101,7 @@ public class CombatTests
 
 		Assert.False(l_First.Ignited);
 		Assert.True(l_Near.Ignited);
-		FlammableSubstance.DouseEvent(new Vector3(10f, 0f, 0f), 1f);
+		FlammableSubstance.DouseEvent(new Vector3(10f, 0f, 0f) + AWAY, 1f);
 		Assert.False(l_Near.Ignited);
 		Assert.DoesNotContain(l_Near, FlammableSubstance.m_DormantFlammable);
 	}

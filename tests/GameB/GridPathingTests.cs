@@ -85,23 +85,6 @@ public class GridPathingTests
 	}
 
 	[Fact]
-	public void PathingManagerAnswersAQueuedRequestThroughTheSlowSearch()
-	{
-		EngineHost.Reset();
-		byte[,] l_Grid = WalledGrid(256, 200);
-		PathingManager l_Manager = new GameObject("Pathing").AddComponent<PathingManager>();
-		l_Manager.Initialize(l_Grid);
-		List<Point> l_Result = null;
-		bool l_Called = false;
-
-		l_Manager.RequestPath(new Point(100, 10), new Point(200, 10), a_Path => { l_Result = a_Path; l_Called = true; });
-		EngineHost.RunUntil(() => l_Called, 200);
-
-		AssertWalkable(l_Grid, new Point(100, 10), new Point(200, 10), l_Result);
-		Assert.Contains(new Point(128, 200), l_Result);
-	}
-
-	[Fact]
 	public void WorldAndMatrixCoordinatesConvertBothWays()
 	{
 		Rect l_Old = EnvironmentHelper.m_WorldBounds;

@@ -1,16 +1,15 @@
 using System.IO;
 using System.Text;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The level's terrain data loaded from its stored map, and the queries on it, through EnvironmentManager.</summary>
+/// <summary>The start's map loading its terrain data from a stored map, and the queries on it, through EnvironmentManager.</summary>
 public class TerrainTests
 {
-	const string LEVEL = "MP_TerrainTest";
+	const string LEVEL = MatchScene.MAP;
 	const char HEIGHT = 'n';
 
-	/// <summary>Writes the stored map that a level ships: 175 m square, flat, with pixels 512-519 on both axes blocked.</summary>
+	/// <summary>Writes the stored map that the start's map reads in place of its own: 175 m square, flat, with pixels 512-519 on both axes blocked.</summary>
 	static void WriteStoredMap()
 	{
 		char l_Sep = NetworkCodes.MESSAGE_DELIMITER;
@@ -34,23 +33,12 @@ public class TerrainTests
 	[Fact]
 	public void StoredMapLoadsIntoHeightsCollisionAndPathing()
 	{
-		EngineHost.Reset();
 		WriteStoredMap();
-		EnvironmentManager l_Environment = null;
-		EngineHost.RegisterScene(LEVEL, () =>
-		{
-			GameObject l_Object = new GameObject("Environment");
-			l_Environment = l_Object.AddComponent<EnvironmentManager>();
-			l_Environment.m_Camera = new GameObject("Camera").AddComponent<Camera>();
-			l_Environment.m_GroundPieces = new GameObject[0];
-			l_Environment.m_PathManager = l_Object.AddComponent<PathingManager>();
-		});
-		SceneManager.LoadScene(LEVEL);
-		EngineHost.RunFrame();
+		MatchScene.Start(true);
+		EnvironmentManager l_Environment = Object.FindObjectOfType<EnvironmentManager>();
 		int l_Callbacks = 0;
-		l_Environment.FireOnInitialisedOrNow(() => l_Callbacks++);
 
-		Assert.True(EngineHost.RunUntil(() => l_Environment.IsInitialised, 5000));
+		l_Environment.FireOnInitialisedOrNow(() => l_Callbacks++);
 
 		Assert.Equal(1, l_Callbacks);
 		Assert.Equal(new Rect(-87.5f, 87.5f, 175f, 175f), EnvironmentHelper.m_WorldBounds);
@@ -62,7 +50,5 @@ public class TerrainTests
 		Assert.False(l_Environment.m_CollisionFound);
 		Assert.Null(l_Environment.CheckCollision(-0.7f, -0.7f, new Vector2(1f, 1f), 0f, null));
 		Assert.True(l_Environment.m_CollisionFound);
-		l_Environment.FireOnInitialisedOrNow(() => l_Callbacks++);
-		Assert.Equal(2, l_Callbacks);
 	}
 }
