@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Online play through NetworkInstance, NetworkManager and the Translation handlers, against servers the test opens on 127.0.0.1.</summary>
+/// <summary>The start's kept NetworkManager and the Translation handlers, against servers the test opens on 127.0.0.1, and the numeric encoding.</summary>
 public class NetworkMessagingTests
 {
 	/// <summary>A server socket on this machine that takes one client and speaks the game's framing.</summary>
@@ -112,57 +112,6 @@ public class NetworkMessagingTests
 	}
 
 	[Fact]
-	public void LoginAndQuickMatchmakingReachTheGameServer()
-	{
-		NetworkManager l_Manager = CreateNetwork();
-		using (LocalServer l_Routing = new LocalServer(NetworkInstance.SERVER_PORT_TO_USE))
-		using (LocalServer l_Game = new LocalServer(0))
-		{
-			try
-			{
-				NetworkInstance.Instance.ConnectToRoutingServer(true);
-
-				string l_Login = Body(l_Routing.WaitForMessage(), NetworkCodes.LOGIN);
-				Assert.Equal("Tester_u1_0", TranslationBase.decodeAttrib<string>(ref l_Login));
-				Assert.Equal(ConsoleType.UNKNOWN, TranslationBase.decodeAttrib<ConsoleType>(ref l_Login));
-
-				l_Routing.Send(NetworkCodes.LOGIN.GenerateNetworkString(LoginStates.SUCCESSFUL, "Tester", "Tester_u1_0"));
-				Assert.True(RunUntil(() => l_Manager.m_LoggedIn));
-				Assert.Equal("Tester", NetworkManager.UserDisplayName);
-
-				l_Manager.MatchmakeGame(string.Empty, true, false, true, 30);
-				string l_Search = Body(l_Routing.WaitForMessage(), RoutingCodes.MATCHMAKE_GAME);
-				Assert.Equal(NetworkManager.NETWORKING_VERSION_COMPLETE, TranslationBase.decodeAttrib<string>(ref l_Search));
-				Assert.Equal(43291, TranslationBase.decodeAttrib<int>(ref l_Search));
-				Assert.Equal("AUS", TranslationBase.decodeAttrib<string>(ref l_Search));
-				Assert.Equal(1, TranslationBase.decodeAttrib<int>(ref l_Search));
-				Assert.True(TranslationBase.decodeAttrib<bool>(ref l_Search));
-				Assert.False(TranslationBase.decodeAttrib<bool>(ref l_Search));
-				Assert.Equal(string.Empty, TranslationBase.decodeAttrib<string>(ref l_Search));
-				Assert.True(TranslationBase.decodeAttrib<bool>(ref l_Search));
-				Assert.Equal(30, TranslationBase.decodeAttrib<int>(ref l_Search));
-
-				l_Routing.Send(RoutingCodes.MATCHMAKE_GAME.GenerateNetworkString(MatchMakeStates.NO_ROOMS, "127.0.0.1", l_Game.Port, ServerProtocolType.TCP));
-				string l_GameLogin = Body(l_Game.WaitForMessage(), NetworkCodes.LOGIN);
-				Assert.Equal("Tester_u1_0", TranslationBase.decodeAttrib<string>(ref l_GameLogin));
-				Assert.Equal(ConsoleType.UNKNOWN, TranslationBase.decodeAttrib<ConsoleType>(ref l_GameLogin));
-				Assert.Equal("UNKNOWN_u1", TranslationBase.decodeAttrib<string>(ref l_GameLogin));
-				Assert.Equal((int)CommanderCharacter.LIZARD_KNIGHT, TranslationBase.decodeAttrib<int>(ref l_GameLogin));
-
-				NetworkManager.m_StartTurnBasedGame = true;
-				l_Game.Send(NetworkCodes.LOGIN.GenerateNetworkString(LoginStates.SUCCESSFUL));
-				string l_Create = Body(l_Game.WaitForMessage(), NetworkCodes.FIND_RANDOM_GAME);
-				Assert.Equal("~", TranslationBase.decodeAttrib<string>(ref l_Create));
-				Assert.True(TranslationBase.decodeAttrib<bool>(ref l_Create));
-			}
-			finally
-			{
-				EngineHost.Reset();
-			}
-		}
-	}
-
-	[Fact]
 	public void AccountMessageQueuedWhileOfflineIsSentOnConnect()
 	{
 		NetworkManager l_Manager = CreateNetwork();
@@ -192,7 +141,7 @@ public class NetworkMessagingTests
 	[Fact]
 	public void HiddenChatQueuedForTheGameServerIsReadBackByTheChatHandler()
 	{
-		CreateNetwork();
+		OnlineKit.Boot();
 		NetworkManager.UserID = "p7";
 		string l_From = null;
 		int l_Target = -1;

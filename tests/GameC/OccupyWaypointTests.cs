@@ -8,11 +8,10 @@ public class OccupyWaypointTests
 {
 	private List<Player> m_Players = new List<Player>();
 
-	/// <summary>A game with two players, each holding an objective on the waypoint, and the waypoint with its inspector parts.</summary>
+	/// <summary>A match on the start's map whose two players each hold an objective on the waypoint, and the waypoint with its inspector parts.</summary>
 	private OccupyWaypoint CreateWaypoint(int a_RequiredTurns)
 	{
-		EngineHost.Reset();
-		GameManager l_Game = new GameObject("GameManager").AddComponent<GameManager>();
+		GameManager l_Game = MatchScene.Start(true);
 		GameObject l_Object = new GameObject("Waypoint");
 		l_Object.SetActive(false);
 		OccupyWaypoint l_Waypoint = l_Object.AddComponent<OccupyWaypoint>();
@@ -29,11 +28,10 @@ public class OccupyWaypointTests
 		SetField(l_Waypoint, "m_TurnOffOnAwake", false);
 		l_Object.SetActive(true);
 
-		for (int i = 0; i < 2; i++)
+		foreach (Player l_Player in l_Game.m_PlayerList)
 		{
-			Player l_Player = new GameObject("Player" + i).AddComponent<Player>();
+			l_Player.m_PlayerObjectives.Clear();
 			l_Player.m_PlayerObjectives.Add(new OccupyObjective(l_Waypoint));
-			l_Game.m_PlayerList.Add(l_Player);
 			m_Players.Add(l_Player);
 		}
 		return l_Waypoint;
@@ -44,12 +42,10 @@ public class OccupyWaypointTests
 		a_Target.GetType().GetField(a_Name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(a_Target, a_Value);
 	}
 
-	/// <summary>A tower of the player with the given one-based ID.</summary>
-	private static TowerNode_Building CreateTower(int a_PlayerID)
+	/// <summary>The keep of the player with the given one-based ID.</summary>
+	private TowerNode_Building CreateTower(int a_PlayerID)
 	{
-		GameObject l_Object = new GameObject("Tower" + a_PlayerID);
-		l_Object.AddComponent<Hitpoints>().PlayerID = a_PlayerID;
-		return l_Object.AddComponent<TowerNode_Building>();
+		return m_Players[a_PlayerID - 1].m_Towers[0];
 	}
 
 	[Fact]

@@ -2,27 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Projectile ballistics over flat ground: the aiming preview and a fired shot that flies its path and lands.</summary>
+/// <summary>Projectile ballistics over the start's flat map: the aiming preview and a fired shot that flies its path and lands.</summary>
 public class ProjectileFlightTests
 {
-	/// <summary>A fresh world with a local game and flat ground at height 0 over a 200 by 200 map.</summary>
-	private static void CreateFlatWorld()
-	{
-		EngineHost.Reset();
-		GameObject l_Game = new GameObject("GameManager");
-		GameConditions l_Rules = l_Game.AddComponent<GameConditions>();
-		l_Rules.m_GameMode = GameConditions.GameModeType.Local_Hotseat;
-		l_Game.AddComponent<GameManager>().m_GameRules = l_Rules;
-
-		EnvironmentHelper.m_WorldBounds = new Rect(0f, 0f, 200f, 200f);
-		EnvironmentManager l_Environment = new GameObject("Environment").AddComponent<EnvironmentManager>();
-		UnitsKit.FlatTerrain(l_Environment);
-	}
-
 	[Fact]
 	public void AimingPreviewLandsAtRangeTimesPower()
 	{
-		CreateFlatWorld();
+		MatchScene.Start(true);
 
 		List<Vector3> l_Arc = Projectile.CalculateSimpleFlightArcFromPower(40f, 20f, false, 0.5f, 90f, Vector3.zero, Vector3.zero);
 
@@ -34,7 +20,7 @@ public class ProjectileFlightTests
 	[Fact]
 	public void FiredShotFliesItsPathAndLandsAtTheTarget()
 	{
-		CreateFlatWorld();
+		MatchScene.Start(true);
 		Projectile l_Shot = new GameObject("Shot").AddComponent<Projectile>();
 		Vector3 l_Landing = Vector3.zero;
 		bool l_Success = false;
@@ -63,13 +49,13 @@ public class ProjectileFlightTests
 	[Fact]
 	public void AShotBeyondReachFallsBackToTheBaseAngleAndLandsShort()
 	{
-		CreateFlatWorld();
+		MatchScene.Start(true);
 		Projectile l_Shot = new GameObject("Shot").AddComponent<Projectile>();
 
 		l_Shot.CalculateFlightArcFromTarget(10f, 20f, false, Vector3.zero, new Vector3(0f, 0f, 90f), "shot-2");
 
 		Vector3 l_Landing = l_Shot.m_FlightPath[l_Shot.m_FlightPath.Count - 1].Key;
 		Assert.InRange(l_Landing.z, 0f, 20f);
-		Assert.Equal(0f, l_Landing.y, 3);
+		Assert.Equal(Object.FindObjectOfType<EnvironmentManager>().GetHeightPosition(l_Landing.x, l_Landing.z), l_Landing.y, 3);
 	}
 }
