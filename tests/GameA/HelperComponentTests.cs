@@ -21,7 +21,7 @@ public class HelperComponentTests
 		l_A.transform.position = new Vector3(2f, 0f, 0f);
 		l_B.transform.position = new Vector3(4f, 2f, 0f);
 		CenterGameObject l_Centre = new GameObject("Centre").AddComponent<CenterGameObject>();
-		GameAScene.Set(l_Centre, "m_TargetTransforms", new[] { l_A.transform, null, l_B.transform });
+		GameDKit.Set(l_Centre, "m_TargetTransforms", new[] { l_A.transform, null, l_B.transform });
 
 		GameObject l_Effect = new GameObject("Effect");
 		l_Effect.SetActive(false);
