@@ -66,8 +66,14 @@ public class PlayerFrame : MonoBehaviour
 		SetTextureActive(m_LargeAvatars, m_AvatarIndex, true);
     }
 
+    /// <summary>
+    /// Shows the frame (frames start hidden) with its highlight; DeactivatePlayer turns the highlight off again.
+    /// </summary>
     public void ActivatePlayer()
     {
+        gameObject.SetActive(true);
+        m_Highlight.gameObject.SetActive(true);
+        m_Highlight.enabled = true;
     }
 
     public void DeactivatePlayer()

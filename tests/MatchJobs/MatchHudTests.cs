@@ -97,7 +97,7 @@ public class MatchHudTests
 	}
 
 	[Fact]
-	public void TheTurnBarsAndMiniBoxesFollowTheTurnsAndTheBoxesAndFramesShowGold()
+	public void TheTurnBarsMiniBoxesAndFramesFollowTheTurnsAndShowGold()
 	{
 		GameManager l_Manager = MatchScene.Start(true);
 		MiniPlayerBox[] l_Boxes = ScreenManager.m_Instance.m_GlobalScreenGUI.m_SinglePlayerBoxes;
@@ -113,6 +113,8 @@ public class MatchHudTests
 		Assert.Equal("Player 1", l_Boxes[1].m_PlayerName.text);
 		Assert.Equal("Player 2 - Turn", l_Bars[1].m_Label.text);
 		Assert.Equal("Player 1 - Next", l_Bars[0].m_Label.text);
+		Assert.True(l_Frames[1].gameObject.activeSelf && l_Frames[1].m_Highlight.gameObject.activeSelf);
+		Assert.False(l_Frames[0].m_Highlight.gameObject.activeSelf);
 		Assert.True(MatchKeys.EndTurn(l_Manager, new Vector3(20f, 0f, 30f)));
 
 		Assert.Equal("Player 1", l_Boxes[0].m_PlayerName.text);
