@@ -85,20 +85,14 @@ public class NetworkMessagingTests
 	/// <summary>A fresh world with a signed-in console user, a chosen commander and the network manager.</summary>
 	internal static NetworkManager CreateNetwork()
 	{
-		EngineHost.Reset();
+		MenuKit.Relaunch();
 		SignIn();
 		return new GameObject("NetworkManager").AddComponent<NetworkManager>();
 	}
 
-	/// <summary>Empty network queues, a signed-in console user and a chosen commander.</summary>
+	/// <summary>A signed-in console user and a chosen commander.</summary>
 	internal static void SignIn()
 	{
-		NetworkManager.OutboundRoutingMessages.Clear();
-		NetworkManager.OutboundGameMessages.Clear();
-		NetworkManager.OutboundAccountMessages.Clear();
-		NetworkManager.InboundRoutingMessages.Clear();
-		NetworkManager.InboundGameMessages.Clear();
-		NetworkManager.InboundAccountMessages.Clear();
 		new GameObject("RootConsoleManager").AddComponent<RootConsoleManager>();
 		new GameObject("ConsoleUserManager").AddComponent<ConsoleUserManager>().PrimaryUser = new DummyUser("u1", "Tester");
 		CommanderDataUI.m_CurrentCommander = new CommanderData(CommanderCharacter.LIZARD_KNIGHT, 0, 0, 0, 0, 0, 0, CommanderInfoHelper.GenerateBaseTraitTree(CommanderCharacter.LIZARD_KNIGHT), Race.RaceType.Lizardmen);

@@ -30,7 +30,7 @@ internal static class MenuKit
 
 	/// <summary>
 	/// A fresh world, and the game's static state that earlier tests' matches leave behind set as a new process starts
-	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched, no destroyed object's handlers on the static events).
+	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched, no destroyed object's handlers on the static events, empty network queues).
 	/// </summary>
 	internal static void Relaunch()
 	{
@@ -47,6 +47,12 @@ internal static class MenuKit
 		ControllerManager.m_LastControllerButtonPress = null;
 		InputDevice.Clear();
 		InputDevice.SetMousePosition(Vector3.zero);
+		NetworkManager.OutboundRoutingMessages.Clear();
+		NetworkManager.OutboundGameMessages.Clear();
+		NetworkManager.OutboundAccountMessages.Clear();
+		NetworkManager.InboundRoutingMessages.Clear();
+		NetworkManager.InboundGameMessages.Clear();
+		NetworkManager.InboundAccountMessages.Clear();
 		foreach (System.Type l_Type in typeof(GameManager).Assembly.GetTypes())
 		{
 			foreach (System.Reflection.EventInfo l_Event in l_Type.GetEvents(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))

@@ -9,15 +9,9 @@ using Xunit;
 /// <summary>What the online tests share: the start's boot, the player's steps and waits, and a scripted second player.</summary>
 internal static class OnlineKit
 {
-	/// <summary>The start's boot to the signed-in menu, with the network's message queues empty.</summary>
+	/// <summary>The start's boot to the signed-in menu.</summary>
 	internal static MainMenuManager Boot()
 	{
-		NetworkManager.OutboundRoutingMessages.Clear();
-		NetworkManager.OutboundGameMessages.Clear();
-		NetworkManager.OutboundAccountMessages.Clear();
-		NetworkManager.InboundRoutingMessages.Clear();
-		NetworkManager.InboundGameMessages.Clear();
-		NetworkManager.InboundAccountMessages.Clear();
 		return MenuKit.Boot(new List<string>());
 	}
 
