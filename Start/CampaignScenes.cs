@@ -24,6 +24,9 @@ public static class CampaignScenes
 	/// <summary>Where the enemy's target tower stands (the quest's first target group, tracked by the level's trigger).</summary>
 	public static readonly Vector3 TARGET = new Vector3(0f, 0f, 20f);
 
+	/// <summary>Where the ruined keep that lizard mission 3's player repairs stands.</summary>
+	public static readonly Vector3 RUIN = new Vector3(-20f, 0f, 15f);
+
 	/// <summary>
 	/// Registers every campaign level's builder.
 	/// </summary>
@@ -117,6 +120,10 @@ public static class CampaignScenes
 		l_Quest.m_TargetGroups = new List<CampaignQuest.TargetGroup> { l_Group };
 		LinkFields(l_Quest, l_Target);
 		BuildTriggers(l_Object, l_Quest, l_Target);
+		if (a_Level == "SP_Lizard_1_3")
+		{
+			BuildRepairKeep(a_Mission, l_Quest);
+		}
 		if (l_Quest is TutorialHelpers)
 		{
 			TutorialHelpers l_Tutorial = (TutorialHelpers)l_Quest;
@@ -149,6 +156,39 @@ public static class CampaignScenes
 		l_Timed.m_StartDisabled = true;
 		l_Timed.m_BaseCooldown = 5f;
 		l_Timed.m_TriggerEffect = new CampaignCustomEvent[] { l_Step };
+	}
+
+	/// <summary>
+	/// Lizard mission 3's keep to mend: a ruined keep of player one's beside their own, at half its hit points (on the
+	/// towers' layer 17, which the repair shot heals), with the trigger that moves the quest to its repaired step (2) once
+	/// it is whole again; player one's spawn raises a copy of the lizard keep whose last icon is the repair shot.
+	/// </summary>
+	static void BuildRepairKeep(Mission a_Mission, CampaignQuest a_Quest)
+	{
+		TowerNode_Building l_Ruin = Target(a_Mission.gameObject);
+		l_Ruin.name = "RuinedKeep";
+		l_Ruin.transform.position = RUIN;
+		l_Ruin.gameObject.layer = 17;
+		l_Ruin.m_PlayerToAssignTo = 1;
+		l_Ruin.m_HitPoints.m_StartHP = MatchPrefabs.HITPOINTS / 2f;
+		Event_InvokeMethod l_Step = Scenes.Child(a_Mission.gameObject, "Event_KeepRepaired").AddComponent<Event_InvokeMethod>();
+		l_Step.EventID = 3;
+		l_Step.myUnityEvent = new UnityEvent();
+		l_Step.myUnityEvent.AddListener(() => a_Quest.ProceedToStep(2));
+		Event_OnTowerRepaired l_Repaired = Scenes.Child(a_Mission.gameObject, "Event_OnTowerRepaired").AddComponent<Event_OnTowerRepaired>();
+		l_Repaired.m_Target = l_Ruin.m_HitPoints;
+		l_Repaired.m_TriggerEffect = new CampaignCustomEvent[] { l_Step };
+		l_Repaired.m_DestroyOnTrigger = true;
+
+		GameObject l_Keep = UnityEngine.Object.Instantiate(MatchPrefabs.m_LizardKeep, EngineHost.CreatePrefab("RepairKeepPrefab").transform);
+		l_Keep.name = MatchPrefabs.m_LizardKeep.name;
+		GameObject l_Shot = EngineHost.CreatePrefab("RepairShot");
+		Projectile l_Projectile = l_Shot.AddComponent<Projectile>();
+		l_Shot.AddComponent<Projectile_Repair>().m_HealAmount = MatchPrefabs.HITPOINTS / 2f;
+		TowerNode_Flinger l_Flinger = l_Keep.GetComponent<TowerNode_Flinger>();
+		l_Flinger.m_ThingsToFling = (Projectile[])l_Flinger.m_ThingsToFling.Clone();
+		l_Flinger.m_ThingsToFling[l_Flinger.m_ThingsToFling.Length - 1] = l_Projectile;
+		a_Mission.m_TeamRules[0].m_Spawnpoints[0].m_LizardMainBasePrefab = l_Keep;
 	}
 
 	/// <summary>The enemy's target tower standing on the map (a building with hit points, placed for the AI player).</summary>

@@ -80,6 +80,26 @@ public class CampaignTests
 	}
 
 	[Fact]
+	public void RepairingTheDamagedKeepWithItsRepairShotMovesLizardThreesQuestToTheRepairedStep()
+	{
+		CampaignKit.Boot(3, new List<string>());
+		Assert.True(CampaignKit.PlayLevel("SP_Lizard_1_3"));
+		Assert.True(CampaignKit.WaitForMessage("Intro1_3"));
+		CampaignKit.Play("frames 60\npress Space\nframes 60");
+		Player l_Player = GameManager.Instance.m_PlayerList[0];
+		GameManager.Instance.m_PlayerList[1].m_Towers[0].m_TowerNodeFlinger.m_AIShots[0].Active = false;
+		Hitpoints l_Keep = GameObject.Find("RuinedKeep").GetComponent<Hitpoints>();
+		Assert.True(l_Keep.m_CurrentHP < l_Keep.m_MaximumHP);
+		int l_Repair = System.Array.FindIndex(l_Player.m_Towers[0].m_TowerNodeFlinger.m_ThingsToFling, a_Shot => a_Shot.GetComponent<Projectile_Repair>() != null);
+
+		Assert.True(MatchKeys.FireAt(l_Player, l_Repair, CampaignScenes.RUIN));
+
+		Assert.True(CampaignKit.WaitForMessage("Keep_Repaired"));
+		Assert.Equal(l_Keep.m_MaximumHP, l_Keep.m_CurrentHP);
+		Assert.Equal(2, CampaignQuest.Instance.QuestStepIndex);
+	}
+
+	[Fact]
 	public void TheAIOpponentsKeepFiresAtThePlayerOnItsClock()
 	{
 		CampaignKit.Boot(2, new List<string>());
