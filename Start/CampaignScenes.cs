@@ -89,7 +89,7 @@ public static class CampaignScenes
 		GameObject l_InGame = Scenes.Child(l_Screens.m_GlobalScreenGUI.gameObject, "InGameUI");
 		l_Screens.m_GlobalScreenGUI.m_InGameUIParent = l_InGame;
 
-		BuildBook();
+		BuildBookGui();
 		BuildDialogue();
 		BuildEndscreen();
 		BuildCutscene(l_Camera, l_InGame);
@@ -241,7 +241,7 @@ public static class CampaignScenes
 				}
 				else if (l_FieldType == typeof(AnimationClip))
 				{
-					l_Field.SetValue(a_Quest, Clip(a_Quest.GetComponent<Animation>() ?? a_Quest.gameObject.AddComponent<Animation>(), l_Field.Name));
+					l_Field.SetValue(a_Quest, MatchScenes.Clip(a_Quest.GetComponent<Animation>() ?? a_Quest.gameObject.AddComponent<Animation>(), l_Field.Name));
 				}
 				else if (l_FieldType == typeof(TowerNode_Building))
 				{
@@ -268,27 +268,11 @@ public static class CampaignScenes
 	}
 
 	/// <summary>
-	/// The storybook parts on the map's book: its camera, the black quad, and the animation holding every clip the
-	/// book plays; and the book's page GUI (background, two-page dialogue parent, page cameras and the skip prompt).
+	/// The book's page GUI (the map holds the book itself): background, two-page dialogue parent, page cameras and the
+	/// skip prompt.
 	/// </summary>
-	static void BuildBook()
+	static void BuildBookGui()
 	{
-		BookManager l_Book = UnityEngine.Object.FindObjectOfType<BookManager>();
-		GameObject l_Root = l_Book.gameObject;
-		l_Book.m_BookCamera = Scenes.Child(l_Root, "BookCamera").AddComponent<Camera>();
-		l_Book.m_BlackQuad = Scenes.Child(l_Root, "BlackQuad").AddComponent<MeshRenderer>();
-		l_Book.m_BlackQuad.material = new Material((Shader)null);
-		l_Book.m_BookAnimation = Scenes.Child(l_Root, "BookAnimation").AddComponent<Animation>();
-		l_Book.m_AdditionalRenderTextureSwitchers = new RenderCameraSwitcher[0];
-		l_Book.m_MaterialSwitchers = new MaterialSwitcher[0];
-		foreach (FieldInfo l_Field in typeof(BookManager).GetFields())
-		{
-			if (l_Field.FieldType == typeof(AnimationClip))
-			{
-				l_Field.SetValue(l_Book, Clip(l_Book.m_BookAnimation, l_Field.Name));
-			}
-		}
-
 		GameObject l_GuiRoot = new GameObject("BookGUI");
 		l_GuiRoot.SetActive(false);
 		BookGUI l_Gui = l_GuiRoot.AddComponent<BookGUI>();
@@ -301,16 +285,6 @@ public static class CampaignScenes
 		l_Gui.m_SkipCutsceneLabel = Scenes.Child(l_GuiRoot, "Skip").AddComponent<UILabel>();
 		l_Gui.m_SkipCutsceneButtonIcon = Scenes.Child(l_GuiRoot, "SkipIcon");
 		l_GuiRoot.SetActive(true);
-	}
-
-	/// <summary>A clip of a quarter second named a_Name, added to a_Animation.</summary>
-	static AnimationClip Clip(Animation a_Animation, string a_Name)
-	{
-		AnimationClip l_Clip = new AnimationClip();
-		l_Clip.name = a_Name;
-		l_Clip.length = 0.25f;
-		a_Animation.AddClip(l_Clip, a_Name);
-		return l_Clip;
 	}
 
 	/// <summary>
@@ -384,7 +358,7 @@ public static class CampaignScenes
 		CutsceneHelper.CutsceneCameraAnimation l_Shot = new CutsceneHelper.CutsceneCameraAnimation();
 		l_Shot.m_Camera = Scenes.Child(l_Cutscene.gameObject, "ShotCamera").AddComponent<Camera>();
 		l_Shot.m_Animation = l_Shot.m_Camera.gameObject.AddComponent<Animation>();
-		l_Shot.m_Animation.clip = Clip(l_Shot.m_Animation, "Intro");
+		l_Shot.m_Animation.clip = MatchScenes.Clip(l_Shot.m_Animation, "Intro");
 		l_Shot.m_Animation.clip.length = 10f;
 		l_Cutscene.m_CutsceneCameraAnimations = new CutsceneHelper.CutsceneCameraAnimation[] { null, l_Shot };
 		a_Camera.m_CutsceneHelper = l_Cutscene;

@@ -107,16 +107,25 @@ public static class MatchScenes
 		l_Book.m_RenderTextureSwitchers = new RenderCameraSwitcher[0];
 		l_Book.m_AdditionalRenderTextureSwitchers = new RenderCameraSwitcher[0];
 		l_Book.m_MaterialSwitchers = new MaterialSwitcher[0];
-		foreach (string l_Clip in new string[] { "m_OpenBookClip", "m_IdleAClip", "m_IdleBClip", "m_TurnPageAClip", "m_TurnPageBClip", "m_TurnBackPageAClip", "m_TurnBackPageBClip", "m_CloseAClip", "m_CloseBClip", "m_PopOpenClip", "m_PopCloseClip", "m_QuickPopOpenClip", "m_QuickPopCloseAClip", "m_QuickPopCloseBClip" })
+		foreach (System.Reflection.FieldInfo l_Field in typeof(BookManager).GetFields())
 		{
-			AnimationClip l_Animation = new AnimationClip();
-			l_Animation.name = l_Clip;
-			l_Animation.length = 0.25f;
-			l_Book.m_BookAnimation.AddClip(l_Animation, l_Clip);
-			Scenes.Set(l_Book, l_Clip, l_Animation);
+			if (l_Field.FieldType == typeof(AnimationClip))
+			{
+				l_Field.SetValue(l_Book, Clip(l_Book.m_BookAnimation, l_Field.Name));
+			}
 		}
 		l_Root.SetActive(true);
 		return l_Book;
+	}
+
+	/// <summary>A clip of a quarter second named a_Name, added to a_Animation.</summary>
+	internal static AnimationClip Clip(Animation a_Animation, string a_Name)
+	{
+		AnimationClip l_Clip = new AnimationClip();
+		l_Clip.name = a_Name;
+		l_Clip.length = 0.25f;
+		a_Animation.AddClip(l_Clip, a_Name);
+		return l_Clip;
 	}
 
 	/// <summary>The screen manager with one player screen and the prefab for more (split screen), the HUD and the player frames.</summary>

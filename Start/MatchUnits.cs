@@ -94,28 +94,11 @@ public static class MatchUnits
 		return l_Projectile;
 	}
 
-	/// <summary>A builder shot prefab for a building of a type, with its collider, mesh and hit points.</summary>
+	/// <summary>The match's builder shot for a building of a type (MatchPrefabs.Builder), and the building it raises.</summary>
 	static Projectile Builder(TowerType a_Type, Race.RaceType a_Race, out GameObject a_Building)
 	{
-		GameObject l_Shot = EngineHost.CreatePrefab("Builder" + a_Type);
-		Projectile l_Projectile = l_Shot.AddComponent<Projectile>();
-		BuilderEffect l_Builder = l_Shot.AddComponent<BuilderEffect>();
-		l_Builder.m_Race = a_Race;
-		l_Projectile.m_BuilderEffect = l_Builder;
-		a_Building = EngineHost.CreatePrefab(a_Type.ToString());
-		a_Building.AddComponent<BoxCollider>();
-		Scenes.Child(a_Building, "Mesh");
-		TowerNode_Building l_Tower = a_Building.AddComponent<TowerNode_Building>();
-		l_Tower.m_eTechType = a_Type;
-		l_Tower.m_RaceType = a_Race;
-		l_Tower.m_xLength = 4f;
-		l_Tower.m_zLength = 4f;
-		l_Tower.m_HitPoints = a_Building.AddComponent<Hitpoints>();
-		l_Tower.m_HitPoints.m_MaximumHP = l_Tower.m_HitPoints.m_CurrentHP = MatchPrefabs.HITPOINTS;
-		l_Tower.m_IllegalPlacementHitMarkerPrefab = EngineHost.CreatePrefab("IllegalMarker");
-		l_Builder.m_TowerToBuildPrefab = l_Tower;
-		MatchPrefabs.m_Towers.Add(l_Tower);
-		MatchPrefabs.m_Projectiles.Add(l_Projectile);
+		Projectile l_Projectile = MatchPrefabs.Builder(a_Type, a_Race);
+		a_Building = l_Projectile.m_BuilderEffect.m_TowerToBuildPrefab.gameObject;
 		return l_Projectile;
 	}
 
