@@ -50,22 +50,14 @@ public static class MatchUnits
 		}
 	}
 
-	/// <summary>A cow (inactive) on a_Object: its model, hit points, building part, animator, and the mad cow it becomes.</summary>
+	/// <summary>A cow (inactive, neutral) on a_Object: its body and the mad cow it becomes.</summary>
 	static GameObject Cow(GameObject a_Object, GameObject a_MadPrefab)
 	{
 		a_Object.SetActive(false);
-		Scenes.Child(a_Object, "Model").AddComponent<Animation>();
-		Hitpoints l_Health = a_Object.AddComponent<Hitpoints>();
-		l_Health.PlayerID = -1;
-		l_Health.m_isGroundUnit = true;
-		l_Health.m_NoHealthPlate = true;
-		l_Health.m_MaximumHP = l_Health.m_CurrentHP = 1f;
-		TowerNode_Building l_Building = a_Object.AddComponent<TowerNode_Building>();
-		l_Building.m_HitPoints = l_Health;
-		l_Building.m_SkipGrowingMeshes = true;
+		UnitAnimator l_Animator = Body(a_Object);
+		a_Object.GetComponent<Hitpoints>().PlayerID = -1;
 		CowAI l_Cow = a_Object.AddComponent<CowAI>();
-		l_Cow.m_Animator = a_Object.AddComponent<UnitAnimator>();
-		l_Cow.m_Animator.m_AttackAnimation = new string[0];
+		l_Cow.m_Animator = l_Animator;
 		l_Cow.m_PlayerID = -1;
 		l_Cow.m_UnitType = (UnitType)3;
 		l_Cow.m_MadCowPrefab = a_MadPrefab;
@@ -102,25 +94,32 @@ public static class MatchUnits
 		return l_Projectile;
 	}
 
-	/// <summary>A ground unit prefab of type T and saved kind a_Type: its model (first child) with the animation, hit points, building part and animator.</summary>
+	/// <summary>A ground unit prefab of type T and saved kind a_Type, on its body.</summary>
 	static GameObject Unit<T>(string a_Name, int a_Type) where T : UnitAI
 	{
 		GameObject l_Prefab = EngineHost.CreatePrefab(a_Name);
-		Scenes.Child(l_Prefab, "Model").AddComponent<Animation>();
-		Hitpoints l_Health = l_Prefab.AddComponent<Hitpoints>();
-		l_Health.m_isGroundUnit = true;
-		l_Health.m_NoHealthPlate = true;
-		l_Health.m_MaximumHP = l_Health.m_CurrentHP = 1f;
-		TowerNode_Building l_Building = l_Prefab.AddComponent<TowerNode_Building>();
-		l_Building.m_HitPoints = l_Health;
-		l_Building.m_SkipGrowingMeshes = true;
-		UnitAnimator l_Animator = l_Prefab.AddComponent<UnitAnimator>();
-		l_Animator.m_AttackAnimation = new string[0];
+		UnitAnimator l_Animator = Body(l_Prefab);
 		T l_Unit = l_Prefab.AddComponent<T>();
 		l_Unit.m_Animator = l_Animator;
 		l_Unit.m_CurrentPoint = new Point(0, 0);
 		l_Unit.m_UnitType = (UnitType)a_Type;
 		MatchPrefabs.m_Units.Add(l_Unit);
 		return l_Prefab;
+	}
+
+	/// <summary>A ground unit's body on a_Object: its model (first child) with the animation, hit points (1), building part and animator.</summary>
+	static UnitAnimator Body(GameObject a_Object)
+	{
+		Scenes.Child(a_Object, "Model").AddComponent<Animation>();
+		Hitpoints l_Health = a_Object.AddComponent<Hitpoints>();
+		l_Health.m_isGroundUnit = true;
+		l_Health.m_NoHealthPlate = true;
+		l_Health.m_MaximumHP = l_Health.m_CurrentHP = 1f;
+		TowerNode_Building l_Building = a_Object.AddComponent<TowerNode_Building>();
+		l_Building.m_HitPoints = l_Health;
+		l_Building.m_SkipGrowingMeshes = true;
+		UnitAnimator l_Animator = a_Object.AddComponent<UnitAnimator>();
+		l_Animator.m_AttackAnimation = new string[0];
+		return l_Animator;
 	}
 }
