@@ -30,7 +30,7 @@ internal static class MenuKit
 
 	/// <summary>
 	/// A fresh world, and the game's static state that earlier tests' matches leave behind set as a new process starts
-	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched, no destroyed object's handlers on the static events, empty network queues).
+	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched, no destroyed object's handlers on the static events, empty network queues and pending gameplay requests).
 	/// </summary>
 	internal static void Relaunch()
 	{
@@ -53,6 +53,13 @@ internal static class MenuKit
 		NetworkManager.InboundRoutingMessages.Clear();
 		NetworkManager.InboundGameMessages.Clear();
 		NetworkManager.InboundAccountMessages.Clear();
+		TranslationGameplay.m_ShotActionList.Clear();
+		TranslationGameplay.m_PendingFireAtTarget.Clear();
+		TranslationGameplay.m_PendingFireShot.Clear();
+		TranslationGameplay.m_PendingDamage.Clear();
+		TranslationGameplay.m_DestroyPendingRequest.Clear();
+		TranslationGameplay.m_PendingAntiAirRequest.Clear();
+		TranslationGameplay.m_PenidngSpawnRequest.Clear();
 		foreach (System.Type l_Type in typeof(GameManager).Assembly.GetTypes())
 		{
 			foreach (System.Reflection.EventInfo l_Event in l_Type.GetEvents(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
