@@ -26,6 +26,12 @@ internal static class CampaignKit
 			Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources"));
 			File.Copy(Path.Combine(System.AppContext.BaseDirectory, "Resources", l_File), Path.Combine(Application.dataPath, "Resources", l_File), true);
 		}
+		Launch(a_Loaded);
+	}
+
+	/// <summary>The start launched again on this machine (its saved data kept), run until the signed-in menu shows.</summary>
+	internal static void Launch(List<string> a_Loaded)
+	{
 		Scenes.RegisterAll();
 		SceneManager.sceneLoaded += (a_Scene, a_Mode) => a_Loaded.Add(a_Scene.name);
 		Scenes.LoadFirstScene();
@@ -58,6 +64,24 @@ internal static class CampaignKit
 			Xunit.Assert.True(MatchKeys.FireAt(GameManager.Instance.m_PlayerList[0], 0, CampaignScenes.TARGET));
 			EngineHost.RunFrames(200);
 		}
+	}
+
+	/// <summary>Runs frames until the quest is at a_Step with its line waiting for the player, then reads on (Space).</summary>
+	internal static void Continue(int a_Step)
+	{
+		Xunit.Assert.True(EngineHost.RunUntil(() => CampaignQuest.Instance.QuestStepIndex == a_Step && Object.FindObjectOfType<SayDialog>().m_WaitingForInput, 1200));
+		Play("frames 60\npress Space\nframes 60");
+	}
+
+	/// <summary>
+	/// With the camera back on the player's keep (Q twice), its a_Trebuchet builder shot (choose, aim and fire by keys) onto
+	/// the quest's first waypoint, where the capture zone stands.
+	/// </summary>
+	internal static void BuildOnTheZone(TowerType a_Trebuchet)
+	{
+		Play("press Q\npress Q");
+		Player l_Player = GameManager.Instance.m_PlayerList[0];
+		Xunit.Assert.True(MatchKeys.FireAt(l_Player, MatchKeys.Icon(l_Player, a_Trebuchet), CampaignQuest.Instance.m_WayPointTransforms[0].position));
 	}
 
 	/// <summary>Runs frames until the level's flowchart has received a_Message.</summary>

@@ -53,30 +53,46 @@ public class CampaignTests
 	}
 
 	[Fact]
-	public void TheKeepsShotsDestroyingTheTargetMoveTheQuestOnAndWinningUnlocksAndLoadsTheNextLevelKeptAfterALaunch()
+	public void AHumanAndALizardLevelWonByPlayUnlockAndLoadTheNextKeptAfterARelaunch()
 	{
 		CampaignKit.Boot(2, new List<string>());
 		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
-		Campaign_Human02 l_Quest = (Campaign_Human02)CampaignQuest.Instance;
-		Assert.True(CampaignKit.WaitForMessage("02Main_1"));
-		CampaignKit.Play("frames 60\npress Space\nframes 60");
-
+		CampaignKit.Continue(0);
 		CampaignKit.FireTwiceAtTheTarget();
-		Assert.True(CampaignKit.WaitForMessage("02Main_2"));
-		Assert.Equal(1, l_Quest.QuestStepIndex);
-		l_Quest.ProceedToStep(6);
+		CampaignKit.Continue(1);
+		CampaignKit.BuildOnTheZone(TowerType.eHuman_Building_Trebuchet);
+		CampaignKit.Continue(5);
 
 		Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == "SP_Knight_1_3" && CampaignQuest.CampaignActive, 3000));
 		Assert.IsType<Campaign_Human03>(CampaignQuest.Instance);
 		Assert.Equal(3, LocalPlayerPrefs.GetInt("CURRENT_HUMAN_LEVEL"));
-		List<string> l_Loaded = new List<string>();
-		EngineHost.Reset();
-		Scenes.RegisterAll();
-		Scenes.LoadFirstScene();
-		EngineHost.RunUntil(() => MainMenuManager.Instance != null && MainMenuManager.Instance.m_MainMenuParent.activeSelf, 1200);
+		MenuKit.Relaunch();
+		CampaignKit.Launch(new List<string>());
 		CampaignKit.Play("click CampaignButton\nframes 2");
 		Assert.True(CampaignKit.Find(MainMenuManager.Instance.gameObject, "SP_Knight_1_3").GetComponent<Collider>().enabled);
 		Assert.False(CampaignKit.Find(MainMenuManager.Instance.gameObject, "SP_Knight_1_4").GetComponent<Collider>().enabled);
+
+		Assert.True(CampaignKit.PlayLevel("SP_Lizard_1_2"));
+		CampaignKit.Continue(0);
+		CampaignKit.BuildOnTheZone(TowerType.eLizardmen_Building_Trebuchet);
+		CampaignKit.Continue(3);
+		Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == "SP_Lizard_1_3" && CampaignQuest.CampaignActive, 3000));
+		Assert.Equal(3, LocalPlayerPrefs.GetInt("SP_LIZARD_LEVEL"));
+	}
+
+	[Fact]
+	public void WinningTheLastHumanLevelByPlayReturnsToTheMenu()
+	{
+		CampaignKit.Boot(8, new List<string>());
+		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_8"));
+		CampaignKit.Continue(0);
+		CampaignKit.FireTwiceAtTheTarget();
+		CampaignKit.Continue(1);
+		CampaignKit.BuildOnTheZone(TowerType.eHuman_Building_Trebuchet);
+		CampaignKit.Continue(3);
+
+		Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == Scenes.MAIN_MENU_SCENE, 3000));
+		Assert.Equal(9, LocalPlayerPrefs.GetInt("CURRENT_HUMAN_LEVEL"));
 	}
 
 	[Fact]
