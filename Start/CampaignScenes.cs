@@ -1,9 +1,7 @@
 // The campaign levels' content, as the Unity player would load it from their scene files (none exist): the game's real components, built by code.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
-using System.Reflection.Emit;
 using Fungus;
 using UnityEngine;
 using UnityEngine.Events;
@@ -394,83 +392,36 @@ public static class CampaignScenes
 	}
 
 	/// <summary>
-	/// The level's way to its outro, as its scene holds it: unless a_Quest's script places its own capture zones, the
-	/// mission's zone at its first waypoint (a landing there moves the quest to the outro); and in the flowchart, the block
-	/// of the message that the script says on the step right before the one completing it ends with ProceedToNextStep.
+	/// The message that each level's quest says on the step right before the one completing it (its outro), as the level's
+	/// flowchart names that block; the tutorial completes on no line.
+	/// </summary>
+	static readonly Dictionary<Type, string> OUTROS = new Dictionary<Type, string>
+	{
+		{ typeof(Campaign_Human02), "02Main_5" }, { typeof(Campaign_Human03), "03Main_5" }, { typeof(Campaign_Human04), "04Main_5" },
+		{ typeof(Campaign_Human05), "05Main_3" }, { typeof(Campaign_Human06), "06Main_3" }, { typeof(Campaign_Human07), "07Main_4" },
+		{ typeof(Campaign_Human08), "08Main_4" }, { typeof(Campaign_Lizard01), "Outro1_1" }, { typeof(Campaign_Lizard02), "Outro1_2" },
+		{ typeof(Campaign_Lizard03), "Outro1_3" }, { typeof(Campaign_Lizard04), "Outro1_4" }, { typeof(Campaign_Lizard05), "Outro1_5" },
+		{ typeof(Campaign_Lizard06), "Outro1_6" }, { typeof(Campaign_Lizard07), "Outro1_7" }, { typeof(Campaign_Lizard08), "Outro1_8" },
+	};
+
+	/// <summary>
+	/// The level's way to its outro, as its scene holds it: unless a_Quest's script places its own capture zones
+	/// (SetupNextWaypoint), the mission's zone at its first waypoint (a landing there moves the quest to the outro); and in
+	/// the flowchart, the outro's block ends with the quest's ProceedToNextStep.
 	/// </summary>
 	static void BuildOutro(Mission a_Mission, CampaignQuest a_Quest)
 	{
-		List<string> l_Events = StepEvents(a_Quest.GetType());
-		if (!l_Events.Contains("SetupNextWaypoint"))
+		if (!(a_Quest is TutorialHelpers || a_Quest is Campaign_Human08 || a_Quest is Campaign_Lizard07))
 		{
 			OccupyWaypoint l_Zone = UnityEngine.Object.Instantiate(a_Quest.m_WaypointObjectivePrefab, a_Quest.m_WayPointTransforms[0]);
 			l_Zone.transform.localScale = new Vector3(.5f, .5f, .5f);
 			a_Mission.m_OccupyObjectiveWaypoints.Add(l_Zone);
 		}
-		int l_Complete = l_Events.IndexOf("CompleteQuest");
-		int l_StepEnd = l_Events.LastIndexOf("|", l_Complete);
-		int l_StepStart = l_Events.LastIndexOf("|", l_StepEnd - 1);
-		string l_Outro = l_Events.Skip(l_StepStart + 1).Take(l_StepEnd - l_StepStart - 1).LastOrDefault(a_Event => a_Event.StartsWith("\""));
-		if (l_Outro != null)
+		if (OUTROS.TryGetValue(a_Quest.GetType(), out string l_Outro))
 		{
 			UnityEvent l_End = new UnityEvent();
 			l_End.AddListener(a_Quest.ProceedToNextStep);
-			UnityEngine.Object.FindObjectOfType<Flowchart>().m_BlockEnds[l_Outro.Substring(1)] = l_End;
+			UnityEngine.Object.FindObjectOfType<Flowchart>().m_BlockEnds[l_Outro] = l_End;
 		}
-	}
-
-	/// <summary>
-	/// What a_Type's TriggerQuestStepEvent does, in order, read from its code: the name of each method it calls (a
-	/// broadcast as its message, after a quote mark), and "|" at each branch or return, where a step (a switch case) ends.
-	/// </summary>
-	static List<string> StepEvents(Type a_Type)
-	{
-		MethodInfo l_Method = a_Type.GetMethod("TriggerQuestStepEvent", BindingFlags.Instance | BindingFlags.NonPublic);
-		byte[] l_Code = l_Method.GetMethodBody().GetILAsByteArray();
-		Dictionary<short, OpCode> l_OpCodes = typeof(OpCodes).GetFields().Select(a_Field => (OpCode)a_Field.GetValue(null)).ToDictionary(a_Op => a_Op.Value);
-		List<string> l_Events = new List<string>();
-		string l_Loaded = null;
-		for (int i = 0; i < l_Code.Length;)
-		{
-			OpCode l_Op = l_OpCodes[l_Code[i] == 0xFE ? (short)(0xFE00 | l_Code[i + 1]) : l_Code[i]];
-			i += l_Op.Size;
-			if (l_Op == OpCodes.Ldstr)
-			{
-				l_Loaded = l_Method.Module.ResolveString(BitConverter.ToInt32(l_Code, i));
-			}
-			else if (l_Op == OpCodes.Call || l_Op == OpCodes.Callvirt)
-			{
-				string l_Called = l_Method.Module.ResolveMethod(BitConverter.ToInt32(l_Code, i)).Name;
-				l_Events.Add(l_Called == "BroadcastFungusMessage" ? "\"" + l_Loaded : l_Called);
-			}
-			else if (l_Op.FlowControl == FlowControl.Branch || l_Op.FlowControl == FlowControl.Return)
-			{
-				l_Events.Add("|");
-			}
-			switch (l_Op.OperandType)
-			{
-				case OperandType.InlineNone:
-					break;
-				case OperandType.ShortInlineBrTarget:
-				case OperandType.ShortInlineI:
-				case OperandType.ShortInlineVar:
-					i += 1;
-					break;
-				case OperandType.InlineVar:
-					i += 2;
-					break;
-				case OperandType.InlineI8:
-				case OperandType.InlineR:
-					i += 8;
-					break;
-				case OperandType.InlineSwitch:
-					i += 4 + 4 * BitConverter.ToInt32(l_Code, i);
-					break;
-				default:
-					i += 4;
-					break;
-			}
-		}
-		return l_Events;
 	}
 }
