@@ -58,7 +58,7 @@ public static class MatchPrefabs
 		MatchUnits.Build();
 	}
 
-	/// <summary>A keep prefab: the tower with its launcher, which fires a damaging shot (0) and a builder shot (1) for the race's tower.</summary>
+	/// <summary>A keep prefab: the tower with its launcher (its aim and shot sounds), which fires a damaging shot (0) and a builder shot (1) for the race's tower.</summary>
 	static GameObject Keep(string a_Name, TowerType a_Type, TowerType a_Builds, Race.RaceType a_Race)
 	{
 		GameObject l_Keep = Tower(a_Name, a_Type, a_Race);
@@ -67,6 +67,9 @@ public static class MatchPrefabs
 		TowerNode_Building l_Tower = l_Keep.GetComponent<TowerNode_Building>();
 		l_Tower.m_TowerNodeFlinger = l_Keep.AddComponent<TowerNode_Flinger>();
 		l_Tower.m_TowerNodeFlinger.m_ProjectileEmissionLocator = l_Muzzle;
+		l_Tower.m_TowerNodeFlinger.m_FlingerAnimator = l_Keep.AddComponent<FlingerAnimator>();
+		l_Tower.m_TowerNodeFlinger.m_FlingerAnimator.m_SFX_Shoot = new AudioClip { length = 0.25f };
+		l_Tower.m_TowerNodeFlinger.m_FlingerAnimator.m_SFX_Aim = new AudioClip { length = 0.25f };
 		l_Tower.m_TowerNodeFlinger.m_ProjectileRange = RANGE;
 		l_Tower.m_TowerNodeFlinger.m_ProjectileSpeed = 45f;
 		l_Tower.m_TowerNodeFlinger.m_ThingsToFling = new Projectile[] { Shot(a_Name + "Shot"), Builder(a_Builds, a_Race) };
@@ -77,7 +80,7 @@ public static class MatchPrefabs
 		return l_Keep;
 	}
 
-	/// <summary>A damaging shot prefab: the flight and the splash damage on landing.</summary>
+	/// <summary>A damaging shot prefab: the flight, and the splash damage and impact (its sound) on landing.</summary>
 	static Projectile Shot(string a_Name)
 	{
 		GameObject l_Shot = EngineHost.CreatePrefab(a_Name);
@@ -85,6 +88,8 @@ public static class MatchPrefabs
 		Projectile_Base l_Base = l_Shot.AddComponent<Projectile_Base>();
 		l_Base.m_Damage = DAMAGE;
 		l_Base.m_SplashRadius = 3f;
+		l_Base.m_ImpactPrefab = EngineHost.CreatePrefab(a_Name + "Impact");
+		l_Base.m_ImpactPrefab.AddComponent<E3SoundQuickPlay>().m_ClipToPlay = new AudioClip { length = 0.25f };
 		m_Projectiles.Add(l_Projectile);
 		return l_Projectile;
 	}

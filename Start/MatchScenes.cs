@@ -50,7 +50,16 @@ public static class MatchScenes
 		GameObject l_Sound = new GameObject("Sound");
 		l_Sound.SetActive(false);
 		E3CrappySoundManager l_SoundManager = l_Sound.AddComponent<E3CrappySoundManager>();
-		l_SoundManager.m_PoolSize = 0;
+		l_SoundManager.m_PoolSize = 8;
+		l_SoundManager.m_AudioSourcePrefab = EngineHost.CreatePrefab("AudioSource");
+		l_SoundManager.m_AudioSourcePrefab.AddComponent<E3CrappyAudioSource>().m_AudioSource = l_SoundManager.m_AudioSourcePrefab.AddComponent<AudioSource>();
+		foreach (System.Reflection.FieldInfo l_Field in typeof(E3CrappySoundManager).GetFields())
+		{
+			if (l_Field.FieldType == typeof(AudioClip))
+			{
+				l_Field.SetValue(l_SoundManager, new AudioClip { length = 0.25f });
+			}
+		}
 		l_Sound.SetActive(true);
 		Book();
 		new GameObject("ProjectilesParent");

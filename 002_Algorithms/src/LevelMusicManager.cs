@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the level's music clips on its AudioSource. Scene scripts stop it, set m_ClipIndexVar
-/// and Invoke one of its play methods by name after a delay.
+/// and Invoke one of its play methods by name after a delay. It plays at the master times the music volume and
+/// follows their change events.
 /// </summary>
 public class LevelMusicManager : MonoBehaviourSingleton<LevelMusicManager>
 {
@@ -26,6 +27,23 @@ public class LevelMusicManager : MonoBehaviourSingleton<LevelMusicManager>
 		{
 			m_AudioSource = gameObject.AddComponent<AudioSource>();
 		}
+		UserSettings.OnMasterVolumeChanged += ApplyVolume;
+		UserSettings.OnMusicVolumeChanged += ApplyVolume;
+		ApplyVolume(0f, 0f);
+	}
+
+	void OnDestroy()
+	{
+		UserSettings.OnMasterVolumeChanged -= ApplyVolume;
+		UserSettings.OnMusicVolumeChanged -= ApplyVolume;
+	}
+
+	/// <summary>
+	/// Sets the music to the master times the music volume (the event's values are not used: both are read).
+	/// </summary>
+	void ApplyVolume(float a_Current, float a_Previous)
+	{
+		m_AudioSource.volume = UserSettings.MasterVolume * UserSettings.MusicVolume;
 	}
 
 	/// <summary>

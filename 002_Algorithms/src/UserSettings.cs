@@ -236,6 +236,9 @@ public class UserSettings
             // master volume alone leaves it at its earlier value.
             UpdateFungusVoiceOverAudioLevel();
         }
+
+        // The music, already playing when the user signs in, re-applies the loaded volumes.
+        TriggerMusicVolumeChangedEvent();
     }
 
 

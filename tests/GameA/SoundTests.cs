@@ -1,9 +1,56 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Pooled sound effects: the sound manager's pool, 2D pan per player screen, no-repeat, and the delayed quick-play component.</summary>
+/// <summary>Pooled sound effects: the sound manager's pool, 2D pan per player screen, no-repeat, and the delayed quick-play component; the menu music's volume and the match's sounds.</summary>
 public class SoundTests
 {
+	[Fact]
+	public void MenuMusicFollowsTheSavedVolumesAndTheMusicSlider()
+	{
+		float l_Master = UserSettings.MasterVolume, l_Music = UserSettings.MusicVolume;
+		LocalPlayerPrefs.SetFloat("MasterVol", 0.5f);
+		LocalPlayerPrefs.SetFloat("MusicVol", 0.8f);
+		try
+		{
+			MenuKit.Boot(new List<string>());
+			AudioSource l_Source = LevelMusicManager.Instance.GetComponent<AudioSource>();
+			Assert.True(l_Source.isPlaying);
+			Assert.Equal(0.4f, l_Source.volume, 4);
+			MenuKit.Play("click OptionsButton");
+			UICamera.selectedObject = MenuKit.Find("MUSICVolume");
+			MenuKit.Play("press RightArrow");
+
+			Assert.Equal(0.5f * 0.925f, l_Source.volume, 4);
+		}
+		finally
+		{
+			UserSettings.MasterVolume = l_Master;
+			UserSettings.MusicVolume = l_Music;
+		}
+	}
+
+	[Fact]
+	public void BuildMenuFiringAndLandingPlayTheirClipsThroughThePoolAtTheSoundVolume()
+	{
+		GameManager l_Manager = MatchScene.Start(true);
+		TowerNode_Building l_Keep = l_Manager.m_PlayerList[0].m_Towers[0];
+		float l_Volume = UserSettings.MasterVolume * UserSettings.SoundVolume;
+		MatchKeys.Open(l_Keep);
+		Assert.True(Playing(E3CrappySoundManager.instance.m_SFX_ShowBuildMenu, l_Volume * 0.5f));
+		MenuKit.Play("press W\npress Space\nframes 20\npress Space");
+
+		Assert.True(EngineHost.RunUntil(() => Playing(l_Keep.m_TowerNodeFlinger.m_FlingerAnimator.m_SFX_Shoot, l_Volume), 60));
+		Projectile_Base l_Shot = l_Keep.m_TowerNodeFlinger.m_ThingsToFling[0].GetComponent<Projectile_Base>();
+		Assert.True(EngineHost.RunUntil(() => Playing(l_Shot.m_ImpactPrefab.GetComponent<E3SoundQuickPlay>().m_ClipToPlay, l_Volume), 600));
+	}
+
+	/// <summary>Whether one of the sound manager's pooled sources plays a_Clip at a_Volume.</summary>
+	private static bool Playing(AudioClip a_Clip, float a_Volume)
+	{
+		return System.Array.Exists(E3CrappySoundManager.instance.GetComponentsInChildren<E3CrappyAudioSource>(), s => s.m_AudioSource.isPlaying && s.m_AudioSource.clip == a_Clip && Mathf.Abs(s.m_AudioSource.volume - a_Volume) < 0.0001f);
+	}
+
 	/// <summary>A sound manager with its pool, in the world as it stands.</summary>
 	private static E3CrappySoundManager MakeManager(int a_PoolSize)
 	{
