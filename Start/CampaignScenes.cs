@@ -106,15 +106,13 @@ public static class CampaignScenes
 		GameObject l_Object = a_Mission.gameObject;
 		CampaignQuest l_Quest = (CampaignQuest)l_Object.AddComponent(QuestType(a_Level));
 		l_Quest.m_MissionTag = a_Mission.m_MissionName;
-		GameObject l_Marker = EngineHost.CreatePrefab("WaypointMarker");
-		l_Marker.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 10f);
-		l_Quest.m_WaypointObjectivePrefab = l_Marker.AddComponent<OccupyWaypoint>();
-		l_Quest.m_TargetPrefab = EngineHost.CreatePrefab("TargetMarker");
+		l_Quest.m_WaypointObjectivePrefab = Scenes.Prefab("WaypointMarker", WaypointMarker);
+		l_Quest.m_TargetPrefab = Scenes.Prefab("TargetMarker", () => EngineHost.CreatePrefab("TargetMarker"));
 		l_Quest.m_WayPointTransforms = Points(l_Object, "Waypoint", 8);
 		l_Quest.m_WayPointObjectives = new OccupyWaypoint[0];
 		l_Quest.m_CinematicTransforms = Points(l_Object, "Cinematic", 8);
 		l_Quest.m_EnemyAgentGroups = new List<CampaignQuest.EnemyAgentGroup>();
-		TowerNode_Building l_Target = Target(l_Object);
+		TowerNode_Building l_Target = Target(l_Object, IsHuman(a_Level) ? TowerType.eLizardmen_Building_Trebuchet : TowerType.eHuman_Building_Trebuchet);
 		CampaignQuest.TargetGroup l_Group = new CampaignQuest.TargetGroup();
 		l_Group.m_Targets.Add(l_Target);
 		l_Quest.m_TargetGroups = new List<CampaignQuest.TargetGroup> { l_Group };
@@ -132,14 +130,13 @@ public static class CampaignScenes
 			l_Tutorial.m_DragonSpawner.m_SecondWave = new MissileEffect[0];
 			l_Tutorial.m_DragonSpawner.m_ThirdWave = new MissileEffect[0];
 			l_Tutorial.m_EnabledProjectiles = Scenes.Child(l_Object, "EnabledProjectiles").AddComponent<CampaignEnabledProjectiles>();
-			l_Tutorial.m_HelperBoxPrefab = EngineHost.CreatePrefab("HelperBox");
+			l_Tutorial.m_HelperBoxPrefab = Scenes.Prefab("HelperBox", () => EngineHost.CreatePrefab("HelperBox"));
 			l_Tutorial.m_WaypointFroms = Points(l_Object, "WaypointFrom", 8);
 		}
 	}
 
 	/// <summary>
-	/// The level's triggers with their IDs: the target tower's fall (trigger 1) moves the quest on a step (effect 1), and
-	/// a timed trigger (effect 2, started disabled) would do the same on its own clock once an effect wakes it (none does yet).
+	/// The level's trigger with its IDs: the target tower's fall (trigger 1) moves the quest on a step (effect 1).
 	/// </summary>
 	static void BuildTriggers(GameObject a_Parent, CampaignQuest a_Quest, TowerNode_Building a_Target)
 	{
@@ -151,11 +148,6 @@ public static class CampaignScenes
 		l_Destroyed.TriggerID = 1;
 		l_Destroyed.m_ObjectsToTrack = new Hitpoints[] { a_Target.m_HitPoints };
 		l_Destroyed.m_EventsToTrigger = new CampaignCustomEvent[] { l_Step };
-		Event_TimedTrigger l_Timed = Scenes.Child(a_Parent, "Event_Timed").AddComponent<Event_TimedTrigger>();
-		l_Timed.EventID = 2;
-		l_Timed.m_StartDisabled = true;
-		l_Timed.m_BaseCooldown = 5f;
-		l_Timed.m_TriggerEffect = new CampaignCustomEvent[] { l_Step };
 	}
 
 	/// <summary>
@@ -165,7 +157,7 @@ public static class CampaignScenes
 	/// </summary>
 	static void BuildRepairKeep(Mission a_Mission, CampaignQuest a_Quest)
 	{
-		TowerNode_Building l_Ruin = Target(a_Mission.gameObject);
+		TowerNode_Building l_Ruin = Target(a_Mission.gameObject, TowerType.eLizardmen_Building_Keep);
 		l_Ruin.name = "RuinedKeep";
 		l_Ruin.transform.position = RUIN;
 		l_Ruin.gameObject.layer = 17;
@@ -180,6 +172,12 @@ public static class CampaignScenes
 		l_Repaired.m_TriggerEffect = new CampaignCustomEvent[] { l_Step };
 		l_Repaired.m_DestroyOnTrigger = true;
 
+		a_Mission.m_TeamRules[0].m_Spawnpoints[0].m_LizardMainBasePrefab = Scenes.Prefab("RepairKeepPrefab", RepairKeep);
+	}
+
+	/// <summary>The copy of the lizard keep whose last icon is the repair shot, which heals half a keep's hit points.</summary>
+	static GameObject RepairKeep()
+	{
 		GameObject l_Keep = UnityEngine.Object.Instantiate(MatchPrefabs.m_LizardKeep, EngineHost.CreatePrefab("RepairKeepPrefab").transform);
 		l_Keep.name = MatchPrefabs.m_LizardKeep.name;
 		GameObject l_Shot = EngineHost.CreatePrefab("RepairShot");
@@ -188,32 +186,38 @@ public static class CampaignScenes
 		TowerNode_Flinger l_Flinger = l_Keep.GetComponent<TowerNode_Flinger>();
 		l_Flinger.m_ThingsToFling = (Projectile[])l_Flinger.m_ThingsToFling.Clone();
 		l_Flinger.m_ThingsToFling[l_Flinger.m_ThingsToFling.Length - 1] = l_Projectile;
-		a_Mission.m_TeamRules[0].m_Spawnpoints[0].m_LizardMainBasePrefab = l_Keep;
+		return l_Keep;
 	}
 
-	/// <summary>The enemy's target tower standing on the map (a building with hit points, placed for the AI player).</summary>
-	static TowerNode_Building Target(GameObject a_Parent)
+	/// <summary>
+	/// The capture waypoint prefab that the quest places on a waypoint: its zone's collider and the parts OccupyWaypoint
+	/// switches (inactive, VR inactive and active looks, time counter) with the projector it fades.
+	/// </summary>
+	static OccupyWaypoint WaypointMarker()
 	{
-		GameObject l_Object = Scenes.Child(a_Parent, "TargetTower");
-		l_Object.SetActive(false);
-		l_Object.transform.position = TARGET;
-		l_Object.AddComponent<BoxCollider>();
-		Scenes.Child(l_Object, "Mesh");
-		TowerNode_Building l_Tower = l_Object.AddComponent<TowerNode_Building>();
-		l_Tower.m_xLength = 4f;
-		l_Tower.m_zLength = 4f;
+		GameObject l_Marker = EngineHost.CreatePrefab("WaypointMarker");
+		l_Marker.AddComponent<BoxCollider>().size = new Vector3(10f, 2f, 10f);
+		OccupyWaypoint l_Waypoint = Scenes.Fill(l_Marker.AddComponent<OccupyWaypoint>());
+		l_Marker.GetComponentInChildren<Projector>(true).material = new Material((Shader)null);
+		return l_Waypoint;
+	}
+
+	/// <summary>
+	/// The enemy's target tower standing on the map: a copy of the match's tower prefab of type a_Type (one the save
+	/// manager lists, so a save rebuilds it), placed for the AI player.
+	/// </summary>
+	static TowerNode_Building Target(GameObject a_Parent, TowerType a_Type)
+	{
+		TowerNode_Building l_Tower = UnityEngine.Object.Instantiate(MatchPrefabs.m_Towers.Find(a_Tower => a_Tower.m_eTechType == a_Type), a_Parent.transform);
+		l_Tower.name = "TargetTower";
+		l_Tower.transform.position = TARGET;
 		l_Tower.m_PlayerToAssignTo = 2;
-		l_Tower.m_HitPoints = l_Object.AddComponent<Hitpoints>();
-		l_Tower.m_HitPoints.m_MaximumHP = MatchPrefabs.HITPOINTS;
-		l_Tower.m_HitPoints.m_CurrentHP = MatchPrefabs.HITPOINTS;
-		l_Tower.m_HitPoints.m_NoHealthPlate = true;
-		l_Object.SetActive(true);
 		return l_Tower;
 	}
 
 	/// <summary>
 	/// Links the serialized fields the quest's own script adds: objects and transforms get children, animations their
-	/// clips, tower fields the target tower, arrays empty lists.
+	/// clips, tower fields the target tower, shields a child with the parts a shield looks up (Shield), arrays empty lists.
 	/// </summary>
 	static void LinkFields(CampaignQuest a_Quest, TowerNode_Building a_Target)
 	{
@@ -247,12 +251,31 @@ public static class CampaignScenes
 				{
 					l_Field.SetValue(a_Quest, a_Target);
 				}
+				else if (typeof(AAShield).IsAssignableFrom(l_FieldType))
+				{
+					l_Field.SetValue(a_Quest, Shield(l_Child, l_FieldType));
+				}
 				else if (typeof(Component).IsAssignableFrom(l_FieldType))
 				{
 					l_Field.SetValue(a_Quest, l_Child.AddComponent(l_FieldType));
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// A shield of type a_Type on a_Object with the parts its own code looks up: its building with hit points (neither
+	/// grown nor plated) and its bubble.
+	/// </summary>
+	static Component Shield(GameObject a_Object, Type a_Type)
+	{
+		TowerNode_Building l_Tower = a_Object.AddComponent<TowerNode_Building>();
+		l_Tower.m_SkipGrowingMeshes = true;
+		l_Tower.m_HitPoints = a_Object.AddComponent<Hitpoints>();
+		l_Tower.m_HitPoints.m_NoHealthPlate = true;
+		AAShield l_Shield = (AAShield)a_Object.AddComponent(a_Type);
+		l_Shield.m_BubbleEffect = MatchTowers.Bubble(a_Object, a_Type.Name);
+		return l_Shield;
 	}
 
 	/// <summary>a_Count empty transforms under a_Parent, spread along the map's middle.</summary>

@@ -16,8 +16,7 @@ public static class MatchChat
 	/// <summary>The chat feed under a_Parent: its root widget and fader, the message table and the message prefab.</summary>
 	public static void Feed(GameObject a_Parent)
 	{
-		GameObject l_Prefab = EngineHost.CreatePrefab("ChatMessage");
-		UIElement_ChatMessage l_Element = Scenes.Fill(l_Prefab.AddComponent<UIElement_ChatMessage>());
+		UIElement_ChatMessage l_Element = Scenes.Prefab("ChatMessage", () => Scenes.Fill(EngineHost.CreatePrefab("ChatMessage").AddComponent<UIElement_ChatMessage>()));
 		GameObject l_Feed = Scenes.Child(a_Parent, "ChatFeed");
 		GameMessagingManager l_Manager = l_Feed.AddComponent<GameMessagingManager>();
 		Scenes.Set(l_Manager, "m_RootWidget", l_Feed.AddComponent<UIWidget>());

@@ -14,14 +14,19 @@ public static class MatchHud
 	public static void Build()
 	{
 		ScreenManager l_Screens = Object.FindObjectOfType<ScreenManager>();
-		l_Screens.m_TowerPlatePrefab = TowerPlate();
-		l_Screens.m_ScorePlatePrefab = ScorePlate();
+		l_Screens.m_TowerPlatePrefab = Scenes.Prefab("TowerPlate", TowerPlate);
+		l_Screens.m_ScorePlatePrefab = Scenes.Prefab("ScorePlate", ScorePlate);
 		BasePip[] l_Pips = { Pip(PipType.TOWER, true, 0f), Pip(PipType.DAMAGE, false, 3f), Pip(PipType.ALERT, true, 0f) };
 		foreach (PlayerUIManager l_Screen in l_Screens.m_Screens)
 		{
 			Screen(l_Screen, l_Pips);
 		}
-		Screen(l_Screens.m_PlayerScreen_Prefab.GetComponent<PlayerUIManager>(), l_Pips);
+		// The screen prefab is built once (Scenes.Prefab): the load that builds it completes it.
+		PlayerUIManager l_Prefab = l_Screens.m_PlayerScreen_Prefab.GetComponent<PlayerUIManager>();
+		if (l_Prefab.m_GUIScreen.m_BuildMenu.m_Tooltip == null)
+		{
+			Screen(l_Prefab, l_Pips);
+		}
 		BookManager.Instance.m_GUIToHide = l_Screens.m_Screens[0].m_GUIScreen.m_GUICamera;
 	}
 
@@ -78,6 +83,12 @@ public static class MatchHud
 
 	/// <summary>A pip prefab of a_Type: its widget and glow; hidden while its target is in view, or gone after a_Life seconds when above 0.</summary>
 	static BasePip Pip(PipType a_Type, bool a_HideWhenVisible, float a_Life)
+	{
+		return Scenes.Prefab(a_Type + "Pip", () => NewPip(a_Type, a_HideWhenVisible, a_Life));
+	}
+
+	/// <summary>A new pip prefab of a_Type (Pip).</summary>
+	static BasePip NewPip(PipType a_Type, bool a_HideWhenVisible, float a_Life)
 	{
 		GameObject l_Prefab = EngineHost.CreatePrefab(a_Type + "Pip");
 		BasePip l_Pip = l_Prefab.AddComponent<BasePip>();

@@ -24,7 +24,7 @@ public static class MatchResources
 		GameObject l_Root = new GameObject("Resources");
 		l_Root.SetActive(false);
 		l_Root.AddComponent<ResourceManager>();
-		GameObject l_Prop = EngineHost.CreatePrefab("FieldProp");
+		GameObject l_Prop = Scenes.Prefab("FieldProp", () => EngineHost.CreatePrefab("FieldProp"));
 		Resource[] l_Fields = new Resource[4];
 		for (int i = 0; i < l_Fields.Length; i++)
 		{

@@ -137,8 +137,7 @@ public static class MatchScenes
 		l_Screens.m_PlateList = new List<Base2DPlate>();
 		l_Screens.m_TowersParent = GameObject.Find("TowersParent");
 		l_Screens.m_Screens.Add(Screen(Scenes.Child(l_Root, "Screen0")));
-		l_Screens.m_PlayerScreen_Prefab = EngineHost.CreatePrefab("PlayerScreen");
-		Screen(l_Screens.m_PlayerScreen_Prefab);
+		l_Screens.m_PlayerScreen_Prefab = Scenes.Prefab("PlayerScreen", () => Screen(EngineHost.CreatePrefab("PlayerScreen")).gameObject);
 		GlobalGuiManager l_Hud = Scenes.Child(l_Root, "HUD").AddComponent<GlobalGuiManager>();
 		l_Hud.m_TotalTimeLabel = Scenes.Child(l_Hud.gameObject, "Total").AddComponent<UILabel>();
 		l_Hud.m_RemainingTimeLabel = Scenes.Child(l_Hud.gameObject, "Remaining").AddComponent<UILabel>();
@@ -164,7 +163,7 @@ public static class MatchScenes
 		l_Screens.m_GlobalScreenGUI = l_Hud;
 		MatchChat.Feed(l_Hud.gameObject);
 		l_Root.SetActive(true);
-		Scenes.Child(l_Root, "Frames").AddComponent<PlayerFrameManager>().m_PlayerFrame_Prefab = FramePrefab();
+		Scenes.Child(l_Root, "Frames").AddComponent<PlayerFrameManager>().m_PlayerFrame_Prefab = Scenes.Prefab("PlayerFrame", FramePrefab);
 	}
 
 	/// <summary>
@@ -178,10 +177,7 @@ public static class MatchScenes
 		l_Rig.transform.rotation = Quaternion.Euler(50f, 0f, 0f);
 		l_Screen.m_LocalCamera = l_Rig.AddComponent<CameraControl>();
 		l_Screen.m_LocalCamera.panSpeed = 18f;
-		l_Screen.m_LocalCamera.m_ParticlesNearestTower = EngineHost.CreatePrefab("NearestTowerParticles");
-		NearestParticleManager l_Particles = l_Screen.m_LocalCamera.m_ParticlesNearestTower.AddComponent<NearestParticleManager>();
-		l_Particles.m_HumanParticle = Scenes.Child(l_Particles.gameObject, "Human").AddComponent<ParticleSystem>();
-		l_Particles.m_LizardParticle = Scenes.Child(l_Particles.gameObject, "Lizard").AddComponent<ParticleSystem>();
+		l_Screen.m_LocalCamera.m_ParticlesNearestTower = Scenes.Prefab("NearestTowerParticles", NearestParticles);
 		l_Screen.m_LocalCamera.m_CameraShake = l_Rig.AddComponent<CameraShake>();
 		Scenes.Child(l_Rig, "View").AddComponent<Camera>().transform.localPosition = new Vector3(0f, 0f, -30f);
 		GUIManager l_Gui = Scenes.Child(a_Screen, "GUI").AddComponent<GUIManager>();
@@ -229,9 +225,9 @@ public static class MatchScenes
 		l_Gui.m_GUICamera.orthographic = true;
 		l_Gui.m_GUICamera.orthographicSize = 1f;
 		l_Gui.m_ParticleCamera = Scenes.Child(l_Gui.gameObject, "ParticleCamera").AddComponent<Camera>();
-		l_Gui.m_TechTreeManagerPrefab = MatchTechTree.Prefab();
+		l_Gui.m_TechTreeManagerPrefab = Scenes.Prefab("TechTree", MatchTechTree.Prefab);
 		l_Screen.m_ShootCursorController = Scenes.Child(a_Screen, "Cursor").AddComponent<ShootCursorManager>();
-		l_Screen.m_ShootCursorController.m_CursorPrefab = EngineHost.CreatePrefab("CursorPrefab");
+		l_Screen.m_ShootCursorController.m_CursorPrefab = Scenes.Prefab("CursorPrefab", () => EngineHost.CreatePrefab("CursorPrefab"));
 		l_Screen.m_ShootCursorController.m_CursorCamera = Scenes.Child(a_Screen, "CursorCamera").AddComponent<Camera>();
 		TurnInformationManager l_Turns = Scenes.Child(l_Gui.gameObject, "TurnInfo").AddComponent<TurnInformationManager>();
 		l_Turns.m_TurnTime = Scenes.Child(l_Turns.gameObject, "Time").AddComponent<UILabel>();
@@ -241,6 +237,16 @@ public static class MatchScenes
 		l_Gui.m_TurnInfoManager = l_Turns;
 		MatchChat.QuickChat(l_Screen);
 		return l_Screen;
+	}
+
+	/// <summary>The nearest tower's particles prefab: the human and lizard highlight.</summary>
+	static GameObject NearestParticles()
+	{
+		GameObject l_Prefab = EngineHost.CreatePrefab("NearestTowerParticles");
+		NearestParticleManager l_Particles = l_Prefab.AddComponent<NearestParticleManager>();
+		l_Particles.m_HumanParticle = Scenes.Child(l_Prefab, "Human").AddComponent<ParticleSystem>();
+		l_Particles.m_LizardParticle = Scenes.Child(l_Prefab, "Lizard").AddComponent<ParticleSystem>();
+		return l_Prefab;
 	}
 
 	/// <summary>A tower and shot information panel with its timer and a three-heart bar.</summary>
@@ -293,6 +299,17 @@ public static class MatchScenes
 		l_End.m_MatchTimeLabel = Scenes.Child(l_Screen, "MatchTime").AddComponent<UILabel>();
 		l_End.m_ScoreLabel = Scenes.Child(l_Screen, "Score");
 		Scenes.Set(l_End, "m_ViewGamercardLabel", Scenes.Child(l_Screen, "Gamercard").AddComponent<UILabel>());
+		l_End.m_PlayerBoxPrefab = Scenes.Prefab("PlayerBox", PlayerBoxPrefab);
+		EndScreenGUI_Commander l_Commander = Scenes.Child(l_Screen, "Commander").AddComponent<EndScreenGUI_Commander>();
+		Scenes.Fill(l_Commander);
+		l_Commander.m_Parent.SetActive(false);
+		l_End.m_CommanderEndScreen = l_Commander;
+		l_Screen.SetActive(true);
+	}
+
+	/// <summary>The results screen's player box prefab: commander icon, pictures, name, tower counts, accuracy, team colour, rank and score.</summary>
+	static EndScreenGUI_PlayerBox PlayerBoxPrefab()
+	{
 		GameObject l_Prefab = EngineHost.CreatePrefab("PlayerBox");
 		EndScreenGUI_PlayerBox l_Box = l_Prefab.AddComponent<EndScreenGUI_PlayerBox>();
 		l_Box.m_CommanderIcon = Scenes.Child(l_Prefab, "Icon").AddComponent<UISprite>();
@@ -307,12 +324,7 @@ public static class MatchScenes
 		l_Box.m_RankLabel = Scenes.Child(l_Prefab, "Rank").AddComponent<UILabel>();
 		l_Box.m_ScoreLabel = Scenes.Child(l_Prefab, "ScoreLabel").AddComponent<UILabel>();
 		l_Box.m_WidgetControls = l_Prefab.AddComponent<UIWidgetKeyboardControls>();
-		l_End.m_PlayerBoxPrefab = l_Box;
-		EndScreenGUI_Commander l_Commander = Scenes.Child(l_Screen, "Commander").AddComponent<EndScreenGUI_Commander>();
-		Scenes.Fill(l_Commander);
-		l_Commander.m_Parent.SetActive(false);
-		l_End.m_CommanderEndScreen = l_Commander;
-		l_Screen.SetActive(true);
+		return l_Box;
 	}
 
 	/// <summary>

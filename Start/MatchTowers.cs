@@ -93,18 +93,28 @@ public static class MatchTowers
 	{
 		Projectile l_Shot = MatchPrefabs.Builder(a_Type, a_Race);
 		TowerNode_Building l_Tower = l_Shot.m_BuilderEffect.m_TowerToBuildPrefab;
-		GameObject l_Bubble = Scenes.Child(l_Tower.gameObject, "Bubble");
-		ShieldBubbleEffect l_Effect = l_Bubble.AddComponent<ShieldBubbleEffect>();
-		l_Effect.m_ImpactPointPrefab = EngineHost.CreatePrefab(a_Type + "Impact");
-		l_Effect.m_ImpactPointPrefab.AddComponent<MeshRenderer>().material = new Material((Shader)null);
-		l_Effect.m_DomeShader = Scenes.Child(l_Bubble, "Dome").AddComponent<MeshRenderer>();
-		l_Effect.m_DomeShader.material = new Material((Shader)null);
-		l_Effect.m_ShieldRotate = l_Bubble.transform;
 		AAShield l_Shield = l_Tower.gameObject.AddComponent<AAShield>();
-		l_Shield.m_BubbleEffect = l_Effect;
+		l_Shield.m_BubbleEffect = Bubble(l_Tower.gameObject, a_Type.ToString());
 		l_Shield.m_ShieldEnergy = l_Shield.m_TotalShieldEnergy;
 		l_Tower.m_EnergyShield = l_Shield;
 		return l_Shot;
+	}
+
+	/// <summary>A shield's bubble on a_Tower: its dome, which turns, and the a_Name impact prefab it shows where it stops a shot.</summary>
+	internal static ShieldBubbleEffect Bubble(GameObject a_Tower, string a_Name)
+	{
+		GameObject l_Bubble = Scenes.Child(a_Tower, "Bubble");
+		ShieldBubbleEffect l_Effect = l_Bubble.AddComponent<ShieldBubbleEffect>();
+		l_Effect.m_ImpactPointPrefab = Scenes.Prefab(a_Name + "Impact", () =>
+		{
+			GameObject l_Impact = EngineHost.CreatePrefab(a_Name + "Impact");
+			l_Impact.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+			return l_Impact;
+		});
+		l_Effect.m_DomeShader = Scenes.Child(l_Bubble, "Dome").AddComponent<MeshRenderer>();
+		l_Effect.m_DomeShader.material = new Material((Shader)null);
+		l_Effect.m_ShieldRotate = l_Bubble.transform;
+		return l_Effect;
 	}
 
 	/// <summary>The anti-air ballista's builder shot: the turret shoots down one enemy shot within 12 m, then cools down a turn.</summary>

@@ -39,8 +39,7 @@ public static class MatchUnits
 	public static void BuildMap()
 	{
 		new GameObject("Workers").AddComponent<WorkerManager>();
-		GameObject l_Mad = Cow(EngineHost.CreatePrefab("MadCow"), null);
-		l_Mad.GetComponent<CowAI>().m_MadCowExplosion = EngineHost.CreatePrefab("MadCowBlast");
+		GameObject l_Mad = Scenes.Prefab("MadCow", MadCow);
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject l_Cow = Cow(new GameObject("Cow" + i), l_Mad);
@@ -48,6 +47,14 @@ public static class MatchUnits
 			l_Cow.AddComponent<CowFlag>();
 			l_Cow.SetActive(true);
 		}
+	}
+
+	/// <summary>The mad cow prefab that the map's cows turn into, with its blast.</summary>
+	static GameObject MadCow()
+	{
+		GameObject l_Mad = Cow(EngineHost.CreatePrefab("MadCow"), null);
+		l_Mad.GetComponent<CowAI>().m_MadCowExplosion = EngineHost.CreatePrefab("MadCowBlast");
+		return l_Mad;
 	}
 
 	/// <summary>A cow (inactive, neutral) on a_Object: its body and the mad cow it becomes.</summary>

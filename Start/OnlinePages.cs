@@ -63,7 +63,7 @@ public static class OnlinePages
 		l_Lobby.m_TeamParentParentForTransformScale = l_Scale.transform;
 		l_Lobby.m_TeamParent = Scenes.Child(l_Scale, "Teams").transform;
 		l_Lobby.m_TeamParent.gameObject.AddComponent<UIGrid>();
-		l_Lobby.m_LobbyTeamPrefab = TeamPrefab();
+		l_Lobby.m_LobbyTeamPrefab = Scenes.Prefab("Lobby_Team", TeamPrefab);
 		l_Lobby.m_MapTextureOptions = new Texture[] { new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1) };
 		Scenes.Fill(l_Lobby);
 		l_Lobby.m_MatchManager = Scenes.Child(l_Root, "Matchmaking").AddComponent<MatchmakingManager>();

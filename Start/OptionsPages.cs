@@ -71,6 +71,17 @@ public static class OptionsPages
 		return l_Row;
 	}
 
+	/// <summary>The scheme list's item prefab: selection sprite, name, collider and keyboard controls.</summary>
+	static GameObject SchemeItem()
+	{
+		ControlSchemeItem l_Item = EngineHost.CreatePrefab("ControlSchemeItem").AddComponent<ControlSchemeItem>();
+		l_Item.m_SelectionSprite = Scenes.Child(l_Item.gameObject, "Selection").AddComponent<UISprite>();
+		l_Item.m_SchemeNameLabel = Scenes.Child(l_Item.gameObject, "Name").AddComponent<UILabel>();
+		l_Item.gameObject.AddComponent<BoxCollider>();
+		l_Item.gameObject.AddComponent<UIWidgetKeyboardControls>();
+		return l_Item.gameObject;
+	}
+
 	/// <summary>
 	/// The controls page behind the options page's Controls button (a_Options): the scheme list (RebindKeyGUIManager
 	/// with its item prefab), the new-scheme and delete popups, the key prompt, and the rebind panel with a primary
@@ -81,12 +92,7 @@ public static class OptionsPages
 	{
 		GameObject l_Page = Scenes.Section(a_Parent, a_Options, "Controls", out _);
 		RebindKeyGUIManager l_Manager = l_Page.AddComponent<RebindKeyGUIManager>();
-		l_Manager.m_ControlSchemeItem = EngineHost.CreatePrefab("ControlSchemeItem");
-		ControlSchemeItem l_Item = l_Manager.m_ControlSchemeItem.AddComponent<ControlSchemeItem>();
-		l_Item.m_SelectionSprite = Scenes.Child(l_Item.gameObject, "Selection").AddComponent<UISprite>();
-		l_Item.m_SchemeNameLabel = Scenes.Child(l_Item.gameObject, "Name").AddComponent<UILabel>();
-		l_Item.gameObject.AddComponent<BoxCollider>();
-		l_Item.gameObject.AddComponent<UIWidgetKeyboardControls>();
+		l_Manager.m_ControlSchemeItem = Scenes.Prefab("ControlSchemeItem", SchemeItem);
 		l_Manager.m_ControlSchemeItemList = new System.Collections.Generic.List<ControlSchemeItem>();
 		l_Manager.m_SchemeListParent = Scenes.Child(l_Page, "SchemeList");
 		l_Manager.m_SchemeListParent.AddComponent<UIGrid>();

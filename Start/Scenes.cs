@@ -1,5 +1,6 @@
 // The scenes' content, as the Unity player would load it from scene files (none exist): the game's real components, built by code.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -24,6 +25,11 @@ public static class Scenes
 	/// The main menu level.
 	/// </summary>
 	public const string MAIN_MENU_SCENE = "scMainMenu";
+
+	/// <summary>
+	/// The prefabs that the levels link, by name (Prefab).
+	/// </summary>
+	static readonly Dictionary<string, UnityEngine.Object> s_Prefabs = new Dictionary<string, UnityEngine.Object>();
 
 	/// <summary>
 	/// Registers every scene builder; the first scene gets build index 0.
@@ -256,6 +262,20 @@ public static class Scenes
 		GameObject l_Child = new GameObject(a_Name);
 		l_Child.transform.SetParent(a_Parent.transform, false);
 		return l_Child;
+	}
+
+	/// <summary>
+	/// The prefab named a_Name that a level links: a_Build builds it on the first load that links it, later loads link
+	/// the same one, as a player loads its assets once. An engine reset destroys it, and the next load builds it anew.
+	/// </summary>
+	internal static T Prefab<T>(string a_Name, Func<T> a_Build) where T : UnityEngine.Object
+	{
+		if (!s_Prefabs.TryGetValue(a_Name, out UnityEngine.Object l_Prefab) || l_Prefab == null)
+		{
+			l_Prefab = a_Build();
+			s_Prefabs[a_Name] = l_Prefab;
+		}
+		return (T)l_Prefab;
 	}
 
 	/// <summary>

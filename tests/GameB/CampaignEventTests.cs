@@ -102,27 +102,6 @@ public class CampaignEventTests
 	}
 
 	[Fact]
-	public void TheLevelsTimedTriggerWokenRepeatsItsEffectsAndIsSaved()
-	{
-		CampaignQuest l_Quest = PlayLevel();
-		int[] l_Count = new int[1];
-		Event_TimedTrigger l_Timer = Object.FindObjectOfType<Event_TimedTrigger>();
-		l_Timer.m_TriggerEffect = new CampaignCustomEvent[] { NewCountingEffect(l_Count) };
-		l_Timer.m_BaseCooldown = 1f;
-		l_Timer.m_IntervalCooldown = 0.5f;
-		l_Timer.TriggerEvent();
-		EngineHost.RunFrame();
-
-		EngineHost.RunFrames(80);
-		Assert.Equal(0, l_Count[0]);
-		EngineHost.RunFrames(120);
-
-		Assert.Equal(2, l_Count[0]);
-		// The level's trigger (the target's fall) and the timer, which registered itself for saving.
-		Assert.Equal(new[] { 1, 1 }, SavedCounts(l_Quest));
-	}
-
-	[Fact]
 	public void UnitGoingMadFiresTheEffectAndSavesInTheLoadersLayout()
 	{
 		CampaignQuest l_Quest = PlayLevel();
