@@ -51,8 +51,7 @@ public static class MatchScenes
 		l_Sound.SetActive(false);
 		E3CrappySoundManager l_SoundManager = l_Sound.AddComponent<E3CrappySoundManager>();
 		l_SoundManager.m_PoolSize = 8;
-		l_SoundManager.m_AudioSourcePrefab = EngineHost.CreatePrefab("AudioSource");
-		l_SoundManager.m_AudioSourcePrefab.AddComponent<E3CrappyAudioSource>().m_AudioSource = l_SoundManager.m_AudioSourcePrefab.AddComponent<AudioSource>();
+		l_SoundManager.m_AudioSourcePrefab = Scenes.Prefab("AudioSource", AudioSourcePrefab);
 		foreach (System.Reflection.FieldInfo l_Field in typeof(E3CrappySoundManager).GetFields())
 		{
 			if (l_Field.FieldType == typeof(AudioClip))
@@ -246,6 +245,14 @@ public static class MatchScenes
 		l_Gui.m_TurnInfoManager = l_Turns;
 		MatchChat.QuickChat(l_Screen);
 		return l_Screen;
+	}
+
+	/// <summary>The sound manager's pooled source prefab: the game's audio source on an engine AudioSource.</summary>
+	static GameObject AudioSourcePrefab()
+	{
+		GameObject l_Prefab = EngineHost.CreatePrefab("AudioSource");
+		l_Prefab.AddComponent<E3CrappyAudioSource>().m_AudioSource = l_Prefab.AddComponent<AudioSource>();
+		return l_Prefab;
 	}
 
 	/// <summary>The nearest tower's particles prefab: the human and lizard highlight.</summary>
