@@ -10,9 +10,9 @@ using UnityEngine.Events;
 public static class CampaignMenu
 {
 	/// <summary>
-	/// Builds the page under a_Parent with its root-page button; opening the page checks each race's saved progress.
+	/// Builds the page under a_Parent with its root-page button and returns it; opening the page checks each race's saved progress.
 	/// </summary>
-	public static void Build(MainMenuManager a_Manager, GameObject a_Parent, GameObject a_Root)
+	public static GameObject Build(MainMenuManager a_Manager, GameObject a_Parent, GameObject a_Root)
 	{
 		GameObject l_Page = Scenes.Section(a_Parent, a_Root, "Campaign", out a_Manager.m_CampaignNavigator);
 		CampaignEnabler l_Enabler = l_Page.AddComponent<CampaignEnabler>();
@@ -23,6 +23,7 @@ public static class CampaignMenu
 		a_Manager.m_CampaignNavigator.m_OnNavigate = new UnityEvent();
 		a_Manager.m_CampaignNavigator.m_OnNavigate.AddListener(l_Enabler.CheckHumanCampaignProgress);
 		a_Manager.m_CampaignNavigator.m_OnNavigate.AddListener(l_Enabler.CheckLizardCampaignProgress);
+		return l_Page;
 	}
 
 	/// <summary>One race's level buttons, each named after its level.</summary>

@@ -74,7 +74,7 @@ public static class KeptObjects
 
 	/// <summary>
 	/// The notification window: its view (hidden), title and content labels, no-input icon, and the Yes, No and Other
-	/// buttons with their labels, each wired to the window's handler.
+	/// buttons with their labels and keyboard/pad controls (No left of Yes), each wired to the window's handler.
 	/// </summary>
 	static void BuildNotificationWindow()
 	{
@@ -93,7 +93,10 @@ public static class KeptObjects
 		foreach (UIButton l_Button in new UIButton[] { l_Window.m_Yes, l_Window.m_No, l_Window.m_Other })
 		{
 			Scenes.Child(l_Button.gameObject, "Label").AddComponent<UILabel>();
+			l_Button.gameObject.AddComponent<UIWidgetKeyboardControls>();
 		}
+		l_Window.m_No.GetComponent<UIWidgetKeyboardControls>().m_SelectOnRight = l_Window.m_Yes.GetComponent<UIWidgetKeyboardControls>();
+		l_Window.m_Yes.GetComponent<UIWidgetKeyboardControls>().m_SelectOnLeft = l_Window.m_No.GetComponent<UIWidgetKeyboardControls>();
 		l_Root.SetActive(true);
 	}
 }

@@ -168,8 +168,8 @@ public static class MatchScenes
 	}
 
 	/// <summary>
-	/// One player's screen on a_Screen: camera rig with its view camera, GUI with its panels, build menu with its icons
-	/// and power bar, turn banner and shot cursor.
+	/// One player's screen on a_Screen: camera rig with its view camera, GUI with its panels and the pad-disconnected
+	/// message, build menu with its icons and power bar, turn banner and shot cursor.
 	/// </summary>
 	static PlayerUIManager Screen(GameObject a_Screen)
 	{
@@ -192,6 +192,9 @@ public static class MatchScenes
 		l_Gui.m_InfoPanel_SingleVersion = l_Gui.m_InfoPanel;
 		l_Gui.m_InfoPanel_SSVersion = InfoPanel(l_Gui.gameObject, "InfoSS");
 		l_Gui.m_ControllerConnectionHandler = Scenes.Child(l_Gui.gameObject, "Controllers").AddComponent<ControllerConnectionHandler>();
+		l_Gui.m_ControllerDisconnectedMessage = Scenes.Child(l_Gui.gameObject, "ControllerDisconnected");
+		l_Gui.m_ControllerDisconnectedMessage.SetActive(false);
+		l_Gui.m_PanelOtherStuff = Scenes.Child(l_Gui.gameObject, "OtherStuff");
 		l_Gui.m_HealthBarHolder = Scenes.Child(l_Gui.gameObject, "Plates").transform;
 		l_Gui.m_HelpBarHolder = Scenes.Child(l_Gui.gameObject, "HelpPlates").transform;
 		l_Gui.m_BuildMenu = Scenes.Child(l_Gui.gameObject, "BuildMenu").AddComponent<BuildMenu>();

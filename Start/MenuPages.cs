@@ -2,15 +2,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds into scMainMenu what the main menu holds beside the match pages (Scenes.BuildMenuSections calls it last).
+/// Builds into scMainMenu what the main menu holds beside the match pages (Scenes.BuildMenuSections calls it once the pages are built).
 /// </summary>
 public static class MenuPages
 {
 	/// <summary>
 	/// The UI camera, the commanders page with its button on the root page, the change-user button, the user's name and
 	/// picture, the just-signed-out panel, the pad prompt, the menu music, the options page's rows and its controls page
-	/// (OptionsPages), a Back button and Escape (pad B) on the pages a_Pages (and the commanders, options and controls pages), and keyboard/pad links
-	/// between the root page's buttons.
+	/// (OptionsPages), a Back button, Escape (pad B) and keyboard/pad links on the pages a_Pages (and the commanders,
+	/// options and controls pages; RebindKeyGUIManager switches off the latter's Escape), the Quit button
+	/// (MainMenuHelper_TEMP) and keyboard/pad links between the root page's buttons.
 	/// </summary>
 	public static void Build(MainMenuManager a_Manager, GameObject a_Root, GraphicSettings a_Options, params GameObject[] a_Pages)
 	{
@@ -47,34 +48,41 @@ public static class MenuPages
 			BackOut(a_Manager, l_Page);
 		}
 		BackOut(a_Manager, l_Commanders);
+		GameObject l_Controls = OptionsPages.Controls(a_Manager.m_MainMenuParent, a_Options.gameObject);
 		BackOut(a_Manager, a_Options.gameObject);
-		BackOut(a_Manager, OptionsPages.Controls(a_Manager.m_MainMenuParent, a_Options.gameObject));
+		l_Controls.GetComponent<RebindKeyGUIManager>().m_JoyStickKeyHandler = BackOut(a_Manager, l_Controls);
+		Scenes.Button(a_Root, "QuitButton", a_Root.AddComponent<MainMenuHelper_TEMP>(), "QuitGame");
 		LinkButtons(a_Root);
 	}
 
 	/// <summary>
-	/// A Back button on a_Page and Escape (pad B) while it is shown: both go back one step (MainMenuManager.GoBack).
+	/// A Back button on a_Page (its own BackButton where it has one, else one that goes back a step,
+	/// MainMenuManager.GoBack), Escape (pad B) while it is shown running the same, and keyboard links between its
+	/// buttons. Returns the Escape handler.
 	/// </summary>
-	static void BackOut(MainMenuManager a_Manager, GameObject a_Page)
+	internal static UIXbox360Events BackOut(MainMenuManager a_Manager, GameObject a_Page)
 	{
-		Scenes.Button(a_Page, "PageBackButton", a_Manager, "GoBack");
+		Transform l_Own = a_Page.transform.Find("BackButton");
+		UIButton l_Back = l_Own != null ? l_Own.GetComponent<UIButton>() : Scenes.Button(a_Page, "PageBackButton", a_Manager, "GoBack");
 		UIXbox360Events l_Escape = a_Page.AddComponent<UIXbox360Events>();
 		l_Escape.m_ButtonToTrigger = JoystickButton.B;
-		l_Escape.onButtonPressed.Add(new EventDelegate(a_Manager, "GoBack"));
+		l_Escape.onButtonPressed = l_Back.onClick;
+		LinkButtons(a_Page);
+		return l_Escape;
 	}
 
 	/// <summary>
-	/// Keyboard controls on each button of a_Root (with the collider NGUI selects by), linked top to bottom; the
-	/// first is selected when the page shows.
+	/// Keyboard controls on each button of a_Page (a child with the collider NGUI selects by, and no controls of its
+	/// own), linked top to bottom; the first is selected when the page shows.
 	/// </summary>
-	static void LinkButtons(GameObject a_Root)
+	static void LinkButtons(GameObject a_Page)
 	{
 		UIWidgetKeyboardControls l_Previous = null;
-		foreach (Transform l_Child in a_Root.transform)
+		foreach (Transform l_Child in a_Page.transform)
 		{
-			if (l_Child.GetComponent<Collider>() == null)
+			if (l_Child.GetComponent<Collider>() == null || l_Child.GetComponent<UIWidgetKeyboardControls>() != null)
 			{
-				l_Child.gameObject.AddComponent<BoxCollider>();
+				continue;
 			}
 			UIWidgetKeyboardControls l_Controls = l_Child.gameObject.AddComponent<UIWidgetKeyboardControls>();
 			l_Controls.m_StartsSelected = l_Previous == null;

@@ -9,8 +9,9 @@ using UnityEngine;
 public static class OnlinePages
 {
 	/// <summary>
-	/// Adds both pages beside the menu's parent (the multiplayer page hides that parent while it shows), the root
-	/// page's Multiplayer button, the lobby navigator and the custom match page's link to the lobby.
+	/// Adds both pages beside the menu's parent (the multiplayer page hides that parent while it shows; its Back button
+	/// and Escape return to the root page), the root page's Multiplayer button, the lobby navigator and the custom match
+	/// page's link to the lobby.
 	/// </summary>
 	public static void Build(MainMenuManager a_Manager, GameObject a_Root, CustomMatchUIManager a_CustomMatch)
 	{
@@ -29,6 +30,7 @@ public static class OnlinePages
 		UIButton l_Back = Scenes.Button(l_Page, "BackButton", a_Manager, "ReturnToRoot");
 		l_Back.onClick.Add(new EventDelegate(l_Multiplayer, "HideAllUI"));
 		l_Back.onClick.Add(new EventDelegate(() => a_Manager.m_MainMenuParent.SetActive(true)));
+		MenuPages.BackOut(a_Manager, l_Page);
 		Scenes.Button(a_Root, "MultiplayerButton", l_Multiplayer, "ShowMultiplayerMenu");
 
 		LobbyManager l_Lobby = BuildLobby(l_Menu);

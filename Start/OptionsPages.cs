@@ -24,8 +24,8 @@ public static class OptionsPages
 
 	/// <summary>
 	/// On the options page a_Graphics: buttons for the next quality, VSync and shadows (kept by Apply), a slider for
-	/// the master, music and sound volumes, and the language, control type and cross-play options; the sign-in screen's
-	/// press-start label a_PressStart reads its text from the language files (I18nUILabel).
+	/// the master, music and sound volumes, the language, control type and cross-play options, and the Apply button
+	/// below them; the sign-in screen's press-start label a_PressStart reads its text from the language files (I18nUILabel).
 	/// </summary>
 	public static void Build(GraphicSettings a_Graphics, GameObject a_PressStart)
 	{
@@ -48,6 +48,8 @@ public static class OptionsPages
 		l_Language.gameObject.AddComponent<LanguageSwitcher>().m_LanguageOptions = l_Language;
 		Row(l_Page, "ControlType", "Slingshot", "Inverted slingshot", "Precision", "Inverted precision").gameObject.AddComponent<ControlTypeSwitcher>();
 		Row(l_Page, "CrossPlay", "On", "Off").gameObject.AddComponent<CrossPlaySwitcher>();
+		a_Graphics.m_ApplyButton = Scenes.Button(l_Page, "ApplyButton", a_Graphics, "ApplyChanges");
+		Scenes.Fill(a_Graphics);
 
 		bool l_Shown = a_PressStart.activeSelf;
 		a_PressStart.SetActive(false);

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Boots the game: `dotnet run --project Start -- [frames]` runs that many frames (default 600, ten seconds of game
 /// time), or fewer if the game calls Application.Quit. The player's steps (Steps), from a file named after the frames
-/// or from redirected input, are played instead (within the frames when given).
+/// or from redirected input, are played instead (within the frames when given). The prefs are written when it ends.
 /// </summary>
 public static class Program
 {
@@ -39,17 +39,28 @@ public static class Program
 		Scenes.LoadFirstScene();
 
 		Steps.m_RealTime = true;
-		int l_Ran = Steps.Run(Steps.Open(a_Args.Length > 1 ? a_Args[1] : null), Console.Out, a_Args.Length > 0 ? l_Frames : int.MaxValue);
+		Play(Steps.Open(a_Args.Length > 1 ? a_Args[1] : null), a_Args.Length > 0 ? l_Frames : int.MaxValue, l_Frames, Console.Out);
+		Environment.Exit(0);
+		return 0;
+	}
+
+	/// <summary>
+	/// Plays a_Steps within a_MaxFrames frames (with no steps, runs a_Frames frames), stopping early on
+	/// Application.Quit, and reports the frames run to a_Out; then writes the prefs once, as the player does when the
+	/// program ends.
+	/// </summary>
+	public static void Play(TextReader a_Steps, int a_MaxFrames, int a_Frames, TextWriter a_Out)
+	{
+		int l_Ran = Steps.Run(a_Steps, a_Out, a_MaxFrames);
 		bool l_NoSteps = l_Ran < 0;
 		l_Ran = Math.Max(l_Ran, 0);
-		while (l_NoSteps && l_Ran < l_Frames && !EngineHost.IsQuitRequested)
+		while (l_NoSteps && l_Ran < a_Frames && !EngineHost.IsQuitRequested)
 		{
 			Steps.RunFrame();
 			l_Ran++;
 		}
-		Console.WriteLine("Ran " + l_Ran + " frames" + (EngineHost.IsQuitRequested ? " (Application.Quit)" : "") + "; active level [" + SceneManager.GetActiveScene().name + "].");
-		Environment.Exit(0);
-		return 0;
+		a_Out.WriteLine("Ran " + l_Ran + " frames" + (EngineHost.IsQuitRequested ? " (Application.Quit)" : "") + "; active level [" + SceneManager.GetActiveScene().name + "].");
+		LocalPlayerPrefs.Save();
 	}
 
 	/// <summary>

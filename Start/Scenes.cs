@@ -67,6 +67,7 @@ public static class Scenes
 		Add<ProfanityFilterManager>();
 		Add<GamePresenceManager>();
 		Add<MultiplayerSessionManager>();
+		Add<SCCConsoleGameInviteManager>();
 		Add<JALVIBEXInput>();
 		Add<ControllerManager>();
 		Add<jalvibexAssetBundleManager>();
@@ -162,12 +163,10 @@ public static class Scenes
 		{
 			Button(l_CustomMatch, l_Handler + "Button", l_CustomMatchManager, "OnClick_" + l_Handler);
 		}
-		UIXbox360Events l_Join = l_Selection.AddComponent<UIXbox360Events>();
+		l_CustomMatch.transform.Find("BackButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(a_Manager, "GoBack"));
+		UIXbox360Events l_Join = l_Slots.AddComponent<UIXbox360Events>();
 		l_Join.m_ButtonToTrigger = JoystickButton.A;
 		l_Join.onButtonPressed.Add(new EventDelegate(l_SelectionManager, "OnClick_Activation"));
-		UIXbox360Events l_Cancel = l_Selection.AddComponent<UIXbox360Events>();
-		l_Cancel.m_ButtonToTrigger = JoystickButton.B;
-		l_Cancel.onButtonPressed.Add(new EventDelegate(l_SelectionManager, "OnClick_Cancel"));
 
 		CreateGameMenuManager l_CreateGame = Section(l_Parent, l_Root, "CreateGame", out _).AddComponent<CreateGameMenuManager>();
 		foreach (FieldInfo l_Field in typeof(CreateGameMenuManager).GetFields())
@@ -189,20 +188,23 @@ public static class Scenes
 		Button(l_CreateGame.gameObject, "HotseatButton", l_CreateGame, "SetLocalHotseat");
 		Button(l_CreateGame.gameObject, "CreateButton", l_CreateGame, "CreateGame");
 		GraphicSettings l_Graphics = Section(l_Parent, l_Root, "Options", out _).AddComponent<GraphicSettings>();
-		l_Graphics.m_ApplyButton = Button(l_Graphics.gameObject, "ApplyButton", l_Graphics, "ApplyChanges");
-		Fill(l_Graphics);
-		CampaignMenu.Build(a_Manager, l_Parent, l_Root);
-		MenuPages.Build(a_Manager, l_Root, l_Graphics, l_CreateGame.gameObject);
+		GameObject l_Campaign = CampaignMenu.Build(a_Manager, l_Parent, l_Root);
+		MenuPages.Build(a_Manager, l_Root, l_Graphics, l_CreateGame.gameObject, l_CustomMatch, l_Campaign);
+		// After the pages' own Escape handlers: the Escape that closes the selection does not also leave the page it shows.
+		UIXbox360Events l_Cancel = l_Slots.AddComponent<UIXbox360Events>();
+		l_Cancel.m_ButtonToTrigger = JoystickButton.B;
+		l_Cancel.onButtonPressed.Add(new EventDelegate(l_SelectionManager, "OnClick_Cancel"));
 	}
 
 	/// <summary>
-	/// A hidden page of the menu and the root page's button (NavigateTo) that swaps the root page for it.
+	/// A hidden page of the menu and the root page's button (NavigateTo, with its collider) that swaps the root page for it.
 	/// </summary>
 	internal static GameObject Section(GameObject a_Parent, GameObject a_Root, string a_Name, out NavigateTo a_Button)
 	{
 		GameObject l_Section = Child(a_Parent, a_Name);
 		l_Section.SetActive(false);
 		a_Button = Child(a_Root, a_Name + "Button").AddComponent<NavigateTo>();
+		a_Button.gameObject.AddComponent<BoxCollider>();
 		a_Button.m_PreviousSection = new GameObject[] { a_Root };
 		a_Button.m_NextSection = new GameObject[] { l_Section };
 		return l_Section;

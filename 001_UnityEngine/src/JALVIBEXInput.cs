@@ -161,10 +161,13 @@ public class JALVIBEXInput : MonoBehaviourSingletonPersistent<JALVIBEXInput>
 		}
 
 		// A pad whose name changed since the last frame was unplugged and/or plugged in (slot i is joystick i + 1).
+		// The new names are stored before the events are raised, so a handler that throws does not raise them again next frame.
 		string[] _Names = Input.GetJoystickNames();
-		for (int _I = 0; m_ConnectedJoystickNames != null && _I < Mathf.Max(_Names.Length, m_ConnectedJoystickNames.Length); _I++)
+		string[] _Last = m_ConnectedJoystickNames;
+		m_ConnectedJoystickNames = _Names;
+		for (int _I = 0; _Last != null && _I < Mathf.Max(_Names.Length, _Last.Length); _I++)
 		{
-			string _Old = _I < m_ConnectedJoystickNames.Length ? m_ConnectedJoystickNames[_I] : "";
+			string _Old = _I < _Last.Length ? _Last[_I] : "";
 			string _New = _I < _Names.Length ? _Names[_I] : "";
 			if (_Old != _New && !string.IsNullOrEmpty(_Old))
 			{
@@ -177,7 +180,6 @@ public class JALVIBEXInput : MonoBehaviourSingletonPersistent<JALVIBEXInput>
 				OnControllerConnectedEvent(_I + 1);
 			}
 		}
-		m_ConnectedJoystickNames = _Names;
     }
 
 	/// <summary>

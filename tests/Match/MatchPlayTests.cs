@@ -122,4 +122,26 @@ public class MatchPlayTests
 		Assert.Equal(GameManager.GameState.Inactive, l_Game.m_CurrentState);
 		Assert.Equal(LocalPlayerPrefs.SerializePlayerPrefsToBytes(), Assert.Single(l_Stored));
 	}
+
+	[Fact]
+	public void UnpluggingAPlayersPadPausesWithItsMessageAndReplugginItResumes()
+	{
+		Play("pads Pad");
+		try
+		{
+			StartFromMenu(false);
+			GameObject l_Message = ScreenManager.m_Instance.m_Screens[1].m_GUIScreen.m_ControllerDisconnectedMessage;
+			Play("pads \nframes 2");
+			Assert.True(l_Message.activeSelf);
+			Assert.True(GameManager.IsGamePaused());
+			Play("pads Pad\nframes 2");
+
+			Assert.False(l_Message.activeSelf);
+			Assert.False(GameManager.IsGamePaused());
+		}
+		finally
+		{
+			InputDevice.SetJoystickNames(null);
+		}
+	}
 }

@@ -43,6 +43,59 @@ public class MainMenuTests
 		MenuKit.Play("press Escape\nframes 2\npress Joystick1Button0");
 
 		Assert.True(MenuKit.Find("CustomMatch").activeSelf);
+		Assert.Null(MenuKit.Find("Slot0").GetComponent<LocalPlayerMenuUI>().CurrentController);
+	}
+
+	[Fact]
+	public void EscapeOrPadBOpensNothingOnTheRootAndLeavesEachPageEnteredByKeys()
+	{
+		MenuKit.Boot(new List<string>());
+		GameObject l_Root = MenuKit.Find("Root");
+		MenuKit.Play("press Escape\npress Joystick1Button1");
+		Assert.True(l_Root.activeSelf);
+		Assert.False(MenuKit.Find("CustomMatch").activeSelf);
+
+		string l_Down = "";
+		foreach (string l_Page in new[] { "CustomMatch", "Multiplayer", "CreateGame", "Options", "Campaign" })
+		{
+			MenuKit.Play("frames 2\n" + l_Down + "press Return\nframes 2");
+			Assert.False(l_Root.activeInHierarchy, l_Page);
+			MenuKit.Play("press Escape\nframes 2\nclick " + l_Page + "Button\nframes 2\npress Joystick1Button1");
+			Assert.True(l_Root.activeInHierarchy, l_Page);
+			l_Down += "press DownArrow\n";
+		}
+		MenuKit.Play("click CustomMatchButton\nclick BackButton\nclick CampaignButton\nclick PageBackButton");
+		Assert.True(l_Root.activeSelf);
+	}
+
+	[Fact]
+	public void QuitAsksReturnAnswersNoAndYesByPadEndsTheProgram()
+	{
+		MenuKit.Boot(new List<string>());
+		MenuKit.Play("click QuitButton\nframes 2");
+		Assert.True(NotificationWindow.m_Instance.IsVisible);
+		MenuKit.Play("press Return");
+		Assert.False(NotificationWindow.m_Instance.IsVisible);
+		System.IO.StringWriter l_Out = new System.IO.StringWriter();
+		try
+		{
+			Program.Play(new System.IO.StringReader("click QuitButton\nframes 2\npress RightArrow\npress Joystick1Button0\nframes 5"), 5000, 0, l_Out);
+
+			Assert.Contains("(Application.Quit)", l_Out.ToString());
+		}
+		finally
+		{
+			MenuKit.Relaunch();
+		}
+	}
+
+	[Fact]
+	public void TheInviteManagerOfTheFirstSceneIsAliveInTheMenuAndReadyForInvites()
+	{
+		MenuKit.Boot(new List<string>());
+
+		Assert.NotNull(Object.FindObjectOfType<SCCConsoleGameInviteManager>());
+		Assert.True(GameDKit.Get<bool>(MultiplayerSessionManager.Instance, "m_ReadyToFireJoinMultiplayerFromInviteEvent"));
 	}
 
 	[Fact]
@@ -69,7 +122,7 @@ public class MainMenuTests
 		MenuKit.Play("pads Pad");
 		MenuKit.Boot(new List<string>());
 		GameObject l_Prompt = MenuKit.Find("ReconnectPad");
-		MenuKit.Play("press Joystick1Button0");
+		MenuKit.Play("frames 2\npress Joystick1Button0\npress Joystick1Button1");
 
 		MenuKit.Play("pads \nframes 1");
 		Assert.True(l_Prompt.activeSelf);

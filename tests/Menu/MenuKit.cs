@@ -30,7 +30,7 @@ internal static class MenuKit
 
 	/// <summary>
 	/// A fresh world, and the game's static state that earlier tests' matches leave behind set as a new process starts
-	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched, no destroyed object's handlers on the static events, empty network queues and pending gameplay requests).
+	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched, no destroyed object's handlers on the static events, empty network queues and pending gameplay requests, no kept manager quitting).
 	/// </summary>
 	internal static void Relaunch()
 	{
@@ -62,6 +62,13 @@ internal static class MenuKit
 		TranslationGameplay.m_PenidngSpawnRequest.Clear();
 		foreach (System.Type l_Type in typeof(GameManager).Assembly.GetTypes())
 		{
+			for (System.Type l_Base = l_Type; !l_Type.ContainsGenericParameters && l_Base != null; l_Base = l_Base.BaseType)
+			{
+				if (l_Base.IsGenericType && l_Base.GetGenericTypeDefinition() == typeof(MonoBehaviourSingletonPersistent<>))
+				{
+					l_Base.GetField("m_IsQuitting", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
+				}
+			}
 			foreach (System.Reflection.EventInfo l_Event in l_Type.GetEvents(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
 			{
 				System.Reflection.FieldInfo l_Field = l_Type.GetField(l_Event.Name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);

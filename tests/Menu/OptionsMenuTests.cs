@@ -33,16 +33,16 @@ public class OptionsMenuTests
 	public void VolumeSlidersChangeTheVolumesAndAreReadBackAfterASecondLaunch()
 	{
 		float l_Before = UserSettings.MusicVolume;
+		float l_Sound = UserSettings.SoundVolume;
 		try
 		{
 			MenuKit.Boot(new List<string>());
 			MenuKit.Play("click OptionsButton");
-			UISlider l_Music = MenuKit.Find("MUSICVolume").GetComponent<UISlider>();
-			float l_Start = l_Music.value;
-			UICamera.selectedObject = l_Music.gameObject;
-			MenuKit.Play("press RightArrow");
+			float l_Start = MenuKit.Find("MUSICVolume").GetComponent<UISlider>().value;
+			MenuKit.Play("frames 2\npress DownArrow\npress DownArrow\npress DownArrow\npress DownArrow\npress RightArrow\nclick SOUNDVolume\npress LeftArrow");
 
 			Assert.Equal(l_Start + 0.125f, UserSettings.MusicVolume, 4);
+			Assert.Equal(l_Sound - 0.125f, UserSettings.SoundVolume, 4);
 			MenuKit.Boot(new List<string>());
 			MenuKit.Play("click OptionsButton");
 
@@ -52,6 +52,7 @@ public class OptionsMenuTests
 		finally
 		{
 			UserSettings.MusicVolume = l_Before;
+			UserSettings.SoundVolume = l_Sound;
 		}
 	}
 
@@ -107,6 +108,29 @@ public class OptionsMenuTests
 			LocalPlayerPrefs.DeleteKey("Scheme");
 			SchemeSaveLoadHelper.DeleteOneScheme(0);
 			SchemeSaveLoadHelper.DeleteOneScheme(1);
+		}
+	}
+
+	[Fact]
+	public void EscapeCancelsOnlyTheRebindAndASchemeSavedThereIsKeptWhenTheProgramEndsThere()
+	{
+		try
+		{
+			MenuKit.Boot(new List<string>());
+			MenuKit.Play("click OptionsButton\nclick ControlsButton\nclick NewSchemeButton\nclick CreateSchemeButton\nclick OpenControlsButton\nclick Rebind26\nframes 15\npress Escape\nframes 2");
+			Assert.True(MenuKit.Find("Controls").activeSelf);
+			Assert.False(MenuKit.Find("AssignKeyDialog").activeSelf);
+			Program.Play(new System.IO.StringReader("click Rebind26\nframes 15\npress F\nclick SaveControlsButton"), 5000, 0, System.IO.TextWriter.Null);
+			// A new process reads the prefs from their file.
+			typeof(LocalPlayerPrefs).GetField("m_Prefs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+			MenuKit.Boot(new List<string>());
+			MenuKit.Play("hold F\nframes 1");
+
+			Assert.True(ControllerManager.Instance.GetKeyboardMouseController().GetButton(26));
+		}
+		finally
+		{
+			InputDevice.Clear();
 		}
 	}
 

@@ -1,9 +1,18 @@
-// Stand-in for NGUI's UISlider: a progress bar the player moves with the arrow keys (no dragging here).
+// Stand-in for NGUI's UISlider: a progress bar the player moves with the arrow keys once selected, by keys or a press (no dragging here).
 using UnityEngine;
 
 /// <summary>A progress bar the player can move.</summary>
 public class UISlider : UIProgressBar
 {
+	/// <summary>NGUI message: a press selects the slider, as NGUI selects the pressed object.</summary>
+	void OnPress(bool a_Pressed)
+	{
+		if (a_Pressed)
+		{
+			UICamera.selectedObject = gameObject;
+		}
+	}
+
 	/// <summary>
 	/// NGUI message: an arrow key along the fill direction moves the value one step (an eighth when
 	/// there are no steps): towards the filled end for Right on LeftToRight, Up on BottomToTop, Down on
