@@ -368,9 +368,30 @@ public static class MatchScenes
 		Scenes.Button(l_Panel.m_Parent, "ResumeButton", l_Panel, "HidePauseMenu");
 		Scenes.Button(l_Panel.m_Parent, "QuitButton", l_Panel, "QuitGame");
 		Scenes.Button(l_Panel.m_Parent, "SaveButton", SaveLoadManager.Instance, "SaveGameState");
-		// Loading resumes first: the fade to the saved level runs on game time, which the pause stops.
-		Scenes.Button(l_Panel.m_Parent, "LoadButton", l_Panel, "HidePauseMenu").onClick.Add(new EventDelegate(SaveLoadManager.Instance, "LoadGameState"));
+		UIButton l_Load = Scenes.Child(l_Panel.m_Parent, "LoadButton").AddComponent<UIButton>();
+		l_Load.gameObject.AddComponent<BoxCollider>();
+		l_Load.onClick.Add(new EventDelegate(ResumeAndLoad));
 		l_Root.SetActive(true);
+	}
+
+	/// <summary>
+	/// The pause panel's Load: leaves the pause as Resume does, then loads the save (the fade to the saved level runs on
+	/// game time, which the pause stops). The pause's book refuses to close while it is still opening, so both wait for it.
+	/// </summary>
+	static void ResumeAndLoad()
+	{
+		PauseGamePanel_TEMP l_Panel = UnityEngine.Object.FindObjectOfType<PauseGamePanel_TEMP>();
+		l_Panel.StartCoroutine(ResumeAndLoad(l_Panel));
+	}
+
+	static System.Collections.IEnumerator ResumeAndLoad(PauseGamePanel_TEMP a_Panel)
+	{
+		while (BookManager.Instance != null && BookManager.Instance.IsBusy)
+		{
+			yield return null;
+		}
+		a_Panel.HidePauseMenu();
+		SaveLoadManager.Instance.LoadGameState();
 	}
 
 	/// <summary>The player frame prefab: name, avatar, highlight, background and resource icons.</summary>

@@ -111,7 +111,8 @@ public class MatchPlayTests
 		Assert.True(MatchKeys.FireAt(l_Game.m_PlayerList[1], 0, MatchScene.SPAWNS[0]));
 		Assert.True(EngineHost.RunUntil(() => l_Game.m_PlayerList[0].m_Towers[0].m_HitPoints.m_CurrentHP < MatchPrefabs.HITPOINTS, 600));
 
-		Play("press Escape\nframes 60\nclick LoadButton");
+		Play("press Escape\nclick LoadButton");
+		Assert.True(EngineHost.RunUntil(() => SaveLoadManager.m_LoadingGame, 300));
 		Assert.True(EngineHost.RunUntil(() => l_Game.m_CurrentState == GameManager.GameState.Running && !SaveLoadManager.m_LoadingGame && GameDKit.Get<bool>(l_Game, "m_HasFinishedInitialising"), 3000));
 		Assert.Equal(new[] { MatchPrefabs.HITPOINTS, MatchPrefabs.HITPOINTS - MatchPrefabs.DAMAGE }, l_Game.m_PlayerList.ConvertAll(a_Player => a_Player.m_Towers[0].m_HitPoints.m_CurrentHP));
 
