@@ -28,7 +28,7 @@ public static class OnlinePages
 		l_Multiplayer.m_RegionName = Scenes.Child(l_Page, "Region").AddComponent<UILabel>();
 		UIButton l_Back = Scenes.Button(l_Page, "BackButton", a_Manager, "ReturnToRoot");
 		l_Back.onClick.Add(new EventDelegate(l_Multiplayer, "HideAllUI"));
-		l_Back.onClick.Add(new EventDelegate(() => a_Manager.m_MainMenuParent.SetActive(true)));
+		l_Back.onClick.Add(new EventDelegate(a_Manager, "ConsoleUserFinishedSigningIn"));
 		Scenes.Button(a_Root, "MultiplayerButton", l_Multiplayer, "ShowMultiplayerMenu");
 
 		LobbyManager l_Lobby = BuildLobby(l_Menu);

@@ -97,12 +97,13 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The pre-menu level: the version number display, whose label shows in the menu levels.
+	/// The pre-menu level: the version number display, kept across loads, whose label shows in the menu levels.
 	/// </summary>
 	static void BuildPreMainMenu()
 	{
 		GameObject l_Version = new GameObject("VersionNumber");
 		Set(l_Version.AddComponent<VersionNumberDisplay>(), "m_VersionLabel", l_Version.AddComponent<UILabel>());
+		UnityEngine.Object.DontDestroyOnLoad(l_Version);
 	}
 
 	/// <summary>

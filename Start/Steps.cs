@@ -14,9 +14,6 @@ using UnityEngine;
 /// </summary>
 public static class Steps
 {
-	/// <summary>
-	/// The steps: the file a_File when named, else the standard input when it is redirected, else null.
-	/// </summary>
 	/// <summary>Set by the start: frames keep to the game's clock in real time, as a player's game runs (tests run them as fast as they can).</summary>
 	public static bool m_RealTime;
 	static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
@@ -32,6 +29,9 @@ public static class Steps
 		}
 	}
 
+	/// <summary>
+	/// The steps: the file a_File when named, else the standard input when it is redirected, else null.
+	/// </summary>
 	public static TextReader Open(string a_File)
 	{
 		return a_File != null ? File.OpenText(a_File) : Console.IsInputRedirected ? Console.In : null;

@@ -1,17 +1,13 @@
 // Stand-in for the Fungus dialogue asset's Flowchart: receives the game's Fungus messages; each runs one block that says
 // the message's line (its name) on the flowchart's say dialog, waiting for the player.
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Fungus
 {
-	/// <summary>A dialogue flowchart that keeps the messages sent to it.</summary>
+	/// <summary>A dialogue flowchart that says the messages sent to it.</summary>
 	public class Flowchart : MonoBehaviour
 	{
-		/// <summary>The messages received, oldest first (the blocks they would start are not part of this build).</summary>
-		public List<string> m_ReceivedMessages = new List<string>();
-
-		/// <summary>The say dialog that the blocks' Say commands use (none: the messages are only kept).</summary>
+		/// <summary>The say dialog that the blocks' Say commands use (none: the messages are not said).</summary>
 		public SayDialog m_SayDialog;
 
 		/// <summary>Sends a_MessageName to every live flowchart.</summary>
@@ -19,7 +15,6 @@ namespace Fungus
 		{
 			foreach (Flowchart l_Flowchart in Object.FindObjectsOfType<Flowchart>())
 			{
-				l_Flowchart.m_ReceivedMessages.Add(a_MessageName);
 				if (l_Flowchart.m_SayDialog != null)
 				{
 					l_Flowchart.m_SayDialog.gameObject.SetActive(true);

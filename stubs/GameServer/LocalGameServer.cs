@@ -33,9 +33,6 @@ public class LocalGameServer : IDisposable
 	/// <summary>Milliseconds between spawns of a spawner, as the game's spawners default to.</summary>
 	public int m_SpawnInterval = 2500;
 
-	/// <summary>Full names of the players logged in at the account server.</summary>
-	public List<string> m_AccountLogins = new List<string>();
-
 	/// <summary>Starts the three listeners on this machine (127.0.0.1).</summary>
 	public LocalGameServer(int a_RoutingPort, int a_AccountPort = 11113, int a_GamePort = 0)
 	{
@@ -65,12 +62,6 @@ public class LocalGameServer : IDisposable
 			GameMap l_Map = Array.Find(l_Maps.m_Maps, a_Entry => a_Entry.m_SceneName == a_Map);
 			return l_Map != null && l_Map.m_Missions.Length > 0 ? l_Map.m_Missions[0].m_MissionName : string.Empty;
 		}
-	}
-
-	/// <summary>Rooms open or running, for a look from outside.</summary>
-	public List<ServerRoom> Rooms
-	{
-		get { lock (m_Lock) { return new List<ServerRoom>(m_Rooms); } }
 	}
 
 	private int Listen(int a_Port, ServerRole a_Role)
@@ -155,7 +146,6 @@ public class LocalGameServer : IDisposable
 		if (a_Code.Equals(NetworkCodes.LOGIN))
 		{
 			// No accounts: the commander list comes back empty and the client keeps its defaults.
-			m_AccountLogins.Add(TranslationBase.decodeAttrib<string>(ref a_Body));
 			a_From.Send(NetworkCodes.LOGIN.GenerateNetworkString(LoginStates.SUCCESSFUL, string.Empty));
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the game's web host (GAME_SERVER_HOST over HTTP): the NetworkVersion file, and the asset-bundle manifest and bundles from a folder.
+// Stand-in for the game's web host (GAME_SERVER_HOST over HTTP): the NetworkVersion file, and the asset-bundle manifest and bundles, from a folder.
 using System;
 using System.IO;
 using System.Net;
@@ -7,13 +7,11 @@ using System.Text;
 using System.Threading;
 
 /// <summary>
-/// Answers the HTTP GETs the game makes to its host, on this machine: the network version file with the flags at the
-/// game's defaults, and the files of a folder (files/ for the asset bundles, as jalvibexAssetBundleManager forms the URLs).
+/// Answers the HTTP GETs the game makes to its host, on this machine, with the files of a folder: game/ for the network
+/// version file (NetworkManager's NETWORK_VERSION_JSON_URL), files/ for the asset bundles (as jalvibexAssetBundleManager forms the URLs).
 /// </summary>
 public class LocalWebServer : IDisposable
 {
-	/// <summary>Path of the network version file (NetworkManager's NETWORK_VERSION_JSON_URL).</summary>
-	public const string NETWORK_VERSION_PATH = "/game/NetworkVersion_ANDROID.JSON";
 	/// <summary>File of a bundle folder that holds its manifest, which a URL naming the folder answers: the name the build gives it (Start/AssetBundles.targets).</summary>
 	public const string MANIFEST_FILENAME = "XboxOne";
 
@@ -68,13 +66,9 @@ public class LocalWebServer : IDisposable
 		}
 	}
 
-	/// <summary>The content for a path: the version file, a folder's manifest, a file of the folder, or null.</summary>
+	/// <summary>The content for a path: a folder's manifest, a file of the folder, or null.</summary>
 	private byte[] Find(string a_Path)
 	{
-		if (a_Path == NETWORK_VERSION_PATH)
-		{
-			return Encoding.UTF8.GetBytes("{\"UnitSync\": true, \"TurnBasedFlyerFix\": false}");
-		}
 		string l_File = Path.Combine(m_Folder, a_Path.TrimStart('/'));
 		if (a_Path.EndsWith("/"))
 		{

@@ -60,10 +60,10 @@ internal static class CampaignKit
 		}
 	}
 
-	/// <summary>Runs frames until the level's flowchart has received a_Message.</summary>
+	/// <summary>Runs frames until the level's say dialog shows the line of a_Message.</summary>
 	internal static bool WaitForMessage(string a_Message)
 	{
-		return EngineHost.RunUntil(() => Object.FindObjectOfType<Flowchart>() != null && Object.FindObjectOfType<Flowchart>().m_ReceivedMessages.Contains(a_Message), 600);
+		return EngineHost.RunUntil(() => Object.FindObjectOfType<SCC_SayDialog>() != null && Object.FindObjectOfType<SCC_SayDialog>().m_StoryText == a_Message, 600);
 	}
 
 	/// <summary>The object with that name under a_Root, shown or hidden.</summary>

@@ -157,10 +157,10 @@ public class CampaignTests
 
 		Assert.Equal(CampaignScenes.QuestType(a_Level), CampaignQuest.Instance.GetType());
 		Assert.Equal(CampaignScenes.MissionTag(a_Level), GameManager.Instance.m_Mission.m_MissionName);
-		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<Flowchart>().m_ReceivedMessages.Count > 0, 600));
+		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType<SCC_SayDialog>().m_StoryText != string.Empty, 600));
 		if (a_Opening != null)
 		{
-			Assert.Equal(a_Opening, Object.FindObjectOfType<Flowchart>().m_ReceivedMessages[0]);
+			Assert.Equal(a_Opening, Object.FindObjectOfType<SCC_SayDialog>().m_StoryText);
 		}
 	}
 }

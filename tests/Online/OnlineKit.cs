@@ -48,6 +48,28 @@ internal static class OnlineKit
 	}
 
 	/// <summary>
+	/// Starts the servers' stand-in (with its web host serving the build's files when a_Web) and the peer "Rival", boots
+	/// the start to the signed-in menu and runs a_Test; then ends all of it (End), whatever the test's outcome.
+	/// </summary>
+	internal static void Run(Action<Peer> a_Test, bool a_Web = false)
+	{
+		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
+		using (IDisposable l_Web = a_Web ? new LocalWebServer(AssetBundleKit.HTTP_PORT, AppContext.BaseDirectory) : null)
+		using (Peer l_Peer = new Peer(l_Server.GamePort, "Rival"))
+		{
+			try
+			{
+				Boot();
+				a_Test(l_Peer);
+			}
+			finally
+			{
+				End(l_Server, l_Peer);
+			}
+		}
+	}
+
+	/// <summary>
 	/// Stops the servers and the peer, lets the client take in the lost links in its own world (the network's disconnect
 	/// list and events are static, so a later world would take them in), then resets the world.
 	/// </summary>

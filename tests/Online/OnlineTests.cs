@@ -14,62 +14,43 @@ public class OnlineTests
 	[InlineData(true)]
 	public void QuickPlayFromTheMultiplayerPageMeetsTheOtherPlayerInOneLobby(bool a_ClientFirst)
 	{
-		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
-		using (OnlineKit.Peer l_Peer = new OnlineKit.Peer(l_Server.GamePort, "Rival"))
+		OnlineKit.Run(l_Peer =>
 		{
-			try
-			{
-				OnlineKit.Boot();
-				LobbyManager l_Lobby = OnlineKit.QuickPlay(l_Peer, a_ClientFirst);
+			LobbyManager l_Lobby = OnlineKit.QuickPlay(l_Peer, a_ClientFirst);
 
-				Assert.True(l_Lobby.gameObject.activeInHierarchy);
-				Assert.False(MenuKit.Find("MultiplayerPage").activeSelf);
-				Assert.Single(l_Server.Rooms);
-				Assert.Equal(a_ClientFirst, l_Lobby.IsHost());
-				Assert.Equal("2 / 4", l_Lobby.m_MatchManager.m_PlayerCount.text);
-				Lobby_Player l_Rival = l_Lobby.m_Teams[a_ClientFirst ? 1 : 0].m_Players[0];
-				Assert.Equal("Rival", l_Rival.m_PlayerName.text);
-				Assert.Equal(Lobby_Player_Type.OnlinePlayer, l_Rival.m_PlayerType);
-				Assert.False(l_Rival.m_WaitingForPlayerGroup.activeSelf);
-				if (!a_ClientFirst)
-				{
-					string l_Joined = l_Peer.Take(NetworkCodes.ADD_PLAYER);
-					Assert.Equal(NetworkManager.UserID, TranslationBase.decodeAttrib<Lobby_PlayerModel>(ref l_Joined).m_PlayerID);
-				}
-			}
-			finally
+			Assert.True(l_Lobby.gameObject.activeInHierarchy);
+			Assert.False(MenuKit.Find("MultiplayerPage").activeSelf);
+			Assert.Equal(a_ClientFirst, l_Lobby.IsHost());
+			Assert.Equal("2 / 4", l_Lobby.m_MatchManager.m_PlayerCount.text);
+			Lobby_Player l_Rival = l_Lobby.m_Teams[a_ClientFirst ? 1 : 0].m_Players[0];
+			Assert.Equal("Rival", l_Rival.m_PlayerName.text);
+			Assert.Equal(Lobby_Player_Type.OnlinePlayer, l_Rival.m_PlayerType);
+			Assert.False(l_Rival.m_WaitingForPlayerGroup.activeSelf);
+			if (!a_ClientFirst)
 			{
-				OnlineKit.End(l_Server, l_Peer);
+				string l_Joined = l_Peer.Take(NetworkCodes.ADD_PLAYER);
+				Assert.Equal(NetworkManager.UserID, TranslationBase.decodeAttrib<Lobby_PlayerModel>(ref l_Joined).m_PlayerID);
 			}
-		}
+		});
 	}
 
 	[Fact]
 	public void ALineTypedInTheLobbyChatShowsForBothAndAnEmptyLineIsNotSent()
 	{
-		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
-		using (OnlineKit.Peer l_Peer = new OnlineKit.Peer(l_Server.GamePort, "Rival"))
+		OnlineKit.Run(l_Peer =>
 		{
-			try
-			{
-				OnlineKit.Boot();
-				LobbyManager l_Lobby = OnlineKit.QuickPlay(l_Peer);
+			LobbyManager l_Lobby = OnlineKit.QuickPlay(l_Peer);
 
-				OnlineKit.Play("click ChatInput", "press Return", "type good luck", "press Return");
-				string l_Line = l_Peer.Take(NetworkCodes.SEND_MESSAGE);
-				Assert.Equal(ChatContext.Room, (ChatContext)TranslationBase.decodeAttrib<int>(ref l_Line));
-				Assert.Equal(NetworkManager.UserID, TranslationBase.decodeAttrib<string>(ref l_Line));
-				Assert.Equal("good luck", TranslationBase.decodeAttrib<string>(ref l_Line));
-				l_Peer.Send(NetworkCodes.SEND_MESSAGE.GenerateNetworkString(ChatContext.Room, l_Peer.m_PlayerID, "have fun"));
-				UILabel l_Box = l_Lobby.m_ChatPane.m_ChatBox.textLabel;
-				Assert.True(OnlineKit.RunUntil(() => l_Box.text == "Dummy User: good luck\nRival: have fun"));
-				Assert.Equal(string.Empty, l_Lobby.m_ChatPane.m_InputBox.value);
-			}
-			finally
-			{
-				OnlineKit.End(l_Server, l_Peer);
-			}
-		}
+			OnlineKit.Play("click ChatInput", "press Return", "type good luck", "press Return");
+			string l_Line = l_Peer.Take(NetworkCodes.SEND_MESSAGE);
+			Assert.Equal(ChatContext.Room, (ChatContext)TranslationBase.decodeAttrib<int>(ref l_Line));
+			Assert.Equal(NetworkManager.UserID, TranslationBase.decodeAttrib<string>(ref l_Line));
+			Assert.Equal("good luck", TranslationBase.decodeAttrib<string>(ref l_Line));
+			l_Peer.Send(NetworkCodes.SEND_MESSAGE.GenerateNetworkString(ChatContext.Room, l_Peer.m_PlayerID, "have fun"));
+			UILabel l_Box = l_Lobby.m_ChatPane.m_ChatBox.textLabel;
+			Assert.True(OnlineKit.RunUntil(() => l_Box.text == "Dummy User: good luck\nRival: have fun"));
+			Assert.Equal(string.Empty, l_Lobby.m_ChatPane.m_InputBox.value);
+		});
 	}
 
 	/// <summary>Both players ready in the lobby; runs until the server has launched MP_1 for both and the match runs.</summary>
@@ -90,127 +71,90 @@ public class OnlineTests
 	[Fact]
 	public void ShotsFiredByEitherPlayerLandAndDamageTheKeepsOnBoth()
 	{
-		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
-		using (OnlineKit.Peer l_Peer = new OnlineKit.Peer(l_Server.GamePort, "Rival"))
+		OnlineKit.Run(l_Peer =>
 		{
-			try
-			{
-				OnlineKit.Boot();
-				GameManager l_Game = StartMatch(l_Peer);
+			GameManager l_Game = StartMatch(l_Peer);
 
-				Player l_Rival = l_Game.m_PlayerList[0];
-				Player l_Me = l_Game.m_PlayerList[1];
-				Assert.Equal(l_Peer.m_PlayerID, l_Rival.m_UserCode);
-				Assert.True(MatchKeys.FireAt(l_Me, 0, l_Rival.m_Towers[0].transform.position));
-				string l_Shot = l_Peer.Take(NetworkCodes.FIRE_SHOT_REQUEST);
-				Assert.Equal(NetworkManager.UserID, TranslationBase.decodeAttrib<string>(ref l_Shot));
-				string l_Damage = l_Peer.Take(NetworkCodes.DAMAGE_ENTITY);
-				Assert.Equal(1, TranslationBase.decodeAttrib<int>(ref l_Damage));
-				Assert.Equal(0, TranslationBase.decodeAttrib<int>(ref l_Damage));
-				Assert.Equal(l_Rival.m_Towers[0].m_TowerID, TranslationBase.decodeAttrib<string>(ref l_Damage));
-				Assert.True(OnlineKit.RunUntil(() => l_Rival.m_Towers[0].m_HitPoints.m_CurrentHP == MatchPrefabs.HITPOINTS - MatchScene.DAMAGE));
+			Player l_Rival = l_Game.m_PlayerList[0];
+			Player l_Me = l_Game.m_PlayerList[1];
+			Assert.Equal(l_Peer.m_PlayerID, l_Rival.m_UserCode);
+			Assert.True(MatchKeys.FireAt(l_Me, 0, l_Rival.m_Towers[0].transform.position));
+			string l_Shot = l_Peer.Take(NetworkCodes.FIRE_SHOT_REQUEST);
+			Assert.Equal(NetworkManager.UserID, TranslationBase.decodeAttrib<string>(ref l_Shot));
+			string l_Damage = l_Peer.Take(NetworkCodes.DAMAGE_ENTITY);
+			Assert.Equal(1, TranslationBase.decodeAttrib<int>(ref l_Damage));
+			Assert.Equal(0, TranslationBase.decodeAttrib<int>(ref l_Damage));
+			Assert.Equal(l_Rival.m_Towers[0].m_TowerID, TranslationBase.decodeAttrib<string>(ref l_Damage));
+			Assert.True(OnlineKit.RunUntil(() => l_Rival.m_Towers[0].m_HitPoints.m_CurrentHP == MatchPrefabs.HITPOINTS - MatchScene.DAMAGE));
 
-				// The rival's shot, and its damage as the rival's game sends it when the shot lands there.
-				TowerNode_Building l_Keep = l_Me.m_Towers[0];
-				Vector3 l_Offset = l_Keep.transform.position - l_Rival.m_Towers[0].transform.position;
-				l_Peer.Send(NetworkCodes.FIRE_SHOT_REQUEST.GenerateNetworkString(l_Peer.m_PlayerID, l_Rival.m_Towers[0].m_TowerID, 0, (Mathf.Atan2(l_Offset.x, l_Offset.z) * Mathf.Rad2Deg + 360f) % 360f, l_Offset.magnitude / MatchScene.RANGE));
-				Assert.True(OnlineKit.RunUntil(() => l_Game.m_Projectiles.Exists(a_Shot => a_Shot.m_OwnerID == 1)));
-				l_Peer.Send(NetworkCodes.DAMAGE_ENTITY.GenerateNetworkString(0, 1, l_Keep.m_TowerID, MatchScene.DAMAGE));
-				Assert.True(OnlineKit.RunUntil(() => l_Keep.m_HitPoints.m_CurrentHP == MatchPrefabs.HITPOINTS - MatchScene.DAMAGE && !l_Game.m_Projectiles.Exists(a_Shot => a_Shot.m_OwnerID == 1)));
-			}
-			finally
-			{
-				OnlineKit.End(l_Server, l_Peer);
-			}
-		}
+			// The rival's shot, and its damage as the rival's game sends it when the shot lands there.
+			TowerNode_Building l_Keep = l_Me.m_Towers[0];
+			Vector3 l_Offset = l_Keep.transform.position - l_Rival.m_Towers[0].transform.position;
+			l_Peer.Send(NetworkCodes.FIRE_SHOT_REQUEST.GenerateNetworkString(l_Peer.m_PlayerID, l_Rival.m_Towers[0].m_TowerID, 0, (Mathf.Atan2(l_Offset.x, l_Offset.z) * Mathf.Rad2Deg + 360f) % 360f, l_Offset.magnitude / MatchScene.RANGE));
+			Assert.True(OnlineKit.RunUntil(() => l_Game.m_Projectiles.Exists(a_Shot => a_Shot.m_OwnerID == 1)));
+			l_Peer.Send(NetworkCodes.DAMAGE_ENTITY.GenerateNetworkString(0, 1, l_Keep.m_TowerID, MatchScene.DAMAGE));
+			Assert.True(OnlineKit.RunUntil(() => l_Keep.m_HitPoints.m_CurrentHP == MatchPrefabs.HITPOINTS - MatchScene.DAMAGE && !l_Game.m_Projectiles.Exists(a_Shot => a_Shot.m_OwnerID == 1)));
+		});
 	}
 
 	[Fact]
 	public void AWarriorSpawnedByABarracksWalksOnThePathSyncedThroughTheServer()
 	{
-		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
-		using (new LocalWebServer(AssetBundleKit.HTTP_PORT, AppContext.BaseDirectory))
-		using (OnlineKit.Peer l_Peer = new OnlineKit.Peer(l_Server.GamePort, "Rival"))
+		OnlineKit.Run(l_Peer =>
 		{
-			try
-			{
-				OnlineKit.Boot();
-				GameManager l_Game = StartMatch(l_Peer);
+			GameManager l_Game = StartMatch(l_Peer);
 
-				Player l_Me = l_Game.m_PlayerList[1];
-				l_Me.m_GoldCount = 1;
-				Assert.True(MatchKeys.FireAt(l_Me, 2, new Vector3(10f, 0f, 10f)));
-				Assert.True(OnlineKit.RunUntil(() => l_Me.m_Towers.Count == 2));
-				string l_Spawn = l_Peer.Take(NetworkCodes.SPAWN_UNIT);
-				Assert.Equal(1, TranslationBase.decodeAttrib<int>(ref l_Spawn));
-				Assert.Equal(l_Me.m_Towers[1].m_TowerID, TranslationBase.decodeAttrib<string>(ref l_Spawn));
-				string l_UnitID = TranslationBase.decodeAttrib<string>(ref l_Spawn);
-				Assert.True(OnlineKit.RunUntil(() => l_Me.m_UnitList.Count == 1));
-				UnitAI l_Unit = (UnitAI)System.Linq.Enumerable.First(l_Me.m_UnitList.Values);
-				Assert.Equal(l_UnitID, l_Unit.TowerNode_Building.m_TowerID);
+			Player l_Me = l_Game.m_PlayerList[1];
+			l_Me.m_GoldCount = 1;
+			Assert.True(MatchKeys.FireAt(l_Me, 2, new Vector3(10f, 0f, 10f)));
+			Assert.True(OnlineKit.RunUntil(() => l_Me.m_Towers.Count == 2));
+			string l_Spawn = l_Peer.Take(NetworkCodes.SPAWN_UNIT);
+			Assert.Equal(1, TranslationBase.decodeAttrib<int>(ref l_Spawn));
+			Assert.Equal(l_Me.m_Towers[1].m_TowerID, TranslationBase.decodeAttrib<string>(ref l_Spawn));
+			string l_UnitID = TranslationBase.decodeAttrib<string>(ref l_Spawn);
+			Assert.True(OnlineKit.RunUntil(() => l_Me.m_UnitList.Count == 1));
+			UnitAI l_Unit = (UnitAI)System.Linq.Enumerable.First(l_Me.m_UnitList.Values);
+			Assert.Equal(l_UnitID, l_Unit.TowerNode_Building.m_TowerID);
 
-				string l_Sync = l_Peer.Take(NetworkCodes.SYNC_UNIT);
-				Assert.Equal(l_UnitID, TranslationBase.decodeAttrib<string>(ref l_Sync));
-				Vector3 l_From = l_Unit.transform.position;
-				Assert.True(OnlineKit.RunUntil(() => l_Unit.transform.position.HeightlessDistance(MatchScene.SPAWNS[0]) < l_From.HeightlessDistance(MatchScene.SPAWNS[0]) - 1f));
-			}
-			finally
-			{
-				OnlineKit.End(l_Server, l_Peer);
-			}
-		}
+			string l_Sync = l_Peer.Take(NetworkCodes.SYNC_UNIT);
+			Assert.Equal(l_UnitID, TranslationBase.decodeAttrib<string>(ref l_Sync));
+			Vector3 l_From = l_Unit.transform.position;
+			Assert.True(OnlineKit.RunUntil(() => l_Unit.transform.position.HeightlessDistance(MatchScene.SPAWNS[0]) < l_From.HeightlessDistance(MatchScene.SPAWNS[0]) - 1f));
+		}, true);
 	}
 
 	[Fact]
 	public void AQuickChatMessageOnKeysThePlayerBoundReachesTheOtherPlayer()
 	{
-		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
-		using (OnlineKit.Peer l_Peer = new OnlineKit.Peer(l_Server.GamePort, "Rival"))
+		OnlineKit.Run(l_Peer =>
 		{
-			try
+			UnityJALVIBEXInputGroup l_Keys = JALVIBEXInput.GetInputGroup(MonoBehaviourSingletonPersistent<ControllerManager>.Instance.GetKeyboardMouseController().InputOwnerIndex);
+			for (int i = 26; i <= 32; i++)
 			{
-				OnlineKit.Boot();
-				UnityJALVIBEXInputGroup l_Keys = JALVIBEXInput.GetInputGroup(MonoBehaviourSingletonPersistent<ControllerManager>.Instance.GetKeyboardMouseController().InputOwnerIndex);
-				for (int i = 26; i <= 32; i++)
-				{
-					l_Keys.Bind(i, new MultiKeyCode(KeyCode.Alpha1 + i - 26));
-				}
-				StartMatch(l_Peer);
+				l_Keys.Bind(i, new MultiKeyCode(KeyCode.Alpha1 + i - 26));
+			}
+			StartMatch(l_Peer);
 
-				// Warnings (29), then Incoming (28).
-				OnlineKit.Play("press Alpha4", "press Alpha3");
-				string l_Line = l_Peer.Take(NetworkCodes.SEND_MESSAGE);
-				Assert.Equal(ChatContext.Room, (ChatContext)TranslationBase.decodeAttrib<int>(ref l_Line));
-				Assert.Equal(NetworkManager.UserID, TranslationBase.decodeAttrib<string>(ref l_Line));
-				Assert.Contains("Incoming!", TranslationBase.decodeAttrib<string>(ref l_Line));
-			}
-			finally
-			{
-				OnlineKit.End(l_Server, l_Peer);
-			}
-		}
+			// Warnings (29), then Incoming (28).
+			OnlineKit.Play("press Alpha4", "press Alpha3");
+			string l_Line = l_Peer.Take(NetworkCodes.SEND_MESSAGE);
+			Assert.Equal(ChatContext.Room, (ChatContext)TranslationBase.decodeAttrib<int>(ref l_Line));
+			Assert.Equal(NetworkManager.UserID, TranslationBase.decodeAttrib<string>(ref l_Line));
+			Assert.Contains("Incoming!", TranslationBase.decodeAttrib<string>(ref l_Line));
+		});
 	}
 
 	[Fact]
 	public void TheOtherPlayerLeavingEndsTheMatchWithThisPlayerTheWinner()
 	{
-		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
-		using (OnlineKit.Peer l_Peer = new OnlineKit.Peer(l_Server.GamePort, "Rival"))
+		OnlineKit.Run(l_Peer =>
 		{
-			try
-			{
-				OnlineKit.Boot();
-				GameManager l_Game = StartMatch(l_Peer);
+			GameManager l_Game = StartMatch(l_Peer);
 
-				l_Peer.Send(NetworkCodes.LEAVE_ROOM.GenerateNetworkString(1));
-				Assert.True(OnlineKit.RunUntil(() => l_Game.m_CurrentState == GameManager.GameState.Ended && l_Game.m_PlayerList[0].m_InActive));
-				Assert.Equal(l_Game.m_PlayerList[1], l_Game.m_DefeatedPlayers[0]);
-			}
-			finally
-			{
-				OnlineKit.End(l_Server, l_Peer);
-			}
-		}
+			l_Peer.Send(NetworkCodes.LEAVE_ROOM.GenerateNetworkString(1));
+			Assert.True(OnlineKit.RunUntil(() => l_Game.m_CurrentState == GameManager.GameState.Ended && l_Game.m_PlayerList[0].m_InActive));
+			Assert.Equal(l_Game.m_PlayerList[1], l_Game.m_DefeatedPlayers[0]);
+		});
 	}
 
 	[Fact]
@@ -227,24 +171,15 @@ public class OnlineTests
 	[Fact]
 	public void LeavingTheLobbyLeavesTheRoomAndReturnsToTheMultiplayerPage()
 	{
-		using (LocalGameServer l_Server = new LocalGameServer(NetworkInstance.SERVER_PORT_TO_USE))
-		using (OnlineKit.Peer l_Peer = new OnlineKit.Peer(l_Server.GamePort, "Rival"))
+		OnlineKit.Run(l_Peer =>
 		{
-			try
-			{
-				OnlineKit.Boot();
-				LobbyManager l_Lobby = OnlineKit.QuickPlay(l_Peer, true);
+			LobbyManager l_Lobby = OnlineKit.QuickPlay(l_Peer, true);
 
-				OnlineKit.Play("click LeaveButton");
-				Assert.Null(MonoBehaviourSingletonPersistent<MultiplayerSessionManager>.Instance.CurrentMultiplayerSession);
-				Assert.False(l_Lobby.gameObject.activeSelf);
-				Assert.True(MenuKit.Find("MultiplayerPage").activeInHierarchy);
-				l_Peer.Take(NetworkCodes.REMOVE_PLAYER);
-			}
-			finally
-			{
-				OnlineKit.End(l_Server, l_Peer);
-			}
-		}
+			OnlineKit.Play("click LeaveButton");
+			Assert.Null(MonoBehaviourSingletonPersistent<MultiplayerSessionManager>.Instance.CurrentMultiplayerSession);
+			Assert.False(l_Lobby.gameObject.activeSelf);
+			Assert.True(MenuKit.Find("MultiplayerPage").activeInHierarchy);
+			l_Peer.Take(NetworkCodes.REMOVE_PLAYER);
+		});
 	}
 }

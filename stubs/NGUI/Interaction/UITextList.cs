@@ -7,8 +7,8 @@ public class UITextList : MonoBehaviour
 {
 	/// <summary>The label showing the paragraphs.</summary>
 	public UILabel textLabel;
-	/// <summary>Most paragraphs kept.</summary>
-	public int paragraphHistory = 100;
+	/// <summary>Most paragraphs kept (NGUI's default history).</summary>
+	const int PARAGRAPH_HISTORY = 100;
 
 	readonly List<string> m_Paragraphs = new List<string>();
 
@@ -16,7 +16,7 @@ public class UITextList : MonoBehaviour
 	public void Add(string a_Text)
 	{
 		m_Paragraphs.Add(a_Text ?? "");
-		while (m_Paragraphs.Count > Mathf.Max(1, paragraphHistory))
+		while (m_Paragraphs.Count > PARAGRAPH_HISTORY)
 		{
 			m_Paragraphs.RemoveAt(0);
 		}

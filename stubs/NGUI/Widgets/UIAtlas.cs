@@ -1,12 +1,9 @@
-// Stand-in for NGUI's UIAtlas: a sprite sheet asset referenced by sprites (material and texture kept).
+// Stand-in for NGUI's UIAtlas: a sprite sheet asset referenced by sprites (no art: it has no texture).
 using UnityEngine;
 
 /// <summary>A sprite sheet that UISprites draw from.</summary>
 public class UIAtlas : MonoBehaviour
 {
-	/// <summary>The material holding the sheet.</summary>
-	public Material spriteMaterial;
-
-	/// <summary>The sheet's texture (the material's main texture).</summary>
-	public Texture texture { get { return spriteMaterial != null ? spriteMaterial.mainTexture : null; } }
+	/// <summary>The sheet's texture (none: art is not part of this build).</summary>
+	public Texture texture { get; }
 }

@@ -1,24 +1,9 @@
-// Stand-in for NGUI's UIPanel: keeps alpha, depth and clipping; nothing is drawn.
+// Stand-in for NGUI's UIPanel: keeps alpha and depth; nothing is drawn or clipped.
 using UnityEngine;
 
 /// <summary>A group of widgets drawn together.</summary>
 public class UIPanel : UIRect
 {
-	/// <summary>How the panel clips its widgets.</summary>
-	public enum Clipping
-	{
-		None,
-		TextureMask,
-		SoftClip,
-		ConstrainButDontClip,
-	}
-
-	/// <summary>How the panel clips its widgets.</summary>
-	public Clipping clipping = Clipping.None;
-
-	/// <summary>The clip area: centre x, y, width, height.</summary>
-	public Vector4 baseClipRegion = new Vector4(0f, 0f, 300f, 200f);
-
 	[SerializeField] float m_Alpha = 1f;
 	[SerializeField] int m_Depth = 0;
 
@@ -36,13 +21,9 @@ public class UIPanel : UIRect
 		set { m_Depth = value; }
 	}
 
-	/// <summary>The visible size: the clip area when clipping, else the screen.</summary>
+	/// <summary>The visible size: the screen (the panel clips nothing).</summary>
 	public Vector2 GetViewSize()
 	{
-		if (clipping != Clipping.None)
-		{
-			return new Vector2(baseClipRegion.z, baseClipRegion.w);
-		}
 		return new Vector2(Screen.width, Screen.height);
 	}
 
