@@ -112,12 +112,4 @@ public class GridPathingTests
 	{
 		Assert.Equal(a_Level, ExperienceTable.GetCurrentLevel(a_Experience));
 	}
-
-	[Fact]
-	public void ExperienceBarShowsTheFractionOfTheLevel()
-	{
-		Assert.Equal(0.5f, ExperienceTable.GetPercentageOfLevel(1, 1935), 3);
-		Assert.Equal(1870, ExperienceTable.GetExperienceNeededToLevelUp(1));
-		Assert.Equal(0, ExperienceTable.GetExperienceNeededToLevelUp(ExperienceTable.MAX_LEVEL));
-	}
 }

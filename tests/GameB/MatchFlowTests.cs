@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Match plumbing in the start's kept GameManager, the pause, and the server frame clock.</summary>
+/// <summary>Match plumbing in the start's kept GameManager, the pause, and the server frame clock (the start's kept FrameManager).</summary>
 public class MatchFlowTests
 {
 	/// <summary>Records when the frame clock runs it.</summary>
@@ -77,8 +77,7 @@ public class MatchFlowTests
 	[Fact]
 	public void FrameClockRunsEachRequestOnItsFrame()
 	{
-		EngineHost.Reset();
-		new GameObject("Frames").AddComponent<FrameManager>();
+		MenuKit.Boot(new List<string>());
 		RecordingRequest l_Request = new RecordingRequest();
 		FrameManager.FrameCallbacksData l_Data = new FrameManager.FrameCallbacksData();
 		l_Data.AddRequestExecutor(l_Request);
@@ -96,8 +95,7 @@ public class MatchFlowTests
 	[Fact]
 	public void FrameClockWrapsAtItsCap()
 	{
-		EngineHost.Reset();
-		new GameObject("Frames").AddComponent<FrameManager>();
+		MenuKit.Boot(new List<string>());
 		FrameManager.InitializeTimer(0, 98, 100, 99);
 
 		EngineHost.RunFrames(25);

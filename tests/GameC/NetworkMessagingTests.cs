@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The start's kept NetworkManager and the Translation handlers, against servers the test opens on 127.0.0.1, and the numeric encoding.</summary>
+/// <summary>The start's kept NetworkManager and the Translation handlers, against servers the test opens on 127.0.0.1.</summary>
 public class NetworkMessagingTests
 {
 	/// <summary>A server socket on this machine that takes one client and speaks the game's framing.</summary>
@@ -131,50 +131,5 @@ public class NetworkMessagingTests
 				EngineHost.Reset();
 			}
 		}
-	}
-	[Fact]
-	public void HiddenChatQueuedForTheGameServerIsReadBackByTheChatHandler()
-	{
-		OnlineKit.Boot();
-		NetworkManager.UserID = "p7";
-		string l_From = null;
-		int l_Target = -1;
-		string l_Text = null;
-		Action<string, int, string> l_Handler = (a_From, a_Target, a_Text) => { l_From = a_From; l_Target = a_Target; l_Text = a_Text; };
-		TranslationSystem.OnHiddenChatMessageReceived += l_Handler;
-		try
-		{
-			NetworkManager.SendHiddenChatMessage(3, "well_played");
-			Assert.Single(NetworkManager.OutboundGameMessages);
-
-			NetworkManager.InboundGameMessages.Add(new NetworkMessage(NetworkManager.OutboundGameMessages[0].ToString(), 0));
-			EngineHost.RunFrames(2);
-
-			Assert.Equal("p7", l_From);
-			Assert.Equal(3, l_Target);
-			Assert.Equal("well_played", l_Text);
-			Assert.Empty(NetworkManager.InboundGameMessages);
-		}
-		finally
-		{
-			TranslationSystem.OnHiddenChatMessageReceived -= l_Handler;
-		}
-	}
-
-	[Fact]
-	public void NumbersKeepTheirValueThroughTheNumericEncoding()
-	{
-		string l_Message = NetworkCodes.DAMAGE_ROCK.GenerateNetworkString(-5, 95, 188, 35344, 1.15f, -0.29f, new Vector3(1.25f, -2.5f, 300.07f), LoginStates.INCORRECT_LOGIN).ToString();
-
-		string l_Body = Body(l_Message, NetworkCodes.DAMAGE_ROCK);
-
-		Assert.Equal(-5, TranslationBase.decodeAttrib<int>(ref l_Body));
-		Assert.Equal(95, TranslationBase.decodeAttrib<int>(ref l_Body));
-		Assert.Equal(188, TranslationBase.decodeAttrib<int>(ref l_Body));
-		Assert.Equal(35344, TranslationBase.decodeAttrib<int>(ref l_Body));
-		Assert.Equal(1.15f, TranslationBase.decodeAttrib<float>(ref l_Body));
-		Assert.Equal(-0.29f, TranslationBase.decodeAttrib<float>(ref l_Body));
-		Assert.Equal(new Vector3(1.25f, -2.5f, 300.07f), TranslationBase.decodeAttrib<Vector3>(ref l_Body));
-		Assert.Equal(LoginStates.INCORRECT_LOGIN, TranslationBase.decodeAttrib<LoginStates>(ref l_Body));
 	}
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>HUD parts: timer ring, objectives list, input-hint groups, version label, FPS counter, time keeper.</summary>
@@ -83,24 +82,14 @@ public class HudTests
 	[Fact]
 	public void VersionLabelShowsOnlyOnMenuScenes()
 	{
-		EngineHost.Reset();
-		EngineHost.RegisterScene("scMainMenu", () => { });
-		EngineHost.RegisterScene("scLevel", () => { });
-		GameObject l_Root = new GameObject("Version");
-		l_Root.SetActive(false);
-		VersionNumberDisplay l_Display = l_Root.AddComponent<VersionNumberDisplay>();
-		UILabel l_Label = l_Root.AddComponent<UILabel>();
-		GameDKit.Set(l_Display, "m_VersionLabel", l_Label);
-		Object.DontDestroyOnLoad(l_Root);
-		l_Root.SetActive(true);
+		GameManager l_Manager = MatchScene.Boot(true, GameConditions.GameModeType.Local_Hotseat);
+		UILabel l_Label = GameObject.Find("VersionNumber").GetComponent<UILabel>();
 		Assert.StartsWith("Version 1.2.4270", l_Label.text);
-
-		SceneManager.LoadScene("scLevel");
-		EngineHost.RunFrames(2);
-		Assert.False(l_Label.enabled);
-		SceneManager.LoadScene("scMainMenu");
-		EngineHost.RunFrames(2);
 		Assert.True(l_Label.enabled);
+
+		l_Manager.StartGame(MatchScene.MAP, MatchScene.MISSION, MatchScene.Players());
+		Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == MatchScene.MAP, 600));
+		Assert.False(l_Label.enabled);
 	}
 
 	[Fact]

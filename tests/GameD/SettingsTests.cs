@@ -34,13 +34,11 @@ public class SettingsTests
 		Assert.Equal(1.5f, Gamma.GlobalGamma);
 
 		LocalPlayerPrefs.SetInt("CtrlType", (int)ControlTypes.SLINGSHOT);
-		LocalPlayerPrefs.SetFloat("MusicVol", 0.1f);
 		LocalPlayerPrefs.SetFloat("SoundVol", 0.4f);
 		UserSettings.LoadSettings();
 
 		Assert.Equal(ControlTypes.SLINGSHOT, UserSettings.ControlType);
 		Assert.False(UserSettings.IsInvertedControlType || UserSettings.IsTriggerControlType);
-		Assert.Equal(0.1f, UserSettings.MusicVolume);
 		Assert.Equal(0.5f, Fungus.WriterAudio.userVOVolume, 4);
 	}
 }

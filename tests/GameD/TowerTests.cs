@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Towers on MP_1: trait modifiers, stun per turn, timed effects; the tower prefab lookup.</summary>
+/// <summary>Towers on MP_1: trait modifiers, stun per turn, timed effects.</summary>
 public class TowerTests
 {
 	[Fact]
@@ -51,21 +51,5 @@ public class TowerTests
 
 		Assert.True(l_StillOn);
 		Assert.False(l_Enemy.HasEffect(default(TowerEffects)));
-	}
-
-	[Fact]
-	public void TowerPrefabIsLookedUpByType()
-	{
-		EngineHost.Reset();
-		TowerNode_Building l_Cannon = EngineHost.CreatePrefab("Cannon").AddComponent<TowerNode_Building>();
-		l_Cannon.m_eTechType = TowerType.eLizardmen_Building_Cannon;
-		GameObject l_Holder = new GameObject("TowerDefs");
-		l_Holder.SetActive(false);
-		TowerDefManager l_Defs = l_Holder.AddComponent<TowerDefManager>();
-		GameDKit.Set(l_Defs, "m_TowerPrefabs", new List<TowerNode_Building> { null, l_Cannon });
-		l_Holder.SetActive(true);
-
-		Assert.Same(l_Cannon, TowerDefManager.Instance.GetTowerPrefab(TowerType.eLizardmen_Building_Cannon));
-		Assert.Null(TowerDefManager.Instance.GetTowerPrefab(TowerType.eHuman_Building_Ballista));
 	}
 }

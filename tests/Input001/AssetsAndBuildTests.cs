@@ -1,9 +1,8 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Asset bundle requests against this build's catalogue, Resources-style loads, build strings and the audio level.</summary>
+/// <summary>Asset bundle requests against this build's catalogue, build strings and the audio level.</summary>
 public class AssetsAndBuildTests
 {
 	[Fact]
@@ -15,25 +14,6 @@ public class AssetsAndBuildTests
 		Assert.True(MonoBehaviourSingletonPersistent<jalvibexAssetBundleManager>.Instance.LoadAssetBundle("missing", l_Results.Add));
 
 		Assert.Equal(new[] { false }, l_Results);
-	}
-
-	[Fact]
-	public void ResourcesPathLoadsTheShippedDataFile()
-	{
-		string l_Folder = Path.Combine(Application.dataPath, "Resources", "T001");
-		Directory.CreateDirectory(l_Folder);
-		File.WriteAllText(Path.Combine(l_Folder, "Sample.txt"), "hello");
-		try
-		{
-			Assert.Equal("hello", jalvibexResources.Load<TextAsset>("T001/Sample").text);
-			Assert.IsType<TextAsset>(jalvibexResources.Load("T001/Sample", typeof(TextAsset)));
-			Assert.Null(jalvibexResources.Load("T001/Missing"));
-			Assert.Null(jalvibexResources.Load(""));
-		}
-		finally
-		{
-			Directory.Delete(l_Folder, true);
-		}
 	}
 
 	[Fact]

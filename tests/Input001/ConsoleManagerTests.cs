@@ -24,14 +24,14 @@ public class ConsoleManagerTests
 		}
 	}
 
-	/// <summary>A fresh engine with one manager; the root manager its Awake asks for starts it on the first frame.</summary>
+	/// <summary>The start's first scene loaded in a fresh world: its manager of type T, started by the root manager.</summary>
 	static T CreateManager<T>() where T : MonoBehaviour
 	{
-		EngineHost.Reset();
-		InputDevice.Clear();
-		T l_Manager = new GameObject(typeof(T).Name).AddComponent<T>();
-		EngineHost.RunFrame();
-		return l_Manager;
+		MenuKit.Relaunch();
+		Scenes.RegisterAll();
+		Scenes.LoadFirstScene();
+		EngineHost.RunFrames(2);
+		return MonoBehaviourSingletonPersistent<T>.Instance;
 	}
 
 	/// <summary>Signs in the primary user from a pad and waits for the module's answer.</summary>

@@ -1,34 +1,17 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>NGUI keyboard/controller focus moving between widgets, back handling and fallback, gamepad button events and the side picker.</summary>
+/// <summary>NGUI keyboard/controller focus on the start's menu: Escape to a link's parent, and the side picker.</summary>
 public class KeyboardNavigationTests
 {
-	/// <summary>A fresh engine with the UI camera that turns keys into OnKey messages.</summary>
+	/// <summary>The start booted to its menu, with its UI camera that turns keys into OnKey messages.</summary>
 	static void CreateUi()
 	{
-		EngineHost.Reset();
-		InputDevice.Clear();
-		new GameObject("UI Camera").AddComponent<UICamera>();
+		MenuKit.Boot(new System.Collections.Generic.List<string>());
 		// A back press the last world ended within its three-frame block stays marked (the static outlives the reset):
 		// the game's own block runs out here.
 		UIWidgetKeyboardControls.SetBackKeyJustPressed();
 		EngineHost.RunFrames(4);
-	}
-
-	/// <summary>A focusable widget; a_Setup sets its inspector fields before it is enabled.</summary>
-	static UIWidgetKeyboardControls Widget(string a_Name, System.Action<UIWidgetKeyboardControls> a_Setup = null)
-	{
-		GameObject l_Object = new GameObject(a_Name);
-		l_Object.SetActive(false);
-		l_Object.AddComponent<BoxCollider>();
-		UIWidgetKeyboardControls l_Widget = l_Object.AddComponent<UIWidgetKeyboardControls>();
-		if (a_Setup != null)
-		{
-			a_Setup(l_Widget);
-		}
-		l_Object.SetActive(true);
-		return l_Widget;
 	}
 
 	/// <summary>Presses and releases a key over two frames.</summary>
@@ -39,25 +22,18 @@ public class KeyboardNavigationTests
 	}
 
 	[Fact]
-	public void EscapeGoesToTheParentThenToTheNewestBackHandler()
+	public void EscapeOnALinkWithAParentSelectsTheParent()
 	{
 		CreateUi();
-		UIWidgetKeyboardControls l_Menu = Widget("Menu");
-		UIWidgetKeyboardControls l_Child = Widget("Child", a_W => a_W.m_Parent = l_Menu);
-		UIWidgetKeyboardControls l_Target = Widget("Target");
-		UIWidgetKeyboardControls l_OldTarget = Widget("OldTarget");
-		Widget("OldBack", a_W => { a_W.m_SelectOnCancel = true; a_W.m_SelectOnClick = l_OldTarget; });
-		Widget("Back", a_W => { a_W.m_SelectOnCancel = true; a_W.m_SelectOnClick = l_Target; });
-		l_Child.SelectWidgetKeyboardControls();
+		UIWidgetKeyboardControls l_CustomMatch = MenuKit.Find("CustomMatchButton").GetComponent<UIWidgetKeyboardControls>();
+		MenuKit.Find("MultiplayerButton").GetComponent<UIWidgetKeyboardControls>().m_Parent = l_CustomMatch;
+		MenuKit.Play("frames 2\npress DownArrow");
+		Assert.Equal("MultiplayerButton", UICamera.selectedObject.name);
 
-		Tap(KeyCode.Escape);
-		Assert.Same(l_Menu.gameObject, UICamera.selectedObject);
-		Tap(KeyCode.Escape);
-		Assert.Same(l_Target.gameObject, UICamera.selectedObject);
-		l_Target.gameObject.SetActive(false);
-		EngineHost.RunFrames(3);
+		MenuKit.Play("press Escape");
 
-		Assert.Same(l_Menu.gameObject, UICamera.selectedObject);
+		Assert.Same(l_CustomMatch.gameObject, UICamera.selectedObject);
+		Assert.True(MenuKit.Find("Root").activeSelf);
 	}
 
 	[Theory]

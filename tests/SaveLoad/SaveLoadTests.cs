@@ -15,14 +15,16 @@ public class SaveLoadTests
 	public void AHotseatMatchSavedMidShotLoadsBackItsPlayersTowersLinkCameraAndShot()
 	{
 		GameManager l_Manager = MatchScene.Start(true);
-		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[0], 1, new Vector3(-20f, 0f, 15f));
+		l_Manager.m_PlayerList[0].m_GoldCount = 1;
+		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[0], 2, new Vector3(-20f, 0f, 15f));
 		Assert.True(MatchScene.RunToTurn(l_Manager, 2));
 		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[1], 0, MatchScene.SPAWNS[0]);
 		Assert.True(MatchScene.RunToTurn(l_Manager, 1));
 		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[0], 0, MatchScene.SPAWNS[1]);
 		EngineHost.RunFrames(20);
 		ScreenManager.m_Instance.m_Screens[0].m_LocalCamera.LoadSettings(new Vector3(3f, 0f, -4f), 20f, 30f);
-		UnitAI l_Soldier = UnitsKit.Spawn(0, 1, new Vector3(-10f, 0f, 5f));
+		// The barracks' warrior, spawned as the player's turn began.
+		UnitAI l_Soldier = (UnitAI)Assert.Single(l_Manager.m_PlayerList[0].m_UnitList.Values);
 		l_Soldier.TowerNode_Building.m_HitPoints.m_CurrentHP = 0.5f;
 		Vector3 l_SoldierAt = l_Soldier.transform.position;
 		string l_SoldierID = l_Soldier.TowerNode_Building.m_TowerID;

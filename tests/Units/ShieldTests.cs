@@ -14,11 +14,11 @@ public class ShieldTests
 		l_Turret.m_ShootAnimation = l_Tower.gameObject.AddComponent<Animation>();
 		l_Turret.m_ShootAnimationName = "Shoot";
 		l_Turret.m_ShootAnimation.AddClip(new AnimationClip(), "Shoot");
-		UnitsKit.Spawn(1, 2, l_At + new Vector3(1.2f, 0f, 0f));
-		UnitAI l_Target = UnitsKit.Spawn(1, 2, l_At + new Vector3(3.9f, 0f, 0f));
-		UnitsKit.Spawn(1, 2, l_At + new Vector3(0f, 0f, 5.9f));
-		UnitsKit.Spawn(1, 2, l_At + new Vector3(11f, 0f, 0f));
-		UnitsKit.Spawn(0, 1, l_At + new Vector3(2.3f, 0f, 0f));
+		UnitsKit.Spawn(2, l_At + new Vector3(1.2f, 0f, 0f));
+		UnitAI l_Target = UnitsKit.Spawn(2, l_At + new Vector3(3.9f, 0f, 0f));
+		UnitsKit.Spawn(2, l_At + new Vector3(0f, 0f, 5.9f));
+		UnitsKit.Spawn(2, l_At + new Vector3(11f, 0f, 0f));
+		UnitsKit.Spawn(1, l_At + new Vector3(2.3f, 0f, 0f));
 
 		Assert.True(EngineHost.RunUntil(() => l_Game.m_Projectiles.Count > 0, 300));
 		Projectile l_Shot = l_Game.m_Projectiles[0];

@@ -70,7 +70,7 @@ public class ShotTests
 
 		EngineHost.RunFrames(60);
 		bool l_Waiting = l_Mine != null;
-		UnitAI l_Intruder = UnitsKit.Spawn(1, 2, l_Mine.transform.position + new Vector3(2.9f, 0f, 0f));
+		UnitAI l_Intruder = UnitsKit.Spawn(2, l_Mine.transform.position + new Vector3(2.9f, 0f, 0f));
 		EngineHost.RunFrames(30);
 
 		Assert.True(l_Waiting);
