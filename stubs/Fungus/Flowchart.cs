@@ -6,13 +6,10 @@ using UnityEngine.Events;
 
 namespace Fungus
 {
-	/// <summary>A dialogue flowchart that keeps the messages sent to it.</summary>
+	/// <summary>A dialogue flowchart that says the messages sent to it.</summary>
 	public class Flowchart : MonoBehaviour
 	{
-		/// <summary>The messages received, oldest first (the blocks they would start are not part of this build).</summary>
-		public List<string> m_ReceivedMessages = new List<string>();
-
-		/// <summary>The say dialog that the blocks' Say commands use (none: the messages are only kept).</summary>
+		/// <summary>The say dialog that the blocks' Say commands use (none: the messages are not said).</summary>
 		public SayDialog m_SayDialog;
 
 		/// <summary>Each message's block end: the actions (as an Invoke Method command holds) run once its line is finished.</summary>
@@ -23,7 +20,6 @@ namespace Fungus
 		{
 			foreach (Flowchart l_Flowchart in Object.FindObjectsOfType<Flowchart>())
 			{
-				l_Flowchart.m_ReceivedMessages.Add(a_MessageName);
 				if (l_Flowchart.m_SayDialog != null)
 				{
 					l_Flowchart.m_SayDialog.gameObject.SetActive(true);
