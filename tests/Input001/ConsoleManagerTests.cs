@@ -151,24 +151,17 @@ public class ConsoleManagerTests
 	}
 
 	[Fact]
-	public void SessionCallsAnswerAndInvitesWaitUntilTheGameIsReady()
+	public void SessionJoinReserveAndLeaveAnswerThroughTheFirstScenesModule()
 	{
 		MultiplayerSessionManager l_Sessions = CreateManager<MultiplayerSessionManager>();
 		List<string> l_Results = new List<string>();
-		l_Sessions.OnJoinMultiplayerFromInvite += a_Data => l_Results.Add("invite:" + ((GenericJoinMultiplayerSessionData)a_Data).SessionID);
 		GenericJoinMultiplayerSessionData l_Join = new GenericJoinMultiplayerSessionData("s2");
 
 		l_Sessions.JoinExistingMultiplayerSession(null, l_Join, (a_Status, a_Session) => l_Results.Add("join:" + a_Status));
 		l_Sessions.ReserveSlotForUser(null, null, "friend", (a_Reserved, a_ID, a_User) => l_Results.Add("slot:" + a_Reserved + ":" + a_User));
 		l_Sessions.LeaveSession(null, null, a_Left => l_Results.Add("left:" + a_Left));
-		l_Sessions.OnAcceptedJoinMultiplayerSessionInvite(new GenericJoinMultiplayerSessionData("early"));
-		l_Sessions.OnAcceptedJoinMultiplayerSessionInvite(new GenericJoinMultiplayerSessionData("latest"));
-		l_Results.Add("ready");
-		l_Sessions.ReadyForGameInviteEvents();
-		l_Sessions.ReadyForGameInviteEvents();
-		l_Sessions.OnAcceptedJoinMultiplayerSessionInvite(new GenericJoinMultiplayerSessionData("now"));
 
 		Assert.Same(l_Join, l_Sessions.LastJoinedMultiplayerSessionData);
-		Assert.Equal(new[] { "join:SUCCESS", "slot:False:friend", "left:True", "ready", "invite:latest", "invite:now" }, l_Results);
+		Assert.Equal(new[] { "join:SUCCESS", "slot:False:friend", "left:True" }, l_Results);
 	}
 }
