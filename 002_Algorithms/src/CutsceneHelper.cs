@@ -280,6 +280,14 @@ public class CutsceneHelper : MonoBehaviour
 		ScreenManager.m_Instance.m_GlobalScreenGUI.m_InGameUIParent.SetActive( true );
 	}
 	
+	/// <summary>
+	/// A level left during its intro (quit from the pause) ends the intro with it.
+	/// </summary>
+	void OnDestroy ()
+	{
+		m_InIntroCinematic = false;
+	}
+	
 	void Update ()
 	{
 		// Only let the user skip the cutscene once skipping is allowed

@@ -31,6 +31,7 @@ public class CampaignLoadTests
 			}
 			CampaignKit.Play("click QuitButton\nframes 2\nclick Yes");
 			Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == Scenes.MAIN_MENU_SCENE && MainMenuManager.Instance != null && MainMenuManager.Instance.m_MainMenuParent.activeSelf, 1200));
+			Assert.False(CutsceneHelper.m_InIntroCinematic);
 			l_Counts.Add(Objects());
 		}
 

@@ -30,7 +30,7 @@ internal static class MenuKit
 
 	/// <summary>
 	/// A fresh world, and the game's static state that earlier tests' matches leave behind set as a new process starts
-	/// with it (no load, fling, delayed destruction or intro cutscene under way, no dialogue, not paused, no device touched, no destroyed object's handlers on the static events, empty network queues and pending gameplay requests, no kept manager quitting).
+	/// with it (no load, fling or delayed destruction under way, no dialogue, not paused, no device touched, no destroyed object's handlers on the static events, empty network queues and pending gameplay requests, no kept manager quitting).
 	/// </summary>
 	internal static void Relaunch()
 	{
@@ -38,7 +38,6 @@ internal static class MenuKit
 		SaveLoadManager.m_LoadingGame = false;
 		TowerNode_Flinger.m_isFlingReady = true;
 		CameraControl.m_DelayedDestructionsInProgress = 0;
-		CutsceneHelper.m_InIntroCinematic = false;
 		TowerInfoPlate2D.m_PlateDisplayType = TowerInfoPlate2D.PlateDisplayType.NORMAL;
 		TowerInfoPlate2D.OnPlateDisplayTypeChanged = null;
 		typeof(DialogueManager).GetField("m_InDialogue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
