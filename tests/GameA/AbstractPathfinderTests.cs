@@ -2,13 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The hierarchical (8x8 zone) ground pathfinder over the pathing manager's 256x256 ground matrix.</summary>
+/// <summary>The hierarchical (8x8 zone) ground pathfinder over the 256x256 ground matrix of the start's map's pathing manager.</summary>
 public class AbstractPathfinderTests
 {
-	/// <summary>An open 256x256 map, blocked along column a_WallX from row 0 up to a_WallTopY (exclusive).</summary>
+	/// <summary>The start's map's pathing manager given an open 256x256 map, blocked along column a_WallX from row 0 up to a_WallTopY (exclusive).</summary>
 	private static AbstractPathfinder MakePathfinder(int a_WallX, int a_WallTopY)
 	{
-		EngineHost.Reset();
+		MatchScene.Start(true);
 		byte[,] l_Ground = new byte[256, 256];
 		for (int x = 0; x < 256; x++)
 		{
@@ -17,7 +17,7 @@ public class AbstractPathfinderTests
 				l_Ground[x, y] = (byte)(x == a_WallX && y < a_WallTopY ? 0 : 1);
 			}
 		}
-		PathingManager l_Pathing = new GameObject("PathingManager").AddComponent<PathingManager>();
+		PathingManager l_Pathing = PathingManager.m_Instance;
 		l_Pathing.Initialize(l_Ground);
 		return new AbstractPathfinder(256, 256);
 	}

@@ -1,29 +1,25 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The delayed anti-ground strike on the start's map: full damage in the inner half of its radius, half beyond, ground units only.</summary>
+/// <summary>The delayed anti-ground strike on the start's map: full damage in the inner half of its radius, half beyond, ground units only (the map's cows, not the keep).</summary>
 public class AntiGroundShotTests
 {
-	private static Hitpoints MakeUnit(float a_X, bool a_Ground)
+	/// <summary>The map's cow a_Index held still a_X metres along +x from a_At, with 100 hit points.</summary>
+	private static Hitpoints Cow(int a_Index, Vector3 a_At, float a_X)
 	{
-		GameObject l_Go = new GameObject("Unit");
-		l_Go.layer = 17;
-		l_Go.transform.position = new Vector3(a_X, 0f, 0f);
-		l_Go.AddComponent<SphereCollider>().radius = 0.1f;
-		Hitpoints l_Hp = l_Go.AddComponent<Hitpoints>();
+		Hitpoints l_Hp = UnitsKit.Cow(a_Index, a_At + new Vector3(a_X, 0f, 0f));
 		l_Hp.m_MaximumHP = l_Hp.m_CurrentHP = 100f;
-		l_Hp.m_NoHealthPlate = true;
-		l_Hp.m_isGroundUnit = a_Ground;
-		l_Hp.m_isAirUnit = !a_Ground;
 		return l_Hp;
 	}
 
 	[Fact]
 	public void StrikeAfterItsDelayDamagesGroundUnitsByDistance()
 	{
-		MatchScene.Start(false);
-		Hitpoints l_Near = MakeUnit(1f, true), l_Mid = MakeUnit(4f, true), l_Far = MakeUnit(10f, true), l_Flyer = MakeUnit(1f, false);
+		Hitpoints l_Keep = MatchScene.Start(false).m_PlayerList[0].m_Towers[0].m_HitPoints;
+		Vector3 l_At = l_Keep.transform.position;
+		Hitpoints l_Near = Cow(0, l_At, 1f), l_Mid = Cow(1, l_At, 4f), l_Far = Cow(2, l_At, 10f);
 		GameObject l_Go = new GameObject("Shot");
+		l_Go.transform.position = l_At;
 		GameObject l_Particle = new GameObject("Particle");
 		l_Particle.transform.parent = l_Go.transform;
 		ParticleSystem l_System = l_Particle.AddComponent<ParticleSystem>();
@@ -43,7 +39,7 @@ public class AntiGroundShotTests
 		Assert.Equal(60f, l_Near.m_CurrentHP);
 		Assert.Equal(80f, l_Mid.m_CurrentHP);
 		Assert.Equal(100f, l_Far.m_CurrentHP);
-		Assert.Equal(100f, l_Flyer.m_CurrentHP);
+		Assert.Equal(MatchPrefabs.HITPOINTS, l_Keep.m_CurrentHP);
 		Assert.Equal(1, l_Near.m_LastAttackerID);
 	}
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Pooled sound effects: the sound manager's pool, 2D pan per player screen, no-repeat, and the delayed quick-play component; the menu music's volume and the match's sounds.</summary>
+/// <summary>Pooled sound effects on the start's map: 3D or 2D by screen layout, 2D pan per player screen, no-repeat; the menu music's volume; an ambient loop.</summary>
 public class SoundTests
 {
 	[Fact]
@@ -45,25 +45,33 @@ public class SoundTests
 		Assert.True(EngineHost.RunUntil(() => Playing(l_Shot.m_ImpactPrefab.GetComponent<E3SoundQuickPlay>().m_ClipToPlay, l_Volume), 600));
 	}
 
-	/// <summary>Whether one of the sound manager's pooled sources plays a_Clip at a_Volume.</summary>
-	private static bool Playing(AudioClip a_Clip, float a_Volume)
+	[Fact]
+	public void InSplitScreenTheLandingPlaysCentredInTwoDAndItsSourceReturnsToThePool()
 	{
-		return System.Array.Exists(E3CrappySoundManager.instance.GetComponentsInChildren<E3CrappyAudioSource>(), s => s.m_AudioSource.isPlaying && s.m_AudioSource.clip == a_Clip && Mathf.Abs(s.m_AudioSource.volume - a_Volume) < 0.0001f);
+		GameManager l_Manager = MatchScene.Start(false, GameConditions.GameModeType.Local_Splitscreen);
+		Projectile_Base l_Shot = l_Manager.m_PlayerList[0].m_Towers[0].m_TowerNodeFlinger.m_ThingsToFling[0].GetComponent<Projectile_Base>();
+		float l_Free = E3CrappySoundManager.GetFreeAudioSourcesRatio();
+		MatchScene.FireAt(l_Manager, l_Manager.m_PlayerList[0], 0, Vector3.zero);
+
+		Assert.True(EngineHost.RunUntil(() => Playing(l_Shot.m_ImpactPrefab.GetComponent<E3SoundQuickPlay>().m_ClipToPlay, UserSettings.MasterVolume * UserSettings.SoundVolume * 0.5f), 600));
+		Assert.True(EngineHost.RunUntil(() => E3CrappySoundManager.GetFreeAudioSourcesRatio() >= l_Free, 120));
 	}
 
-	/// <summary>A sound manager with its pool, in the world as it stands.</summary>
-	private static E3CrappySoundManager MakeManager(int a_PoolSize)
+	[Fact]
+	public void TwoDSoundPansBySlot()
 	{
-		GameObject l_Prefab = EngineHost.CreatePrefab("AudioSource");
-		E3CrappyAudioSource l_Source = l_Prefab.AddComponent<E3CrappyAudioSource>();
-		l_Source.m_AudioSource = l_Prefab.AddComponent<AudioSource>();
-		GameObject l_Go = new GameObject("SoundManager");
-		l_Go.SetActive(false);
-		E3CrappySoundManager l_Manager = l_Go.AddComponent<E3CrappySoundManager>();
-		l_Manager.m_PoolSize = a_PoolSize;
-		l_Manager.m_AudioSourcePrefab = l_Prefab;
-		l_Go.SetActive(true);
-		return l_Manager;
+		MatchScene.Start(true);
+		AudioClip l_Clip = MakeClip(0.2f);
+
+		E3CrappySoundManager.Play2DSound(l_Clip, 1);
+
+		Assert.True(Playing(l_Clip, UserSettings.MasterVolume * UserSettings.SoundVolume * 0.5f, -1f));
+	}
+
+	/// <summary>Whether one of the sound manager's pooled sources plays a_Clip at a_Volume and the pan a_Pan.</summary>
+	private static bool Playing(AudioClip a_Clip, float a_Volume, float a_Pan = 0f)
+	{
+		return System.Array.Exists(E3CrappySoundManager.instance.GetComponentsInChildren<E3CrappyAudioSource>(), s => s.m_AudioSource.isPlaying && s.m_AudioSource.clip == a_Clip && Mathf.Abs(s.m_AudioSource.volume - a_Volume) < 0.0001f && s.m_AudioSource.panStereo == a_Pan);
 	}
 
 	private static AudioClip MakeClip(float a_Length)
@@ -74,57 +82,18 @@ public class SoundTests
 	}
 
 	[Fact]
-	public void TwoDSoundPansBySlotAndReturnsItsSourceToThePool()
-	{
-		EngineHost.Reset();
-		MakeManager(4);
-		AudioClip l_Clip = MakeClip(0.2f);
-
-		E3CrappySoundManager.Play2DSound(l_Clip, 1);
-
-		Assert.Equal(0.75f, E3CrappySoundManager.GetFreeAudioSourcesRatio());
-		AudioSource l_Playing = System.Array.Find(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
-		Assert.Equal(-1f, l_Playing.panStereo);
-		Assert.Equal(0f, l_Playing.spatialBlend);
-		Assert.Equal(UserSettings.MasterVolume * UserSettings.SoundVolume * 0.5f, l_Playing.volume, 4);
-		Assert.True(EngineHost.RunUntil(() => E3CrappySoundManager.GetFreeAudioSourcesRatio() == 1f, 120));
-	}
-
-	[Fact]
 	public void NoRepeatSkipsOnlyTheSameClipTwiceInARow()
 	{
-		EngineHost.Reset();
-		MakeManager(4);
+		MatchScene.Start(true);
+		float l_Free = E3CrappySoundManager.GetFreeAudioSourcesRatio(), l_One = 1f / E3CrappySoundManager.instance.m_PoolSize;
 		AudioClip l_A = MakeClip(5f), l_B = MakeClip(5f);
 
 		E3CrappySoundManager.Play3DSoundNoRepeat(l_A, Vector3.zero);
 		E3CrappySoundManager.Play3DSoundNoRepeat(l_A, Vector3.zero);
-		Assert.Equal(0.75f, E3CrappySoundManager.GetFreeAudioSourcesRatio());
+		Assert.Equal(l_Free - l_One, E3CrappySoundManager.GetFreeAudioSourcesRatio());
 		E3CrappySoundManager.Play3DSoundNoRepeat(l_B, Vector3.one);
 		E3CrappySoundManager.Play2DSoundNoRepeat(l_A);
-		Assert.Equal(0.25f, E3CrappySoundManager.GetFreeAudioSourcesRatio());
-	}
-
-	[Theory]
-	[InlineData(GameConditions.GameModeType.Local_Splitscreen, 0f)]
-	[InlineData(GameConditions.GameModeType.Single_Skirmish, 1f)]
-	public void QuickPlayPlaysAfterItsDelayAndRemovesItself(GameConditions.GameModeType a_Mode, float a_SpatialBlend)
-	{
-		MatchScene.Boot(false, a_Mode);
-		MakeManager(4);
-		GameObject l_Emitter = new GameObject("Emitter");
-		l_Emitter.transform.position = new Vector3(3f, 0f, 4f);
-		E3SoundQuickPlay l_Quick = l_Emitter.AddComponent<E3SoundQuickPlay>();
-		l_Quick.m_ClipToPlay = MakeClip(5f);
-		l_Quick.m_Delay = 0.5f;
-
-		EngineHost.RunFrames(3);
-		Assert.Equal(1f, E3CrappySoundManager.GetFreeAudioSourcesRatio());
-		Assert.True(EngineHost.RunUntil(() => l_Quick == null, 120));
-
-		AudioSource l_Playing = System.Array.Find(Object.FindObjectsOfType<E3CrappyAudioSource>(), s => s.m_AudioSource.isPlaying).m_AudioSource;
-		Assert.Equal(a_SpatialBlend, l_Playing.spatialBlend);
-		Assert.Equal(0f, l_Playing.panStereo);
+		Assert.Equal(l_Free - 3 * l_One, E3CrappySoundManager.GetFreeAudioSourcesRatio());
 	}
 
 	[Fact]

@@ -1,28 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Health, death and fire patches in a match on the start's map, and the object pool.</summary>
+/// <summary>Health, death and fire patches in a match on the start's map (its cows as the units), and the object pool.</summary>
 public class CombatTests
 {
-	const int GROUND_UNIT_LAYER = 17;
-
 	/// <summary>Where the tests' units and fire patches stand on the start's map: clear of both keeps.</summary>
 	static readonly Vector3 AWAY = new Vector3(0f, 0f, 50f);
-
-	/// <summary>A neutral ground unit with no health plate, as the fire and trigger code find them.</summary>
-	static Hitpoints NewUnit(Vector3 a_Position, float a_MaxHP = 1f)
-	{
-		GameObject l_Unit = new GameObject("Unit");
-		l_Unit.layer = GROUND_UNIT_LAYER;
-		l_Unit.transform.position = a_Position + AWAY;
-		l_Unit.AddComponent<SphereCollider>();
-		Hitpoints l_HP = l_Unit.AddComponent<Hitpoints>();
-		l_HP.m_MaximumHP = a_MaxHP;
-		l_HP.m_CurrentHP = a_MaxHP;
-		l_HP.m_isGroundUnit = true;
-		l_HP.m_NoHealthPlate = true;
-		return l_HP;
-	}
 
 	static FlammableSubstance NewPatch(Vector3 a_Position)
 	{
@@ -39,8 +22,8 @@ public class CombatTests
 	[Fact]
 	public void LethalDamageDestroysTheUnitAndRaisesItsDeathEvent()
 	{
-		MatchScene.Start(true);
-		Hitpoints l_Unit = NewUnit(Vector3.zero, 2f);
+		Hitpoints l_Unit = MatchScene.Start(true).m_CowList[0].GetComponent<Hitpoints>();
+		l_Unit.m_MaximumHP = l_Unit.m_CurrentHP = 2f;
 		int l_Deaths = 0;
 		l_Unit.OnDeathEvent += () => l_Deaths++;
 		EngineHost.RunFrame();
@@ -64,7 +47,7 @@ public class CombatTests
 	public void RealTimeFireBurnsOnItsTickSpreadsAndBurnsOut()
 	{
 		MatchScene.Start(false);
-		Hitpoints l_Unit = NewUnit(new Vector3(1f, 0f, 0f));
+		Hitpoints l_Unit = UnitsKit.Cow(0, new Vector3(1f, 0f, 0f) + AWAY);
 		FlammableSubstance l_First = NewPatch(Vector3.zero);
 		FlammableSubstance l_Near = NewPatch(new Vector3(10f, 0f, 0f));
 		FlammableSubstance l_Far = NewPatch(new Vector3(40f, 0f, 0f));

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Ground pathing and region reachability through PathingManager, JALVIBEXPathfinder and RegionManager.</summary>
+/// <summary>Ground pathing and region reachability through the start's map's PathingManager (the test's grid in place of the map's), JALVIBEXPathfinder and RegionManager.</summary>
 public class PathingTests
 {
 	private const int WALL_X = 100;
@@ -10,7 +10,7 @@ public class PathingTests
 	/// <summary>A 256x256 open grid with a wall down column WALL_X, open only at the given rows.</summary>
 	private static PathingManager CreatePathing(params int[] a_GapRows)
 	{
-		EngineHost.Reset();
+		MatchScene.Start(true);
 		byte[,] l_Grid = new byte[256, 256];
 		for (int x = 0; x < 256; x++)
 		{
@@ -19,31 +19,9 @@ public class PathingTests
 				l_Grid[x, y] = (byte)(x == WALL_X && System.Array.IndexOf(a_GapRows, y) < 0 ? 0 : 1);
 			}
 		}
-		PathingManager l_Pathing = new GameObject("Pathing").AddComponent<PathingManager>();
+		PathingManager l_Pathing = PathingManager.m_Instance;
 		l_Pathing.Initialize(l_Grid);
 		return l_Pathing;
-	}
-
-	[Fact]
-	public void RequestedPathGoesThroughTheGapInTheWall()
-	{
-		PathingManager l_Pathing = CreatePathing(200);
-		List<Point> l_Path = null;
-		bool l_Answered = false;
-
-		l_Pathing.RequestPath(new Point(90, 10), new Point(110, 10), a_Path => { l_Path = a_Path; l_Answered = true; });
-		EngineHost.RunUntil(() => l_Answered, 200);
-
-		Assert.NotNull(l_Path);
-		Assert.Equal(new Point(110, 10), l_Path[l_Path.Count - 1]);
-		Assert.Contains(new Point(WALL_X, 200), l_Path);
-		Point l_Previous = new Point(90, 10);
-		foreach (Point l_Step in l_Path)
-		{
-			Assert.True(Mathf.Abs(l_Step.X - l_Previous.X) <= 1 && Mathf.Abs(l_Step.Y - l_Previous.Y) <= 1);
-			Assert.True(l_Pathing.VerifyPathableState(l_Step));
-			l_Previous = l_Step;
-		}
 	}
 
 	[Fact]

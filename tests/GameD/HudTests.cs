@@ -30,7 +30,7 @@ public class HudTests
 	[Fact]
 	public void ObjectivesAreListedAndStruckWhenDone()
 	{
-		EngineHost.Reset();
+		GameManager l_Game = MatchScene.Start(true);
 		GameObject l_Prefab = EngineHost.CreatePrefab("ObjectiveEntry");
 		UI_Objective l_Entry = l_Prefab.AddComponent<UI_Objective>();
 		l_Entry.m_Description = l_Prefab.AddComponent<UILabel>();
@@ -38,10 +38,8 @@ public class HudTests
 		UI_ObjectiveManager l_List = GameDKit.Make<UI_ObjectiveManager>("Objectives");
 		l_List.m_UI_ObjectivePrefab = l_Prefab;
 		l_List.m_GridParent = GameDKit.Make<UIGrid>("Grid");
-		GameObject l_Tower = new GameObject("Tower");
-		l_Tower.SetActive(false);
-		TowerNode_Building l_Target = l_Tower.AddComponent<TowerNode_Building>();
-		l_Tower.AddComponent<TowerNode_Flinger>().m_TowerName = "Keep";
+		TowerNode_Building l_Target = l_Game.m_PlayerList[1].m_Towers[0];
+		l_Target.m_TowerNodeFlinger.m_TowerName = "Keep";
 		DestroyObjective l_Destroy = new DestroyObjective(l_Target);
 
 		l_List.LoadObjectives(new List<GameObjective> { l_Destroy });
@@ -50,7 +48,7 @@ public class HudTests
 		l_Destroy.TowerDestroyed(l_Target);
 
 		Assert.Equal(1, l_List.m_GridParent.transform.childCount);
-		Assert.Same(l_Tower.transform, l_List.m_Objectives[0].m_Target);
+		Assert.Same(l_Target.transform, l_List.m_Objectives[0].m_Target);
 		Assert.StartsWith("[s]Destroy Enemy [", l_List.m_Objectives[0].m_Description.text);
 		Assert.EndsWith("]Keep", l_List.m_Objectives[0].m_Description.text);
 		Assert.Equal("radial-gem", l_List.m_Objectives[0].m_StatusIcon.spriteName);

@@ -51,8 +51,8 @@ public class SceneryTests
 	[Fact]
 	public void CommanderWalksOntoTheBoardAndBackOff()
 	{
-		EngineHost.Reset();
-		TeamSpecification l_Team = GameDKit.Make<TeamSpecification>("Team");
+		MatchScene.Start(true);
+		TeamSpecification l_Team = Object.FindObjectOfType<Mission>().m_TeamRules[0];
 		l_Team.m_CommanderModel = GameDKit.Make<Animation>("Commander");
 		l_Team.m_CommanderModel.wrapMode = WrapMode.Loop;
 		l_Team.m_CommanderModel.AddClip(new AnimationClip { name = "Walk" }, "Walk");

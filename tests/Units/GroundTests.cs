@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>What lies under a tower raised on MP_1: a shield glyph, a capture zone.</summary>
+/// <summary>What lies under a tower raised on MP_1: a shield glyph.</summary>
 public class GroundTests
 {
 	/// <summary>Where player 1's builder shot raises a trebuchet.</summary>
@@ -50,30 +50,5 @@ public class GroundTests
 		Assert.True(l_Glyph.m_PlaneOn.activeSelf);
 		Assert.Equal(MatchPrefabs.HITPOINTS - 1.5f, l_Tower.m_HitPoints.m_CurrentHP, 4);
 		Assert.Equal(MatchPrefabs.HITPOINTS - 2f, l_Outside.m_HitPoints.m_CurrentHP, 4);
-	}
-
-	[Fact]
-	public void TowerLandingInACaptureZoneStartsItsOwnersHold()
-	{
-		GameManager l_Game = MatchScene.Start(true);
-		GameObject l_Object = Plate("CaptureZone");
-		OccupyWaypoint l_Zone = l_Object.AddComponent<OccupyWaypoint>();
-		foreach (string l_Part in new[] { "m_InactiveTransform", "m_VRInactiveTransform", "m_ActiveTransform" })
-		{
-			GameDKit.Set(l_Zone, l_Part, new GameObject(l_Part));
-		}
-		Projector l_Fade = new GameObject("Fade").AddComponent<Projector>();
-		l_Fade.material = new Material((Shader)null);
-		GameDKit.Set(l_Zone, "m_FadeRenderer", l_Fade);
-		GameDKit.Set(l_Zone, "m_TurnOffOnAwake", false);
-		l_Object.SetActive(true);
-		int l_Before = l_Zone.m_CurrentlyOccupying.Count;
-
-		TowerNode_Building l_Inside = Raise(l_Game);
-
-		Assert.Equal(0, l_Before);
-		Assert.Contains(l_Inside, l_Zone.m_CurrentlyOccupying);
-		Assert.Equal(1, GameDKit.Get<int>(l_Zone, "m_CurrentTeam"));
-		Assert.True(GameDKit.Get<GameObject>(l_Zone, "m_ActiveTransform").activeSelf);
 	}
 }

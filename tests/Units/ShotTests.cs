@@ -9,16 +9,13 @@ public class ShotTests
 	public void ClusterShotSplitsAtItsPeakIntoASpreadOfBomblets()
 	{
 		GameManager l_Game = MatchScene.Start(false, GameConditions.GameModeType.Local_Splitscreen);
-		GameObject l_Bomblet = EngineHost.CreatePrefab("Bomblet");
-		l_Bomblet.AddComponent<Projectile>();
-		l_Bomblet.AddComponent<Projectile_Base>().m_ShakeOnLand = false;
 		GameObject l_Object = new GameObject("Cluster");
 		l_Object.SetActive(false);
 		Projectile l_Shot = l_Object.AddComponent<Projectile>();
 		l_Shot.m_OwnerID = 1;
 		l_Shot.m_Creator = l_Game.m_PlayerList[0].m_Towers[0];
 		ClusterEffect l_Cluster = l_Object.AddComponent<ClusterEffect>();
-		l_Cluster.m_ClusterChild = l_Bomblet;
+		l_Cluster.m_ClusterChild = l_Shot.m_Creator.m_TowerNodeFlinger.m_ThingsToFling[0].gameObject;
 		l_Cluster.m_NumberOfClusters = 3;
 		l_Cluster.m_ShakeOnLand = false;
 		l_Cluster.m_ClusterChildDamage = 0.5f;

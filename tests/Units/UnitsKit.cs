@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Warriors spawned by the game's barracks spawner in a running real-time match on the start's map.</summary>
+/// <summary>Warriors spawned by the game's barracks spawner in a running real-time match on the start's map, and the map's cows.</summary>
 internal static class UnitsKit
 {
 	/// <summary>The keep's barracks builder shot (its icon, MatchPrefabs).</summary>
@@ -39,6 +39,22 @@ internal static class UnitsKit
 			}
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// The map's cow a_Index (a neutral ground unit), its walk and the step under way stopped, held at a_At on the layer (17)
+	/// and with the collider by which fire and strikes find ground units (the start's unit bodies hold no collider).
+	/// </summary>
+	internal static Hitpoints Cow(int a_Index, Vector3 a_At)
+	{
+		CowAI l_Cow = GameManager.Instance.m_CowList[a_Index];
+		l_Cow.enabled = false;
+		l_Cow.StopAllCoroutines();
+		Object.DestroyImmediate(l_Cow.GetComponent<TweenPosition>());
+		l_Cow.transform.position = a_At;
+		l_Cow.gameObject.layer = 17;
+		l_Cow.gameObject.AddComponent<SphereCollider>().radius = 0.1f;
+		return l_Cow.GetComponent<Hitpoints>();
 	}
 
 	/// <summary>Whether the building is in place for its spawner (landed, or placed without the landing check) and not stunned.</summary>
