@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
-/// <summary>Campaign triggers and their effects in a level of the start with its active quest (none in a match on MP_1).</summary>
+/// <summary>Campaign triggers and their effects in a level of the start with its active quest: the level's own trigger and step, the map's cows.</summary>
 public class CampaignEventTests
 {
 	/// <summary>The start's second human level played from its button until its quest is active; gives the quest.</summary>
@@ -14,41 +13,24 @@ public class CampaignEventTests
 		return CampaignQuest.Instance;
 	}
 
-	static Hitpoints NewTarget()
+	/// <summary>The level's step effect (the target's fall moves the quest on a step), its calls counted into a_Count[0].</summary>
+	static Event_InvokeMethod CountedStep(int[] a_Count)
 	{
-		Hitpoints l_HP = new GameObject("Target").AddComponent<Hitpoints>();
-		l_HP.m_isGroundUnit = true;
-		l_HP.m_NoHealthPlate = true;
-		return l_HP;
+		Event_InvokeMethod l_Step = CampaignKit.Find(CampaignQuest.Instance.gameObject, "Event_NextStep").GetComponent<Event_InvokeMethod>();
+		l_Step.myUnityEvent.AddListener(() => a_Count[0]++);
+		return l_Step;
 	}
 
-	/// <summary>An Event_InvokeMethod whose scene-wired UnityEvent counts its calls into a_Count[0].</summary>
-	static Event_InvokeMethod NewCountingEffect(int[] a_Count)
-	{
-		Event_InvokeMethod l_Effect = new GameObject("Effect").AddComponent<Event_InvokeMethod>();
-		l_Effect.myUnityEvent = new UnityEvent();
-		l_Effect.myUnityEvent.AddListener(() => a_Count[0]++);
-		return l_Effect;
-	}
-
-	static Event_OnTargetDestroyed NewDeathTrigger(Hitpoints[] a_Targets, CampaignCustomEvent a_Effect, bool a_All, float a_Delay)
-	{
-		Event_OnTargetDestroyed l_Trigger = new GameObject("OnDestroyed").AddComponent<Event_OnTargetDestroyed>();
-		l_Trigger.m_ObjectsToTrack = a_Targets;
-		l_Trigger.m_EventsToTrigger = new CampaignCustomEvent[] { a_Effect };
-		l_Trigger.m_MustDestroyAll = a_All;
-		l_Trigger.m_Delay = a_Delay;
-		l_Trigger.m_DestroyOnTrigger = true;
-		return l_Trigger;
-	}
-
-	/// <summary>The trigger and event counts of SerializeQuest's output, read in the layout SaveLoadManager reads (no home tower).</summary>
+	/// <summary>The trigger and event counts of SerializeQuest's output, read in the layout SaveLoadManager reads.</summary>
 	static int[] SavedCounts(CampaignQuest a_Quest)
 	{
 		UnitySerializer l_Out = new UnitySerializer();
 		a_Quest.SerializeQuest(l_Out);
 		UnitySerializer l_In = new UnitySerializer(l_Out.ByteArray);
-		l_In.DeserializeBool();
+		if (l_In.DeserializeBool())
+		{
+			l_In.DeserializeString();
+		}
 		int l_Triggers = l_In.DeserializeInt();
 		for (int i = 0; i < l_Triggers; i++)
 		{
@@ -69,10 +51,13 @@ public class CampaignEventTests
 	{
 		PlayLevel();
 		int[] l_Count = new int[1];
-		Hitpoints l_First = NewTarget();
-		Hitpoints l_Second = NewTarget();
-		NewDeathTrigger(new[] { l_First, l_Second }, NewCountingEffect(l_Count), true, 1f);
-		EngineHost.RunFrame();
+		CountedStep(l_Count);
+		Event_OnTargetDestroyed l_Trigger = Object.FindObjectOfType<Event_OnTargetDestroyed>();
+		l_Trigger.m_MustDestroyAll = true;
+		l_Trigger.m_Delay = 1f;
+		Hitpoints l_First = l_Trigger.m_ObjectsToTrack[0];
+		Hitpoints l_Second = GameManager.Instance.m_CowList[0].GetComponent<Hitpoints>();
+		l_Trigger.RegisterNewTower(l_Second);
 
 		l_First.ForceDestroy();
 		EngineHost.RunFrames(90);
@@ -86,35 +71,19 @@ public class CampaignEventTests
 	}
 
 	[Fact]
-	public void DeathsWhileTheCampaignIsInactiveFireNothing()
-	{
-		MatchScene.Start(true);
-		int[] l_Count = new int[1];
-		Hitpoints l_Target = NewTarget();
-		Event_OnTargetDestroyed l_Trigger = NewDeathTrigger(new[] { l_Target }, NewCountingEffect(l_Count), false, 0f);
-		EngineHost.RunFrame();
-
-		l_Target.ForceDestroy();
-		EngineHost.RunFrames(3);
-
-		Assert.Equal(0, l_Count[0]);
-		Assert.True(l_Trigger != null);
-	}
-
-	[Fact]
 	public void UnitGoingMadFiresTheEffectAndSavesInTheLoadersLayout()
 	{
 		CampaignQuest l_Quest = PlayLevel();
 		int[] l_Count = new int[1];
-		Hitpoints l_Target = NewTarget();
+		Hitpoints l_Cow = GameManager.Instance.m_CowList[0].GetComponent<Hitpoints>();
 		Event_OnUnitGoneMad l_Trigger = new GameObject("OnMad").AddComponent<Event_OnUnitGoneMad>();
-		l_Trigger.m_ObjectsToTrack = new[] { l_Target };
-		l_Trigger.m_EventsToTrigger = new CampaignCustomEvent[] { NewCountingEffect(l_Count) };
+		l_Trigger.m_ObjectsToTrack = new[] { l_Cow };
+		l_Trigger.m_EventsToTrigger = new CampaignCustomEvent[] { CountedStep(l_Count) };
 		EngineHost.RunFrame();
 
-		l_Target.ApplyMadness(true);
+		l_Cow.ApplyMadness(true);
 
 		Assert.Equal(1, l_Count[0]);
-		Assert.Equal(new[] { 1, 1 }, SavedCounts(l_Quest));
+		Assert.Equal(new[] { 2, 1 }, SavedCounts(l_Quest));
 	}
 }

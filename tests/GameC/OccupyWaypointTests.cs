@@ -1,45 +1,26 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The capture-and-hold objective: OccupyWaypoint counting turns for the team holding it, and the player's OccupyObjective.</summary>
+/// <summary>The capture-and-hold objective in a campaign level of the start: its zone (OccupyWaypoint) counting turns for the team holding it, and the player's OccupyObjective.</summary>
 public class OccupyWaypointTests
 {
 	private List<Player> m_Players = new List<Player>();
 
-	/// <summary>A match on the start's map whose two players each hold an objective on the waypoint, and the waypoint with its inspector parts.</summary>
+	/// <summary>The start's second human level played until its quest is active: its mission's capture zone, needing a_RequiredTurns, and each player holding an objective on it.</summary>
 	private OccupyWaypoint CreateWaypoint(int a_RequiredTurns)
 	{
-		GameManager l_Game = MatchScene.Start(true);
-		GameObject l_Object = new GameObject("Waypoint");
-		l_Object.SetActive(false);
-		OccupyWaypoint l_Waypoint = l_Object.AddComponent<OccupyWaypoint>();
+		CampaignKit.Boot(2, new List<string>());
+		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
+		OccupyWaypoint l_Waypoint = Object.FindObjectOfType<Mission>().m_OccupyObjectiveWaypoints[0];
 		l_Waypoint.m_RequiredDuration = a_RequiredTurns;
-		foreach (string l_Field in new[] { "m_InactiveTransform", "m_VRInactiveTransform", "m_ActiveTransform" })
-		{
-			GameObject l_Part = new GameObject(l_Field);
-			l_Part.transform.parent = l_Object.transform;
-			SetField(l_Waypoint, l_Field, l_Part);
-		}
-		Projector l_Fade = new GameObject("Fade").AddComponent<Projector>();
-		l_Fade.material = new Material((Shader)null);
-		SetField(l_Waypoint, "m_FadeRenderer", l_Fade);
-		SetField(l_Waypoint, "m_TurnOffOnAwake", false);
-		l_Object.SetActive(true);
-
-		foreach (Player l_Player in l_Game.m_PlayerList)
+		foreach (Player l_Player in GameManager.Instance.m_PlayerList)
 		{
 			l_Player.m_PlayerObjectives.Clear();
 			l_Player.m_PlayerObjectives.Add(new OccupyObjective(l_Waypoint));
 			m_Players.Add(l_Player);
 		}
 		return l_Waypoint;
-	}
-
-	private static void SetField(object a_Target, string a_Name, object a_Value)
-	{
-		a_Target.GetType().GetField(a_Name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(a_Target, a_Value);
 	}
 
 	/// <summary>The keep of the player with the given one-based ID.</summary>
