@@ -82,22 +82,6 @@ public class NetworkMessagingTests
 		return EngineHost.RunUntil(() => { Thread.Sleep(2); return a_Condition(); }, 5000);
 	}
 
-	/// <summary>A fresh world with a signed-in console user, a chosen commander and the network manager.</summary>
-	internal static NetworkManager CreateNetwork()
-	{
-		MenuKit.Relaunch();
-		SignIn();
-		return new GameObject("NetworkManager").AddComponent<NetworkManager>();
-	}
-
-	/// <summary>A signed-in console user and a chosen commander.</summary>
-	internal static void SignIn()
-	{
-		new GameObject("RootConsoleManager").AddComponent<RootConsoleManager>();
-		new GameObject("ConsoleUserManager").AddComponent<ConsoleUserManager>().PrimaryUser = new DummyUser("u1", "Tester");
-		CommanderDataUI.m_CurrentCommander = new CommanderData(CommanderCharacter.LIZARD_KNIGHT, 0, 0, 0, 0, 0, 0, CommanderInfoHelper.GenerateBaseTraitTree(CommanderCharacter.LIZARD_KNIGHT), Race.RaceType.Lizardmen);
-	}
-
 	/// <summary>Checks the message's code and gives its body.</summary>
 	internal static string Body(string a_Message, NetworkCodePair a_Code)
 	{
@@ -108,16 +92,17 @@ public class NetworkMessagingTests
 	[Fact]
 	public void AccountMessageQueuedWhileOfflineIsSentOnConnect()
 	{
-		NetworkManager l_Manager = CreateNetwork();
+		MenuKit.Relaunch();
+		AssetBundleKit.Relaunch();
+		Scenes.RegisterAll();
+		Scenes.LoadFirstScene();
+		EngineHost.RunFrame();
+		NetworkManager.m_Instance.SetTraitPoints("1,2!", CommanderCharacter.HUMAN_PEON);
+		Assert.Single(NetworkManager.OutboundAccountMessages);
 		using (LocalServer l_Account = new LocalServer(11113))
 		{
 			try
 			{
-				l_Manager.SetTraitPoints("1,2!", CommanderCharacter.HUMAN_PEON);
-				Assert.Single(NetworkManager.OutboundAccountMessages);
-
-				NetworkInstance.Instance.ConnectToAccountServer();
-
 				string l_First = l_Account.WaitForMessage();
 				string l_Second = l_Account.WaitForMessage();
 				string l_Traits = l_First[1].ToString() == NetworkCodes.LOGIN.m_Key ? l_Second : l_First;
