@@ -114,9 +114,14 @@ public static class MatchUnits
 		return l_Prefab;
 	}
 
-	/// <summary>A ground unit's body on a_Object: its model (first child) with the animation, hit points (1), building part and animator.</summary>
+	/// <summary>
+	/// A ground unit's body on a_Object: on the buildings' layer (17) with its collider, by which shots, strikes and landing
+	/// towers find it; its model (first child) with the animation, hit points (1), building part (a mobile land unit) and animator.
+	/// </summary>
 	static UnitAnimator Body(GameObject a_Object)
 	{
+		a_Object.layer = 17;
+		a_Object.AddComponent<SphereCollider>().radius = 0.5f;
 		Scenes.Child(a_Object, "Model").AddComponent<Animation>();
 		Hitpoints l_Health = a_Object.AddComponent<Hitpoints>();
 		l_Health.m_isGroundUnit = true;
@@ -125,6 +130,7 @@ public static class MatchUnits
 		TowerNode_Building l_Building = a_Object.AddComponent<TowerNode_Building>();
 		l_Building.m_HitPoints = l_Health;
 		l_Building.m_SkipGrowingMeshes = true;
+		l_Building.m_eUnitCategory = EUnitCategory.eMobileLandUnit;
 		UnitAnimator l_Animator = a_Object.AddComponent<UnitAnimator>();
 		l_Animator.m_AttackAnimation = new string[0];
 		return l_Animator;

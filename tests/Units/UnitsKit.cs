@@ -42,8 +42,7 @@ internal static class UnitsKit
 	}
 
 	/// <summary>
-	/// The map's cow a_Index (a neutral ground unit), its walk and the step under way stopped, held at a_At on the layer (17)
-	/// and with the collider by which fire and strikes find ground units (the start's unit bodies hold no collider).
+	/// The map's cow a_Index (a neutral ground unit), its walk and the step under way stopped, held at a_At.
 	/// </summary>
 	internal static Hitpoints Cow(int a_Index, Vector3 a_At)
 	{
@@ -52,8 +51,6 @@ internal static class UnitsKit
 		l_Cow.StopAllCoroutines();
 		Object.DestroyImmediate(l_Cow.GetComponent<TweenPosition>());
 		l_Cow.transform.position = a_At;
-		l_Cow.gameObject.layer = 17;
-		l_Cow.gameObject.AddComponent<SphereCollider>().radius = 0.1f;
 		return l_Cow.GetComponent<Hitpoints>();
 	}
 
