@@ -84,6 +84,20 @@ internal static class CampaignKit
 		Xunit.Assert.True(MatchKeys.FireAt(l_Player, MatchKeys.Icon(l_Player, a_Trebuchet), CampaignQuest.Instance.m_WayPointTransforms[0].position));
 	}
 
+	/// <summary>
+	/// Plays the human level a_Level by keys to its outro line at step a_OutroStep and reads on: the opening line, the
+	/// keep's two shots that destroy the target, its line, a trebuchet onto the capture zone.
+	/// </summary>
+	internal static void WinHumanLevel(string a_Level, int a_OutroStep)
+	{
+		Xunit.Assert.True(PlayLevel(a_Level));
+		Continue(0);
+		FireTwiceAtTheTarget();
+		Continue(1);
+		BuildOnTheZone(TowerType.eHuman_Building_Trebuchet);
+		Continue(a_OutroStep);
+	}
+
 	/// <summary>Runs frames until the level's say dialog shows the line of a_Message.</summary>
 	internal static bool WaitForMessage(string a_Message)
 	{

@@ -56,12 +56,7 @@ public class CampaignTests
 	public void AHumanAndALizardLevelWonByPlayUnlockAndLoadTheNextKeptAfterARelaunch()
 	{
 		CampaignKit.Boot(2, new List<string>());
-		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
-		CampaignKit.Continue(0);
-		CampaignKit.FireTwiceAtTheTarget();
-		CampaignKit.Continue(1);
-		CampaignKit.BuildOnTheZone(TowerType.eHuman_Building_Trebuchet);
-		CampaignKit.Continue(5);
+		CampaignKit.WinHumanLevel("SP_Knight_1_2", 5);
 
 		Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == "SP_Knight_1_3" && CampaignQuest.CampaignActive, 3000));
 		Assert.IsType<Campaign_Human03>(CampaignQuest.Instance);
@@ -84,12 +79,7 @@ public class CampaignTests
 	public void WinningTheLastHumanLevelByPlayReturnsToTheMenu()
 	{
 		CampaignKit.Boot(8, new List<string>());
-		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_8"));
-		CampaignKit.Continue(0);
-		CampaignKit.FireTwiceAtTheTarget();
-		CampaignKit.Continue(1);
-		CampaignKit.BuildOnTheZone(TowerType.eHuman_Building_Trebuchet);
-		CampaignKit.Continue(3);
+		CampaignKit.WinHumanLevel("SP_Knight_1_8", 3);
 
 		Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == Scenes.MAIN_MENU_SCENE, 3000));
 		Assert.Equal(9, LocalPlayerPrefs.GetInt("CURRENT_HUMAN_LEVEL"));
@@ -100,8 +90,7 @@ public class CampaignTests
 	{
 		CampaignKit.Boot(3, new List<string>());
 		Assert.True(CampaignKit.PlayLevel("SP_Lizard_1_3"));
-		Assert.True(CampaignKit.WaitForMessage("Intro1_3"));
-		CampaignKit.Play("frames 60\npress Space\nframes 60");
+		CampaignKit.Continue(0);
 		Player l_Player = GameManager.Instance.m_PlayerList[0];
 		GameManager.Instance.m_PlayerList[1].m_Towers[0].m_TowerNodeFlinger.m_AIShots[0].Active = false;
 		Hitpoints l_Keep = GameObject.Find("RuinedKeep").GetComponent<Hitpoints>();

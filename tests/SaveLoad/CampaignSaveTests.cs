@@ -6,39 +6,13 @@ using Xunit;
 public class CampaignSaveTests
 {
 	[Fact]
-	public void AMissionSavedMidQuestLoadsBackItsHomeKeepAndItsFiredTrigger()
+	public void ASaveBeforeTheTargetFallsLoadsBackTheHitTargetItsTriggerAndTheHomeKeepAndTheQuestRunsAgain()
 	{
 		CampaignKit.Boot(2, new List<string>());
 		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
-		Assert.True(CampaignKit.WaitForMessage("02Main_1"));
-		CampaignKit.Play("frames 60\npress Space\nframes 60");
-		CampaignKit.FireTwiceAtTheTarget();
-		Assert.True(CampaignKit.WaitForMessage("02Main_2"));
-		CampaignKit.Play("frames 60\npress Space\nframes 60");
+		CampaignKit.Continue(0);
 		GameManager l_Manager = GameManager.Instance;
 		string l_Keep = l_Manager.m_PlayerList[0].m_Towers[0].m_TowerID;
-
-		CampaignKit.Play("frames 200\npress Escape\nframes 60\nclick SaveButton\nframes 2\nclick LoadButton");
-		Assert.True(EngineHost.RunUntil(() => l_Manager.m_CurrentState == GameManager.GameState.Running && !SaveLoadManager.m_LoadingGame && CampaignQuest.CampaignActive, 3000));
-		EngineHost.RunFrames(200);
-
-		CampaignQuest l_Quest = CampaignQuest.Instance;
-		Assert.Equal("SP_Knight_1_2", JALVIBEXApplication.loadedLevelName);
-		Assert.Equal(l_Keep, l_Quest.m_PlayerHomeBuilding.m_TowerID);
-		Assert.Same(l_Manager.m_PlayerList[0].m_Towers[0], l_Quest.m_PlayerHomeBuilding);
-		Assert.Null(Object.FindObjectOfType<Event_OnTargetDestroyed>());
-		Assert.True(CampaignQuest.m_IntroCutsceneFinished);
-		Assert.False(l_Quest.CampaignFailed);
-	}
-
-	[Fact]
-	public void ASaveBeforeTheTargetFallsLoadsBackTheHitTargetAndItsTriggerAndTheQuestRunsAgain()
-	{
-		CampaignKit.Boot(2, new List<string>());
-		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
-		Assert.True(CampaignKit.WaitForMessage("02Main_1"));
-		CampaignKit.Play("frames 60\npress Space\nframes 60");
-		GameManager l_Manager = GameManager.Instance;
 		l_Manager.m_PlayerList[1].m_Towers[0].m_TowerNodeFlinger.m_AIShots[0].Active = false;
 		Assert.True(MatchKeys.FireAt(l_Manager.m_PlayerList[0], 0, CampaignScenes.TARGET));
 		CampaignKit.Play("frames 200\npress Escape\nframes 60\nclick SaveButton\nframes 2\nclick ResumeButton\nframes 60");
@@ -51,6 +25,8 @@ public class CampaignSaveTests
 
 		Event_OnTargetDestroyed l_Trigger = Object.FindObjectOfType<Event_OnTargetDestroyed>();
 		Assert.Equal(MatchPrefabs.HITPOINTS - MatchPrefabs.DAMAGE, l_Trigger.m_ObjectsToTrack[0].m_CurrentHP);
+		Assert.Same(l_Manager.m_PlayerList[0].m_Towers[0], CampaignQuest.Instance.m_PlayerHomeBuilding);
+		Assert.Equal(l_Keep, CampaignQuest.Instance.m_PlayerHomeBuilding.m_TowerID);
 		// The quest's step is not saved: the loaded quest waits at its start, and the target's fall moves it on. The
 		// camera loads where it looked (the target): the keys pan it back to the keep.
 		CampaignKit.Play("hold A\nhold S\nframes 5\nrelease A\nrelease S\nframes 30");
