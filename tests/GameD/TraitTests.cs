@@ -13,8 +13,7 @@ public class TraitTests
 		{
 			try
 			{
-				OnlineKit.Boot();
-				Assert.True(OnlineKit.RunUntil(() => NetworkInstance.Instance.ServerConnected(ServerRole.AccountServer)));
+				OnlineKit.BootToAccountLogin();
 				OnlineKit.Play("frames 60", "click CommandersButton", "frames 5", FRAME, FRAME);
 				CommanderDataUI l_Data = CommanderDataUI.Instance;
 

@@ -13,8 +13,7 @@ public class CommandersPageTests
 		{
 			try
 			{
-				OnlineKit.Boot();
-				Assert.True(OnlineKit.RunUntil(() => NetworkInstance.Instance.ServerConnected(ServerRole.AccountServer)));
+				OnlineKit.BootToAccountLogin();
 				OnlineKit.Play("frames 60", "click CommandersButton", "frames 5", "click " + TRAIT + "/Frame");
 				CommanderDataUI l_Data = CommanderDataUI.Instance;
 				Assert.True(l_Data.gameObject.activeInHierarchy);
@@ -25,8 +24,7 @@ public class CommandersPageTests
 
 				OnlineKit.Play("click ChangeCommanderButton", "click PickButton1");
 				Assert.Equal(CommanderCharacter.HUMAN_PEON, l_Data.Commander.CommanderID);
-				OnlineKit.Boot();
-				Assert.True(OnlineKit.RunUntil(() => NetworkInstance.Instance.ServerConnected(ServerRole.AccountServer)));
+				OnlineKit.BootToAccountLogin();
 				OnlineKit.Play("frames 60", "click CommandersButton", "frames 5");
 
 				Assert.Equal(CommanderCharacter.HUMAN_PEON, CommanderDataUI.Instance.Commander.CommanderID);
@@ -49,8 +47,7 @@ public class CommandersPageTests
 			try
 			{
 				LocalPlayerPrefs.SetInt("SavedCommander", (int)CommanderCharacter.HUMAN_KNIGHT);
-				OnlineKit.Boot();
-				Assert.True(OnlineKit.RunUntil(() => NetworkInstance.Instance.ServerConnected(ServerRole.AccountServer)));
+				OnlineKit.BootToAccountLogin();
 				OnlineKit.Play("frames 60", "click CommandersButton", "frames 5");
 				TraitTree l_Tree = CommanderInfoHelper.GenerateBaseTraitTree(CommanderCharacter.HUMAN_KNIGHT);
 				l_Tree.SetTraitLevel(TraitID.Hastey_Tactics, 2);

@@ -15,6 +15,20 @@ internal static class OnlineKit
 		return MenuKit.Boot(new List<string>());
 	}
 
+	/// <summary>
+	/// The start's boot, run on until the account server's login has come in with the commander list (its connection
+	/// comes first: a page opened in between is refilled by the list).
+	/// </summary>
+	internal static void BootToAccountLogin()
+	{
+		bool l_LoggedIn = false;
+		Action l_OnLogin = () => l_LoggedIn = true;
+		GameManager.OnAccountServerConnected += l_OnLogin;
+		Boot();
+		Assert.True(RunUntil(() => l_LoggedIn));
+		GameManager.OnAccountServerConnected -= l_OnLogin;
+	}
+
 	/// <summary>Plays the player's steps (Start/Steps.cs), one a line.</summary>
 	internal static void Play(params string[] a_Steps)
 	{
