@@ -17,9 +17,7 @@ public class SoundTests
 			AudioSource l_Source = LevelMusicManager.Instance.GetComponent<AudioSource>();
 			Assert.True(l_Source.isPlaying);
 			Assert.Equal(0.4f, l_Source.volume, 4);
-			MenuKit.Play("click OptionsButton");
-			UICamera.selectedObject = MenuKit.Find("MUSICVolume");
-			MenuKit.Play("press RightArrow");
+			MenuKit.Play("click OptionsButton\nclick MUSICVolume\npress RightArrow");
 
 			Assert.Equal(0.5f * 0.925f, l_Source.volume, 4);
 		}
