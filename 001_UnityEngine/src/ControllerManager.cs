@@ -668,9 +668,8 @@ public class ControllerManager : MonoBehaviourSingletonPersistent<ControllerMana
 
     public bool GetAnyXboxButtonDown(JoystickButton a_JoystickButton, Controller a_Controller)
     {
-        // A non-joystick controller makes the cast give null and the call throws; only a null
-        // controller is checked.
-        if (a_Controller != null && (a_Controller as JoystickController).GetJoystickButtonDown(a_JoystickButton))
+        // A null or non-joystick controller gives false.
+        if ((a_Controller is JoystickController) && (a_Controller as JoystickController).GetJoystickButtonDown(a_JoystickButton))
         {
             m_LastControllerButtonPress = a_Controller;
             return true;
