@@ -110,8 +110,9 @@ public class ProfanityFilterManager : ModularManagerBase<ProfanityFilterManager,
     {
         if (CallNextUpdate != null)
         {
-            CallNextUpdate();
+            Action _Calls = CallNextUpdate;
             CallNextUpdate = null;
+            _Calls();
         }
     }
 
