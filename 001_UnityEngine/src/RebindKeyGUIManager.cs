@@ -61,13 +61,19 @@ public class RebindKeyGUIManager : MonoBehaviour
         }
         if (LocalPlayerPrefs.HasKey("Scheme"))
         {
-            // If no item matches the stored ID, the selection stays as SortSchemeInList left it.
+            // If no item matches the stored ID, the first item is selected.
+            bool _Found = false;
             for (int i = 0; i < m_ControlSchemeItemList.Count; i++)
             {
                 if (m_ControlSchemeItemList[i].m_SchemeActual.m_ID == LocalPlayerPrefs.GetInt("Scheme"))
                 {
                     SelectScheme(m_ControlSchemeItemList[i]);
+                    _Found = true;
                 }
+            }
+            if (!_Found)
+            {
+                SelectScheme(m_ControlSchemeItemList[0]);
             }
         }
         else
