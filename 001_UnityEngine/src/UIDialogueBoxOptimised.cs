@@ -59,8 +59,8 @@ public class UIDialogueBoxOptimised : MonoBehaviour
         }
 
         Texture2D _BottomBorderTexture = m_BottomBorder.mainTexture as Texture2D;
-        float _BoxHeight = 0;
-        float _BoxWidth = 0;
+        float _BoxHeight = _BottomBorderTexture != null ? _BottomBorderTexture.height : 0;
+        float _BoxWidth = _BottomBorderTexture != null ? _BottomBorderTexture.height : 0;
 
         // Borders are shortened by m_BorderOffset so they stop short of the corners. With a width
         // of 50 and an offset of 10, the top border is 40 long.
