@@ -300,6 +300,7 @@ public class UIWidgetKeyboardControls : MonoBehaviour
         {
             UIWidgetKeyboardControls _ControlsToSelect = GetKeyboardControlsToSelect(a_KeyPressed);
             UIWidgetKeyboardControls _OriginalKeyboardControlsToSelect = _ControlsToSelect;
+            HashSet<UIWidgetKeyboardControls> _Visited = new HashSet<UIWidgetKeyboardControls>();
 
             while (_ControlsToSelect != null)
             {
@@ -315,11 +316,12 @@ public class UIWidgetKeyboardControls : MonoBehaviour
                 }
                 else
                 {
+                    _Visited.Add(_ControlsToSelect);
                     _ControlsToSelect = _ControlsToSelect.GetKeyboardControlsToSelect(a_KeyPressed);
 
-                    // Stops once the chain comes back to where it started, so a loop of unusable
-                    // widgets cannot spin forever.
-                    if (_OriginalKeyboardControlsToSelect == _ControlsToSelect)
+                    // Stops once the chain comes back to a widget already visited, so a loop of
+                    // unusable widgets cannot spin forever.
+                    if (_OriginalKeyboardControlsToSelect == _ControlsToSelect || _Visited.Contains(_ControlsToSelect))
                     {
                         break;
                     }
@@ -509,12 +511,12 @@ public class UIWidgetKeyboardControls : MonoBehaviour
                     // only adjusts the slider and does not move the focus.
                     if(m_Slider != null)
                     {
-                        if(m_Slider.fillDirection == UIProgressBar.FillDirection.BottomToTop && m_Slider.value < 1)
+                        if(m_Slider.fillDirection == UIProgressBar.FillDirection.BottomToTop && m_Slider.value > 0)
                         {
                             // Just move the slider down
                             return;
                         }
-                        else if (m_Slider.fillDirection == UIProgressBar.FillDirection.TopToBottom && m_Slider.value > 0)
+                        else if (m_Slider.fillDirection == UIProgressBar.FillDirection.TopToBottom && m_Slider.value < 1)
                         {
                             // Just move the slider down
                             return;
@@ -534,12 +536,12 @@ public class UIWidgetKeyboardControls : MonoBehaviour
                 {
                     if (m_Slider != null)
                     {
-                        if (m_Slider.fillDirection == UIProgressBar.FillDirection.BottomToTop && m_Slider.value > 0)
+                        if (m_Slider.fillDirection == UIProgressBar.FillDirection.BottomToTop && m_Slider.value < 1)
                         {
                             // Just move the slider up
                             return;
                         }
-                        else if (m_Slider.fillDirection == UIProgressBar.FillDirection.TopToBottom && m_Slider.value < 1)
+                        else if (m_Slider.fillDirection == UIProgressBar.FillDirection.TopToBottom && m_Slider.value > 0)
                         {
                             // Just move the slider up
                             return;
