@@ -338,6 +338,7 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 			Debug.LogError( "Error: Not yet implemented fake asset bundle loading in editor!" );
 			a_AssetBundleDetails.m_BundleDownloadedWithError = true;
 			OnAssetBundleDownloadErrorEvent( a_AssetBundleDetails );
+			AssetBundleLoadFailed( a_AssetBundleDetails );
 			yield break;
 		}
 
@@ -372,6 +373,8 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 				{
 					OnAssetBundleDownloadErrorEvent( a_AssetBundleDetails );
 				}
+				AssetBundleLoadFailed( a_AssetBundleDetails );
+				yield break;
 			}
 			else
 			{
@@ -389,6 +392,7 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 					Debug.LogError( "!!! Failure! Finished downloading asset bundle [" + a_AssetBundleDetails.m_BundleID + "] - [" + a_AssetBundleDetails.m_BundleName + "] from url [" + l_URL + "], but there was no asset bundle!" );
 					a_AssetBundleDetails.m_BundleDownloadedWithError = true;
 					OnAssetBundleDownloadErrorEvent( a_AssetBundleDetails );
+					AssetBundleLoadFailed( a_AssetBundleDetails );
 					yield break;
 				}
 			}
@@ -415,6 +419,7 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 				Debug.LogError( "!!! Failure! Grabbed file from [" + l_FilePath + "], but the asset bundle is null!" );
 				a_AssetBundleDetails.m_BundleDownloadedWithError = true;
 				OnAssetBundleDownloadErrorEvent( a_AssetBundleDetails );
+				AssetBundleLoadFailed( a_AssetBundleDetails );
 				yield break;
 			}
 		}
@@ -439,6 +444,27 @@ public class jalvibexAssetBundleManager : MonoBehaviourSingletonPersistent<jalvi
 		}
 
 		CheckForAssetBundleCallbackCompletion();
+	}
+
+	private void AssetBundleLoadFailed( jalvibexAssetBundleData a_AssetBundleDetails )
+	{
+		a_AssetBundleDetails.m_BundleIsBeingDownloaded = false;
+
+		List<AssetBundleLoadingCallback> l_Failed = new List<AssetBundleLoadingCallback>();
+		for( int i = m_AssetBundleLoadingCallbacks.Count-1; i >= 0; --i )
+		{
+			AssetBundleLoadingCallback l_ABL = m_AssetBundleLoadingCallbacks[i];
+			if( l_ABL.m_AssetBundlesRequired.Contains( a_AssetBundleDetails ) )
+			{
+				l_Failed.Add( l_ABL );
+				m_AssetBundleLoadingCallbacks.RemoveAt( i );
+			}
+		}
+
+		for( int i = 0; i < l_Failed.Count; ++i )
+		{
+			l_Failed[i].m_Callback( false );
+		}
 	}
 
 	public float GetCurrentAssetBundleProgress()

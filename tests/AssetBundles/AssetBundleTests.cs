@@ -49,6 +49,21 @@ public class AssetBundleTests
 	}
 
 	[Fact]
+	public void AFailedBundleDownloadStillBootsToTheMenu()
+	{
+		string l_Folder = AssetBundleKit.ServedFolder(SERVER_MAP);
+		// The server lists a newer bundle but no longer has it: the download fails.
+		File.Delete(Path.Combine(l_Folder, "files", "data"));
+		using (new LocalWebServer(AssetBundleKit.HTTP_PORT, l_Folder))
+		{
+			MainMenuManager l_Menu = MenuKit.Boot(new System.Collections.Generic.List<string>());
+			Assert.NotNull(l_Menu);
+			Assert.True(l_Menu.m_MainMenuParent.activeSelf);
+		}
+		Assert.False(File.Exists(Path.Combine(AssetBundleKit.CacheFolder, "data")));
+	}
+
+	[Fact]
 	public void WithoutAServerTheManifestErrorPathBootsOnTheShippedBundle()
 	{
 		int l_Errors = 0;
