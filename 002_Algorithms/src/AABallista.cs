@@ -348,7 +348,7 @@ public class AABallista : ReactiveTowerBehaviour
 								// The 0.15 second wait lets LateUpdate start slewing toward the
 								// target before the zap, which makes the shot read as aimed.
 								yield return new WaitForSeconds(0.15f);
-								FireAtProjectile(_CurProj);
+								if (_CurProj != null) { FireAtProjectile(_CurProj); }
 								_ProjectileExists = true;
 								break;
 							}
@@ -365,7 +365,7 @@ public class AABallista : ReactiveTowerBehaviour
 								m_TargetProjectile = _CurFlyer.transform;
 								m_State = TrackingStates.AIMING;
 								yield return new WaitForSeconds(0.15f);
-								FireAtFlyer(_CurFlyer);
+								if (_CurFlyer != null && _CurFlyer.TN_Building != null) { FireAtFlyer(_CurFlyer); }
 								_ProjectileExists = true;
 								break;
 							}
