@@ -78,6 +78,8 @@ public class AIWaypoint : MonoBehaviour
 
 		for(int i=0;i<GameManager.Instance.m_PlayerList[0].m_Towers.Count;i++)
 		{
+			if(GameManager.Instance.m_PlayerList[0].m_Towers[i] == null)
+				continue;
 			float distance = Vector3.Distance(transform.position,GameManager.Instance.m_PlayerList[0].m_Towers[i].transform.position);
 			// Each opponent tower divides the score by its distance, so nearer towers raise it;
 			// with no towers it stays 100, and a tower at zero distance gives infinity.
