@@ -78,6 +78,7 @@ public class AbstractZone
     /// </summary>
     public void SingleRecalcualte()
     {
+        m_Regions = new byte[8, 8];
         RecalculateZone();
         FillRegionTest(m_Nodes);
 
