@@ -131,7 +131,7 @@ public class BasePip : MonoBehaviour
 
 
             if (m_Position.x > 0f && m_Position.x < 1f &&
-                m_Position.y > 0f && m_Position.y < 1f && m_HideWhenTargetVisible)
+                m_Position.y > 0f && m_Position.y < 1f && m_Position.z > 0f && m_HideWhenTargetVisible)
             {
                 // Collapses the anchors and hides the particle only once, on the change from shown
                 // to hidden.
