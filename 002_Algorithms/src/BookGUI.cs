@@ -38,9 +38,9 @@ public class BookGUI : MonoBehaviourSingleton<BookGUI>
 		}
 		else if (HelperFunctions.IsRunningOnAndroid)
 		{
-			// Touch-keyboard input has no button icon to show, so the text names the Back key
+			// Touch and keyboard input have no button icon to show, so the text names the Back key
 			// instead.
-			if (ControllerManager.LastControllerType == typeof(TouchScreenKeyboard))
+			if (ControllerManager.LastControllerType == typeof(TouchScreenKeyboard) || ControllerManager.LastControllerType == typeof(KeyboardMouseController))
 			{
 				m_SkipCutsceneButtonIcon.SetActive(false);
 				m_SkipCutsceneLabel.text = "Back to Skip";
