@@ -241,9 +241,9 @@ public class BookManager : MonoBehaviourSingleton<BookManager>
                     }
                 }
 
-                // This loop does not check ScreenManager.m_Instance for null, unlike the loop
-                // above it.
-                for (int i = 0; i < ScreenManager.m_Instance.m_Screens.Count; ++i)
+                // This loop checks ScreenManager.m_Instance for null in its condition, like the
+                // loop above it.
+                for (int i = 0; ScreenManager.m_Instance != null && i < ScreenManager.m_Instance.m_Screens.Count; ++i)
                 {
                     if (ScreenManager.m_Instance.m_Screens[i] != null)
                     {
@@ -306,7 +306,7 @@ public class BookManager : MonoBehaviourSingleton<BookManager>
                 // The black background will remain until the end of the layout animation
                 FadeBlackQuad(m_BlackQuadFadeTime, false);
 
-                for (int i = 0; i < ScreenManager.m_Instance.m_Screens.Count; ++i)
+                for (int i = 0; ScreenManager.m_Instance != null && i < ScreenManager.m_Instance.m_Screens.Count; ++i)
                 {
                     if (ScreenManager.m_Instance.m_Screens[i] != null)
                     {
