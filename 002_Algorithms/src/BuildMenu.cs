@@ -162,12 +162,14 @@ public class BuildMenu : MonoBehaviour
 			MonoBehaviourSingleton<BookManager>.Instance.m_GUIToHide.enabled = true;
 		}
 
-		SetScreenID(m_ScreenID);
+		SetScreenID(a_ScreenID);
 		if (!HelperFunctions.IsRunningPSVR)
 		{
 			ScreenManager.m_Instance.getGUIManager(m_ScreenID).EnableHealthBars(false);
 		}
 		m_TechTreeManager.m_BuildMenu = this;
+		TowerBMActivated -= m_TechTreeManager.OpenTechTree;
+		TowerBMDeactivated -= m_TechTreeManager.CloseTechTree;
 		TowerBMActivated += m_TechTreeManager.OpenTechTree;
 		TowerBMDeactivated += m_TechTreeManager.CloseTechTree;
 		m_BuildMenuActivator = a_Activator;
@@ -865,7 +867,10 @@ public class BuildMenu : MonoBehaviour
 			bool confirmPressed = a_Controller.GetButtonDown(2);
 			if (confirmPressed)
 			{
-				ScreenManager.m_Instance.m_Screens[m_ScreenID].m_LocalCamera.m_CurrentParticlesNearestTowerGO.SetActive(false);
+				if (ScreenManager.m_Instance.m_Screens[m_ScreenID].m_LocalCamera.m_CurrentParticlesNearestTowerGO != null)
+				{
+					ScreenManager.m_Instance.m_Screens[m_ScreenID].m_LocalCamera.m_CurrentParticlesNearestTowerGO.SetActive(false);
+				}
 				SelectProjectile();
 				result = true;
 			}
@@ -1019,7 +1024,7 @@ public class BuildMenu : MonoBehaviour
 		}
 		else
 		{
-			expectedMenuIndex = Mathf.RoundToInt(m_MenuItemIcons.Length * (analogueIconAngle / 360.0f));
+			expectedMenuIndex = Mathf.RoundToInt(m_MenuItemIcons.Length * (analogueIconAngle / 360.0f)) % m_MenuItemIcons.Length;
 		}
 
 
