@@ -38,6 +38,7 @@ public class CollisionPainter_GUI : MonoBehaviour
 
     public void EnablePainterGUI()
     {
+        StopAllCoroutines();
         TweenPosition.Begin(gameObject, 0.5f, new Vector3(gameObject.transform.localPosition.x, -2.77f, gameObject.transform.localPosition.z));
     }
 
