@@ -268,7 +268,7 @@ public class CombatAI : UnitAI
                         Point test = m_CurrentTarget.getClosestVacantPositionFromPoint(m_CurrentPoint);
                         // Being within 2 tiles in both axes counts as reached here, which is
                         // looser than the 1-tile check in OnTargetRecieved.
-                        if (Mathf.Abs(m_CurrentPoint.X - test.X) <= 2 && Mathf.Abs(m_CurrentPoint.Y - test.Y) <= 2)
+                        if (test != null && Mathf.Abs(m_CurrentPoint.X - test.X) <= 2 && Mathf.Abs(m_CurrentPoint.Y - test.Y) <= 2)
                         {
                             m_TargetReached = true;
                             m_TargetPoint = test;
