@@ -30,7 +30,7 @@ public class CommanderUIManager : MonoBehaviourSingleton<CommanderUIManager>
 
     public void ShowCommanderMenu()
     {
-        m_TraitWindow.gameObject.SetActive(true);
+        m_CommanderSelectionWindow.gameObject.SetActive(true);
     }
 
     public void UpdateCommanderModel(CommanderCharacter a_Commander)
