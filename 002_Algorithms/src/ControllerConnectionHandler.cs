@@ -37,6 +37,10 @@ public class ControllerConnectionHandler : MonoBehaviour {
 	// Description: Called when the object is about to be destroyed
 	// ----------------------------------------------------------------
 	private void OnDestroy() {
+		if(m_ControllerDisconnected) {
+			m_ControllerDisconnected = false;
+			--m_NumDisconnectedController;
+		}
 		if(MonoBehaviourSingletonPersistent<ControllerManager>.Instance != null) {
 			MonoBehaviourSingletonPersistent<ControllerManager>.Instance.ControllerDisconnectedEvent
 				-= HandleControllerDisconnected;

@@ -145,4 +145,32 @@ public class MatchPlayTests
 			InputDevice.SetJoystickNames(null);
 		}
 	}
+
+	[Fact]
+	public void APadUnpluggedWhenTheMatchIsQuitStillPausesTheNextMatchWhenUnplugged()
+	{
+		Play("pads Pad");
+		try
+		{
+			StartFromMenu(false);
+			Play("pads \nframes 2\npress Escape\nframes 60\nclick QuitButton\nframes 2\nclick Yes");
+			Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == Scenes.MAIN_MENU_SCENE && MainMenuManager.Instance != null && MainMenuManager.Instance.m_MainMenuParent.activeSelf, 1200));
+			Play("pads Pad\nframes 2\nclick CustomMatchButton\nframes 2\nclick StartButton");
+			for (int i = 0; i < 3; i++)
+			{
+				Play("press Space\npress Joystick1Button0");
+			}
+			GameManager l_Game = GameManager.GetInstance();
+			Assert.True(EngineHost.RunUntil(() => JALVIBEXApplication.loadedLevelName == MatchScene.MAP, 3000));
+			Assert.True(MatchScene.RunToTurn(l_Game, 1));
+			Play("pads \nframes 2");
+
+			Assert.True(ScreenManager.m_Instance.m_Screens[1].m_GUIScreen.m_ControllerDisconnectedMessage.activeSelf);
+			Assert.True(GameManager.IsGamePaused());
+		}
+		finally
+		{
+			InputDevice.SetJoystickNames(null);
+		}
+	}
 }
