@@ -111,11 +111,11 @@ public class CreateGameMenuManager : MonoBehaviour
 
     public void MissionChanged(MultiplayerOptionGUI a_MissionGUI)
     {
-        // Entry m reads "(m + 2) of N". For N = 4 that gives "2 of 4" to "5 of 4", because the
-        // label starts counting at 2.
+        // Entry m reads "(m + 1) of N". For N = 4 that gives "1 of 4" to "4 of 4", because the
+        // label starts counting at 1.
         string[] numPlayers = new string[m_MapManager.m_Maps[m_Map_GUI.m_CurrSelectedIndex].m_Missions[m_Mission_GUI.m_CurrSelectedIndex].m_NumberOfPlayers];
         for (int m = 0; m < m_MapManager.m_Maps[m_Map_GUI.m_CurrSelectedIndex].m_Missions[m_Mission_GUI.m_CurrSelectedIndex].m_NumberOfPlayers; m++)
-            numPlayers[m] = (m + 2) + " of " + m_MapManager.m_Maps[m_Map_GUI.m_CurrSelectedIndex].m_Missions[m_Mission_GUI.m_CurrSelectedIndex].m_NumberOfPlayers;
+            numPlayers[m] = (m + 1) + " of " + m_MapManager.m_Maps[m_Map_GUI.m_CurrSelectedIndex].m_Missions[m_Mission_GUI.m_CurrSelectedIndex].m_NumberOfPlayers;
         m_NumberOfPlayers_GUI.m_Choices = numPlayers;
         // Keeps the player selection in range when the new mission allows fewer players; it clamps
         // to the last entry.

@@ -31,4 +31,15 @@ public class OptionSelectorTests
 		Assert.Equal(0.4f, l_Selector.m_NameLabel.color.a, 3);
 		Assert.Equal(2, l_Changes);
 	}
+
+	[Fact]
+	public void PlayerCountChoicesRunFromOneToTheMissionsPlayerCount()
+	{
+		MenuKit.Boot(new List<string>());
+		MenuKit.Play("click CreateGameButton\nframes 2");
+		MultiplayerOptionGUI l_Players = MenuKit.Find("CreateGame").GetComponent<CreateGameMenuManager>().m_NumberOfPlayers_GUI;
+
+		Assert.Equal(new[] { "1 of 2", "2 of 2" }, l_Players.m_Choices);
+		Assert.Equal("2 of 2", l_Players.m_ChoiceLabel.text);
+	}
 }
