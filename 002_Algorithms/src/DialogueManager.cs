@@ -388,10 +388,11 @@ public class DialogueManager : MonoBehaviourSingleton<DialogueManager> {
             if(a_Row.Count > 3) { m_Text = a_Row[3]; }
 
             List<Choice> choices = new List<Choice>();
-            // Choices are name/target pairs from column 4 on; an odd count of trailing columns
-            // reads past the end of the row.
-            for(int i = 4; i < a_Row.Count; i+=2) 
+            // Choices are name/target pairs from column 4 on; an unpaired last column or an empty
+            // target cell is skipped.
+            for(int i = 4; i + 1 < a_Row.Count; i+=2) 
             {
+                if(string.IsNullOrEmpty(a_Row[i + 1])) { continue; }
                 Choice c = new Choice();
                 c.m_ChoiceName = a_Row[i];
                 c.m_Target = int.Parse(a_Row[i + 1]);

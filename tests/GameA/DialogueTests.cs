@@ -60,6 +60,17 @@ public class DialogueTests
 	}
 
 	[Fact]
+	public void AnOptionRowWithAnUnpairedLastColumnKeepsTheDatabaseAndItsChoices()
+	{
+		CampaignKit.Boot(2, new List<string>());
+		File.AppendAllText(Path.Combine(Application.dataPath, "Resources", "Dialogues.csv"), "START,D2\n0,OPTION,hero,Choose,Yes,0,No,1,,\n1,SPEECH,hero,Bye\nEND\n");
+		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
+
+		DialogueManager.OptionNode l_Options = (DialogueManager.OptionNode)DialoguesDatabase.Instance.GetDialogue("D2").m_Nodes[0];
+		Assert.Equal(new[] { 0, 1 }, System.Array.ConvertAll(l_Options.m_Choices, a_Choice => a_Choice.m_Target));
+	}
+
+	[Fact]
 	public void ContinueIsIgnoredWhileANodeIsStillPlaying()
 	{
 		DialogueManager l_Manager = PlayLevelWithDialogue();
