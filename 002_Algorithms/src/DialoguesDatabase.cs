@@ -117,8 +117,7 @@ public class DialoguesDatabase : MonoBehaviourSingleton<DialoguesDatabase> {
                     string dID = row[1];
                     d.m_DialogueID = dID;
 
-                    // The return value of ReadRow is not checked inside the block, so a missing
-                    // END keeps rereading the last row.
+                    // A missing END ends the block at the last row of the sheet.
                     while(row[0] != "END") {
                         string type = row[1];
 
@@ -156,7 +155,7 @@ public class DialoguesDatabase : MonoBehaviourSingleton<DialoguesDatabase> {
                             d.m_Nodes.Add(n);
                         }
 
-                        reader.ReadRow(row); // move to next line
+                        if(!reader.ReadRow(row)) break; // move to next line
                         currentNo++;
                     }
 
