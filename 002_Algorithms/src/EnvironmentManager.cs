@@ -197,6 +197,7 @@ public class EnvironmentManager : MonoBehaviourSingleton<EnvironmentManager>
             // then writes the text file and parses it back, which leaves both paths in the same
             // state.
             yield return StartCoroutine(GenerateHeightMap(1024, 1024));
+            yield return StartCoroutine(LoadUpCollisionField());
             yield return StartCoroutine(BuildMapData());
         }
         else
@@ -224,7 +225,7 @@ public class EnvironmentManager : MonoBehaviourSingleton<EnvironmentManager>
         Debug.LogError("Starting Writing");
         string _MapData = m_HeightMap.width.ToString() + NetworkCodes.MESSAGE_DELIMITER + m_HeightMap.height.ToString() + NetworkCodes.MESSAGE_DELIMITER;
         StreamWriter _FileOutput = new StreamWriter(JALVIBEXApplication.loadedLevelName + ".txt", false);
-        _FileOutput.Write(EnvironmentHelper.m_WorldBounds.x.ToString() + NetworkCodes.MESSAGE_DELIMITER + EnvironmentHelper.m_WorldBounds.y.ToString() + NetworkCodes.MESSAGE_DELIMITER + EnvironmentHelper.m_WorldBounds.width.ToString() + NetworkCodes.MESSAGE_DELIMITER + EnvironmentHelper.m_WorldBounds.height.ToString() + NetworkCodes.MESSAGE_DELIMITER);
+        _FileOutput.Write(EnvironmentHelper.m_WorldBounds.x.ToString(CultureInfo.InvariantCulture) + NetworkCodes.MESSAGE_DELIMITER + EnvironmentHelper.m_WorldBounds.y.ToString(CultureInfo.InvariantCulture) + NetworkCodes.MESSAGE_DELIMITER + EnvironmentHelper.m_WorldBounds.width.ToString(CultureInfo.InvariantCulture) + NetworkCodes.MESSAGE_DELIMITER + EnvironmentHelper.m_WorldBounds.height.ToString(CultureInfo.InvariantCulture) + NetworkCodes.MESSAGE_DELIMITER);
         _FileOutput.Write(_MapData);
         _MapData = string.Empty;
         for (int x = 0; x < m_HeightMap.width; x++)
@@ -841,7 +842,13 @@ public class EnvironmentManager : MonoBehaviourSingleton<EnvironmentManager>
                 // apply transformations
                 float transformedX = cosA * (xPoint - newXPos) - sinA * (yPoint - newYPos) + xPoint;
                 float transformedY = sinA * (xPoint - newXPos) + cosA * (yPoint - newYPos) + yPoint;
-                m_CollsionField[Mathf.RoundToInt(transformedX), Mathf.RoundToInt(transformedY)] = a_CollisionState;
+                int _PaintX = Mathf.RoundToInt(transformedX);
+                int _PaintY = Mathf.RoundToInt(transformedY);
+                if (_PaintX < 0 || _PaintX >= m_CollsionField.GetLength(0) || _PaintY < 0 || _PaintY >= m_CollsionField.GetLength(1))
+                {
+                    continue;
+                }
+                m_CollsionField[_PaintX, _PaintY] = a_CollisionState;
             }
         }
     }
@@ -933,7 +940,7 @@ public class EnvironmentManager : MonoBehaviourSingleton<EnvironmentManager>
                 {
                     // A blocked pixel aborts with null and sets m_CollisionFound, so callers must
                     // check for null before using the points.
-                    if (m_CollsionField[transformedX, transformedY])
+                    if (transformedX >= m_CollsionField.GetLength(0) || transformedX < 0 || transformedY >= m_CollsionField.GetLength(1) || transformedY < 0 || m_CollsionField[transformedX, transformedY])
                     {
                         m_CollisionFound = true;
                         return null;
