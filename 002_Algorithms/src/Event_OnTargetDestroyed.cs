@@ -36,6 +36,11 @@ public class Event_OnTargetDestroyed : EventTriggerBase
 	/// </summary>
 	public void RegisterNewTower(Hitpoints a_Tower)
 	{
+		if (System.Array.IndexOf(m_ObjectsToTrack, a_Tower) < 0)
+		{
+			System.Array.Resize(ref m_ObjectsToTrack, m_ObjectsToTrack.Length + 1);
+			m_ObjectsToTrack[m_ObjectsToTrack.Length - 1] = a_Tower;
+		}
 		a_Tower.OnDeathEvent += OnTargetDestroyed;
 		m_NumberOfTargets++;
 	}
