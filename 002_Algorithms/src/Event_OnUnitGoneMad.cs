@@ -31,12 +31,21 @@ public class Event_OnUnitGoneMad : EventTriggerBase
 	}
 
 	/// <summary>
-	/// a_Apply is ignored, so removing the madness also counts toward the total.
+	/// Removing the madness (a_Apply false) takes the unit back off the total.
 	/// </summary>
 	void OnTargetGoneMad(bool a_Apply)
 	{
 		if(! CampaignQuest.CampaignActive)
 		{
+			return;
+		}
+
+		if (!a_Apply)
+		{
+			if (m_MustMadAll)
+			{
+				m_MadTracker--;
+			}
 			return;
 		}
 
