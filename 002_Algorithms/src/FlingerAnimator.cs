@@ -157,9 +157,9 @@ public class FlingerAnimator : MonoBehaviour
         if (m_AnimationIdle != null && m_FlingAnimation != null && m_State == TowerStates.IDLE && m_FlingerTransform_Rotate != null)
         {
             m_FlingAnimation.Stop();
-            m_OldAimAngleY = m_FlingerTransform_Rotate.localRotation.eulerAngles.y;
+            m_OldAimAngleY = Mathf.Repeat(m_FlingerTransform_Rotate.localRotation.eulerAngles.y + m_Transform.eulerAngles.y - m_FlingerRotationOffset, 360f);
 
-            // localEulerAngles.y is already in [0, 360), so these wraps rarely apply; it keeps the
+            // Repeat keeps the world yaw in [0, 360), so these wraps rarely apply; it keeps the
             // angle in range for the lerp.
             if (m_OldAimAngleY > 360f)
             {
@@ -187,15 +187,15 @@ public class FlingerAnimator : MonoBehaviour
         if (m_AnimationIdle != null && m_FlingAnimation != null && m_State == TowerStates.IDLE)
         {
             m_FlingAnimation.Stop();
-            m_OldAimAngleY = m_FlingerTransform_Rotate.localRotation.eulerAngles.y;
+            m_OldAimAngleY = Mathf.Repeat(m_FlingerTransform_Rotate.localRotation.eulerAngles.y + m_Transform.eulerAngles.y - m_FlingerRotationOffset, 360f);
         }
 
         m_isAiming = true;
 
         Quaternion aimRot = Quaternion.LookRotation(a_TargetPoint - m_FlingerTransform_Rotate.position, Vector3.up);
-        // Takes the quaternion's raw y component, not a yaw in degrees.
-        m_AimAngleY = aimRot.y;
-        m_AimPower = Mathf.Deg2Rad * Mathf.Asin((a_TargetPoint.y - m_FlingerTransform_Pitch.position.y) / Vector3.Distance(m_FlingerTransform_Pitch.position, a_TargetPoint)) / 90.0f;
+        // Takes the look rotation's yaw in degrees.
+        m_AimAngleY = aimRot.eulerAngles.y;
+        m_AimPower = Mathf.Rad2Deg * Mathf.Asin((a_TargetPoint.y - m_FlingerTransform_Pitch.position.y) / Vector3.Distance(m_FlingerTransform_Pitch.position, a_TargetPoint)) / 90.0f;
 
         //Start Animation for Aiming
         if (m_FlingAnimation != null && m_State == TowerStates.IDLE)
@@ -243,7 +243,7 @@ public class FlingerAnimator : MonoBehaviour
         {
             updateRotation = true;
 
-            if (m_FlingAnimation != null && m_AnimationIdle != string.Empty)
+            if (m_FlingAnimation != null && m_AnimationIdle != string.Empty && m_FlingAnimation[m_AnimationIdle])
             {
                 m_FlingAnimation[m_AnimationIdle].time = 0f;
             }
@@ -268,13 +268,13 @@ public class FlingerAnimator : MonoBehaviour
             float angleOffset = m_OldAimAngleY + m_Transform.eulerAngles.y - m_FlingerRotationOffset;
             float ang = 0.25f; //This will clamp weirdness do to floats going in really small decimal precision ( assigning a float to transform rotation euler creates funky ass results )
             
-            // Abusing the angle offset calculation to lock onto 0 when euler angle offsets are 
+            // Using the aim angle to lock onto 0 when euler angle offsets are 
             // surpassing the exit threshold for m_isAiming.
             if (m_isAiming == false)
             {
                 // Snaps to 0 when within 0.25 degrees of 0 or of a full turn, or the return would
                 // creep forever.
-                if (angleOffset < ang && m_OldAimAngleY > -ang || (m_OldAimAngleY > 360f - ang && m_OldAimAngleY < 360f + ang || m_OldAimAngleY > -360f - ang && m_OldAimAngleY < -360f + ang))
+                if (m_OldAimAngleY < ang && m_OldAimAngleY > -ang || (m_OldAimAngleY > 360f - ang && m_OldAimAngleY < 360f + ang || m_OldAimAngleY > -360f - ang && m_OldAimAngleY < -360f + ang))
                 {
                     m_OldAimAngleY = 0;
                 }
