@@ -34,6 +34,7 @@ public class FlyerBehaviour : MonoBehaviour, IMoveable
     protected List<KeyValuePair<Vector3, FlyerBehaviour>> m_Collisions = new List<KeyValuePair<Vector3, FlyerBehaviour>>();
     private bool m_Active;
     private bool m_HasSentDestructionMessage;
+    private int m_OwnerPlayerID;
 
     private Vector3 m_OriginPosition;
     private float m_Angle;
@@ -106,6 +107,7 @@ public class FlyerBehaviour : MonoBehaviour, IMoveable
         {
             playerId = GetComponent<Projectile>().m_OwnerID;
         }
+        m_OwnerPlayerID = playerId;
 
         if (CampaignQuest.CampaignActive == false)
         {
@@ -141,7 +143,7 @@ public class FlyerBehaviour : MonoBehaviour, IMoveable
     private void NotifyServerOfDestruction()
     {
         //Notify everyone on the network if they need to destroy this unit
-        if (GameManager.Instance.m_PlayerList[m_MyTowerNode_Building.m_HitPoints.PlayerID - 1].m_IsLocalPlayer &&
+        if (GameManager.Instance.m_PlayerList[m_OwnerPlayerID - 1].m_IsLocalPlayer &&
             m_HasSentDestructionMessage == false)
         {
             //don't send this message to everyone else over and over again when the same unit explodes.
@@ -185,7 +187,7 @@ public class FlyerBehaviour : MonoBehaviour, IMoveable
                 {
                     if (m_Collisions[i].Value != null) /// Some weird serialization stuff just to make sure you have collided with the right object
                     {
-                        if (GameManager.Instance.m_PlayerList[m_MyTowerNode_Building.m_HitPoints.PlayerID - 1].m_IsLocalPlayer)
+                        if (GameManager.Instance.m_PlayerList[m_OwnerPlayerID - 1].m_IsLocalPlayer)
                         {
                             GameAchievements.MidAirCollision();
                         }
@@ -303,7 +305,7 @@ public class FlyerBehaviour : MonoBehaviour, IMoveable
                     {
                         if (m_Collisions[i].Value != null) /// Some weird serialization stuff just to make sure you have collided with the right object
                         {
-                            if (GameManager.Instance.m_PlayerList[m_MyTowerNode_Building.m_HitPoints.PlayerID - 1].m_IsLocalPlayer)
+                            if (GameManager.Instance.m_PlayerList[m_OwnerPlayerID - 1].m_IsLocalPlayer)
                             {
                                 GameAchievements.MidAirCollision();
                             }
@@ -556,6 +558,7 @@ public class FlyerBehaviour : MonoBehaviour, IMoveable
     {
         m_MyTowerNode_Building = gameObject.GetComponent<TowerNode_Building>();
         m_MyTowerNode_Building.m_HitPoints.PlayerID = a_PlayerID;
+        m_OwnerPlayerID = a_PlayerID;
         m_MyTowerNode_Building.m_ThisTowerNode = TowerNode.NewTowerNode(gameObject, false);
         m_MyTowerNode_Building.SetColor(GameManager.Instance.m_PlayerList[a_PlayerID - 1].m_PlayerColor, true);
         GameManager.Instance.RegisterNewTower(m_MyTowerNode_Building, a_TowerID);
