@@ -82,9 +82,11 @@ public class FrameManager : MonoBehaviour
 		m_FrameCounter = a_CurrentFrame;
 		m_TimeSinceFrame = (float)a_CurrentTime / 1000f;
 		
-		// Fire and clear all callbacks still pending from the old frame up to the cap
-		for (int i = _OldFrame; i <= m_FrameCap; i++)
+		// Fire and clear all callbacks still pending from the old frame up to the new frame
+		int _FramesToFire = (a_CurrentFrame - _OldFrame + m_FrameCap + 1) % (m_FrameCap + 1);
+		for (int n = 0; n <= _FramesToFire; n++)
 		{
+			int i = (_OldFrame + n) % (m_FrameCap + 1);
 			if (m_FrameCallbackList.ContainsKey(i) && m_FrameCallbackList[i] != null)
 			{
 				m_FrameCallbackList[i].FireAllCallbacks();
