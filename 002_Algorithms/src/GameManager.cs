@@ -584,6 +584,7 @@ public class GameManager : MonoBehaviour
             m_ActivePlayers++;
         }
         LoadingScreen.NotifyLoadingComplete(m_LoadingScreenID);
+        m_LoadingScreenID = -1;
         SetHasFinishedInitialising(true);
     }
         
@@ -801,9 +802,9 @@ public class GameManager : MonoBehaviour
 			}
 			m_CurrentState = GameManager.GameState.Waiting;
 			StartCoroutine(ObjectiveChecker());
-			// Local modes start immediately. Online and campaign modes mark this client ready and
+			// Local and campaign modes start immediately. Online modes mark this client ready and
 			// wait for the server, quitting if the game server has disconnected.
-			if (m_GameRules.m_GameMode != GameConditions.GameModeType.Online_Skirmish && m_GameRules.m_GameMode != GameConditions.GameModeType.Campaign)
+			if (m_GameRules.m_GameMode != GameConditions.GameModeType.Online_Skirmish)
 			{
 				AllPlayersReady();
 			}
@@ -1405,6 +1406,10 @@ public class GameManager : MonoBehaviour
                 break;
             }
         }
+		if (m_CurrentState == GameManager.GameState.Ended)
+		{
+			yield break;
+		}
 		m_PlayerList[m_Turn - 1].TickBuffs();
 		m_Turn++;
 		// m_Turn runs from 1 to m_PlayerList.Count. When it passes the last player, the round
@@ -1414,6 +1419,10 @@ public class GameManager : MonoBehaviour
 		{
 			NextRound();
 			m_Turn = 1;
+		}
+		if (m_CurrentState == GameManager.GameState.Ended)
+		{
+			yield break;
 		}
 		m_ShotsRemaining = m_GameRules.m_ShotLimit;
 		SetTurn(m_Round, m_Turn);
@@ -1477,9 +1486,8 @@ public class GameManager : MonoBehaviour
 	public void SetTurn(int a_Round, int a_Turn)
 	{
 		m_CurrentPlayer = a_Turn - 1;
-		// This always resets to one shot, even though NextTurnEvent has just set m_ShotsRemaining
-		// from m_GameRules.m_ShotLimit.
-		m_ShotsRemaining = 1;
+		// Each turn starts with the configured shot limit.
+		m_ShotsRemaining = m_GameRules.m_ShotLimit;
 		Player player = m_PlayerList[a_Turn - 1];
 		if (m_GameRules.m_GameMode == GameConditions.GameModeType.Local_Hotseat)
 		{
