@@ -113,8 +113,8 @@ public class GamePiece : MonoBehaviour
                     }
                     else
                     {
-                        // This calls DestroyForward on this piece, not on the linked piece.
-                        DestroyForward();
+                        // This calls DestroyForward on the linked piece.
+                        piece.DestroyForward();
                     }
                     
                 }
