@@ -23,6 +23,7 @@ public class GameStatisticsManager : MonoBehaviourSingleton<GameStatisticsManage
 	{
 		// this is rather oversimplified (what about time % re-entering on other host machine?)
 		m_StartTime = Time.time;
+		m_LastPlayerTime = -1f;
 		
 		// The game timer shown on screen starts at the same moment as the tracking start time.
 		ScreenManager.m_Instance.m_GlobalScreenGUI.StartGameTimer();
@@ -109,12 +110,13 @@ public class GameStatisticsManager : MonoBehaviourSingleton<GameStatisticsManage
 	public void SetRemainingPlayersTime()
 	{
 		// this is for players that havent been defeated
+		float endTime = m_LastPlayerTime < 0f ? Time.time : m_LastPlayerTime;
 		for (int i = 0; i < m_PlayerStats.Count; ++i)
 		{
 			// -1 is the sentinel meaning no time has been recorded yet.
 			if (m_PlayerStats[i].GetTimePlayed(false) == -1)
 			{
-				m_PlayerStats[i].SetTimePlayed(m_LastPlayerTime - m_StartTime);
+				m_PlayerStats[i].SetTimePlayed(endTime - m_StartTime);
 			}
 		}
 		
