@@ -51,7 +51,7 @@ public class GraphicSettings : MonoBehaviour
 		m_OriginalQuality.m_FullScreen = m_CurrentQuality.m_FullScreen = Screen.fullScreen;
 		m_OriginalQuality.m_Quality = m_CurrentQuality.m_Quality = UserSettings.VideoQuality;
 		m_OriginalQuality.m_VSync = m_CurrentQuality.m_VSync = (QualitySettings.vSyncCount == 1) ? true : false;
-		m_OriginalQuality.m_AntiAliasing = m_CurrentQuality.m_AntiAliasing = QualitySettings.antiAliasing;
+		m_OriginalQuality.m_AntiAliasing = m_CurrentQuality.m_AntiAliasing = GetAntiAliasingIndex(QualitySettings.antiAliasing);
 		m_OriginalQuality.m_Shadow = m_CurrentQuality.m_Shadow = GetShadowQuality();
         m_OriginalQuality.m_ShadowResolution = m_CurrentQuality.m_ShadowResolution = QualitySettings.shadowResolution;
 
@@ -64,7 +64,7 @@ public class GraphicSettings : MonoBehaviour
 		m_LblFullscreen.text = (Screen.fullScreen) ? "ON" : "OFF";
 		m_LblOverallQuality.text = GetOverallQualityText(m_CurrentQuality.m_Quality);
 		m_LblVSync.text = (QualitySettings.vSyncCount == 0) ? "OFF" : "ON";
-		m_LblAA.text = GetAntiAliasingText(QualitySettings.antiAliasing);
+		m_LblAA.text = GetAntiAliasingText(m_CurrentQuality.m_AntiAliasing);
 		// Gamma spans 0.5 to 1.5 and the slider spans 0 to 1, so a gamma of 1.0 puts the slider at
 		// 0.5.
 		m_SldGamma.value = Mathf.InverseLerp(0.5f, 1.5f, Gamma.GlobalGamma);
@@ -147,6 +147,32 @@ public class GraphicSettings : MonoBehaviour
 		}
 
 		return "?";
+	}
+
+	/// <summary>
+	/// Converts an engine sample count (0, 2, 4, 8) to the 0 to 3 cycle index.
+	/// </summary>
+	private static int GetAntiAliasingIndex (int a_Samples)
+	{
+		switch(a_Samples)
+		{
+		case 2:
+			return 1;
+		case 4:
+			return 2;
+		case 8:
+			return 3;
+		}
+
+		return 0;
+	}
+
+	/// <summary>
+	/// Converts the 0 to 3 cycle index to an engine sample count (0, 2, 4, 8).
+	/// </summary>
+	private static int GetAntiAliasingSamples (int a_Index)
+	{
+		return (a_Index <= 0) ? 0 : (1 << a_Index);
 	}
 
 	ShadowQuality GetShadowQuality()
@@ -435,7 +461,7 @@ public class GraphicSettings : MonoBehaviour
 		// resolution, so those are set after it.
 		UpdateShadowQuality(m_CurrentQuality.m_Shadow);
 		QualitySettings.vSyncCount = (m_CurrentQuality.m_VSync) ? 1 : 0;
-		QualitySettings.antiAliasing = m_CurrentQuality.m_AntiAliasing;
+		QualitySettings.antiAliasing = GetAntiAliasingSamples(m_CurrentQuality.m_AntiAliasing);
         QualitySettings.shadowResolution = m_CurrentQuality.m_ShadowResolution;
 		SetQualitySettings(m_CurrentQuality.m_Quality);
 		Resolution resolution = m_SupportedResolutions[m_CurrentQuality.m_ResolutionIndex];
@@ -455,7 +481,7 @@ public class GraphicSettings : MonoBehaviour
 	{
 		UpdateShadowQuality(m_OriginalQuality.m_Shadow);
 		QualitySettings.vSyncCount = (m_OriginalQuality.m_VSync) ? 1 : 0;
-		QualitySettings.antiAliasing = m_OriginalQuality.m_AntiAliasing;
+		QualitySettings.antiAliasing = GetAntiAliasingSamples(m_OriginalQuality.m_AntiAliasing);
         QualitySettings.shadowResolution = m_OriginalQuality.m_ShadowResolution;
 		SetQualitySettings(m_OriginalQuality.m_Quality);
 		Resolution resolution = m_SupportedResolutions[m_OriginalQuality.m_ResolutionIndex];
