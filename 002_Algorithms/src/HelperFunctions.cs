@@ -117,9 +117,9 @@ public class HelperFunctions
 
 		yield return www;
 
-		// Reads the texture even when the download failed, and passes it to the callback along
-		// with the URL so callers can match replies to requests.
-		Texture2D texture = www.texture;
+		// Reads the texture only when the download succeeded (null otherwise), and passes it to the
+		// callback along with the URL so callers can match replies to requests.
+		Texture2D texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
 		www.Dispose();
 
 		if(a_Callback != null)
