@@ -274,6 +274,7 @@ public class Hitpoints : MonoBehaviour
         // makes it catch up in one pass.
         while (m_DisplayedHP != m_CurrentHP || (m_Shield != null && m_DisplayedEnergy != m_Shield.m_ShieldEnergy))
         {
+            float _PreviousHP = m_DisplayedHP;
             m_DisplayedHP = Mathf.Lerp(m_DisplayedHP, m_CurrentHP, 1.0f); //Play with this value for different HP bar curves
             m_DisplayedHP = Mathf.Clamp(m_DisplayedHP, 0, m_MaximumHP);
 
@@ -298,8 +299,12 @@ public class Hitpoints : MonoBehaviour
             }
 
             // Displayed HP is used here, so death is decided after the display has caught up; a
-            // trait survival leaves the loop running with HP at zero.
-            if (m_DisplayedHP <= 0 && !CheckTraitSurvival())
+            // trait survival restores the HP from before the lethal hit.
+            if (m_DisplayedHP <= 0 && CheckTraitSurvival())
+            {
+                m_CurrentHP = _PreviousHP;
+            }
+            else if (m_DisplayedHP <= 0)
             {
                 // if the game mode is score limit, award points to the attacker
                 if ((GameManager.Instance.m_GameRules.VictoryCondition == GameConditions.VictoryConditionType.ScoreLimit) && 
@@ -361,9 +366,8 @@ public class Hitpoints : MonoBehaviour
                     }
                 }
 
-				// Online skirmish keeps the object alive unless it is neutral rocks; this path
-				// expects a TowerNode_Building on the object.
-				if (GameManager.Instance.m_GameRules.m_GameMode != GameConditions.GameModeType.Online_Skirmish || (GetComponent<TowerNode_Building>().m_eTechType == TowerType.eNeutral_Rocks))
+				// Online skirmish keeps the object alive unless it is neutral rocks.
+				if (GameManager.Instance.m_GameRules.m_GameMode != GameConditions.GameModeType.Online_Skirmish || (GetComponent<TowerNode_Building>() != null && GetComponent<TowerNode_Building>().m_eTechType == TowerType.eNeutral_Rocks))
 				{
                     DestroyTower();
 				}
