@@ -913,6 +913,7 @@ public class I18nManager
 						curKeys[i].m_TagName = m_AllTags[0].m_TagName;
 					}
 				}
+				SaveKeys( language, curKeys, false );
 			}
 			else
 			{
