@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 [ExecuteInEditMode]
@@ -88,7 +89,7 @@ public class I18nUILabelPrefixSuffix : I18nBaseText
         get
         { 
             int a_ReturnInt = int.MinValue;
-            int.TryParse(Text, out a_ReturnInt);
+            int.TryParse(Text, NumberStyles.Integer | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out a_ReturnInt);
 
             return a_ReturnInt;
         }
@@ -231,7 +232,7 @@ public class I18nUILabelPrefixSuffix : I18nBaseText
 
         else if (m_I18nKey.m_PrefixSuffixOrdering == PrefixSuffixOrder.CentreSuffixPrefix)
             a_FinalString = m_Text
-                + a_NonTranslatedMidSuffixPart + a_TranslatedSuffixPart
+                + a_NonTranslatedMidPrefixPart + a_TranslatedSuffixPart
                 + a_NonTranslatedMidSuffixPart + a_TranslatedPrefixPart;
 
         else if (m_I18nKey.m_PrefixSuffixOrdering == PrefixSuffixOrder.PrefixCentreSuffix)
