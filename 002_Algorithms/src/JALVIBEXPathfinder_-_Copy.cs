@@ -87,6 +87,20 @@ public class JALVIBEXPathfinder
         m_Requests.Enqueue(a_Request);
     }
 
+    private void AdvanceCheckedValue()
+    {
+        m_CheckedValue++;
+        if (m_CheckedValue == 0)
+        {
+            for (int i = 0; i < m_NodeGrid.Length; ++i)
+            {
+                m_NodeGrid[i].m_Checked = 0;
+                m_NodeGrid[i].m_Closed = 0;
+            }
+            m_CheckedValue = 1;
+        }
+    }
+
     /// <summary>
     /// Works through the queued path requests, spreading each search over several frames, and hands each result to the request's callback.
     /// </summary>
@@ -108,8 +122,9 @@ public class JALVIBEXPathfinder
 
                 m_OpenList.Clear();
 
-                // A new stamp makes all earlier search state stale with no clearing.
-                m_CheckedValue++;
+                // A new stamp makes all earlier search state stale, clearing only when the stamp wraps.
+                AdvanceCheckedValue();
+                ushort _Stamp = m_CheckedValue;
 
                 m_Start = m_NodeGrid[_Request.m_StartPoint.X + _Request.m_StartPoint.Y * m_GridX];
                 m_End = m_NodeGrid[_Request.m_EndPoint.X + _Request.m_EndPoint.Y * m_GridX];
@@ -147,6 +162,16 @@ public class JALVIBEXPathfinder
                     {
                         yield return null;
                         _LookupFrameLimit += 2000;
+
+                        // A search run by FindPath during the pause reuses the shared state, so this
+                        // request goes back in the queue.
+                        if (m_CheckedValue != _Stamp)
+                        {
+                            m_Requests.Enqueue(_Request);
+                            m_Found = false;
+                            m_Cancel = true;
+                            break;
+                        }
 
                         // On each pause the search is dropped if start and end are not in the same
                         // region, since no path could be found.
@@ -270,7 +295,7 @@ public class JALVIBEXPathfinder
 
                     _Request.m_CallBack(_Path);
                 }
-                else
+                else if (m_CheckedValue == _Stamp)
                 {
                     _Request.m_CallBack(null);
                 }
@@ -297,7 +322,7 @@ public class JALVIBEXPathfinder
 
             m_OpenList.Clear();
 
-            m_CheckedValue++;
+            AdvanceCheckedValue();
 
             m_Start = m_NodeGrid[a_Start.X + a_Start.Y * m_GridX];
             m_End = m_NodeGrid[a_End.X + a_End.Y * m_GridX];

@@ -84,6 +84,18 @@ public class GridPathingTests
 		AssertWalkable(l_Grid, new Point(0, 0), new Point(15, 0), l_Path);
 	}
 
+	/// <summary>A long session's searches (more than the 65,536 a search counter tells apart) each still find their way.</summary>
+	[Fact]
+	public void FindPathStillFindsItsWayAfterALongSessionOfSearches()
+	{
+		JALVIBEXPathfinder l_Finder = new JALVIBEXPathfinder(Flat(WalledGrid()), 16, 16);
+
+		for (int i = 0; i <= ushort.MaxValue; i++)
+		{
+			Assert.NotNull(l_Finder.FindPath(new Point(0, 0), new Point(1, 0)));
+		}
+	}
+
 	[Fact]
 	public void WorldAndMatrixCoordinatesConvertBothWays()
 	{
