@@ -71,9 +71,9 @@ public class LandmineBehaviour : MonoBehaviour
 						GameManager.Instance.m_TowerList[i].transform.position.y + GameManager.Instance.m_TowerList[i].m_TowerHeight > transform.position.y - m_TriggerRadius))
 					{
 						Explode();
-						// The unit loop below still runs after this break, so Explode can be
-						// called a second time in the same pass.
-						break;
+						// Ending the coroutine here keeps the unit loop below from calling
+						// Explode a second time in the same pass.
+						yield break;
 					}
 				}
 			}
