@@ -425,6 +425,7 @@ public class LocalPlayerSelectionManager : MonoBehaviour
                     {
                         m_CharacterSlots[i].CurrentController = a_Owner;
                         m_CharMapping[a_Owner] = m_CharacterSlots[i];
+                        CheckReadyState();
                         break;
                     }
                 }

@@ -37,6 +37,22 @@ public class LocalMatchTests
 	}
 
 	[Fact]
+	public void APadJoiningDuringTheCountdownStopsIt()
+	{
+		MenuKit.Boot(new List<string>());
+		Play("click CustomMatchButton\nframes 2\nclick StartButton");
+		LocalPlayerSelectionManager l_Selection = CustomMatchUIManager.Instance.LocalSelectionWindow;
+		for (int i = 0; i < 3; i++)
+		{
+			Play("press Space\npress Joystick1Button0");
+		}
+		Assert.True(l_Selection.IsCountingDownToStart);
+
+		Play("press Joystick2Button0");
+		Assert.False(l_Selection.IsCountingDownToStart);
+	}
+
+	[Fact]
 	public void CreateGamePageStartsTheShippedMapsMissionWithTheChosenTurnRules()
 	{
 		List<string> l_Loaded = new List<string>();
