@@ -32,6 +32,7 @@ public class MiniPlayerBox : MonoBehaviour
             m_Player.m_GoldChangedEvent -= OnGoldChanged;
             m_Player.m_GemsChangedEvent -= OnGemsChanged;
             m_Player.m_NumWarriorsChangedEvent -= OnUnitCountChanged;
+            m_Player.m_ScoreChangedEvent -= OnScoreChanged;
         }
         m_Player = a_Player;
 
