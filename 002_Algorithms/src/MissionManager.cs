@@ -11,7 +11,7 @@ public class MissionManager : MonoBehaviourSingleton<MissionManager>
 	/// </summary>
 	public Mission getMission(string a_MissionName)
 	{
-		foreach (Mission mission in GetComponentsInChildren<Mission>())
+		foreach (Mission mission in GetComponentsInChildren<Mission>(true))
 		{
 			if (mission.m_MissionName.Equals(a_MissionName))
 			{
