@@ -217,7 +217,7 @@ public class ModularWaterVR : MonoBehaviour
         mirrorCamera.projectionMatrix = camProjectionMatrix;
         mirrorCamera.targetTexture = targetTexture;
         mirrorCamera.rect = camViewport;
-        mirrorCamera.cullingMask = 0;
+        mirrorCamera.cullingMask = reflectLayers.value;
 
         //Find Reflection Matrix
         var pos = transform.position;
