@@ -445,7 +445,7 @@ public class NewAbstractZone{
                 }
 
                 //I apologise for the below, it was easier to just get the return and path to the wall into one if 
-                if ((sidePoint.X <= 0 || sidePoint.X >= 255 || sidePoint.Y <= 0 || sidePoint.Y >= 255)  && i != 15)
+                if ((adjSidePoint.X < 0 || sidePoint.X >= 255 || adjSidePoint.Y < 0 || sidePoint.Y >= 255)  && i != 15)
                 {
                     break;
                 }
