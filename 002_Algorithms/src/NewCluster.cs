@@ -163,11 +163,11 @@ public class NodeCluster
         {
             if(a_Dir == 0)
             {
-                m_Nodes.Add(new ExitNodeNew(new Point(a_X + a_Dist, a_Y)));
+                m_Nodes.Add(new ExitNodeNew(new Point(a_X + a_Dist - 1, a_Y)));
             }
             else
             {
-                m_Nodes.Add(new ExitNodeNew(new Point(a_X, a_Y + a_Dist)));
+                m_Nodes.Add(new ExitNodeNew(new Point(a_X, a_Y + a_Dist - 1)));
             }
         }
     }
@@ -180,7 +180,7 @@ public class NodeCluster
     {
         List<NodeCluster> temp = new List<NodeCluster>();
 
-        for (int i = 0; i < m_Connections.Count; i++)
+        for (int i = 0; m_Connections != null && i < m_Connections.Count; i++)
         {
             // Connections with no cluster on the other side are left out.
             NodeCluster tempCluster = ZoneManager.m_Instnace.GetNeighbourCluster(m_Connections[i], this);
@@ -337,8 +337,13 @@ public class NodeCluster
 
         for(int i = 0; i < m_Connections.Count; i++)
         {
-            // Assumes every connection has a cluster across it; a null result would throw here.
-            ZoneManager.m_Instnace.GetNeighbourCluster(m_Connections[i], this).PaintSelf();
+            // Connections with no cluster on the other side are left out.
+            NodeCluster tempCluster = ZoneManager.m_Instnace.GetNeighbourCluster(m_Connections[i], this);
+
+            if (tempCluster != null)
+            {
+                tempCluster.PaintSelf();
+            }
         }
     }
 
