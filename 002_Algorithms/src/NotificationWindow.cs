@@ -51,6 +51,7 @@ public class NotificationWindow : MonoBehaviour
 
 	bool m_CloseMenu = false;
     bool m_DelayedClose = false;
+    Coroutine m_DelayedCloseRoutine;
 
     bool m_Ellipsing = false;
 
@@ -153,7 +154,7 @@ public class NotificationWindow : MonoBehaviour
             // The close is applied in Update after the queue, so a close and a new message in the
             // same frame still end with the window closing.
             if (m_DelayedClose)
-                StartCoroutine(DelayedClose());
+                m_DelayedCloseRoutine = StartCoroutine(DelayedClose());
             else
                 m_ViewChild.SetActive(false);
 
@@ -164,9 +165,12 @@ public class NotificationWindow : MonoBehaviour
 
     public void SetupMessage(string a_Title, string a_ContentMessage, MessageOptions a_MessageOption, bool a_EllispisLoop = false, string a_Choice1 = "", System.Action a_Choice1Callback = null, string a_Choice2 = "", System.Action a_Choice2Callback = null, bool a_DelayIfOpen = true)
     {
-        // A new message cancels a pending close so the close does not hide it.
+        // A new message cancels a pending close so the close does not hide it; a message queued
+        // again by DelayedUpdate (a_DelayIfOpen false) is not new and leaves the close running.
         m_CloseMenu = false;
         m_DelayedClose = false;
+        if (a_DelayIfOpen && m_DelayedCloseRoutine != null)
+            StopCoroutine(m_DelayedCloseRoutine);
 		m_MessageLog.Add(new NotificationMessage(a_Title, a_ContentMessage, a_MessageOption, a_EllispisLoop, a_Choice1, a_Choice1Callback, a_Choice2, a_Choice2Callback, a_DelayIfOpen));
 	}
 
