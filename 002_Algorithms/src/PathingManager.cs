@@ -367,8 +367,9 @@ public class PathingManager : MonoBehaviour
 
     public void TogglePositionState( int a_PosX, int a_PosY, bool a_Open )
     {
-        // Closing writes 2, occupied, not 0; only the 2D grid changes.
+        // Closing writes 2, occupied, not 0; both grids change.
         m_PathingMatrixGround[ a_PosX, a_PosY ] = ( a_Open == true )? ((byte)1) : ((byte)2) ;
+        m_PathingMatrixGround1D[ a_PosX + a_PosY * m_GridX ] = m_PathingMatrixGround[ a_PosX, a_PosY ];
     }
 
 	/// <summary>
