@@ -19,6 +19,7 @@ public class PauseGamePanel_TEMP : MonoBehaviourSingleton<PauseGamePanel_TEMP>
 	private GameObject[] m_OnlyShowInVR;
 
 	private float m_TimePauseButtonDown;
+	private bool m_PauseTouchHeld;
 
 	[SerializeField]
 	[Range(1, 5)]
@@ -78,6 +79,9 @@ public class PauseGamePanel_TEMP : MonoBehaviourSingleton<PauseGamePanel_TEMP>
 
 	private void Update()
 	{
+		bool pauseTouch = Input.touchCount >= m_numOfFingersForPause && !m_PauseTouchHeld;
+		m_PauseTouchHeld = Input.touchCount >= m_numOfFingersForPause;
+
 		// Pause input is ignored during non-intro cinematics and until the environment has
 		// finished initialising.
 		if ((CampaignQuest.Instance != null && CampaignQuest.Instance.m_PlayerCamera != null && CampaignQuest.Instance.m_PlayerCamera.m_DoingCinematic && !CutsceneHelper.m_InIntroCinematic) ||
@@ -87,7 +91,7 @@ public class PauseGamePanel_TEMP : MonoBehaviourSingleton<PauseGamePanel_TEMP>
 		if(m_IsPaused == false)
 		{
 			if (Input.GetKeyDown(KeyCode.Escape) ||
-				Input.touchCount >= m_numOfFingersForPause)
+				pauseTouch)
 			{
 				int screen = -1;
 				// Finds the first screen driven by keyboard and mouse; if there is none, pausing
@@ -137,7 +141,7 @@ public class PauseGamePanel_TEMP : MonoBehaviourSingleton<PauseGamePanel_TEMP>
 			if (ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.Start) || //XB0 start same for all
 				ControllerManager.Instance.GetAnyXboxButtonDown(JoystickButton.B) || //XB0 b same for all
 				ControllerManager.Instance.GetAnyButtonDown(3) ||
-				Input.touchCount >= m_numOfFingersForPause)
+				pauseTouch)
 			{
 				// Unpauses only when no submenu is open on the menu stack.
 				if(MainMenuManager.Instance.StackIsEmpty())
