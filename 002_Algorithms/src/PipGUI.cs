@@ -81,7 +81,7 @@ public class PipGUI : MonoBehaviour
             }
             
             //If the target is on screen then we shawn't display a pip on top of it
-            if (viewportPos.x > 0.0f && viewportPos.x < 1.0f && viewportPos.y > 0.0f && viewportPos.y < 1.0f && m_HideWhenTargetVisible)
+            if (viewportPos.z > 0.0f && viewportPos.x > 0.0f && viewportPos.x < 1.0f && viewportPos.y > 0.0f && viewportPos.y < 1.0f && m_HideWhenTargetVisible)
             {
                 // Hiding squeezes all anchors to zero rather than deactivating the object, so this
                 // method keeps being called and can show the pip again.
