@@ -210,6 +210,11 @@ public class PowerBar : MonoBehaviour
     {
         TrajectoryGuide.ShowGuide(true);
 
+        // Cancel any dissolve still running and undo its grow and last-shot marker
+        m_Instance.StopAllCoroutines();
+        TweenScale.Begin(m_Instance.m_Transform.gameObject, 0, Vector3.one);
+        m_Instance.m_LastShotMarker.SetActive(false);
+
         //launch the coroutine
         base.StartCoroutine(m_Instance.SpawnPowerBar(a_Target, a_Rotation));
 

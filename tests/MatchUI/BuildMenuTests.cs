@@ -66,4 +66,25 @@ public class BuildMenuTests
 		Assert.Equal(270f, l_Shot.m_Angle, 0);
 		Assert.True(l_Shot.m_Force > 0.99f);
 	}
+
+	[Fact]
+	public void TakingTheShotAgainRightAfterEscapeKeepsThePowerBarShown()
+	{
+		GameManager l_Game = MatchScene.Start(true);
+		TowerNode_Building l_Keep = l_Game.m_PlayerList[0].m_Towers[0];
+		BuildMenu l_Menu = MatchKeys.Menu();
+		PowerBar l_Bar = l_Menu.m_PowerBar;
+
+		Assert.True(MatchKeys.Choose(l_Keep, 0));
+		EngineHost.RunFrames(40);
+		MatchKeys.Tap(KeyCode.Escape);
+		MatchKeys.Point(0);
+		MatchKeys.Tap(KeyCode.Space);
+		bool l_Aiming = l_Menu.m_isAiming;
+		EngineHost.RunFrames(40);
+
+		Assert.True(l_Aiming);
+		Assert.True(l_Bar.m_CompassRose.activeSelf && l_Bar.m_AimingComplex.activeSelf);
+		Assert.Equal(Vector3.one, l_Bar.transform.localScale);
+	}
 }
