@@ -627,7 +627,7 @@ public class Projectile : MonoBehaviour
 
             if (foundYpos <= heightAtPathPoint + _CollisionDistance)
             {
-                m_FlightPath.Add(new KeyValuePair<Vector3, float>(new Vector3(m_OriginPoint.x, heightAtPathPoint + _CollisionDistance, m_OriginPoint.z), (pathLength - heightAtPathPoint - pathLength) / 6.4F));
+                m_FlightPath.Add(new KeyValuePair<Vector3, float>(new Vector3(m_OriginPoint.x, heightAtPathPoint + _CollisionDistance, m_OriginPoint.z), (m_OriginPoint.y - heightAtPathPoint - _CollisionDistance) / 6.4F));
                 
                 break;
             }
