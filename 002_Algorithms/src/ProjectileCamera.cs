@@ -60,6 +60,7 @@ public class ProjectileCamera : MonoBehaviour
 
 	protected void StartFollow( GameObject a_NewTarget)
 	{
+		StopAllCoroutines();
 		m_CurrentTargetT = a_NewTarget.transform;
 		m_CurrentTargetGO = a_NewTarget;
 		m_isActive = true;
@@ -112,6 +113,10 @@ public class ProjectileCamera : MonoBehaviour
 					StartCoroutine( DelayedDisable() );
 					return;
 				}
+			}
+			else
+			{
+				m_NotMovingTimer = 0.0f;
 			}
 			m_LastPosition = m_Transform.position;
 		}
