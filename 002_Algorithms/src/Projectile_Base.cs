@@ -371,7 +371,7 @@ public class Projectile_Base : MonoBehaviour
             // Recorded once per landing with damage, whether or not anything was hit.
             MonoBehaviourSingleton<GameStatisticsManager>.Instance.ShotFired(m_MyProjectile.m_OwnerID - 1, TowerType.eInvalid, shotHit);
         }
-        if (m_MyProjectile.m_CameraTracking && m_ShakeOnLand)
+        if (m_MyProjectile.m_CameraTracking && m_ShakeOnLand && m_MyProjectile.m_Creator != null)
         {
             // Reads the creator tower's player, not m_OwnerID, so shaking on land requires that
             // creator to still exist.

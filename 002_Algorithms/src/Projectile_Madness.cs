@@ -62,7 +62,7 @@ public class Projectile_Madness : Projectile_Base
         }
 
         //shake screen if camera tracking is on and if projectile told to shake screen
-        if (m_MyProjectile.m_CameraTracking == true && m_ShakeOnLand == true)
+        if (m_MyProjectile.m_CameraTracking == true && m_ShakeOnLand == true && m_MyProjectile.m_Creator != null)
         {
             // The shake goes to the screen of the creator tower's player, looked up by its 1-based
             // player ID.

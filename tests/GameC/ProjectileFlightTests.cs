@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Projectile ballistics over the start's flat map: the aiming preview and the keep's shot aimed beyond its reach.</summary>
+/// <summary>Projectile ballistics over the start's flat map: the aiming preview, the keep's shot aimed beyond its reach, and a shot landing after its launcher is gone.</summary>
 public class ProjectileFlightTests
 {
 	[Fact]
@@ -27,5 +27,17 @@ public class ProjectileFlightTests
 		Vector3 l_Landing = l_Shot.m_FlightPath[l_Shot.m_FlightPath.Count - 1].Key;
 		Assert.InRange(l_Landing.z, 0f, 20f);
 		Assert.Equal(Object.FindObjectOfType<EnvironmentManager>().GetHeightPosition(l_Landing.x, l_Landing.z), l_Landing.y, 3);
+	}
+
+	[Fact]
+	public void AShotWhoseLauncherIsGoneByItsLandingIsStillRemoved()
+	{
+		GameManager l_Manager = MatchScene.Start(true);
+		Assert.True(MatchKeys.FireAt(l_Manager.m_PlayerList[0], 0, MatchScene.SPAWNS[1]));
+		Projectile l_Shot = System.Array.Find(Object.FindObjectsOfType<Projectile>(), a_Shot => a_Shot.m_Creator != null);
+
+		l_Shot.m_Creator = null;
+
+		Assert.True(EngineHost.RunUntil(() => l_Shot == null, 600));
 	}
 }
