@@ -64,7 +64,12 @@ public class Projectile_Commando : Projectile_Base
         TowerNode parentNode = a_Collider.GetComponent<TowerNode_Building>().m_ThisTowerNode;
         if (parentNode.m_ParentNode != null)
         {
-            GameObject connectedTower = TraverseParentWalls(parentNode, ref knightDelay).m_ThisTowerGO;
+            TowerNode connectedNode = TraverseParentWalls(parentNode, ref knightDelay);
+            if (connectedNode == null)
+            {
+                return;
+            }
+            GameObject connectedTower = connectedNode.m_ThisTowerGO;
             TowerNode_Building connectedTowerNode = connectedTower.GetComponent<TowerNode_Building>();
             connectedTowerNode.m_isCommandoInfected = true;
             connectedTowerNode.m_SaboteurInfectionOwnerID =
@@ -77,12 +82,12 @@ public class Projectile_Commando : Projectile_Base
 
     /// <summary>
     /// Walks up through wall segments to the first non-wall parent and adds 0.1 of delay per step.
-    /// The chain must end in a non-wall node with a parent.
+    /// Gives null when the chain of walls ends with no parent.
     /// </summary>
     protected TowerNode TraverseParentWalls(TowerNode node, ref float delay)
     {
         delay += 0.1f;
-        if (node.m_ParentNode.m_isWallSegment)
+        if (node.m_ParentNode != null && node.m_ParentNode.m_isWallSegment)
         {
             return TraverseParentWalls(node.m_ParentNode, ref delay);
         }

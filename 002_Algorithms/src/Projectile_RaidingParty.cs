@@ -69,13 +69,16 @@ public class Projectile_RaidingParty : Projectile_Base
         {
             TowerNode parentNode = TraverseParentWalls(node, ref delay);
 
-            GameObject delayNode = parentNode.m_ThisTowerGO;
+            if (parentNode != null)
+            {
+                GameObject delayNode = parentNode.m_ThisTowerGO;
 
-            // The coroutine runs on a shared instance so it continues after this projectile is
-            // destroyed.
-            UnitMovementTurnDemo.m_Instance.StartCoroutine(UnitMovementTurnDemo.m_Instance.DelayDamage(delay, m_Damage, delayNode.GetComponent<Hitpoints>(), m_DamageTowerExplodePrefab));
+                // The coroutine runs on a shared instance so it continues after this projectile is
+                // destroyed.
+                UnitMovementTurnDemo.m_Instance.StartCoroutine(UnitMovementTurnDemo.m_Instance.DelayDamage(delay, m_Damage, delayNode.GetComponent<Hitpoints>(), m_DamageTowerExplodePrefab));
 
-            SendKnight(delayNode, a_Collider.transform, delay);
+                SendKnight(delayNode, a_Collider.transform, delay);
+            }
         }
 
         foreach (TowerNode child in node.m_ChildNodes)
