@@ -25,8 +25,12 @@ public class Projectile_Repair : Projectile_Base
                 healEffectPos = intersectTarget.transform.position;
 
                 hp.ApplyHeal(m_HealAmount);
-                // Assumes each healed collider also has a TowerNode_Building.
-                intersectTarget.GetComponent<TowerNode_Building>().m_isCommandoInfected = false;
+                // Clears infection on healed colliders that have a TowerNode_Building.
+                TowerNode_Building towerNode = intersectTarget.GetComponent<TowerNode_Building>();
+                if (towerNode != null)
+                {
+                    towerNode.m_isCommandoInfected = false;
+                }
 
                 hitDamageableTarget = true;
             }
