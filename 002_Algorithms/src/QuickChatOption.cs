@@ -81,7 +81,7 @@ public abstract class QuickChatOption
 
         // Options with children, or options that select a target user, stay open and wait for
         // input; leaf options finish straight away.
-        if (CurrentOptionsDict.Count > 0)
+        if (CurrentOptionsDict != null && CurrentOptionsDict.Count > 0)
         {
             m_OnCloseCallback = a_OnCloseCallback;
             OnSelectedE(true);
