@@ -111,6 +111,11 @@ public class RegionManager
         m_Regions[_CurrentPoint.X + (_CurrentPoint.Y * m_GridDivision)].RefreshRegion();
         for (int i = 0; i < 4; i++)
         {
+            if (_CurrentPoint.X + DIRECTIONS[i, 0] < 0 || _CurrentPoint.X + DIRECTIONS[i, 0] > m_GridDivision - 1
+                || _CurrentPoint.Y + DIRECTIONS[i, 1] < 0 || _CurrentPoint.Y + DIRECTIONS[i, 1] > m_GridDivision - 1)
+            {
+                continue;
+            }
             m_Regions[(_CurrentPoint.X + DIRECTIONS[i, 0]) + ((_CurrentPoint.Y + DIRECTIONS[i, 1]) * m_GridDivision)].RefreshRegion();
         }
 
@@ -124,6 +129,11 @@ public class RegionManager
 
         for (int i = 0; i < 4; i++)
         {
+            if (_CurrentPoint.X + DIRECTIONS[i, 0] < 0 || _CurrentPoint.X + DIRECTIONS[i, 0] > m_GridDivision - 1
+                || _CurrentPoint.Y + DIRECTIONS[i, 1] < 0 || _CurrentPoint.Y + DIRECTIONS[i, 1] > m_GridDivision - 1)
+            {
+                continue;
+            }
             for (int j = 0; j < m_Regions[(_CurrentPoint.X + DIRECTIONS[i, 0]) + ((_CurrentPoint.Y + DIRECTIONS[i, 1]) * m_GridDivision)].Clusters.Count; j++)
             {
                 LinkClustersFromCluster(m_Regions[(_CurrentPoint.X + DIRECTIONS[i, 0]) + ((_CurrentPoint.Y + DIRECTIONS[i, 1]) * m_GridDivision)].Clusters[j]);
