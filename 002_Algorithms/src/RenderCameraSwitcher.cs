@@ -5,6 +5,7 @@ public class RenderCameraSwitcher : MonoBehaviour
 	public RenderTexture m_RenderTextureA;
 	public RenderTexture m_RenderTextureB;
 	protected RenderTexture m_StartingTexture;
+	private bool m_HasStartingTexture;
 	
 	public Camera m_Camera;
 	
@@ -14,9 +15,10 @@ public class RenderCameraSwitcher : MonoBehaviour
 	/// </summary>
 	public void SwitchRenderTexture()
 	{
-		if (m_StartingTexture == null)
+		if (!m_HasStartingTexture)
 		{
 			m_StartingTexture = m_Camera.targetTexture;
+			m_HasStartingTexture = true;
 		}
 
 		if (m_Camera.targetTexture == m_RenderTextureB)
@@ -34,7 +36,7 @@ public class RenderCameraSwitcher : MonoBehaviour
 	/// </summary>
 	public void Reset()
 	{	
-		if (m_StartingTexture != null)
+		if (m_HasStartingTexture)
 		{
 			m_Camera.targetTexture = m_StartingTexture;
 		}
