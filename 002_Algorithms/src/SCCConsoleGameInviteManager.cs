@@ -219,8 +219,9 @@ public class SCCConsoleGameInviteManager : MonoBehaviourSingletonPersistent<SCCC
 
         ConsoleInvite_StartNewCheckTimer( "Failed to connect to server", TimeToWaitForSigninProcess );
 
-        // The handler removes itself when called, so each attempt adds one subscription. An
-        // attempt that times out before the connect leaves its subscription attached.
+        // The handler removes itself when called. Removing before adding keeps a single
+        // subscription even when an earlier attempt timed out before the connect.
+        GameManager.OnAccountServerConnected -= ConsoleInvite_OnAccountServerConnected;
         GameManager.OnAccountServerConnected += ConsoleInvite_OnAccountServerConnected;
         MonoBehaviourSingletonPersistent<NetworkInstance>.Instance.ConnectToAccountServer();
 
@@ -510,10 +511,10 @@ public class SCCConsoleGameInviteManager : MonoBehaviourSingletonPersistent<SCCC
             LobbyManager.m_Instance.EndMatchmaking();
         }
 
-        // Setting the give-up flag stops any late step callbacks. The processing flag stays true
+        // Setting the give-up flag stops any late step callbacks. The processing flag is cleared
         // after success.
         m_ShouldGiveUpJoiningGame = true;
-        m_IsCurrentlyProcessingGameInvite = true;
+        m_IsCurrentlyProcessingGameInvite = false;
     }
 
     /// <summary>
