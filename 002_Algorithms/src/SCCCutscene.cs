@@ -64,7 +64,7 @@ public class SCCCutscene : MonoBehaviour {
 		if( destroyWhenDone ) Destroy ( gameObject );
 		else
 		{
-			if( loop == false )
+			if( loop == false || shotSequences.Count == 0 )
 			{
 				gameObject.SetActive (false);
 			}
