@@ -159,7 +159,7 @@ public class SCC_SayDialog : SayDialog
 	public override void SetCharacter(Character character, Flowchart flowchart)
 	{
 		base.SetCharacter(character, flowchart);
-		if (m_CharacterModelManager != null)
+		if (m_CharacterModelManager != null && character != null)
 		{
 			m_CharacterModelManager.ShowCharacter(character.nameText);
 		}
