@@ -130,8 +130,8 @@ public class SSLTCPModule : BaseTCPModule
 
             if (m_Client != null)
             {
-                m_Client.Client.Shutdown(SocketShutdown.Both);
-                if (m_Client != null && m_Client.Connected) { m_Client.Close(); }
+                if (m_Client.Connected) { m_Client.Client.Shutdown(SocketShutdown.Both); }
+                m_Client.Close();
             }
             m_Client = new TcpClient(ServerEndPoint.AddressFamily);
 
@@ -145,8 +145,8 @@ public class SSLTCPModule : BaseTCPModule
             if (!success && !m_ShutdownEventTriggered)
             {
                 m_ShowConnectionMessages = false;
-                m_Client.Client.Shutdown(SocketShutdown.Both);
-                if (m_Client != null && m_Client.Connected) { m_Client.Close(); }
+                if (m_Client.Connected) { m_Client.Client.Shutdown(SocketShutdown.Both); }
+                m_Client.Close();
                 m_Client = null;
                 m_RemoteEndPoint = null;
                 Thread.Sleep(5000);
@@ -215,9 +215,9 @@ public class SSLTCPModule : BaseTCPModule
     {
         if (a_Message.Length > 0)
         {
-            m_OutputQueue.Enqueue(a_Message);
             lock (m_OutputQueue)
             {
+                m_OutputQueue.Enqueue(a_Message);
                 if (m_Writing) { return; }
                 m_Writing = true;
             }
@@ -232,14 +232,24 @@ public class SSLTCPModule : BaseTCPModule
         {
             if (m_OutputQueue.Count > 0 && m_Authenticated)
             {
-                buffer = m_OutputQueue.Dequeue();
+                lock (m_OutputQueue) { buffer = m_OutputQueue.Dequeue(); }
                 if (buffer != null)
                 {
                     if (m_SSLStream != null && m_SSLStream.CanWrite && m_Client.Connected)
                     {
                         m_SSLStream.BeginWrite(buffer, 0, buffer.Length, SendCallback, null);
                     }
-                    else { m_OutputQueue.Enqueue(buffer); }
+                    else
+                    {
+                        lock (m_OutputQueue)
+                        {
+                            byte[][] pending = m_OutputQueue.ToArray();
+                            m_OutputQueue.Clear();
+                            m_OutputQueue.Enqueue(buffer);
+                            foreach (byte[] item in pending) { m_OutputQueue.Enqueue(item); }
+                            m_Writing = false;
+                        }
+                    }
                 }
             }
             else
@@ -272,6 +282,10 @@ public class SSLTCPModule : BaseTCPModule
                     if (BytesRead > 0)
                     {
                         ProcessDataReceived(BytesRead);
+                    }
+                    else
+                    {
+                        throw new System.IO.IOException("Connection closed by remote host.");
                     }
                     if (m_ShutdownEventTriggered)
                     {
