@@ -80,7 +80,7 @@ public class SeekerEffect : MonoBehaviour {
             
 			if(Mathf.Abs(_AngleToNeedToMove) > 180)
 			{
-				_AngleToNeedToMove = 360 - Mathf.Abs(_AngleToNeedToMove);
+				_AngleToNeedToMove -= 360 * Mathf.Sign(_AngleToNeedToMove);
 			}
 			
             // Gives the full turn with the sign of the needed angle; an angle of 0 divides 0 by 0
@@ -93,7 +93,7 @@ public class SeekerEffect : MonoBehaviour {
 
             a_CurrentRotation += _Modified;
             if (a_CurrentRotation <= 0) {
-                a_CurrentRotation = 360 - a_CurrentRotation;
+                a_CurrentRotation = 360 + a_CurrentRotation;
             }
 			
 			if (a_CurrentRotation > 360)
