@@ -1,12 +1,14 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Swaps every child mesh to the simple terrain shader unless on an ultra-tier non-Android device,
-/// and puts one shader back on disable.
+/// and puts each material's original shader back on disable.
 /// </summary>
 public class SelectorTerrainShader : MonoBehaviour
 {
     Shader m_OldShader;
+    Dictionary<Material, Shader> m_OldShaders = new Dictionary<Material, Shader>();
 
     void Start()
     {
@@ -20,9 +22,9 @@ public class SelectorTerrainShader : MonoBehaviour
                     // change persists.
                     if(r.sharedMaterial.shader != replacementShader)
                     {
-                        // Only the last differing shader is kept, so mixed originals all get that
-                        // one back.
+                        // Each material's original shader is kept so it can be put back.
                         m_OldShader = r.sharedMaterial.shader;
+                        m_OldShaders[r.sharedMaterial] = r.sharedMaterial.shader;
                         r.sharedMaterial.shader = replacementShader;
                     }
                 }
@@ -41,9 +43,10 @@ public class SelectorTerrainShader : MonoBehaviour
             MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>(true);
             foreach (MeshRenderer r in renderers)
             {
-                if (r.sharedMaterial.shader != m_OldShader)
+                Shader oldShader;
+                if (m_OldShaders.TryGetValue(r.sharedMaterial, out oldShader) && r.sharedMaterial.shader != oldShader)
                 {
-                    r.sharedMaterial.shader = m_OldShader;
+                    r.sharedMaterial.shader = oldShader;
                 }
             }
         }
