@@ -41,7 +41,7 @@ public class ShaderSwitcher : MonoBehaviour
     void OnEnable ()
     {
         // The other platform flags are not read.
-        if (m_SwitchOnAndroid)
+        if (m_SwitchOnAndroid && Application.platform == RuntimePlatform.Android)
         {
             if (m_SwitchOnPerfLow && JALVIBEXQuality.IsLowPerformanceDevice()) { SwitchShaderNow(); }
             else if (m_SwitchOnPerfStandard && JALVIBEXQuality.IsStandardPerformanceDevice()) { SwitchShaderNow(); }
