@@ -70,8 +70,8 @@ public class Shaman_Boss_Controller : MonoBehaviour
                             {
                                 // Closer targets score higher through integer division: a target
                                 // 20 units away scores 100 / 20 = 5, and anything past 100 units
-                                // scores 0. A distance that rounds to 0 divides by zero.
-                                CurScore = 100 / Mathf.RoundToInt(ActiveTargetDistance);
+                                // scores 0. A distance that rounds to 0 counts as 1.
+                                CurScore = 100 / Mathf.Max(1, Mathf.RoundToInt(ActiveTargetDistance));
                             }
 
                             break;
