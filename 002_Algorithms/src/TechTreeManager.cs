@@ -87,7 +87,8 @@ public class TechTreeManager : MonoBehaviour
     {
         // Captured before the depth is raised so CloseTechTree can restore it once the fade out
         // finishes.
-        m_DefaultCameraDepth = m_UICamera.depth;
+        if (!m_Initialised || m_UICamera.depth != m_CameraDepthWhenOpen)
+            m_DefaultCameraDepth = m_UICamera.depth;
 
         // check that we're instantiating the correct tree
         if (m_ActiveTree != null)
