@@ -909,7 +909,7 @@ public class TowerNode_Building : Destroyable
 
         if (!m_isDestroying && m_ThisTowerNode.m_isBeingDestroyed)
         {
-            if (GameManager.Instance.m_PlayerList.Count > (m_HitPoints.PlayerID - 1) && m_HitPoints.PlayerID >= 0)
+            if (GameManager.Instance.m_PlayerList.Count > (m_HitPoints.PlayerID - 1) && m_HitPoints.PlayerID > 0)
             {
                 GameManager.Instance.m_PlayerList[(m_HitPoints.PlayerID - 1)].RemoveTower(this);
             }
