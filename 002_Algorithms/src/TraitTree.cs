@@ -98,11 +98,13 @@ public class TraitTree
         switch (a_Branch)
         {
             case 0:
-                return m_DefensiveBranch.LevelUp(a_Depth, a_Level);
+                if (m_DefensiveBranch.LevelUp(a_Depth, a_Level)) { m_HasChanged = true; return true; }
+                return false;
             case 1:
 
-                return m_OffensiveBranch.LevelUp(a_Depth, a_Level);
-            // Only an out-of-range branch sets the change flag; valid level-ups do not.
+                if (m_OffensiveBranch.LevelUp(a_Depth, a_Level)) { m_HasChanged = true; return true; }
+                return false;
+            // A successful level-up sets the change flag; an out-of-range branch also sets it.
             default:
                 m_HasChanged = true;
                 return false;
