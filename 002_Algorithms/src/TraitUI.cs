@@ -97,7 +97,7 @@ public class TraitUI : MonoBehaviour {
         }
         else
         {
-            m_TraitFrame.GetComponent<UIButton>().defaultColor = m_ActiveColour;
+            m_TraitFrame.GetComponent<UIButton>().defaultColor = m_CurrentTrait.IsUnlocked ? m_ActiveColour : m_LockedColour;
             if (m_CurrentTrait.Level > 0)
             {
                 m_TraitImage.color = m_ActiveColour;
