@@ -164,9 +164,8 @@ public class TutorialHelpers : CampaignQuest
 
 
         bool _IsInside = false;
-        // Indexes m_Mission before the null check below, so m_Mission must be set and the waypoint
-        // list non-empty when a tower lands.
-        if (m_Mission.m_OccupyObjectiveWaypoints[0] == null)
+        // Returns early when the mission has a first waypoint entry that is null.
+        if (m_Mission != null && m_Mission.m_OccupyObjectiveWaypoints.Count > 0 && m_Mission.m_OccupyObjectiveWaypoints[0] == null)
             return;
 
         if ( m_Mission != null && m_Mission.m_OccupyObjectiveWaypoints.Count > 0 && a_LandedTower != null )
