@@ -317,6 +317,7 @@ public class UnitAI : MonoBehaviour, IMoveable
     public void SetTarget(Point a_targetlocation)
     {
         // will cause to calculate new path
+        m_TargetPoint = a_targetlocation;
         m_TargetReached = false;
         RepathLocal();
     }
