@@ -90,6 +90,11 @@ public class VR_BallistaGameManager : MonoBehaviour
 
 	public void LizardReachedTower()
 	{
+		if (m_GameState != 1)
+		{
+			return;
+		}
+
 		m_GameState = 2;
 		// The spawn ticker is reused as the timer for the five-second game-over pause in
 		// GameUpdate.
