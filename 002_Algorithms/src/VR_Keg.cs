@@ -34,16 +34,15 @@ public class VR_Keg : MonoBehaviour
         // collisions can each schedule one.
         if(this != null && !m_ExplosionDisabled)
         {
-            // The overlap radius and the force radius use m_ExplosionForce; m_ExplosionRadius is
-            // not read.
-            Collider[] colliders = Physics.OverlapSphere(transform.position, m_ExplosionForce);
+            // The overlap radius and the force radius use m_ExplosionRadius.
+            Collider[] colliders = Physics.OverlapSphere(transform.position, m_ExplosionRadius);
 
             foreach(Collider col in colliders)
             {
                 Rigidbody rb = col.GetComponent<Rigidbody>();
                 if(rb != null)
                 {
-                    rb.AddExplosionForce(m_ExplosionForce, transform.position, m_ExplosionForce, 1f, ForceMode.Impulse);
+                    rb.AddExplosionForce(m_ExplosionForce, transform.position, m_ExplosionRadius, 1f, ForceMode.Impulse);
                 }
 
                 VR_Enemy enemy = col.GetComponent<VR_Enemy>();
