@@ -123,11 +123,11 @@ public class WebsocketModule : BaseTCPModule
             }
 
             IPEndPoint l_EndPoint = new IPEndPoint(IPAddress.Parse((string)a_ConnectionInfo[1]), (int)a_ConnectionInfo[2]);
-            if (m_Client != null)
+            if (m_Client != null && m_Client.Connected)
             {
                 m_Client.Client.Shutdown(SocketShutdown.Both);
             }
-            if (m_Client != null && m_Client.Connected)
+            if (m_Client != null)
             {
                 m_Client.Close();
             }
@@ -142,8 +142,11 @@ public class WebsocketModule : BaseTCPModule
             if (!l_Success && !m_ShutdownEventTriggered)
             {
                 m_ShowConnectionMessages = false;
-                m_Client.Client.Shutdown(SocketShutdown.Both);
-                if (m_Client != null && m_Client.Connected)
+                if (m_Client.Connected)
+                {
+                    m_Client.Client.Shutdown(SocketShutdown.Both);
+                }
+                if (m_Client != null)
                 {
                     m_Client.Close();
                 }
@@ -325,9 +328,9 @@ public class WebsocketModule : BaseTCPModule
     {
         if (a_Message.Length > 0)
         {
-            m_OutputQueue.Enqueue(a_Message);
             lock (m_OutputQueue)
             {
+                m_OutputQueue.Enqueue(a_Message);
                 if (m_Writing)
                 {
                     return;
@@ -348,7 +351,10 @@ public class WebsocketModule : BaseTCPModule
         {
             if (m_OutputQueue.Count > 0 && m_Authenticated)
             {
-                message = m_OutputQueue.Dequeue();
+                lock (m_OutputQueue)
+                {
+                    message = m_OutputQueue.Dequeue();
+                }
                 if (message != null)
                 {
                     if (m_SSLStream != null && m_SSLStream.CanWrite && m_Client.Connected)
@@ -357,7 +363,17 @@ public class WebsocketModule : BaseTCPModule
                     }
                     else
                     {
-                        m_OutputQueue.Enqueue(message);
+                        lock (m_OutputQueue)
+                        {
+                            byte[][] l_Pending = m_OutputQueue.ToArray();
+                            m_OutputQueue.Clear();
+                            m_OutputQueue.Enqueue(message);
+                            foreach (byte[] l_Item in l_Pending)
+                            {
+                                m_OutputQueue.Enqueue(l_Item);
+                            }
+                            m_Writing = false;
+                        }
                     }
                 }
             }
@@ -399,6 +415,10 @@ public class WebsocketModule : BaseTCPModule
                     if (l_Count > 0)
                     {
                         ProcessDataReceived(l_Count);
+                    }
+                    else
+                    {
+                        throw new System.IO.EndOfStreamException("Connection closed by remote host.");
                     }
 
                     if (m_ShutdownEventTriggered)//theoretically, this should have been handled in the ProcessData, but the NGUI is NOT threadsafe
