@@ -375,6 +375,7 @@ public class WorkerAI : UnitAI
 			m_IdleLimit = Random.Range( 0.5f, 1f );
 			m_RoamTarget = null;
 			break;
+		case (int)WorkerStates.OVERRIDE:
 		case (int)WorkerStates.FREEROAM:
 			roamPoint = EnvironmentHelper.GetRandomValidPointAroundPoint( m_CurrentPoint, m_CurrentPoint, 6 );
 			m_IdleLimit = Random.Range( 8f, 12f );
