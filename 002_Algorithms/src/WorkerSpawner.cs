@@ -29,7 +29,7 @@ public class WorkerSpawner : Spawner
 		if (!enabled) return;
 		
 		m_SpawnPosition = Vector3.zero;
-		List<TowerNode_Building> towers = (m_RepairBeaconSpawner)? m_RepairNode.GetTowersInRange() : GameManager.GetInstance().m_PlayerList[m_MyBuilding.m_HitPoints.PlayerID - 1].m_Towers;
+		List<TowerNode_Building> towers = (m_RepairBeaconSpawner)? m_RepairNode.GetTowersInRange() : new List<TowerNode_Building>(GameManager.GetInstance().m_PlayerList[m_MyBuilding.m_HitPoints.PlayerID - 1].m_Towers);
 		// A zero position means no spot has been found yet; the loop ends when a spot is found or
 		// the tower list is empty.
 		while (m_SpawnPosition == Vector3.zero) {
@@ -60,7 +60,9 @@ public class WorkerSpawner : Spawner
 				towers.Clear();
 			}
 			else {
-				TowerNode_Building targetTower = towers[Random.Range(0, towers.Count)];
+				int targetIndex = Random.Range(0, towers.Count);
+				TowerNode_Building targetTower = towers[targetIndex];
+				towers.RemoveAt(targetIndex);
 				if (targetTower != null && targetTower.m_SurroundingPathSlots.Count != 0) {
 					Point tempPoint = targetTower.getRandomVacantPosition();
 					
@@ -90,8 +92,8 @@ public class WorkerSpawner : Spawner
 	protected override bool MeetsSpawnConditions ( )
 	{
 		// A repair beacon allows at most three workers at once.
-		if (m_RepairBeaconSpawner && m_RepairNode.WorkerCount < 3) {
-			return true;
+		if (m_RepairBeaconSpawner) {
+			return m_RepairNode.WorkerCount < 3;
 		}
 
 		if (null != m_MyBuilding) {

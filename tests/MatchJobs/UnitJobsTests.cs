@@ -29,6 +29,24 @@ public class UnitJobsTests
 	}
 
 	[Fact]
+	public void AWorkshopWhoseOwnersTowersHaveNoFreeCellAroundThemSendsNoWorkerAndTheTurnsGoOn()
+	{
+		GameManager l_Manager = MatchScene.Start(true);
+		Player l_Player = l_Manager.m_PlayerList[1];
+		Assert.True(MatchKeys.EndTurn(l_Manager, new Vector3(-20f, 0f, 30f)));
+		Assert.True(MatchKeys.FireAt(l_Player, MatchKeys.Icon(l_Player, TowerType.eLizardmen_Building_Workshop), new Vector3(20f, 0f, 12f)));
+		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
+		Assert.True(MatchScene.RunToTurn(l_Manager, 1));
+		l_Player.m_Towers.ForEach(a_Tower => a_Tower.m_SurroundingPathSlots = new System.Collections.Generic.List<Point>());
+		// The owner's turn runs the workshop's spawn; a search that never ends would hang the game here.
+		System.Threading.Tasks.Task<bool> l_Turns = System.Threading.Tasks.Task.Run(() => MatchKeys.EndTurn(l_Manager, new Vector3(-20f, 0f, 30f)) && MatchKeys.EndTurn(l_Manager, new Vector3(20f, 0f, 30f)));
+
+		Assert.True(l_Turns.Wait(120000));
+		Assert.True(l_Turns.Result);
+		Assert.Empty(l_Player.m_WorkerList);
+	}
+
+	[Fact]
 	public void TheMapsCowsAreNeutralAndWanderTheGridOnTheTurns()
 	{
 		GameManager l_Manager = MatchScene.Start(true);
