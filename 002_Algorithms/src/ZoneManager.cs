@@ -267,8 +267,19 @@ public class ZoneManager
     private void FindTargetList(int a_PlayerID , Action<TowerNode_Building> a_Callback) 
     {
         // Bumping the check value marks every cluster as unvisited without clearing them; as a
-        // byte it wraps after 255 searches.
+        // byte it wraps after 255 searches, and the marks are then cleared.
         m_ClusterCheckValue++;
+        if (m_ClusterCheckValue == 0)
+        {
+            foreach (List<NodeCluster> _List in m_Clusters.Values)
+            {
+                foreach (NodeCluster _Cluster in _List)
+                {
+                    _Cluster._CurCheck = 0;
+                }
+            }
+            m_ClusterCheckValue = 1;
+        }
         m_Found = false;
         while (m_Que.Count > 0 && m_Found == false)
         {
@@ -387,7 +398,7 @@ public class ZoneManager
                 for (int i = 0; i < m_Connections.Count; i++)
                 {
                     m_CurNeigbourNode = GetNeighbourCluster(m_Connections[i], m_CurNode);
-                    if (m_CurNeigbourNode._CurCheck != m_ClusterCheckValue)
+                    if (m_CurNeigbourNode != null && m_CurNeigbourNode._CurCheck != m_ClusterCheckValue)
                     {
                         m_CurNeigbourNode._CurCheck = m_ClusterCheckValue;
                     }
