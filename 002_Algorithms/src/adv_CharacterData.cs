@@ -55,13 +55,12 @@ public class adv_CharacterData
 	{
 		string l_XML = string.Empty;
 		
-		// Values are inserted raw with no escaping, so an ID holding markup characters produces
-		// malformed XML.
+		// Values are escaped so markup characters in them keep the XML well formed.
 		l_XML += "\t<CharData>\n";
 		
-		l_XML += "\t\t<id>" + m_CharacterID + "</id>\n";
-		l_XML += "\t\t<nametag>" + m_CharacterNameTag + "</nametag>\n";
-		l_XML += "\t\t<material>" + m_CharacterTexture + "</material>\n";
+		l_XML += "\t\t<id>" + System.Security.SecurityElement.Escape(m_CharacterID) + "</id>\n";
+		l_XML += "\t\t<nametag>" + System.Security.SecurityElement.Escape(m_CharacterNameTag) + "</nametag>\n";
+		l_XML += "\t\t<material>" + System.Security.SecurityElement.Escape(m_CharacterTexture) + "</material>\n";
 		// bool.ToString writes "True" or "False".
 		l_XML += "\t\t<goodGuy>" + m_IsGoodGuy.ToString() + "</goodGuy>\n";
 		
