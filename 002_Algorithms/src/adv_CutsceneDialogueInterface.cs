@@ -43,7 +43,7 @@ public class adv_CutsceneDialogueInterface : adv_DialogueNodeInterface
 		
 		m_ActionList = _Actions;
 
-		// Set before PopulateFunctions, which checks this static rather than the interface object.
+		// Set before PopulateFunctions.
 		m_CutsceneInterface = this;
 		
 		// Outside play mode only the name lists are filled, so editor tools can list options
@@ -60,7 +60,7 @@ public class adv_CutsceneDialogueInterface : adv_DialogueNodeInterface
 	{
 		base.PopulateFunctions ();
 		
-		if (m_CutsceneInterface != null)
+		if (m_InterfaceObject != null)
 		{
 			adv_CutsceneManager interfaceObject =
 				((adv_CutsceneManager)m_InterfaceObject);
