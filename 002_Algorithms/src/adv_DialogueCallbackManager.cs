@@ -52,10 +52,10 @@ public class adv_DialogueCallbackManager : MonoBehaviour
 		if(m_CallbackDB.ContainsKey(a_ObjectID))
 		{
 			foreach(Action<int, bool> l_Action
-						in m_CallbackDB[a_ObjectID])
+						in new List<Action<int, bool>>(m_CallbackDB[a_ObjectID]))
 			{
-				// Every watcher receives (1, false). A watcher that adds or removes on this tag
-				// inside the call changes the list mid-loop, and the enumerator throws.
+				// Every watcher receives (1, false). A watcher may add or remove on this tag
+				// inside the call; the loop runs over a copy of the list taken beforehand.
 				l_Action(1, false);
 			}
 		}
