@@ -147,7 +147,7 @@ public class adv_DialogueSpeech : adv_DialogueNode
 	{
 		string result = string.Empty;
 		result += "\t<node type = \"speech\">\n";
-		result += "\t\t<actor>" + m_CharacterString + "</actor>\n";
+		result += "\t\t<actor>" + System.Security.SecurityElement.Escape(m_CharacterString) + "</actor>\n";
 		result += "\t\t<speeches count = \"" + m_TextAndAudio.Length.ToString()  + "\">\n";
 		for(int i = 0; i < m_TextAndAudio.Length; i++)
 		{
@@ -180,16 +180,15 @@ public class adv_DialogueSpeech : adv_DialogueNode
 
 	public void SetTextArrayLength(int a_NewLength)
 	{
-		// A length of zero or less is ignored. Growing the array leaves the new slots null, and
-		// shrinking it drops the tail entries.
+		// A length of zero or less is ignored. Growing the array fills the new slots with empty
+		// entries, and shrinking it drops the tail entries.
 		if(a_NewLength > 0)
 		{
 			TextAndAudio[] oldArray = m_TextAndAudio;
 			m_TextAndAudio = new TextAndAudio[a_NewLength];
-			int count = Mathf.Min(a_NewLength, oldArray.Length);
-			for(int i = 0; i < count; i++)
+			for(int i = 0; i < a_NewLength; i++)
 			{
-				m_TextAndAudio[i] = oldArray[i];
+				m_TextAndAudio[i] = i < oldArray.Length ? oldArray[i] : new TextAndAudio();
 			}
 		}
 	}
