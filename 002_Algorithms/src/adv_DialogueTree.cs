@@ -91,7 +91,7 @@ public class adv_DialogueTree : MonoBehaviour
 					{
 						// nodecount must match the number of node elements, or the writes below go
 						// past the end of the array.
-						m_Nodes = new adv_DialogueNode[int.Parse(reader.GetAttribute("nodecount"))];//get the node count so we know how big an array to create
+						Array.Resize(ref m_Nodes, m_CurrentLoadPosition + int.Parse(reader.GetAttribute("nodecount")));//get the node count so we know how much room this tree's nodes need after any earlier trees
 						bool success = reader.ReadToDescendant("node");//get the first node
 						// This is the depth of the node elements; StepOut uses it to return to
 						// sibling level after each node is read.
@@ -562,9 +562,9 @@ public class adv_DialogueTree : MonoBehaviour
 		
 		int lowestIndex = int.Parse(reader.ReadElementString());
 
-		// ReadToDescendant is used here rather than ReadToNextSibling, so highestIndex has to come
+		// ReadToNextSibling is used here, so highestIndex has to come
 		// after lowestIndex within the node.
-		reader.ReadToDescendant("highestIndex");
+		reader.ReadToNextSibling("highestIndex");
 		
 		int highestIndex = int.Parse(reader.ReadElementString());
 
