@@ -113,6 +113,8 @@ public class cutCamera : MonoBehaviour
             thisCamera = gameObject.GetComponent<Camera>();
         }
 
+        listener = gameObject.GetComponent<AudioListener>();
+
         // Forces all preview objects off at runtime start.
         EnableThings(true);
 
@@ -120,8 +122,6 @@ public class cutCamera : MonoBehaviour
         {
             cameraAnchorT = cameraAnchorGroup.transform;
         }
-
-        listener = gameObject.GetComponent<AudioListener>();
     }
 
     protected void Update()
@@ -134,10 +134,12 @@ public class cutCamera : MonoBehaviour
 
     public void OnCameraEnable()
     {
-        // Disabling the previous camera leads to its own OnCameraDisable in its next LateUpdate.
+        // The previous camera is switched off at once, so its tint is back before this one keeps it.
         if (currentCutsceneCamera != null && currentCutsceneCamera.thisCamera != null)
         {
             currentCutsceneCamera.thisCamera.enabled = false;
+            currentCutsceneCamera.OnCameraDisable();
+            currentCutsceneCamera._camWasEnabled = false;
         }
         currentCutsceneCamera = this;
         // Not forced, so the state follows this camera, which is enabled here.
@@ -168,6 +170,7 @@ public class cutCamera : MonoBehaviour
 
     public void OnCameraDisable()
     {
+        EnableThings(true);
 
         if (cameraAnchorGroup != null)
         {
