@@ -221,7 +221,7 @@ public class scrTimeKeeper : MonoBehaviour
             f_time += Time.deltaTime;
             f_deltaTime = Time.deltaTime;
 
-            if (b_gameStarted && !b_gameOver)
+            if (b_gameStarted && !b_gameOver && Time.timeScale > 0)
             {
                 // Dividing by timeScale counts game time at real speed while the game runs slowed;
                 // timeScale 0 would divide by zero.
