@@ -4,15 +4,22 @@ using Xunit;
 /// <summary>MP_1's other units: the lizards' workshop with its worker, the map's cows, and an airship launched by a builder shot.</summary>
 public class UnitJobsTests
 {
+	/// <summary>The lizards build their workshop by a builder shot on their turn; returns them once the turn is back to the first player.</summary>
+	private static Player BuildWorkshop(GameManager a_Manager)
+	{
+		Player l_Player = a_Manager.m_PlayerList[1];
+		Assert.True(MatchKeys.EndTurn(a_Manager, new Vector3(-20f, 0f, 30f)));
+		Assert.True(MatchKeys.FireAt(l_Player, MatchKeys.Icon(l_Player, TowerType.eLizardmen_Building_Workshop), new Vector3(20f, 0f, 12f)));
+		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
+		Assert.True(MatchScene.RunToTurn(a_Manager, 1));
+		return l_Player;
+	}
+
 	[Fact]
 	public void AWorkshopSendsOneWorkerOnItsOwnersTurnAboutTheirTowers()
 	{
 		GameManager l_Manager = MatchScene.Start(true);
-		Player l_Player = l_Manager.m_PlayerList[1];
-		Assert.True(MatchKeys.EndTurn(l_Manager, new Vector3(-20f, 0f, 30f)));
-		Assert.True(MatchKeys.FireAt(l_Player, MatchKeys.Icon(l_Player, TowerType.eLizardmen_Building_Workshop), new Vector3(20f, 0f, 12f)));
-		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
-		Assert.True(MatchScene.RunToTurn(l_Manager, 1));
+		Player l_Player = BuildWorkshop(l_Manager);
 		int l_OnOtherTurn = l_Player.m_WorkerList.Count;
 		for (int i = 0; i < 2; i++)
 		{
@@ -32,11 +39,7 @@ public class UnitJobsTests
 	public void AWorkshopWhoseOwnersTowersHaveNoFreeCellAroundThemSendsNoWorkerAndTheTurnsGoOn()
 	{
 		GameManager l_Manager = MatchScene.Start(true);
-		Player l_Player = l_Manager.m_PlayerList[1];
-		Assert.True(MatchKeys.EndTurn(l_Manager, new Vector3(-20f, 0f, 30f)));
-		Assert.True(MatchKeys.FireAt(l_Player, MatchKeys.Icon(l_Player, TowerType.eLizardmen_Building_Workshop), new Vector3(20f, 0f, 12f)));
-		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
-		Assert.True(MatchScene.RunToTurn(l_Manager, 1));
+		Player l_Player = BuildWorkshop(l_Manager);
 		l_Player.m_Towers.ForEach(a_Tower => a_Tower.m_SurroundingPathSlots = new System.Collections.Generic.List<Point>());
 		// The owner's turn runs the workshop's spawn; a search that never ends would hang the game here.
 		System.Threading.Tasks.Task<bool> l_Turns = System.Threading.Tasks.Task.Run(() => MatchKeys.EndTurn(l_Manager, new Vector3(-20f, 0f, 30f)) && MatchKeys.EndTurn(l_Manager, new Vector3(20f, 0f, 30f)));
