@@ -169,7 +169,7 @@ public class WebsocketModule : BaseTCPModule
     X509Chain chain,
     SslPolicyErrors sslPolicyErrors)
     {
-        bool l_IsOkay = true;
+        bool l_IsOkay = sslPolicyErrors == SslPolicyErrors.None;
         // If there are errors in the certificate chain,
         // look at each error to determine the cause.
         if (sslPolicyErrors != SslPolicyErrors.None)
