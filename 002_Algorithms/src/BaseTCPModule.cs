@@ -198,10 +198,6 @@ public abstract class BaseTCPModule
             string Message = string.Empty;
             while ((Message = NetworkManager.extractMsg(ref a_Message, NetworkCodes.START_OF_MESSAGE.ToString(), NetworkCodes.END_OF_MESSAGE.ToString())).Length > 0)
             {
-                if (a_Message.StartsWith(NetworkCodes.BIT_CODE_SIGNAL.m_Opening))
-                {
-                    break;
-                }
                 Debug.LogWarning("[NETWORK MESSAGE]: " + Message);
                 Message = Message.Replace('\u0014', '”');
 
@@ -210,6 +206,10 @@ public abstract class BaseTCPModule
                     case ServerRole.Routing_Server: NetworkManager.InboundRoutingMessages.Add(new NetworkMessage(Message, (byte)m_ModuleID[0])); break;
                     case ServerRole.Game_Server: NetworkManager.InboundGameMessages.Add(new NetworkMessage(Message, (byte)m_ModuleID[0])); break;
                     case ServerRole.AccountServer: NetworkManager.InboundAccountMessages.Add(new NetworkMessage(Message, (byte)m_ModuleID[0])); break;
+                }
+                if (a_Message.StartsWith(NetworkCodes.BIT_CODE_SIGNAL.m_Opening))
+                {
+                    break;
                 }
             }
 

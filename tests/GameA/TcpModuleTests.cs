@@ -69,4 +69,32 @@ public class TcpModuleTests
 			NetworkManager.InboundGameMessages.Clear();
 		}
 	}
+
+	[Fact]
+	public void FramedMessageBeforeBitCodedBlobInOneBufferIsQueued()
+	{
+		TcpListener l_Server = new TcpListener(IPAddress.Loopback, 0);
+		l_Server.Start();
+		UnsecureTCPModule l_Module = new UnsecureTCPModule(ServerRole.Game_Server, (byte)'G');
+		try
+		{
+			l_Module.Connect("127.0.0.1", ((IPEndPoint)l_Server.LocalEndpoint).Port);
+			using TcpClient l_Client = l_Server.AcceptTcpClient();
+			Assert.True(WaitFor(() => l_Module.Connected));
+			NetworkManager.InboundGameMessages.Clear();
+			string l_Blob = "MAPDATA";
+			string l_Wire = NetworkCodes.START_OF_MESSAGE + "Xhello" + NetworkCodes.END_OF_MESSAGE
+				+ NetworkCodes.BIT_CODE_SIGNAL.m_Opening + l_Blob.Length + NetworkCodes.MESSAGE_DELIMITER + l_Blob;
+			byte[] l_Bytes = BaseTCPModule.NETWORK_ENCODING.GetBytes(l_Wire);
+			l_Client.GetStream().Write(l_Bytes, 0, l_Bytes.Length);
+			Assert.True(WaitFor(() => NetworkManager.InboundGameMessages.Count > 0));
+			Assert.Equal("Xhello", NetworkManager.InboundGameMessages[0].m_Message);
+		}
+		finally
+		{
+			l_Module.ShutdownModule();
+			l_Server.Stop();
+			NetworkManager.InboundGameMessages.Clear();
+		}
+	}
 }
