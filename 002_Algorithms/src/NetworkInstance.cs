@@ -426,7 +426,6 @@ public class NetworkInstance : MonoBehaviourSingletonPersistent<NetworkInstance>
             {
                 using (Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, 0))
                 {
-                    socket.SafelyClose();
                     // Connecting a UDP socket sends no packets. It only makes the OS choose a
                     // local interface and route, whose address is then read from LocalEndPoint.
                     socket.Connect("10.0.2.4", 65530);
@@ -434,6 +433,7 @@ public class NetworkInstance : MonoBehaviourSingletonPersistent<NetworkInstance>
                     // If every attempt fails, this method returns null, so callers must handle a
                     // null result.
                     ip_address = endPoint.Address.ToString();
+                    socket.SafelyClose();
                 }
             }
             catch ( Exception e)
