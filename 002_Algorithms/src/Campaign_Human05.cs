@@ -16,8 +16,9 @@ public class Campaign_Human05 : CampaignQuest
     {
         base.ActivateQuest();
 
-        // Unlike missions 2 to 4, this advances even on a loaded quest.
-        ProceedToNextStep();
+        // A loaded quest resumes at its saved step, so only a fresh start advances.
+        if (m_QuestWasLoaded == false)
+            ProceedToNextStep();
     }
 
     public override void OnProjectileLaunched(Projectile a_Projectile)

@@ -33,4 +33,29 @@ public class CampaignSaveTests
 		Assert.True(MatchKeys.FireAt(l_Manager.m_PlayerList[0], 0, CampaignScenes.TARGET));
 		Assert.True(CampaignKit.WaitForMessage("02Main_1"));
 	}
+
+	[Theory]
+	[InlineData("SP_Knight_1_5")]
+	[InlineData("SP_Knight_1_6")]
+	[InlineData("SP_Knight_1_7")]
+	[InlineData("SP_Lizard_1_1")]
+	[InlineData("SP_Lizard_1_2")]
+	[InlineData("SP_Lizard_1_3")]
+	[InlineData("SP_Lizard_1_4")]
+	[InlineData("SP_Lizard_1_5")]
+	[InlineData("SP_Lizard_1_6")]
+	[InlineData("SP_Lizard_1_8")]
+	public void ALoadedQuestWaitsAtItsStartAndDoesNotReplayItsOpening(string a_Level)
+	{
+		CampaignKit.Boot(9, new List<string>());
+		Assert.True(CampaignKit.PlayLevel(a_Level));
+		CampaignKit.Continue(0);
+		CampaignKit.Play("frames 200\npress Escape\nframes 60\nclick SaveButton\nframes 2\nclick ResumeButton\nframes 60");
+
+		CampaignKit.Play("press Escape\nframes 60\nclick LoadButton");
+		Assert.True(EngineHost.RunUntil(() => GameManager.Instance.m_CurrentState == GameManager.GameState.Running && !SaveLoadManager.m_LoadingGame && CampaignQuest.CampaignActive, 3000));
+		EngineHost.RunFrames(300);
+
+		Assert.Equal(-1, CampaignQuest.Instance.QuestStepIndex);
+	}
 }
