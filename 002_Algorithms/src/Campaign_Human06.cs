@@ -16,8 +16,9 @@ public class Campaign_Human06 : CampaignQuest
     {
         base.ActivateQuest();
 
-        // This advances without checking whether the quest was loaded.
-        ProceedToNextStep();
+        // A loaded quest resumes at its saved step, so only a fresh start advances.
+        if (m_QuestWasLoaded == false)
+            ProceedToNextStep();
     }
 
     public override void OnProjectileLaunched(Projectile a_Projectile)
