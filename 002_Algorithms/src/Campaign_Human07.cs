@@ -31,8 +31,10 @@ public class Campaign_Human07 : CampaignQuest
     public override void ActivateQuest()
     {
         base.ActivateQuest();
-        
-        ProceedToNextStep();
+
+        // A loaded quest resumes at its saved step, so only a fresh start advances.
+        if (m_QuestWasLoaded == false)
+            ProceedToNextStep();
     }
 
     /// <summary>
