@@ -13,9 +13,10 @@ public class Campaign_Lizard05 : CampaignQuest
 	public override void ActivateQuest()
 	{
 		base.ActivateQuest();
-		// Moves off the initial step so step 0's intro dialogue is triggered as soon as the quest
-		// activates.
-		ProceedToNextStep();
+		// A fresh quest moves off the initial step so step 0's intro dialogue is triggered as soon as
+		// the quest activates; a loaded quest resumes at its saved step.
+		if (m_QuestWasLoaded == false)
+			ProceedToNextStep();
 	}
 
 	public override void OnProjectileLaunched(Projectile a_Projectile)
