@@ -12,7 +12,9 @@ public class Campaign_Lizard06 : CampaignQuest
 	public override void ActivateQuest()
 	{
 		base.ActivateQuest();
-		ProceedToNextStep();
+		// A loaded quest resumes at its saved step, so only a fresh start advances.
+		if (m_QuestWasLoaded == false)
+			ProceedToNextStep();
 	}
 
 	public override void OnProjectileLaunched(Projectile a_Projectile)
