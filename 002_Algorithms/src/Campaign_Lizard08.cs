@@ -13,7 +13,9 @@ public class Campaign_Lizard08 : CampaignQuest
 	public override void ActivateQuest()
 	{
 		base.ActivateQuest();
-		ProceedToNextStep();
+		// A loaded quest resumes at its saved step, so only a fresh start advances.
+		if (m_QuestWasLoaded == false)
+			ProceedToNextStep();
 	}
 
 	public override void OnProjectileLaunched(Projectile a_Projectile)
