@@ -196,13 +196,13 @@ public class CommanderDialogueManager : DialogueManager
 			break;
 		}
 
-		// The new character is activated before the old one is hidden; if both are the same
-		// object, it ends up inactive.
-		m_Characters[arrayValue].SetActive(true);
+		// The old character is hidden before the new one is shown, so a speaker that shares the
+		// old one's object stays shown.
 		if(m_ActiveCharacter != null)
 		{
 			m_ActiveCharacter.SetActive(false);
 		}
+		m_Characters[arrayValue].SetActive(true);
 		m_ActiveCharacter = m_Characters[arrayValue];
 	}
 

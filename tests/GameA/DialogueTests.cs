@@ -81,4 +81,33 @@ public class DialogueTests
 		Assert.Equal(0, GameDKit.Get<int>(l_Manager, "m_CurrentNodeIndex"));
 		Assert.Equal(6, DialoguesDatabase.Instance.GetDialogue("D1").m_Nodes.Count);
 	}
+
+	[Fact]
+	public void TheCommanderDialogueKeepsThePortraitShownWhenTwoSpeakersShareIt()
+	{
+		CampaignKit.Boot(2, new List<string>());
+		string l_Folder = Path.Combine(Application.dataPath, "Resources");
+		File.AppendAllText(Path.Combine(l_Folder, "Dialogues.csv"), "START,D3\n0,SPEECH,HCommander,Hello\n1,SPEECH,hero,Bye\nEND\n");
+		File.AppendAllText(Path.Combine(l_Folder, "Characters.csv"), "HCommander,Commander,commanderSprite\nhero,Hero,heroSprite\n");
+		Assert.True(CampaignKit.PlayLevel("SP_Knight_1_2"));
+		GameObject l_Object = new GameObject("CommanderDialogue");
+		l_Object.SetActive(false);
+		CommanderDialogueManager l_Manager = l_Object.AddComponent<CommanderDialogueManager>();
+		l_Manager.m_Temp3DPortrait = new GameObject("Portrait");
+		l_Manager.m_SpeechField = GameDKit.Make<UILabel>("Speech");
+		l_Manager.m_MainTweens = new TweenAlpha[0];
+		l_Manager.m_TempDisableLight = GameDKit.Make<Light>("Light");
+		l_Manager.m_Characters = new[] { new GameObject("Commander"), new GameObject("Knight"), new GameObject("Builder") };
+		l_Manager.m_CharacterParent = new GameObject("Characters").transform;
+		l_Manager.m_ContinueButton = GameDKit.Make<UIButton>("Continue");
+		l_Object.SetActive(true);
+
+		l_Manager.StartDialogue("D3", null, null);
+		Assert.True(EngineHost.RunUntil(() => !Executing(l_Manager), 200));
+		l_Manager.ContinueDialogue();
+		Assert.True(EngineHost.RunUntil(() => !Executing(l_Manager), 200));
+
+		Assert.Equal("Bye", l_Manager.m_SpeechField.text);
+		Assert.True(l_Manager.m_Characters[0].activeSelf);
+	}
 }
