@@ -1006,11 +1006,11 @@ public class CameraControl : MonoBehaviour
                 Vector3 _TargetCamPosition = m_CamResetPosition;
                 camTransform.localPosition = _TargetCamPosition;
                 thisT.rotation = m_ThisTResetRotation;
-                // The bounds are set to the reset point again when the reset finishes.
-                minPosX = midPosX;
-                maxPosX = midPosX;
-                minPosZ = midPosZ;
-                maxPosZ = midPosZ;
+                // The bounds are set to the clamp range again when the reset finishes, as Start sets them.
+                maxPosX = ScreenManager.m_Instance.m_CameraClampRange;
+                minPosX = -maxPosX;
+                maxPosZ = maxPosX;
+                minPosZ = -maxPosX;
             }
             else
             {
@@ -1233,12 +1233,11 @@ public class CameraControl : MonoBehaviour
 
         midPosX = m_ThisTResetPosition.x;
         midPosZ = m_ThisTResetPosition.z;
-        // The bounds collapse to the reset point, so the clamp in InputUpdate pulls the rig back
-        // there. Start sets these bounds to ±m_CameraClampRange.
-        minPosX = midPosX;
-        maxPosX = midPosX;
-        minPosZ = midPosZ;
-        maxPosZ = midPosZ;
+        // The bounds stay ±m_CameraClampRange, as Start sets them, so panning works after a reset.
+        maxPosX = ScreenManager.m_Instance.m_CameraClampRange;
+        minPosX = -maxPosX;
+        maxPosZ = maxPosX;
+        minPosZ = -maxPosX;
     }
 
     /// <summary>
@@ -2106,9 +2105,8 @@ public class CameraControl : MonoBehaviour
             Transform camTransform = transform;
             Vector3 camOriginalPos = camTransform.position;
             Vector3 location = new Vector3(a_Destination.position.x + a_Offset.x, camTransform.position.y + a_Offset.y, a_Destination.position.z + a_Offset.z);
-            // In this mode initialZoom is a 0 to 1 fraction, but finalZoom is a world distance.
-            // The timed branch below blends between them.
-            float initialZoom = Mathf.InverseLerp(minRadius, maxRadius, currZoom);
+            // The timed branch below blends the zoom distance from initialZoom to finalZoom.
+            float initialZoom = currZoom;
             float totalDelta = 0.0f;
             // The target zoom sits m_FinalZoomInPercentage of the way from min to max radius. With
             // 15, 50 and 0.2 this gives 22.

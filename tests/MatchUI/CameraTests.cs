@@ -101,4 +101,31 @@ public class CameraTests
 		Assert.Null(l_Camera.m_CurrentlyHighlightedNode);
 		Assert.NotSame(l_Other, ScreenManager.m_Instance.m_Screens[0].m_GUIScreen.m_InfoPanel.m_CurrentNearest);
 	}
+
+	[Fact]
+	public void AfterTheCameraResetsTheKeysStillPanIt()
+	{
+		CameraControl l_Camera = Resting(MatchScene.Start(true));
+		l_Camera.m_CameraResetPosition = CameraControl.CameraResetPosition.Isometric;
+		EngineHost.RunFrames(90);
+		Vector3 l_Reset = l_Camera.transform.position;
+
+		Hold(KeyCode.D, 30);
+		EngineHost.RunFrames(30);
+
+		Assert.True(Vector3.Distance(l_Reset, l_Camera.transform.position) > 10f);
+	}
+
+	[Fact]
+	public void ATimedLerpLookAtZoomsInFromTheCurrentZoom()
+	{
+		GameManager l_Game = MatchScene.Start(true);
+		CameraControl l_Camera = Resting(l_Game);
+		Assert.Equal(50f, l_Camera.GetCurrZoom());
+
+		l_Camera.LerpLookAt(l_Game.m_PlayerList[1].m_Towers[0].transform, Vector3.zero, false, true);
+		EngineHost.RunFrames(2);
+
+		Assert.InRange(l_Camera.GetCurrZoom(), 45f, 50f);
+	}
 }
