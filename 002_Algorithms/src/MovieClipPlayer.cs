@@ -72,7 +72,8 @@ public class MovieClipPlayer : MonoBehaviour
             else if(Input.anyKeyDown) StopPlaying(); //User typed a key 
         }
 
-        if ( IsMovieFinished )
+        // Skipped when StopPlaying above has already finished the movie and deactivated the player.
+        if ( IsMovieFinished && gameObject.activeSelf )
         {
             MovieJustFinished();
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Generic helper components: sibling reparenting, centring on targets, clean-up after a particle effect.</summary>
+/// <summary>Generic helper components: sibling reparenting, centring on targets, clean-up after a particle effect, the movie clip player.</summary>
 public class HelperComponentTests
 {
 	[Fact]
@@ -38,5 +38,23 @@ public class HelperComponentTests
 		Assert.Equal(new Vector3(3f, 1f, 0f), l_Centre.transform.position);
 		Assert.False(l_Effect == null);
 		Assert.True(EngineHost.RunUntil(() => l_Effect == null, 120));
+	}
+
+	[Fact]
+	public void AMovieSkippedByAKeyReportsItsEndOnce()
+	{
+		EngineHost.Reset();
+		GameObject l_Movie = new GameObject("Movie");
+		l_Movie.AddComponent<MMT.MobileMovieTexture>();
+		MovieClipPlayer l_Player = l_Movie.AddComponent<MovieClipPlayer>();
+		int l_Finished = 0;
+		l_Player.OnMovieFinished += () => l_Finished++;
+
+		InputDevice.SetKey(KeyCode.Space, true);
+		EngineHost.RunFrame();
+		InputDevice.Clear();
+
+		Assert.False(l_Movie.activeSelf);
+		Assert.Equal(1, l_Finished);
 	}
 }
