@@ -156,7 +156,10 @@ public class FlammableSubstance : MonoBehaviour
             {
                 // Instant douse keeps the object as a spent patch. It is never relisted as
                 // dormant, so it can't reignite.
-                this.m_FlameEffect.SetActive(false);
+                if (this.m_FlameEffect != null)
+                {
+                    this.m_FlameEffect.SetActive(false);
+                }
             }
             else
             {

@@ -90,6 +90,21 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void ADouseOnABurningPatchWithNoFlameEffectPutsItOut()
+	{
+		MatchScene.Start(true);
+		FlammableSubstance l_Patch = NewPatch(Vector3.zero);
+		typeof(FlammableSubstance).GetField("m_FlameEffect", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(l_Patch, null);
+		EngineHost.RunFrame();
+		l_Patch.Ignite();
+
+		FlammableSubstance.DouseEvent(AWAY, 1f);
+
+		Assert.False(l_Patch.Ignited);
+		Assert.DoesNotContain(l_Patch, FlammableSubstance.m_ActiveFlammable);
+	}
+
+	[Fact]
 	public void PoolHandsOutFreeObjectsInTurnAndTakesThemBack()
 	{
 		EngineHost.Reset();
