@@ -25,9 +25,8 @@ public class SeekerEffect : MonoBehaviour {
             return CalculateCurvePath(m_Target, a_Position, a_CurrentRotation);
         }
 
-        // Despite the name this holds a plain radius, and it is compared with squared distances,
-        // so the search reaches about sqrt(15) ≈ 3.9 units at the default value.
-        float _XZDistanceSqr = m_SeekRadius;
+        // The radius is squared here, as it is compared with squared distances.
+        float _XZDistanceSqr = m_SeekRadius * m_SeekRadius;
         Transform _Target = null;
         
         #region Seek Towers

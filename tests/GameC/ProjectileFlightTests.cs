@@ -40,4 +40,16 @@ public class ProjectileFlightTests
 
 		Assert.True(EngineHost.RunUntil(() => l_Shot == null, 600));
 	}
+
+	[Fact]
+	public void ASeekerLocksOnAnEnemyTowerWithinItsSeekRadius()
+	{
+		GameManager l_Manager = MatchScene.Start(true);
+		SeekerEffect l_Seeker = GameDKit.Make<SeekerEffect>("Seeker");
+
+		List<Vector3> l_Path = l_Seeker.FindTarget(MatchScene.SPAWNS[1] + new Vector3(-10f, 8f, 0f), l_Manager.m_PlayerList[0].m_Towers[0], 0f);
+
+		Assert.NotNull(l_Path);
+		Assert.Same(l_Manager.m_PlayerList[1].m_Towers[0].transform, l_Seeker.m_Target);
+	}
 }
