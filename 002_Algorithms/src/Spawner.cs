@@ -85,12 +85,6 @@ public class Spawner : MonoBehaviour
 		if (flag)
 		{
 			Player player = GameManager.Instance.m_PlayerList[this.m_MyBuilding.m_HitPoints.PlayerID - 1];
-			if (!player.m_isAIController)
-			{
-				// The queue count goes up before the landing, stun and pathing checks, so an early
-				// return leaves it raised.
-				player.m_NumInSpawnQueue++;
-			}
 			if ((!this.m_MyBuilding.m_LandedSafely && !this.m_MyBuilding.m_SkipSafeLandingCheck) || this.m_MyBuilding.isStunned)
 			{
 				return;
@@ -100,6 +94,11 @@ public class Spawner : MonoBehaviour
 			if (PathingManager.m_Instance.m_PathingMatrixGround1D[this.m_SpawnPoint.X + this.m_SpawnPoint.Y * PathingManager.m_Instance.m_GridX] == 0)
 			{
 				return;
+			}
+			if (!player.m_isAIController)
+			{
+				// The queue count goes up only once the landing, stun and pathing checks pass.
+				player.m_NumInSpawnQueue++;
 			}
 			// Clearing the tracked ID here keeps the pending-spawn coroutine from spawning the
 			// same queued unit again on the next frame.

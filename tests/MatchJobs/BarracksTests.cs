@@ -39,4 +39,22 @@ public class BarracksTests
 		Assert.Equal(MatchPrefabs.HITPOINTS, l_Enemy.m_Towers[0].m_HitPoints.m_CurrentHP);
 		Assert.All(l_Player.m_Towers, a_Own => Assert.Equal(MatchPrefabs.HITPOINTS, a_Own.m_HitPoints.m_CurrentHP));
 	}
+
+	[Fact]
+	public void AStunnedBarracksLeavesItsOwnersSpawnQueueEmpty()
+	{
+		GameManager l_Manager = MatchScene.Start(true);
+		Player l_Player = l_Manager.m_PlayerList[0];
+		l_Player.m_GoldCount = 1;
+		Assert.True(MatchKeys.FireAt(l_Player, 2, new Vector3(-20f, 0f, 15f)));
+		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
+		TowerNode_Building l_Barracks = l_Player.m_Towers[1];
+		Assert.True(MatchScene.RunToTurn(l_Manager, 2));
+		Assert.True(MatchKeys.FireAt(l_Manager.m_PlayerList[1], MatchTowers.ICE, l_Barracks.transform.position));
+		Assert.True(MatchScene.RunToTurn(l_Manager, 1));
+
+		Assert.True(l_Barracks.isStunned);
+		Assert.Equal(0, l_Player.WarriorsCount);
+		Assert.Equal(0, l_Player.m_NumInSpawnQueue);
+	}
 }
