@@ -134,6 +134,11 @@ public class FlyerBehaviour : MonoBehaviour, IMoveable
         if (GameManager.GetInstance() != null)
         {
             GameManager.GetInstance().m_FlyingList.Remove(this);
+            // Activate lists the flyer in its owner's unit list; a gone flyer leaves it.
+            if (m_OwnerPlayerID > 0 && m_OwnerPlayerID <= GameManager.GetInstance().m_PlayerList.Count)
+            {
+                GameManager.GetInstance().m_PlayerList[m_OwnerPlayerID - 1].RemoveUnit(transform);
+            }
         }        
     }
 
@@ -538,14 +543,15 @@ public class FlyerBehaviour : MonoBehaviour, IMoveable
     /// <param name="a_US"></param>
     public void Serialize(UnitySerializer a_US)
     {
-        // Only origin, angle and flight time are stored; the path itself is rebuilt from them on
-        // load.
+        // Only origin, angle, flight time, owner, ID and type are stored; the path itself is
+        // rebuilt from them on load.
         a_US.Serialize(m_OriginPosition.x);
         a_US.Serialize(m_OriginPosition.z);
         a_US.Serialize(m_Angle);
         a_US.Serialize(m_FlightTime);
         a_US.Serialize(m_MyTowerNode_Building.m_HitPoints.PlayerID);
         a_US.Serialize(m_MyTowerNode_Building.m_TowerID);
+        a_US.Serialize((int)m_Type);
     }
 
     /// <summary>

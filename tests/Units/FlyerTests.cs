@@ -57,4 +57,20 @@ public class FlyerTests
 		Assert.True(l_Ships[1].TN_Building.m_ThisTowerNode.m_isBeingDestroyed);
 		Assert.True(Mathf.Abs(l_Ships[0].transform.position.x) < 2f && l_Ships[0].transform.position.z < -15f, l_Ships[0].transform.position.ToString());
 	}
+
+	[Fact]
+	public void AnAirshipBroughtDownLeavesItsOwnersUnitList()
+	{
+		GameManager l_Game = MatchScene.Start(false, GameConditions.GameModeType.Local_Splitscreen);
+		Player l_Player = l_Game.m_PlayerList[0];
+		MatchScene.FireAt(l_Game, l_Player, MatchKeys.Icon(l_Player, TowerType.eHuman_Unit_Airship), new Vector3(-10f, 0f, -10f));
+		Assert.True(EngineHost.RunUntil(() => l_Game.m_FlyingList.Count == 1, 600));
+		FlyerBehaviour l_Ship = l_Game.m_FlyingList[0];
+		Assert.Contains(l_Ship.transform, l_Player.m_UnitList.Keys);
+
+		l_Ship.TN_Building.m_HitPoints.ApplyDamage(1, 100f);
+
+		Assert.True(EngineHost.RunUntil(() => l_Ship == null, 600));
+		Assert.Empty(l_Player.m_UnitList);
+	}
 }
