@@ -407,6 +407,7 @@ public class SaveLoadManager : MonoBehaviourSingletonPersistent<SaveLoadManager>
             _Flyers[i].m_FlightTime = jSerializer.DeserializeFloat();
             _Flyers[i].m_PlayerID = jSerializer.DeserializeInt();
             _Flyers[i].m_TowerID = jSerializer.DeserializeString();
+            _Flyers[i].m_Type = (FlyerType)jSerializer.DeserializeInt();
 
         }
 

@@ -139,4 +139,20 @@ public class SaveLoadTests
 		Assert.Equal(l_At.z, l_Loaded.transform.position.z, 3);
 		Assert.Same(l_Loaded, l_Manager.m_PlayerList[0].m_Towers[0].m_TowerNodeFlinger.AttachedBuffNode);
 	}
+
+	[Fact]
+	public void AnAirshipInFlightComesBackAfterALoad()
+	{
+		GameManager l_Manager = MatchScene.Start(true);
+		Player l_Player = l_Manager.m_PlayerList[0];
+		Assert.True(MatchKeys.FireAt(l_Player, MatchKeys.Icon(l_Player, TowerType.eHuman_Unit_Airship), new Vector3(-20f, 0f, 12f)));
+		Assert.True(MatchScene.RunToTurn(l_Manager, 2));
+		Assert.Single(l_Manager.m_FlyingList);
+
+		SaveLoadManager.Instance.SaveGameState();
+		Assert.True(SaveLoadKit.Load(l_Manager));
+
+		FlyerBehaviour l_Flyer = Assert.Single(l_Manager.m_FlyingList);
+		Assert.Equal(TowerType.eHuman_Unit_Airship, l_Flyer.TN_Building.m_eTechType);
+	}
 }
