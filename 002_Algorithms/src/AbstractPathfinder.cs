@@ -162,16 +162,16 @@ public class AbstractPathfinder
     //and returns the list of points to travel along the path
     public List<Point> FindAbstractPath(Point a_Start, Point a_End)
     {
-        m_Start = GetClosestExitFromPoint(a_Start);
-        m_End = GetClosestExitFromPoint(a_End);
-
-        if (m_Start == null || m_End == null)
-        {
-            return null;
-        }
-
         lock (this)
         {
+            m_Start = GetClosestExitFromPoint(a_Start);
+            m_End = GetClosestExitFromPoint(a_End);
+
+            if (m_Start == null || m_End == null)
+            {
+                return null;
+            }
+
             System.Diagnostics.Stopwatch _Watch = new System.Diagnostics.Stopwatch();
             m_OpenList.Clear();
             // Raising the check value marks every node unvisited without resetting them one by

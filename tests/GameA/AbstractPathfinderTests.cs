@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -42,5 +43,32 @@ public class AbstractPathfinderTests
 		Assert.False(l_Finder.SameZone(new Point(20, 20), new Point(180, 20)));
 		Assert.True(l_Finder.SameZone(new Point(20, 20), new Point(60, 240)));
 		Assert.Null(l_Finder.FindAbstractPath(new Point(20, 20), new Point(180, 20)));
+	}
+
+	[Fact]
+	public void TwoThreadsAskingAtOnceEachGetTheirOwnPath()
+	{
+		AbstractPathfinder l_Finder = MakePathfinder(100, 200);
+		List<Point> l_WantA = l_Finder.FindAbstractPath(new Point(20, 20), new Point(180, 20));
+		List<Point> l_WantB = l_Finder.FindAbstractPath(new Point(20, 240), new Point(60, 100));
+		Assert.NotNull(l_WantB);
+		int l_Wrong = 0;
+		System.Func<Point, Point, List<Point>, System.Action> l_Ask = (a_From, a_To, a_Want) => () =>
+		{
+			for (int i = 0; i < 300; i++)
+			{
+				List<Point> l_Got = l_Finder.FindAbstractPath(a_From, a_To);
+				if (l_Got == null || !l_Got.SequenceEqual(a_Want))
+				{
+					System.Threading.Interlocked.Increment(ref l_Wrong);
+				}
+			}
+		};
+
+		System.Threading.Tasks.Task l_A = System.Threading.Tasks.Task.Run(l_Ask(new Point(20, 20), new Point(180, 20), l_WantA));
+		System.Threading.Tasks.Task l_B = System.Threading.Tasks.Task.Run(l_Ask(new Point(20, 240), new Point(60, 100), l_WantB));
+
+		Assert.True(System.Threading.Tasks.Task.WaitAll(new[] { l_A, l_B }, 20000));
+		Assert.Equal(0, l_Wrong);
 	}
 }
