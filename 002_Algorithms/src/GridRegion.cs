@@ -380,7 +380,7 @@ public class GridRegion
     }
 
     /// <summary>
-    /// Returns true when some tile pair along a stored edge now has both sides blocked. This only
+    /// Returns true when some tile pair along a stored edge now has either side blocked. This only
     /// checks directions 1 and 2, which are the only directions CreateEdge stores.
     /// </summary>
     public bool CheckEdges()
@@ -409,7 +409,7 @@ public class GridRegion
                 }
                 if (_Point2.X < 255 && _Point2.X > 0 && _Point2.Y < 255 && _Point2.Y > 0)
                 {
-                    if (PathingManager.m_Instance.m_PathingMatrixGround1D[_Point1.X + (_Point1.Y * PathingManager.m_Instance.m_GridX)] == 0 &&
+                    if (PathingManager.m_Instance.m_PathingMatrixGround1D[_Point1.X + (_Point1.Y * PathingManager.m_Instance.m_GridX)] == 0 ||
                                     PathingManager.m_Instance.m_PathingMatrixGround1D[_Point2.X + (_Point2.Y * PathingManager.m_Instance.m_GridX)] == 0)
                     {
                         return true;

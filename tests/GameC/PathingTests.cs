@@ -80,4 +80,16 @@ public class PathingTests
 		Assert.False(l_Pathing.CheckCollisionBetweenPoints(new Point(98, 10), new Point(120, 10), null));
 		Assert.False(l_Pathing.CheckCollisionBetweenPoints(new Point(10, 10), new Point(60, 90), null));
 	}
+
+	[Fact]
+	public void AWallOnOneSideOfARegionBorderBreaksThatEdge()
+	{
+		PathingManager l_Pathing = CreatePathing();
+		GridRegion l_Region = l_Pathing.m_Regions.GetRegionFromPoint(new Point(2, 2));
+		Assert.False(l_Region.CheckEdges());
+
+		l_Pathing.m_PathingMatrixGround1D[40 + 32 * l_Pathing.m_GridX] = 0;
+
+		Assert.True(l_Region.CheckEdges());
+	}
 }
