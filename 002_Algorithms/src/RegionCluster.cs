@@ -17,7 +17,7 @@ public class RegionCluster
     /// <summary>
     /// The connectivity flag: clusters linked across regions end up with the same value.
     /// </summary>
-    public byte m_RegionFlag;
+    public int m_RegionFlag;
     public byte[] m_RegionMatrix = new byte[256];
     public List<RegionEdge> m_Edges = new List<RegionEdge>();
     private Point _Cur = new Point(0, 0);
