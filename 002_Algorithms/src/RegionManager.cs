@@ -13,10 +13,10 @@ public class RegionManager
         get { return m_GridMatrix; }
     }
     /// <summary>
-    /// Clusters whose m_RegionFlag is equal are treated as mutually reachable. The flag is a byte,
-    /// so after 255 it wraps to 0.
+    /// Clusters whose m_RegionFlag is equal are treated as mutually reachable. The flag is an int,
+    /// so over a play session it does not wrap and hand an old group's flag out again.
     /// </summary>
-    private byte m_CurrentRegionFlag = 1;
+    private int m_CurrentRegionFlag = 1;
     /// <summary>
     /// Maps an edge's hash to the two clusters that touch it, one on each side. An edge's m_Link is
     /// the slot in this array that holds the cluster across the border.

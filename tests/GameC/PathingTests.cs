@@ -92,4 +92,27 @@ public class PathingTests
 
 		Assert.True(l_Region.CheckEdges());
 	}
+
+	[Fact]
+	public void ManyRefreshesNeverJoinAWalledInPocketToTheAreaAroundIt()
+	{
+		PathingManager l_Pathing = CreatePathing();
+		// A ring of closed tiles walls in a 2x2 pocket at (200, 200) on the wall's right side.
+		for (int x = 199; x <= 202; x++)
+		{
+			for (int y = 199; y <= 202; y++)
+			{
+				l_Pathing.m_PathingMatrixGround1D[x + y * l_Pathing.m_GridX] = (byte)(x == 199 || x == 202 || y == 199 || y == 202 ? 0 : 1);
+			}
+		}
+		// The pocket's region is refreshed once, then again and again (each refresh re-flags the right side and the pocket).
+		l_Pathing.m_Regions.MarkAsDirty(new Point(200, 200));
+		Assert.True(EngineHost.RunUntil(() => !l_Pathing.m_Regions.IsSameRegion(new Point(200, 200), new Point(195, 195)), 100));
+
+		for (int i = 0; i < 100; i++)
+		{
+			l_Pathing.m_Regions.CheckEdges(new Point(200, 200));
+			Assert.False(l_Pathing.m_Regions.IsSameRegion(new Point(200, 200), new Point(195, 195)));
+		}
+	}
 }
