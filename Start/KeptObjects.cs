@@ -24,7 +24,7 @@ public static class KeptObjects
 		l_Saves.SetActive(false);
 		SaveLoadManager l_SaveManager = l_Saves.AddComponent<SaveLoadManager>();
 		// Flyers load back through their flyer records (m_Flyers), not as towers.
-		Scenes.Set(l_SaveManager, "m_TowerList", MatchPrefabs.m_Towers.FindAll(t => t.GetComponent<FlyerBehaviour>() == null).ToArray());
+		Scenes.Set(l_SaveManager, "m_TowerList", MatchPrefabs.m_Towers.FindAll(a_Tower => a_Tower.GetComponent<FlyerBehaviour>() == null).ToArray());
 		Scenes.Set(l_SaveManager, "m_ProjectileList", MatchPrefabs.m_Projectiles.ToArray());
 		Scenes.Set(l_SaveManager, "m_UnitList", MatchPrefabs.m_Units.ToArray());
 		Scenes.Set(l_SaveManager, "m_BuffList", MatchPrefabs.m_Buffs.ToArray());

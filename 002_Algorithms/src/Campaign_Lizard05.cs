@@ -14,7 +14,7 @@ public class Campaign_Lizard05 : CampaignQuest
 	{
 		base.ActivateQuest();
 		// A fresh quest moves off the initial step so step 0's intro dialogue is triggered as soon as
-		// the quest activates; a loaded quest resumes at its saved step.
+		// the quest activates; a loaded quest does not replay it.
 		if (m_QuestWasLoaded == false)
 			ProceedToNextStep();
 	}

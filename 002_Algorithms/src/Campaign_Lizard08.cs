@@ -13,7 +13,7 @@ public class Campaign_Lizard08 : CampaignQuest
 	public override void ActivateQuest()
 	{
 		base.ActivateQuest();
-		// A loaded quest resumes at its saved step, so only a fresh start advances.
+		// A loaded quest does not replay its opening step; only a fresh start advances to step 0.
 		if (m_QuestWasLoaded == false)
 			ProceedToNextStep();
 	}
