@@ -1006,6 +1006,8 @@ public class CameraControl : MonoBehaviour
                 Vector3 _TargetCamPosition = m_CamResetPosition;
                 camTransform.localPosition = _TargetCamPosition;
                 thisT.rotation = m_ThisTResetRotation;
+                m_LastX = thisT.eulerAngles.y;
+                m_LastY = thisT.eulerAngles.x;
                 // The bounds are set to the clamp range again when the reset finishes, as Start sets them.
                 maxPosX = ScreenManager.m_Instance.m_CameraClampRange;
                 minPosX = -maxPosX;
@@ -1822,7 +1824,7 @@ public class CameraControl : MonoBehaviour
                 }
             }
 
-            if (_PossibleChildren.Count > 1)
+            if (_PossibleChildren.Count > 0)
             {
                 Vector3 _CurrentLoc = _CurrentTowerNode.m_ThisTowerGO.transform.position;
 

@@ -128,4 +128,42 @@ public class CameraTests
 
 		Assert.InRange(l_Camera.GetCurrZoom(), 45f, 50f);
 	}
+
+	[Fact]
+	public void TheShoulderKeyMovesFromATowerToTheKeepsOnlyOtherChild()
+	{
+		GameManager l_Game = MatchScene.Start(true);
+		Player l_Player = l_Game.m_PlayerList[0];
+		MatchScene.FireAt(l_Game, l_Player, 1, MatchScene.SPAWNS[0] + new Vector3(12f, 0f, 0f));
+		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
+		Assert.True(MatchScene.RunToTurn(l_Game, 2));
+		Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(20f, 0f, 30f)));
+		MatchScene.FireAt(l_Game, l_Player, 1, MatchScene.SPAWNS[0] + new Vector3(-12f, 0f, 0f));
+		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 3, 600));
+		Assert.True(MatchScene.RunToTurn(l_Game, 2));
+		Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(20f, 0f, 30f)));
+		CameraControl l_Camera = Resting(l_Game);
+		InputDevice.SetKey(KeyCode.Q, true);
+		InputDevice.SetKey(KeyCode.D, true);
+		EngineHost.RunFrame();
+		InputDevice.Clear();
+		Assert.True(EngineHost.RunUntil(() => !l_Camera.m_Tracking && l_Camera.m_CurrentlyHighlightedNode == l_Player.m_Towers[1].m_TowerNodeFlinger, 300));
+
+		MatchKeys.Tap(KeyCode.L);
+
+		Assert.Same(l_Player.m_Towers[2].transform, l_Camera.m_TrackBackTarget);
+	}
+
+	[Fact]
+	public void AfterTheCameraResetsTheKeysTurnItFromTheResetAngle()
+	{
+		CameraControl l_Camera = Resting(MatchScene.Start(true));
+		l_Camera.m_CameraResetPosition = CameraControl.CameraResetPosition.Isometric;
+		EngineHost.RunFrames(90);
+		Quaternion l_Reset = l_Camera.transform.rotation;
+
+		Hold(KeyCode.RightArrow, 2);
+
+		Assert.InRange(Quaternion.Angle(l_Reset, l_Camera.transform.rotation), 1f, 30f);
+	}
 }
