@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using System.Linq;
@@ -593,11 +594,11 @@ public class NetworkManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The three fields are read in argument order: x, then y, then z. float.Parse uses the current
-    /// culture, so the decimal separator depends on the device locale.
+    /// The three fields are read in argument order: x, then y, then z. They are parsed with the
+    /// invariant culture, so the decimal separator is '.' whatever the device locale.
     /// </summary>
     public static Vector3 getNextVector3(ref string a_Source) {
-        return new Vector3(float.Parse(getNextAttrib(ref a_Source)), float.Parse(getNextAttrib(ref a_Source)), float.Parse(getNextAttrib(ref a_Source)));
+        return new Vector3(float.Parse(getNextAttrib(ref a_Source), CultureInfo.InvariantCulture), float.Parse(getNextAttrib(ref a_Source), CultureInfo.InvariantCulture), float.Parse(getNextAttrib(ref a_Source), CultureInfo.InvariantCulture));
     }
 
     //========================================================================================
@@ -606,7 +607,6 @@ public class NetworkManager : MonoBehaviour {
     public static void OnConnected(ServerRole a_Role) {
         switch(a_Role) {
             case ServerRole.Routing_Server: {
-                    OutboundRoutingMessages.Clear();
                     m_Instance.m_AttemptRoutingLogin = true;
                     break;
                 }

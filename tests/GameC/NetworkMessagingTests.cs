@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -115,6 +117,63 @@ public class NetworkMessagingTests
 			{
 				EngineHost.Reset();
 			}
+		}
+	}
+
+	[Fact]
+	public void ARoutingRequestQueuedWhileTheServerIsDownIsSentOnceItConnects()
+	{
+		OnlineKit.Boot();
+		NetworkManager.JoinGame("AUS", "1", string.Empty, "7", false, false);
+		Assert.Single(NetworkManager.OutboundRoutingMessages);
+		using (LocalServer l_Routing = new LocalServer(NetworkInstance.SERVER_PORT_TO_USE))
+		{
+			try
+			{
+				string l_First = l_Routing.WaitForMessage();
+				string l_Second = l_Routing.WaitForMessage();
+				Body(l_First[1].ToString() == NetworkCodes.LOGIN.m_Key ? l_Second : l_First, RoutingCodes.ROUTING_JOIN_REQUEST);
+				Assert.Empty(NetworkManager.OutboundRoutingMessages);
+			}
+			finally
+			{
+				EngineHost.Reset();
+			}
+		}
+	}
+
+	[Fact]
+	public void ARoutingConnectThatTimesOutIsRetriedByOneConnectionOnly()
+	{
+		// A listener whose queue two waiting clients fill leaves the game's connect unanswered until its ten seconds pass.
+		TcpListener l_Listener = new TcpListener(IPAddress.Loopback, NetworkInstance.SERVER_PORT_TO_USE);
+		l_Listener.Start(1);
+		TcpClient[] l_Waiting = { new TcpClient(), new TcpClient() };
+		List<TcpClient> l_Accepted = new List<TcpClient>();
+		try
+		{
+			foreach (TcpClient l_Client in l_Waiting)
+			{
+				l_Client.Connect(IPAddress.Loopback, NetworkInstance.SERVER_PORT_TO_USE);
+			}
+			OnlineKit.Boot();
+			OnlineKit.Play("click MultiplayerButton");
+			System.Diagnostics.Stopwatch l_Clock = System.Diagnostics.Stopwatch.StartNew();
+			EngineHost.RunUntil(() => { Thread.Sleep(2); return l_Clock.ElapsedMilliseconds > 11000; }, 100000);
+			l_Listener.AcceptTcpClient().Close();
+			l_Listener.AcceptTcpClient().Close();
+
+			EngineHost.RunUntil(() => { Thread.Sleep(2); if (l_Listener.Pending()) { l_Accepted.Add(l_Listener.AcceptTcpClient()); } return l_Clock.ElapsedMilliseconds > 17000; }, 100000);
+			Assert.Single(l_Accepted);
+		}
+		finally
+		{
+			foreach (TcpClient l_Client in l_Accepted.Concat(l_Waiting))
+			{
+				l_Client.Close();
+			}
+			l_Listener.Stop();
+			EngineHost.Reset();
 		}
 	}
 }
