@@ -54,10 +54,9 @@ public class UnsecureTCPModule : BaseTCPModule
             
             if (!success)
             {
+                // Closing the socket completes the pending connect, and OnConnected retries from there.
                 m_WorkSocket.SafelyClose();
                 m_RemoteEndPoint = null;
-                Thread.Sleep(2500);
-                ConnectTo(a_ConnectionInfo);
                 return;
             }
             else
