@@ -47,14 +47,18 @@ public class CameraTests
 	}
 
 	[Fact]
-	public void HoldingTheEasyButtonWithTheStickSelectsTheOwnTowerThatWay()
+	public void HoldingTheEasyButtonWithTheStickSelectsTheOwnTowerThatWayAndTheShoulderKeyMovesToItsOnlySibling()
 	{
 		GameManager l_Game = MatchScene.Start(true);
 		Player l_Player = l_Game.m_PlayerList[0];
-		MatchScene.FireAt(l_Game, l_Player, 1, MatchScene.SPAWNS[0] + new Vector3(12f, 0f, 0f));
-		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
-		Assert.True(MatchScene.RunToTurn(l_Game, 2));
-		Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(20f, 0f, 30f)));
+		foreach (float l_X in new[] { 12f, -12f })
+		{
+			int l_Towers = l_Player.m_Towers.Count;
+			MatchScene.FireAt(l_Game, l_Player, 1, MatchScene.SPAWNS[0] + new Vector3(l_X, 0f, 0f));
+			Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == l_Towers + 1, 600));
+			Assert.True(MatchScene.RunToTurn(l_Game, 2));
+			Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(20f, 0f, 30f)));
+		}
 		CameraControl l_Camera = Resting(l_Game);
 		TowerNode_Building l_Second = l_Player.m_Towers[1];
 
@@ -66,6 +70,9 @@ public class CameraTests
 		Assert.Same(l_Second.transform, l_Camera.m_TrackBackTarget);
 		Assert.True(EngineHost.RunUntil(() => !l_Camera.m_Tracking && l_Camera.m_CurrentlyHighlightedNode == l_Second.m_TowerNodeFlinger, 300));
 		Assert.Equal(l_Second.transform.position.x, l_Camera.transform.position.x, 0);
+
+		MatchKeys.Tap(KeyCode.L);
+		Assert.Same(l_Player.m_Towers[2].transform, l_Camera.m_TrackBackTarget);
 	}
 
 	[Fact]
@@ -103,13 +110,16 @@ public class CameraTests
 	}
 
 	[Fact]
-	public void AfterTheCameraResetsTheKeysStillPanIt()
+	public void AfterTheCameraResetsTheKeysTurnItFromTheResetAngleAndStillPanIt()
 	{
 		CameraControl l_Camera = Resting(MatchScene.Start(true));
 		l_Camera.m_CameraResetPosition = CameraControl.CameraResetPosition.Isometric;
 		EngineHost.RunFrames(90);
 		Vector3 l_Reset = l_Camera.transform.position;
+		Quaternion l_ResetRotation = l_Camera.transform.rotation;
 
+		Hold(KeyCode.RightArrow, 2);
+		Assert.InRange(Quaternion.Angle(l_ResetRotation, l_Camera.transform.rotation), 1f, 30f);
 		Hold(KeyCode.D, 30);
 		EngineHost.RunFrames(30);
 
@@ -127,43 +137,5 @@ public class CameraTests
 		EngineHost.RunFrames(2);
 
 		Assert.InRange(l_Camera.GetCurrZoom(), 45f, 50f);
-	}
-
-	[Fact]
-	public void TheShoulderKeyMovesFromATowerToTheKeepsOnlyOtherChild()
-	{
-		GameManager l_Game = MatchScene.Start(true);
-		Player l_Player = l_Game.m_PlayerList[0];
-		MatchScene.FireAt(l_Game, l_Player, 1, MatchScene.SPAWNS[0] + new Vector3(12f, 0f, 0f));
-		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 2, 600));
-		Assert.True(MatchScene.RunToTurn(l_Game, 2));
-		Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(20f, 0f, 30f)));
-		MatchScene.FireAt(l_Game, l_Player, 1, MatchScene.SPAWNS[0] + new Vector3(-12f, 0f, 0f));
-		Assert.True(EngineHost.RunUntil(() => l_Player.m_Towers.Count == 3, 600));
-		Assert.True(MatchScene.RunToTurn(l_Game, 2));
-		Assert.True(MatchKeys.EndTurn(l_Game, new Vector3(20f, 0f, 30f)));
-		CameraControl l_Camera = Resting(l_Game);
-		InputDevice.SetKey(KeyCode.Q, true);
-		InputDevice.SetKey(KeyCode.D, true);
-		EngineHost.RunFrame();
-		InputDevice.Clear();
-		Assert.True(EngineHost.RunUntil(() => !l_Camera.m_Tracking && l_Camera.m_CurrentlyHighlightedNode == l_Player.m_Towers[1].m_TowerNodeFlinger, 300));
-
-		MatchKeys.Tap(KeyCode.L);
-
-		Assert.Same(l_Player.m_Towers[2].transform, l_Camera.m_TrackBackTarget);
-	}
-
-	[Fact]
-	public void AfterTheCameraResetsTheKeysTurnItFromTheResetAngle()
-	{
-		CameraControl l_Camera = Resting(MatchScene.Start(true));
-		l_Camera.m_CameraResetPosition = CameraControl.CameraResetPosition.Isometric;
-		EngineHost.RunFrames(90);
-		Quaternion l_Reset = l_Camera.transform.rotation;
-
-		Hold(KeyCode.RightArrow, 2);
-
-		Assert.InRange(Quaternion.Angle(l_Reset, l_Camera.transform.rotation), 1f, 30f);
 	}
 }
